@@ -1,0 +1,9 @@
+using System.Diagnostics.CodeAnalysis;
+using SOCUtility.MultiDimArrayAndDataStruct.DFBHandler;
+
+namespace SOCConverterCore
+{
+    public class DFBInstanceHandler
+    {
+    }
+}

@@ -1,0 +1,139 @@
+using SOCUtility;
+using SOCUtility.Constants;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics.CodeAnalysis;
+using UnityDataModelInterfaces.Constants;
+using UnityDataModelInterfaces.HardwareReplacementToX80;
+
+namespace UnityDataModel.HardwareReplacementToX80
+{
+    /// <summary>
+    /// Implementation of PLC interface
+    /// </summary>
+    public class Plc : IPlc
+    {
+        /// <summary>
+        /// CTOR
+        /// </summary>
+        public Plc(HardwareReplacementConstants.Family family, string partNumber)
+        {
+            Family = family;
+            PartNumber = partNumber;
+        }
+
+        /// <summary>
+        /// dictionary containing the bus category and list of bus supported
+        /// </summary>
+        /// <returns></returns>
+        public Dictionary<HwIOModuleDataConstants.BusCategory, List<IBus>> BusesInPlc { get; } =
+                        new Dictionary<HwIOModuleDataConstants.BusCategory, List<IBus>>();
+
+        /// <summary>
+        /// Plc Family
+        /// </summary>
+        public HardwareReplacementConstants.Family Family { get; }
+
+        /// <summary>
+        /// Plc PartNumber
+        /// </summary>
+        public string PartNumber { get; }
+
+        /// <summary>
+        /// Add bus to Plc
+        /// </summary>
+        /// <param name="busPartNum">PartNumber of the bus</param>
+        /// <param name="bus"></param>
+        public void AddBusToPlc(string busPartNum, IBus bus)
+        {
+            // An unrecognised part number maps to MaxBusCategory, which acts as "no category";
+            // such buses are silently dropped and never appear in BusesInPlc.
+            HwIOModuleDataConstants.BusCategory busCategory = GetBusCategory(busPartNum);
+            if (busCategory == HwIOModuleDataConstants.BusCategory.MaxBusCategory)
+            {
+                return;
+            }
+
+            // Each category key holds a list, created on first use, so several buses of one
+            // category accumulate; the same bus can be added twice because no duplicate check is
+            // made.
+            if (!BusesInPlc.ContainsKey(busCategory))
+            {
+                BusesInPlc.Add(busCategory, new List<IBus> { bus });
+            }
+            else
+            {
+                BusesInPlc[busCategory].Add(bus);
+            }
+        }
+
+        /// <summary>
+        /// Gets bus category for the bur part number
+        /// </summary>
+        /// <param name="busPartNum"></param>
+        /// <returns></returns>
+        public HwIOModuleDataConstants.BusCategory GetBusCategory(string busPartNum)
+        {
+            // Matching compares against the enum member names ignoring case, so "ethernet" and
+            // "ETHERNET" both resolve to Ethernet; a null part number matches nothing and falls
+            // through to MaxBusCategory.
+            if (string.Equals(busPartNum, HwIOModuleDataConstants.BusCategory.AS_Bus.ToString(),
+                StringComparison.InvariantCultureIgnoreCase))
+            {
+                return HwIOModuleDataConstants.BusCategory.AS_Bus;
+            }
+
+            if (string.Equals(busPartNum, HwIOModuleDataConstants.BusCategory.CAN_Open.ToString(),
+                StringComparison.InvariantCultureIgnoreCase))
+            {
+                return HwIOModuleDataConstants.BusCategory.CAN_Open;
+            }
+
+            if (string.Equals(busPartNum, HwIOModuleDataConstants.BusCategory.CAN_RIO.ToString(),
+                StringComparison.InvariantCultureIgnoreCase))
+            {
+                return HwIOModuleDataConstants.BusCategory.CAN_RIO;
+            }
+
+            if (string.Equals(busPartNum, HwIOModuleDataConstants.BusCategory.CAN_Bus.ToString(),
+                StringComparison.InvariantCultureIgnoreCase))
+            {
+                return HwIOModuleDataConstants.BusCategory.CAN_Bus;
+            }
+
+            if (string.Equals(busPartNum, HwIOModuleDataConstants.BusCategory.Ethernet.ToString(),
+                StringComparison.InvariantCultureIgnoreCase))
+            {
+                return HwIOModuleDataConstants.BusCategory.Ethernet;
+            }
+
+            if (string.Equals(busPartNum, HwIOModuleDataConstants.BusCategory.Modbus_Plus.ToString(),
+                StringComparison.InvariantCultureIgnoreCase))
+            {
+                return HwIOModuleDataConstants.BusCategory.Modbus_Plus;
+            }
+
+            if (string.Equals(busPartNum, HwIOModuleDataConstants.BusCategory.PCMCIA_1.ToString(),
+                StringComparison.InvariantCultureIgnoreCase))
+            {
+                return HwIOModuleDataConstants.BusCategory.PCMCIA_1;
+            }
+
+            if (string.Equals(busPartNum, HwIOModuleDataConstants.BusCategory.PCMCIA_2.ToString(),
+                StringComparison.InvariantCultureIgnoreCase))
+            {
+                return HwIOModuleDataConstants.BusCategory.PCMCIA_2;
+            }
+
+            if (string.Equals(busPartNum, HwIOModuleDataConstants.BusCategory.Serial.ToString(),
+                StringComparison.InvariantCultureIgnoreCase))
+            {
+                return HwIOModuleDataConstants.BusCategory.Serial;
+            }
+
+            // MaxBusCategory doubles as the "not found" result, so callers must test for it before
+            // using the value as a real category.
+            return HwIOModuleDataConstants.BusCategory.MaxBusCategory;
+        }
+    }
+}
