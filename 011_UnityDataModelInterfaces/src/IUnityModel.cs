@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Xml;
 using UnityDataModelInterfaces.Constants;
 using UnityDataModelInterfaces.HardwareReplacementToX80;
-using SOCInterfaces.SharedConstants;
+using static SOCInterfaces.SharedConstants;
 
 namespace UnityDataModelInterfaces
 {

@@ -1,4 +1,4 @@
-using SOCInterfaces.SharedConstants;
+using static SOCInterfaces.SharedConstants;
 using System.Collections.Generic;
 
 namespace UnityDataModelInterfaces.HardwareReplacementToX80

@@ -1,4 +1,4 @@
-using static UnityDataModelInterfaces.HardwareReplacementConstants;
+using static UnityDataModelInterfaces.HardwareReplacementToX80.HardwareReplacementConstants;
 
 namespace UnityDataModelInterfaces.HardwareReplacementToX80
 {
