@@ -113,7 +113,7 @@ errorId = (SvcErrorID)errorCode;
 throw ErrorThrower.Create(string.Format("Response is not valid, contains an unexpected error code: <{0}>", errorCode)); 
 } 
  
-if (errorId != SvcErrorID.Success)
+if (errorId != SvcErrorID.SVCEID_SUCCESS)
                 { 
 // The description read is best-effort. A failed or empty read falls back to the enum name, so the
 // thrown message always names the error.

@@ -103,6 +103,30 @@ namespace App.Resources
         {
             return CommonExecute(false);
         }
+        public int Resume()
+        {
+            return CommonExecute(true);
+        }
+        public bool Cancelled
+        {
+            get
+            {
+                lock (mutex)
+                {
+                    return cancel;
+                }
+            }
+        }
+        public bool Paused
+        {
+            get
+            {
+                lock (mutex)
+                {
+                    return pausing;
+                }
+            }
+        }
         int CommonExecute(bool resuming)
         {
             TaskState ec = TaskState.Completed;
@@ -180,7 +204,7 @@ namespace App.Resources
 
                         // Leaving the loop here skips ci++, so ci stays on the task that stopped
                         // and a resuming run starts again from that task.
-                        if (pausing || cancel || ((ec == TaskState.Waiting || ec == TaskState.Failed || ec == TaskState.Cancelled) && cc.IsStopping))
+                        if (pausing || cancel || ((ec == TaskState.Waiting || ec == TaskState.Failed || ec == TaskState.Cancelled) && cc.MustComplete))
                             break;
                     }
                     ci++;
@@ -283,9 +307,9 @@ namespace App.Resources
         internal void ForwardStatus(TaskStatusEventArgs e)
         {
             if (cancel)
-                e.SetAction(TaskAction.Cancel);
+                e.SetAction(TaskAction.CANCEL);
             else if (pausing)
-                e.SetAction(TaskAction.Pause);
+                e.SetAction(TaskAction.PAUSE);
         }
 
         void DoDispose(bool disposing)

@@ -1,0 +1,92 @@
+// Stand-in for the licensing client's (VelriVia) task base class and options interface that
+// TaskManager runs and the repository lacks: ProtocolPayload and IHasOptions.
+using System;
+using VelriVia;
+
+namespace App.Resources
+{
+    /// <summary>
+    /// A task that creates its own options object.
+    /// </summary>
+    internal interface IHasOptions
+    {
+        /// <summary>
+        /// Creates the default options of the task type.
+        /// </summary>
+        object CreateOptions();
+    }
+
+    /// <summary>
+    /// Base of the tasks TaskManager runs. TaskManager calls Execute(manager), sets State from its
+    /// result and keeps the exception that ended it. While it runs, a task reports its status
+    /// through RaiseStatusChanged, so its own listeners and the manager's see it and may set the
+    /// action (pause, cancel) the task is to take next.
+    /// </summary>
+    internal abstract class ProtocolPayload : ITask
+    {
+        TaskManager manager;
+
+        public event TaskStatusDelegate StatusChanged;
+
+        public TaskState State { get; internal set; }
+
+        public abstract bool CanPause { get; }
+
+        public abstract bool CanCancel { get; }
+
+        public bool HasOptions
+        {
+            get { return this is IHasOptions; }
+        }
+
+        public bool MustComplete { get; set; }
+
+        public object UserData { get; set; }
+
+        /// <summary>
+        /// The exception that ended the last run, or null.
+        /// </summary>
+        internal Exception Exception { get; set; }
+
+        public Exception TaskException
+        {
+            get { return Exception; }
+        }
+
+        public abstract TaskState Execute();
+
+        public object CreateOptions()
+        {
+            IHasOptions withOptions = this as IHasOptions;
+            return withOptions == null ? null : withOptions.CreateOptions();
+        }
+
+        /// <summary>
+        /// Runs the task for the given manager, whose status listeners then hear this task's
+        /// reports.
+        /// </summary>
+        internal TaskState Execute(TaskManager manager)
+        {
+            this.manager = manager;
+            try
+            {
+                return Execute();
+            }
+            finally
+            {
+                this.manager = null;
+            }
+        }
+
+        /// <summary>
+        /// Reports a status to the task's listeners, then to the manager running it.
+        /// </summary>
+        protected void RaiseStatusChanged(TaskStatusEventArgs e)
+        {
+            if (StatusChanged != null)
+                StatusChanged(e);
+            if (manager != null)
+                manager.RaiseStatusChanged(e);
+        }
+    }
+}
