@@ -9,8 +9,7 @@ using System.Reflection;
 using System.Xml;
 using System.Xml.Serialization;
 using System.Xml.Xsl;
-using UnityDataModelInterfaces.Constants.DataItemXmlTags;
-using UnityDataModelInterfaces.Constants.HwIOModuleDataConstants;
+using static UnityDataModelInterfaces.Constants.HwIOModuleDataConstants;
 using SOCResources.Resources;
 using SOCUtility.Constants;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using SOCUtility.Constants;
-using SOCUtility.Constants.CommentDescription;
 using SOCUtility.Interfaces;
 using SOCUtility.MultiDimArrayAndDataStruct.DFBHandler;
 

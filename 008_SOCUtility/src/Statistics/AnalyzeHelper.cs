@@ -1,8 +1,7 @@
 namespace SOCUtility.Statistics
 {
-    using SOCInterfaces.Enums;
     using SOCUtility.Constants;
-    using SOCUtility.Constants.EnumConstants;
+    using static SOCUtility.Constants.EnumConstants;
     using SOCUtility.Interfaces;
     using System;
     using System.Collections.Generic;

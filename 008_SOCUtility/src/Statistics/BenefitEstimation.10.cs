@@ -9,7 +9,6 @@ using System.Text;
 using SOCResources;
 using UnityDataModelInterfaces;
 using UnityDataModelInterfaces.Constants;
-using UnityDataModelInterfaces.EnumConstants;
 
 namespace SOCUtility.Statistics
 {

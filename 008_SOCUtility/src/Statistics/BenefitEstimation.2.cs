@@ -1,6 +1,5 @@
 using OfficeOpenXml;
 using SOCUtility.Constants;
-using SOCUtility.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -6,7 +6,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using SOCUtility.SystembitsHandling;
 using SOCUtility.SystemBitsHandling;
-using SOCUtilityInterfaces;
 using UnityDataModelInterfaces;
 using UnityDataModelInterfaces.Constants;
 using MatchStatus = SOCUtility.SystembitsHandling.MatchStatus;
@@ -18,9 +17,8 @@ namespace SOCUtility.Statistics
     /// (logic sections, function block sections, operator screens, animation tables) is split into
     /// match, not-match and not-supported tables.
     /// </summary>
-    public class BenefitEstimation
+    public partial class BenefitEstimation
     {
-              private static readonly StringBuilder EvaluationReportString;
         /// <summary>
         /// Collects rows only for EVENT sections or the DFBSECTION task. UpdateMatchAndNotMatchList
         /// takes every other combination, so between them each task and section pair is handled

@@ -11,12 +11,11 @@ using System.Windows.Markup;
 using SOCResources.Resources;
 using UnityDataModelInterfaces;
 using UnityDataModelInterfaces.Constants;
-using SOCUtility.SupportFunctions;
 using SOCUtility.SystembitsHandling;
 
 namespace SOCUtility.Statistics
 {
-    public class BenefitEstimation
+    public partial class BenefitEstimation
     {
         /// <summary>
         /// This is a running total shared across calls. Each GetAdditionalDeviationsData call adds
@@ -25,37 +24,6 @@ namespace SOCUtility.Statistics
         /// mix their totals.
         /// </summary>
         private static int _totalAdditionalDeviationsData = 0;
-
-        /// <summary>
-        /// This builder is shared and only appended to by the methods shown here. Its content
-        /// accumulates across calls.
-        /// </summary>
-        private static readonly StringBuilder EvaluationReportString = new StringBuilder();
-
-        /// <summary>
-        /// This builder is also shared and append-only here. Section drop association output
-        /// accumulates in it.
-        /// </summary>
-        private static readonly StringBuilder ConversionReportString = new StringBuilder();
-
-        /// <summary>
-        /// This must be assigned before UpdateUnsupportedModuleDataInReport runs. When it is null,
-        /// the Count check throws, and the exception is logged rather than producing a table.
-        /// </summary>
-        public static List<Tuple<string, string, string>> UnsupportedModuleListTuples;
-
-        /// <summary>
-        /// This must be assigned before UpdateSectionDescListDataInReport runs. A null value is
-        /// logged and the section is skipped.
-        /// </summary>
-        public static List<Tuple<string, string, string>> SectionDescListTuples;
-
-        /// <summary>
-        /// Keys are compact module references compared exactly, case and spacing included, with
-        /// tuple Item1.
-        /// </summary>
-        private static readonly Dictionary<string, List<string>> UnsupportedModulesDetailDictionary =
-            new Dictionary<string, List<string>>();
 
         /// <summary>
         /// This builds the system bit and word table rows, including the header row, without the

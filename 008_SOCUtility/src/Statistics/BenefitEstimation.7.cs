@@ -1,8 +1,6 @@
 using SOCResources.Resources;
 using SOCUtility.Constants;
-using SOCUtility.Interface;
 using SOCUtility.UmacPdfGenerator;
-using SOCUtility.Unity;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -7,23 +7,13 @@ using System.Text;
 using System.Windows;
 using System.Xml;
 using System.Xml.XPath;
-using Common;
+using SOCUtility.Common;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
-using SOCInterfaces.SOCInterfaceAndConstants.ServiceInterfaces;
-using SOCResources.SupportingTestData.MemoryDataMatrix;
-using SOCUtility.Data_Structures;
-using SOCUtility.Utilities_and_Constants.EcoStructureEnvConsLib;
 using SOCUtility.Constants;
-using SOCXMLParser;
 using UnityDataModelInterfaces;
 using UnityDataModelInterfaces.Constants;
-using ConverterSupportingUI;
-using SOCUtility.SOCUtilityUI;
-using SOCUtility.Utilities.ApplicationParameters;
 using SOCUtility.Statistics;
-using SOCUtility.Utilities.OutputStream;
-using TaskDictionary = System.Collections.Generic.Dictionary<UnityDataModelInterfaces.Constants.ProgramSectionType, System.Collections.Generic.Dictionary<UnityDataModelInterfaces.IVariable, System.Collections.Generic.List<UnityDataModelInterfaces.IElement>>>;
 
 namespace SOCUtility.Statistics
 {

@@ -8,8 +8,6 @@ using OfficeOpenXml;
 using OfficeOpenXml.Style;
 using SOCInterfaces;
 using SOCUtility.Constants;
-using SOCUtility.DataModel.Helper;
-using SOCUtility.Statistics.VariableUsageAnalysis.Source;
 using SOCUtility.SystembitsHandling;
 using UnityDataModelInterfaces;
 
@@ -28,7 +26,6 @@ namespace SOCUtility.Statistics
 
         private static ExcelWorksheet _missingFfbDataWorksheet;
 
-        private static int _totalAdditionalDeviationsData;
 
         private static string _plcName;
 
