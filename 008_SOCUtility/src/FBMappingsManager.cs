@@ -72,7 +72,7 @@ namespace SOCUtility
 
             // Load throws if the file is missing or is not well-formed XML, so construction fails
             // with it.
-            this.FBMappingDoc.Load(Constants.FMMappingFilePath);
+            this.FBMappingDoc.Load(Constants.Constants.FMMappingFilePath);
 
             // Only DFB elements that are direct children of the root element are read.
             XmlNodeList fbMappings = this.FBMappingDoc.SelectNodes("/*/DFB");

@@ -367,13 +367,13 @@ namespace SOCUtility
             // update RIO drop on EIO  collection for RIO drop number selected to convert
             if (SelectedRioDropNumbersList.Count > 0)
             {
-                CreateQuantumEioDropNodesForRioDioDropNodes(BusCategory.RIO, isRioBusPresent);
+                CreateQuantumEioDropNodesForRioDioDropNodes(BusCategory.RIObus, isRioBusPresent);
             }
 
             // update DIO drop on EIO  collection for DIO drop number selected to convert
             if (SelectedDioDropNumbersList.Count > 0)
             {
-                CreateQuantumEioDropNodesForRioDioDropNodes(BusCategory.DIO, isRioBusPresent);
+                CreateQuantumEioDropNodesForRioDioDropNodes(BusCategory.DIObus, isRioBusPresent);
             }
 
             // Include the X80 drops for the EIO bus
@@ -515,7 +515,7 @@ namespace SOCUtility
         {
             List<XmlNode> dropNodesAllBus;
 
-            if (busCategory == BusCategory.RIO)
+            if (busCategory == BusCategory.RIObus)
             {
                 UnsupportedModuleOnEioMovedFromRio.Clear();
                 RioRackToEioRackMapping.Clear();
@@ -556,14 +556,14 @@ namespace SOCUtility
                     CreateQuantumEioDropNodeSingleRackForRioDioDrop(availableErioDropNumber, selectedDropNode, busCategory);
                 }
 
-                if (busCategory == BusCategory.RIO)
+                if (busCategory == BusCategory.RIObus)
                 {
                     // Dictionary.Add throws on a duplicate RIO drop number, for example when one
                     // drop number is selected twice.
                     RioRackToEioRackMapping.Add(SelectedRioDropNumbersList[counter], availableErioDropNumber.ToString());
                     counter++;
                 }
-                else if (busCategory == BusCategory.DIO)
+                else if (busCategory == BusCategory.DIObus)
                 {
                     // store DIO rack to EIO rack mapping to update in EBC link equipment
                     var equipInfoNode = selectedDropNode?.SelectSingleNode("./equipInfo");
@@ -951,7 +951,7 @@ namespace SOCUtility
                                     continue;
                                 }
                                 // Only this builder separates DIO and RIO messages by category.
-                                if (busCategory == BusCategory.DIO)
+                                if (busCategory == BusCategory.DIObus)
                                 {
                                     var unsupportedMessageOnEioMoveFromDio = ResourceLoader.GetResource("DioToEioDropSelWindowString5") as string;
                                     if (unsupportedMessageOnEioMoveFromDio == null)
@@ -1033,7 +1033,7 @@ namespace SOCUtility
             }
 
             string theNewComment;
-            if (busCategory == BusCategory.DIO)
+            if (busCategory == BusCategory.DIObus)
             {
                 // For "\3.2\..." the split on '.' gives "\3", and with '\' replaced and trimmed
                 // that becomes "3".

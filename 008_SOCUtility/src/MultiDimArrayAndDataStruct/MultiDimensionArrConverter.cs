@@ -52,7 +52,7 @@ namespace SOCUtility.MultiDimArrayAndDataStruct
                 var intVar = multiDimArrStructDfbParameters.VarInformation.OldVariableAddress + ":" + count;
                 // Anything other than PULL is treated as push: the array goes IN and the integer
                 // range comes OUT.
-                if (multiDimArrStructDfbParameters.PullPushType != EnumConstants.PullPush.PULL)
+                if (multiDimArrStructDfbParameters.PullPushType != EnumConstants.PullPush.Pull)
                 {
                     return string.Format("{0}(IN := {1}, OUT => {2});", dfbName, multiDimArrStructDfbParameters.VarInformation.Name, intVar);
                 }

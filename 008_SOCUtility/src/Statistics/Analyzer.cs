@@ -243,21 +243,21 @@ namespace SOCUtility.Statistics
                 AlignmentConstraintStatisticForMultiDimArrayStruct = new AlignmentConstraintStatistic() { AlignmentConstraintReport = new Dictionary<ProgramInfo, StringBuilder>() },
                 MissingFfBsStatistics = new Dictionary<ProgramSectionType, MissingFfBsStatistic>()
                 {
-                    { ProgramSectionType.Mast, new MissingFfBsStatistic() { FfbAnalysisData = new Dictionary<string, int>(), MissingFfBsStatisticReport = new Dictionary<string, StringBuilder>() } },
-                    { ProgramSectionType.Fast, new MissingFfBsStatistic() { FfbAnalysisData = new Dictionary<string, int>(), MissingFfBsStatisticReport = new Dictionary<string, StringBuilder>() } },
-                    { ProgramSectionType.Timer, new MissingFfBsStatistic() { FfbAnalysisData = new Dictionary<string, int>(), MissingFfBsStatisticReport = new Dictionary<string, StringBuilder>() } },
-                    { ProgramSectionType.Event, new MissingFfBsStatistic() { FfbAnalysisData = new Dictionary<string, int>(), MissingFfBsStatisticReport = new Dictionary<string, StringBuilder>() } },
-                    { ProgramSectionType.Aux, new MissingFfBsStatistic() { FfbAnalysisData = new Dictionary<string, int>(), MissingFfBsStatisticReport = new Dictionary<string, StringBuilder>() } },
-                    { ProgramSectionType.DFBSection, new MissingFfBsStatistic() { FfbAnalysisData = new Dictionary<string, int>(), MissingFfBsStatisticReport = new Dictionary<string, StringBuilder>() } },
+                    { ProgramSectionType.StructuredText, new MissingFfBsStatistic() { FfbAnalysisData = new Dictionary<string, int>(), MissingFfBsStatisticReport = new Dictionary<string, StringBuilder>() } },
+                    { ProgramSectionType.LadderDiagram, new MissingFfBsStatistic() { FfbAnalysisData = new Dictionary<string, int>(), MissingFfBsStatisticReport = new Dictionary<string, StringBuilder>() } },
+                    { ProgramSectionType.FunctionBlockDiagram, new MissingFfBsStatistic() { FfbAnalysisData = new Dictionary<string, int>(), MissingFfBsStatisticReport = new Dictionary<string, StringBuilder>() } },
+                    { ProgramSectionType.InstructionList, new MissingFfBsStatistic() { FfbAnalysisData = new Dictionary<string, int>(), MissingFfBsStatisticReport = new Dictionary<string, StringBuilder>() } },
+                    { ProgramSectionType.SequentialFunctionChart, new MissingFfBsStatistic() { FfbAnalysisData = new Dictionary<string, int>(), MissingFfBsStatisticReport = new Dictionary<string, StringBuilder>() } },
+                    { ProgramSectionType.DerivedFunctionBlock, new MissingFfBsStatistic() { FfbAnalysisData = new Dictionary<string, int>(), MissingFfBsStatisticReport = new Dictionary<string, StringBuilder>() } },
                 },
                 SystemBitInformation = new Dictionary<ProgramSectionType, SystembitInformation>()
                 {
-                    { ProgramSectionType.Fast, new SystembitInformation() { SystemBitorWordList = new Dictionary<ProgramInfo, Dictionary<string, int>>() } },
-                    { ProgramSectionType.Aux, new SystembitInformation() { SystemBitorWordList = new Dictionary<ProgramInfo, Dictionary<string, int>>() } },
-                    { ProgramSectionType.Event, new SystembitInformation() { SystemBitorWordList = new Dictionary<ProgramInfo, Dictionary<string, int>>() } },
-                    { ProgramSectionType.Timer, new SystembitInformation() { SystemBitorWordList = new Dictionary<ProgramInfo, Dictionary<string, int>>() } },
-                    { ProgramSectionType.Mast, new SystembitInformation() { SystemBitorWordList = new Dictionary<ProgramInfo, Dictionary<string, int>>() } },
-                    { ProgramSectionType.DFBSection, new SystembitInformation() { SystemBitorWordList = new Dictionary<ProgramInfo, Dictionary<string, int>>() } },
+                    { ProgramSectionType.LadderDiagram, new SystembitInformation() { SystemBitorWordList = new Dictionary<ProgramInfo, Dictionary<string, int>>() } },
+                    { ProgramSectionType.SequentialFunctionChart, new SystembitInformation() { SystemBitorWordList = new Dictionary<ProgramInfo, Dictionary<string, int>>() } },
+                    { ProgramSectionType.InstructionList, new SystembitInformation() { SystemBitorWordList = new Dictionary<ProgramInfo, Dictionary<string, int>>() } },
+                    { ProgramSectionType.FunctionBlockDiagram, new SystembitInformation() { SystemBitorWordList = new Dictionary<ProgramInfo, Dictionary<string, int>>() } },
+                    { ProgramSectionType.StructuredText, new SystembitInformation() { SystemBitorWordList = new Dictionary<ProgramInfo, Dictionary<string, int>>() } },
+                    { ProgramSectionType.DerivedFunctionBlock, new SystembitInformation() { SystemBitorWordList = new Dictionary<ProgramInfo, Dictionary<string, int>>() } },
                 }
             });
         }

@@ -6,7 +6,7 @@ using System.Globalization;
 using System.Linq;
 using System.Security;
 using System.Text;
-using SOCResources;
+using Resources = SOCResources.Resources;
 using UnityDataModelInterfaces;
 using UnityDataModelInterfaces.Constants;
 

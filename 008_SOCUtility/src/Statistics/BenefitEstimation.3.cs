@@ -12,7 +12,7 @@ namespace SOCUtility.Statistics
 
     using SOCInterfaces;
 
-    using SOCResources.Resources;
+    using Resources = SOCResources.Resources;
 
     using SOCUtility.Constants;
     using SOCUtility.UmacPdfGenerator;

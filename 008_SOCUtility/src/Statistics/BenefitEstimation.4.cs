@@ -43,7 +43,7 @@ namespace SOCUtility.Statistics
                     {
                         // This condition is the exact complement of the one in
                         // UpdateMatchAndNotMatchList.
-                        if ( programvalues == ProgramSectionType.EVENT
+                        if ( programvalues == ProgramSectionType.DerivedFunctionBlock
                              || enumValue == Task.DFBSECTION)
                         {
                             string previousProgramName = string.Empty;
@@ -584,7 +584,7 @@ namespace SOCUtility.Statistics
                     foreach (ProgramSectionType programvalues in programValues)
                     {
                         string previousProgramName = string.Empty;
-                        if (programvalues != ProgramSectionType.EVENT
+                        if (programvalues != ProgramSectionType.DerivedFunctionBlock
                             && enumValue != Task.DFBSECTION)
                         {
                             foreach (KeyValuePair<ProgramInfo, Dictionary<string, int>> item in GetReportData(

@@ -743,7 +743,7 @@ namespace SOCUtility.Statistics
                 // A reportData without this Task key, or a statistics dictionary without this
                 // section type, throws KeyNotFoundException. The catch logs it, and the sum
                 // gathered up to that point is then not added to the shared total.
-                ffbAnalysisData = reportData[(Task) indexNum].MissingFfBsStatistics[ProgramSectionType.Master]
+                ffbAnalysisData = reportData[(Task) indexNum].MissingFfBsStatistics[ProgramSectionType.StructuredText]
                     .FfbAnalysisData;
                 // A null or empty map contributes nothing and is not an error.
                 if (ffbAnalysisData != null && ffbAnalysisData.Count != 0)
@@ -759,7 +759,7 @@ namespace SOCUtility.Statistics
                     }
                 }
 
-                ffbAnalysisData = reportData[(Task) indexNum].MissingFfBsStatistics[ProgramSectionType.Fast]
+                ffbAnalysisData = reportData[(Task) indexNum].MissingFfBsStatistics[ProgramSectionType.LadderDiagram]
                     .FfbAnalysisData;
                 if (ffbAnalysisData != null && ffbAnalysisData.Count != 0)
                 {
@@ -772,7 +772,7 @@ namespace SOCUtility.Statistics
                     }
                 }
 
-                ffbAnalysisData = reportData[(Task) indexNum].MissingFfBsStatistics[ProgramSectionType.Aux0]
+                ffbAnalysisData = reportData[(Task) indexNum].MissingFfBsStatistics[ProgramSectionType.FunctionBlockDiagram]
                     .FfbAnalysisData;
                 if (ffbAnalysisData != null && ffbAnalysisData.Count != 0)
                 {
@@ -785,7 +785,7 @@ namespace SOCUtility.Statistics
                     }
                 }
 
-                ffbAnalysisData = reportData[(Task) indexNum].MissingFfBsStatistics[ProgramSectionType.Event]
+                ffbAnalysisData = reportData[(Task) indexNum].MissingFfBsStatistics[ProgramSectionType.InstructionList]
                     .FfbAnalysisData;
                 if (ffbAnalysisData != null && ffbAnalysisData.Count != 0)
                 {
@@ -799,7 +799,7 @@ namespace SOCUtility.Statistics
                 }
 
                 ffbAnalysisData =
-                    reportData[(Task) indexNum].MissingFfBsStatistics[ProgramSectionType.Hotbackup].FfbAnalysisData;
+                    reportData[(Task) indexNum].MissingFfBsStatistics[ProgramSectionType.SequentialFunctionChart].FfbAnalysisData;
                 if (ffbAnalysisData != null && ffbAnalysisData.Count != 0)
                 {
                     foreach (KeyValuePair<string, int> pair in ffbAnalysisData)

@@ -5,7 +5,7 @@ namespace SOCUtility.Statistics
     using System.Globalization;
     using System.IO;
     using System.Linq;
-    using SOCResources;
+    using Resources = SOCResources.Resources;
     using UnityDataModelInterfaces;
 
     /// <summary>
@@ -250,10 +250,10 @@ namespace SOCUtility.Statistics
                                             GetStringAlignmentConstraintForStruct(reportData, (int)Task.AUX2, "AUX2 - WRITE", "StructWrite") +
                                             GetStringAlignmentConstraintForStruct(reportData, (int)Task.AUX3, "AUX3 - READ", "StructRead") +
                                             GetStringAlignmentConstraintForStruct(reportData, (int)Task.AUX3, "AUX3 - WRITE", "StructWrite") +
-                                            GetStringAlignmentConstraintForStruct(reportData, (int)Task.TIME, "TIME EVENT - READ", "StructRead") +
-                                            GetStringAlignmentConstraintForStruct(reportData, (int)Task.TIME, "TIME EVENT - WRITE", "StructWrite") +
-                                            GetStringAlignmentConstraintForStruct(reportData, (int)Task.IO, "IO EVENT - READ", "StructRead") +
-                                            GetStringAlignmentConstraintForStruct(reportData, (int)Task.IO, "IO EVENT - WRITE", "StructWrite");
+                                            GetStringAlignmentConstraintForStruct(reportData, (int)Task.Timer, "TIME EVENT - READ", "StructRead") +
+                                            GetStringAlignmentConstraintForStruct(reportData, (int)Task.Timer, "TIME EVENT - WRITE", "StructWrite") +
+                                            GetStringAlignmentConstraintForStruct(reportData, (int)Task.Evt, "IO EVENT - READ", "StructRead") +
+                                            GetStringAlignmentConstraintForStruct(reportData, (int)Task.Evt, "IO EVENT - WRITE", "StructWrite");
             // The heading is emitted only when at least one task row has a non-zero count.
             if (alignmentConstraintString != string.Empty)
             {
@@ -323,13 +323,13 @@ namespace SOCUtility.Statistics
                                                 "TimeSingleRead", "TodSingleRead", "DtSingleRead") +
                                             GetStringAlignmentConstraint(reportData, (int)Task.AUX3, "AUX3 - WRITE", "DintSingleWrite", "UdintSingleWrite", "DwordSingleWrite", "RealSingleWrite", "DateSingleWrite",
                                                 "TimeSingleWrite", "TodSingleWrite", "DtSingleWrite") +
-                                            GetStringAlignmentConstraint(reportData, (int)Task.TIME, "TIME EVENT - READ", "DintSingleRead", "UdintSingleRead", "DwordSingleRead", "RealSingleRead", "DateSingleRead",
+                                            GetStringAlignmentConstraint(reportData, (int)Task.Timer, "TIME EVENT - READ", "DintSingleRead", "UdintSingleRead", "DwordSingleRead", "RealSingleRead", "DateSingleRead",
                                                 "TimeSingleRead", "TodSingleRead", "DtSingleRead") +
-                                            GetStringAlignmentConstraint(reportData, (int)Task.TIME, "TIME EVENT - WRITE", "DintSingleWrite", "UdintSingleWrite", "DwordSingleWrite", "RealSingleWrite", "DateSingleWrite",
+                                            GetStringAlignmentConstraint(reportData, (int)Task.Timer, "TIME EVENT - WRITE", "DintSingleWrite", "UdintSingleWrite", "DwordSingleWrite", "RealSingleWrite", "DateSingleWrite",
                                                 "TimeSingleWrite", "TodSingleWrite", "DtSingleWrite") +
-                                            GetStringAlignmentConstraint(reportData, (int)Task.IO, "IO EVENT - READ", "DintSingleRead", "UdintSingleRead", "DwordSingleRead", "RealSingleRead", "DateSingleRead",
+                                            GetStringAlignmentConstraint(reportData, (int)Task.Evt, "IO EVENT - READ", "DintSingleRead", "UdintSingleRead", "DwordSingleRead", "RealSingleRead", "DateSingleRead",
                                                 "TimeSingleRead", "TodSingleRead", "DtSingleRead") +
-                                            GetStringAlignmentConstraint(reportData, (int)Task.IO, "IO EVENT - WRITE", "DintSingleWrite", "UdintSingleWrite", "DwordSingleWrite", "RealSingleWrite", "DateSingleWrite",
+                                            GetStringAlignmentConstraint(reportData, (int)Task.Evt, "IO EVENT - WRITE", "DintSingleWrite", "UdintSingleWrite", "DwordSingleWrite", "RealSingleWrite", "DateSingleWrite",
                                                 "TimeSingleWrite", "TodSingleWrite", "DtSingleWrite");
             // The heading is emitted only if some task row has a non-zero total.
             if (alignmentConstraintString != string.Empty)
@@ -438,10 +438,10 @@ namespace SOCUtility.Statistics
                     "DintArrayRead", "UdintArrayRead", "DwordArrayRead", "RealArrayRead", "DateArrayRead", "TimeArrayRead", "TodArrayRead", "DtArrayRead") + GetStringAlignmentConstraint(reportData, (int)Task.AUX2, "AUX2 - WRITE",
                     "DintArrayWrite", "UdintArrayWrite", "DwordArrayWrite", "RealArrayWrite", "DateArrayWrite", "TimeArrayWrite", "TodArrayWrite", "DtArrayWrite") + GetStringAlignmentConstraint(reportData, (int)Task.AUX3, "AUX3 - READ",
                     "DintArrayRead", "UdintArrayRead", "DwordArrayRead", "RealArrayRead", "DateArrayRead", "TimeArrayRead", "TodArrayRead", "DtArrayRead") + GetStringAlignmentConstraint(reportData, (int)Task.AUX3, "AUX3 - WRITE",
-                    "DintArrayWrite", "UdintArrayWrite", "DwordArrayWrite", "RealArrayWrite", "DateArrayWrite", "TimeArrayWrite", "TodArrayWrite", "DtArrayWrite") + GetStringAlignmentConstraint(reportData, (int)Task.TIME, "TIME EVENT - READ",
-                    "DintArrayRead", "UdintArrayRead", "DwordArrayRead", "RealArrayRead", "DateArrayRead", "TimeArrayRead", "TodArrayRead", "DtArrayRead") + GetStringAlignmentConstraint(reportData, (int)Task.TIME, "TIME EVENT - WRITE",
-                    "DintArrayWrite", "UdintArrayWrite", "DwordArrayWrite", "RealArrayWrite", "DateArrayWrite", "TimeArrayWrite", "TodArrayWrite", "DtArrayWrite") + GetStringAlignmentConstraint(reportData, (int)Task.IO, "IO EVENT - READ",
-                    "DintArrayRead", "UdintArrayRead", "DwordArrayRead", "RealArrayRead", "DateArrayRead", "TimeArrayRead", "TodArrayRead", "DtArrayRead") + GetStringAlignmentConstraint(reportData, (int)Task.IO, "IO EVENT - WRITE",
+                    "DintArrayWrite", "UdintArrayWrite", "DwordArrayWrite", "RealArrayWrite", "DateArrayWrite", "TimeArrayWrite", "TodArrayWrite", "DtArrayWrite") + GetStringAlignmentConstraint(reportData, (int)Task.Timer, "TIME EVENT - READ",
+                    "DintArrayRead", "UdintArrayRead", "DwordArrayRead", "RealArrayRead", "DateArrayRead", "TimeArrayRead", "TodArrayRead", "DtArrayRead") + GetStringAlignmentConstraint(reportData, (int)Task.Timer, "TIME EVENT - WRITE",
+                    "DintArrayWrite", "UdintArrayWrite", "DwordArrayWrite", "RealArrayWrite", "DateArrayWrite", "TimeArrayWrite", "TodArrayWrite", "DtArrayWrite") + GetStringAlignmentConstraint(reportData, (int)Task.Evt, "IO EVENT - READ",
+                    "DintArrayRead", "UdintArrayRead", "DwordArrayRead", "RealArrayRead", "DateArrayRead", "TimeArrayRead", "TodArrayRead", "DtArrayRead") + GetStringAlignmentConstraint(reportData, (int)Task.Evt, "IO EVENT - WRITE",
                     "DintArrayWrite", "UdintArrayWrite", "DwordArrayWrite", "RealArrayWrite", "DateArrayWrite", "TimeArrayWrite", "TodArrayWrite", "DtArrayWrite");
             // The heading is emitted only when at least one task row has a non-zero total.
             if (alignmentConstraintString != string.Empty)

@@ -8,8 +8,6 @@ using System.Windows;
 using System.Xml;
 using System.Xml.XPath;
 using SOCUtility.Common;
-using iTextSharp.text;
-using iTextSharp.text.pdf;
 using SOCUtility.Constants;
 using UnityDataModelInterfaces;
 using UnityDataModelInterfaces.Constants;
@@ -99,13 +97,13 @@ namespace SOCUtility.Statistics
 
             // The Event and IoEvent entries must exist in reportData because
             // FindDfBsInTimerOrIOTasks indexes it directly.
-            if (FindDfBsInTimerOrIOTasks(reportData, (int)Task.Event)) //This is check if Time task contains BS,FF
+            if (FindDfBsInTimerOrIOTasks(reportData, (int)Task.Timer)) //This is check if Time task contains BS,FF
             {
                 information2 = "<tr><th>" + SOCResources.Resources.ResourceLoader.GetResource("Information2") +
                                "</th></tr>";
             }
 
-            if (FindDfBsInTimerOrIOTasks(reportData, (int)Task.IoEvent))  //This is check if IO task contains BS,FF
+            if (FindDfBsInTimerOrIOTasks(reportData, (int)Task.Evt))  //This is check if IO task contains BS,FF
             {
                 information3 = "<tr><th>" + SOCResources.Resources.ResourceLoader.GetResource("Information3") +
                                "</th></tr>";
@@ -296,11 +294,11 @@ namespace SOCUtility.Statistics
             var infoPresent = 0;
 
             //Code to get statistics count for Section Dri,Dro,Di,Do & Data and Update
-            infoPresent = infoPresent + reportData[(Task)taskValue].MissingFfBsStatistics[ProgramSectionType.Dri].MissingFfBsStatisticReport.Count
-                              + reportData[(Task)taskValue].MissingFfBsStatistics[ProgramSectionType.Dro].MissingFfBsStatisticReport.Count
-                              + reportData[(Task)taskValue].MissingFfBsStatistics[ProgramSectionType.Di].MissingFfBsStatisticReport.Count
-                              + reportData[(Task)taskValue].MissingFfBsStatistics[ProgramSectionType.Do].MissingFfBsStatisticReport.Count
-                              + reportData[(Task)taskValue].MissingFfBsStatistics[ProgramSectionType.Data].MissingFfBsStatisticReport.Count;
+            infoPresent = infoPresent + reportData[(Task)taskValue].MissingFfBsStatistics[ProgramSectionType.StructuredText].MissingFfBsStatisticReport.Count
+                              + reportData[(Task)taskValue].MissingFfBsStatistics[ProgramSectionType.LadderDiagram].MissingFfBsStatisticReport.Count
+                              + reportData[(Task)taskValue].MissingFfBsStatistics[ProgramSectionType.FunctionBlockDiagram].MissingFfBsStatisticReport.Count
+                              + reportData[(Task)taskValue].MissingFfBsStatistics[ProgramSectionType.InstructionList].MissingFfBsStatisticReport.Count
+                              + reportData[(Task)taskValue].MissingFfBsStatistics[ProgramSectionType.SequentialFunctionChart].MissingFfBsStatisticReport.Count;
 
             // Any recorded entry in any of the five sections is enough to raise the information
             // line.
@@ -350,14 +348,14 @@ namespace SOCUtility.Statistics
             // The header and table are appended only when the eight tasks together give some rows,
             // so an empty deviations section is never written. Each fragment is computed again
             // below.
-            if (!string.IsNullOrEmpty(GetMissingFfBsDataForConversionReport(reportData, "MAST", (int)Task.Mast, "AdditionalDeviations") +
-                                      GetMissingFfBsDataForConversionReport(reportData, "FAST", (int)Task.Fast, "AdditionalDeviations") +
-                                      GetMissingFfBsDataForConversionReport(reportData, "AUX0", (int)Task.Aux0, "AdditionalDeviations") +
-                                      GetMissingFfBsDataForConversionReport(reportData, "AUX1", (int)Task.Aux1, "AdditionalDeviations") +
-                                      GetMissingFfBsDataForConversionReport(reportData, "AUX2", (int)Task.Aux2, "AdditionalDeviations") +
-                                      GetMissingFfBsDataForConversionReport(reportData, "AUX3", (int)Task.Aux3, "AdditionalDeviations") +
-                                      GetMissingFfBsDataForConversionReport(reportData, "TIME EVENT", (int)Task.Event, "AdditionalDeviations") +
-                                      GetMissingFfBsDataForConversionReport(reportData, "IO EVENT", (int)Task.IoEvent, "AdditionalDeviations")))
+            if (!string.IsNullOrEmpty(GetMissingFfBsDataForConversionReport(reportData, "MAST", (int)Task.MAST, "AdditionalDeviations") +
+                                      GetMissingFfBsDataForConversionReport(reportData, "FAST", (int)Task.FAST, "AdditionalDeviations") +
+                                      GetMissingFfBsDataForConversionReport(reportData, "AUX0", (int)Task.AUX0, "AdditionalDeviations") +
+                                      GetMissingFfBsDataForConversionReport(reportData, "AUX1", (int)Task.AUX1, "AdditionalDeviations") +
+                                      GetMissingFfBsDataForConversionReport(reportData, "AUX2", (int)Task.AUX2, "AdditionalDeviations") +
+                                      GetMissingFfBsDataForConversionReport(reportData, "AUX3", (int)Task.AUX3, "AdditionalDeviations") +
+                                      GetMissingFfBsDataForConversionReport(reportData, "TIME EVENT", (int)Task.Timer, "AdditionalDeviations") +
+                                      GetMissingFfBsDataForConversionReport(reportData, "IO EVENT", (int)Task.Evt, "AdditionalDeviations")))
             {
                 ConversionReportString.Append("<br /><br /><table style=\"width:100%\"> <tr><th style=\"background-color:#FFFACD\">" +
                                               SOCResources.Resources.ResourceLoader.GetResource("AdditionalDeviations") +
@@ -370,14 +368,14 @@ namespace SOCUtility.Statistics
                                               "</th><th style=\"background-color:#B2FFFF\">" +
                                               SOCResources.Resources.ResourceLoader.GetResource("Observation") +
                                               "</th></tr>"
-                                             + GetMissingFfBsDataForConversionReport(reportData, "MAST", (int)Task.Mast, "AdditionalDeviations")
-                                             + GetMissingFfBsDataForConversionReport(reportData, "FAST", (int)Task.Fast, "AdditionalDeviations")
-                                             + GetMissingFfBsDataForConversionReport(reportData, "AUX0", (int)Task.Aux0, "AdditionalDeviations")
-                                             + GetMissingFfBsDataForConversionReport(reportData, "AUX1", (int)Task.Aux1, "AdditionalDeviations")
-                                             + GetMissingFfBsDataForConversionReport(reportData, "AUX2", (int)Task.Aux2, "AdditionalDeviations")
-                                             + GetMissingFfBsDataForConversionReport(reportData, "AUX3", (int)Task.Aux3, "AdditionalDeviations")
-                                             + GetMissingFfBsDataForConversionReport(reportData, "TIME EVENT", (int)Task.Event, "AdditionalDeviations")
-                                             + GetMissingFfBsDataForConversionReport(reportData, "IO EVENT", (int)Task.IoEvent, "AdditionalDeviations")
+                                             + GetMissingFfBsDataForConversionReport(reportData, "MAST", (int)Task.MAST, "AdditionalDeviations")
+                                             + GetMissingFfBsDataForConversionReport(reportData, "FAST", (int)Task.FAST, "AdditionalDeviations")
+                                             + GetMissingFfBsDataForConversionReport(reportData, "AUX0", (int)Task.AUX0, "AdditionalDeviations")
+                                             + GetMissingFfBsDataForConversionReport(reportData, "AUX1", (int)Task.AUX1, "AdditionalDeviations")
+                                             + GetMissingFfBsDataForConversionReport(reportData, "AUX2", (int)Task.AUX2, "AdditionalDeviations")
+                                             + GetMissingFfBsDataForConversionReport(reportData, "AUX3", (int)Task.AUX3, "AdditionalDeviations")
+                                             + GetMissingFfBsDataForConversionReport(reportData, "TIME EVENT", (int)Task.Timer, "AdditionalDeviations")
+                                             + GetMissingFfBsDataForConversionReport(reportData, "IO EVENT", (int)Task.Evt, "AdditionalDeviations")
                                              + "</table>");
             }
         }
@@ -548,14 +546,14 @@ namespace SOCUtility.Statistics
                 // The eight task fragments are built once to decide whether the section exists and
                 // again to fill it, so each task is scanned twice. The section is written only
                 // when at least one task gives a non-empty fragment.
-                if (!string.IsNullOrEmpty(GetAlignmentConstraintDataForConversionReport(reportData, "MAST", (int)Task.Mast) +
-                                          GetAlignmentConstraintDataForConversionReport(reportData, "FAST", (int)Task.Fast) +
-                                          GetAlignmentConstraintDataForConversionReport(reportData, "AUX0", (int)Task.Aux0) +
-                                          GetAlignmentConstraintDataForConversionReport(reportData, "AUX1", (int)Task.Aux1) +
-                                          GetAlignmentConstraintDataForConversionReport(reportData, "AUX2", (int)Task.Aux2) +
-                                          GetAlignmentConstraintDataForConversionReport(reportData, "AUX3", (int)Task.Aux3) +
-                                          GetAlignmentConstraintDataForConversionReport(reportData, "TIME EVENT", (int)Task.Event) +
-                                          GetAlignmentConstraintDataForConversionReport(reportData, "IO EVENT", (int)Task.IoEvent)))
+                if (!string.IsNullOrEmpty(GetAlignmentConstraintDataForConversionReport(reportData, "MAST", (int)Task.MAST) +
+                                          GetAlignmentConstraintDataForConversionReport(reportData, "FAST", (int)Task.FAST) +
+                                          GetAlignmentConstraintDataForConversionReport(reportData, "AUX0", (int)Task.AUX0) +
+                                          GetAlignmentConstraintDataForConversionReport(reportData, "AUX1", (int)Task.AUX1) +
+                                          GetAlignmentConstraintDataForConversionReport(reportData, "AUX2", (int)Task.AUX2) +
+                                          GetAlignmentConstraintDataForConversionReport(reportData, "AUX3", (int)Task.AUX3) +
+                                          GetAlignmentConstraintDataForConversionReport(reportData, "TIME EVENT", (int)Task.Timer) +
+                                          GetAlignmentConstraintDataForConversionReport(reportData, "IO EVENT", (int)Task.Evt)))
                 {
                     // The task order here must match the order in the emptiness test above, so the
                     // table shows the same rows that caused it to be written.
@@ -571,14 +569,14 @@ namespace SOCUtility.Statistics
                                                   SOCResources.Resources.ResourceLoader.GetResource("Language") +
                                                   "</th><th style=\"background-color:#B2FFFF\">" +
                                                   SOCResources.Resources.ResourceLoader.GetResource("Observation") + "</th></tr>"
-                                                 + GetAlignmentConstraintDataForConversionReport(reportData, "MAST", (int)Task.Mast)
-                                                 + GetAlignmentConstraintDataForConversionReport(reportData, "FAST", (int)Task.Fast)
-                                                 + GetAlignmentConstraintDataForConversionReport(reportData, "AUX0", (int)Task.Aux0)
-                                                 + GetAlignmentConstraintDataForConversionReport(reportData, "AUX1", (int)Task.Aux1)
-                                                 + GetAlignmentConstraintDataForConversionReport(reportData, "AUX2", (int)Task.Aux2)
-                                                 + GetAlignmentConstraintDataForConversionReport(reportData, "AUX3", (int)Task.Aux3)
-                                                 + GetAlignmentConstraintDataForConversionReport(reportData, "TIME EVENT", (int)Task.Event)
-                                                 + GetAlignmentConstraintDataForConversionReport(reportData, "IO EVENT", (int)Task.IoEvent) + "</table>");
+                                                 + GetAlignmentConstraintDataForConversionReport(reportData, "MAST", (int)Task.MAST)
+                                                 + GetAlignmentConstraintDataForConversionReport(reportData, "FAST", (int)Task.FAST)
+                                                 + GetAlignmentConstraintDataForConversionReport(reportData, "AUX0", (int)Task.AUX0)
+                                                 + GetAlignmentConstraintDataForConversionReport(reportData, "AUX1", (int)Task.AUX1)
+                                                 + GetAlignmentConstraintDataForConversionReport(reportData, "AUX2", (int)Task.AUX2)
+                                                 + GetAlignmentConstraintDataForConversionReport(reportData, "AUX3", (int)Task.AUX3)
+                                                 + GetAlignmentConstraintDataForConversionReport(reportData, "TIME EVENT", (int)Task.Timer)
+                                                 + GetAlignmentConstraintDataForConversionReport(reportData, "IO EVENT", (int)Task.Evt) + "</table>");
                 }
             }
             catch (Exception ex)

@@ -176,8 +176,8 @@ namespace SOCUtility.Statistics
 
                     // Addresses the handler does not know for this project family are skipped and
                     // appear in neither count.
-                    if (systemBitHandler.GetMatchStatus(clonedAddress, projectFamily) ==
-                        MatchStatus.NoMatchFound)
+                    if (systemBitHandler.GetMatchStatus(clonedAddress, projectFamily).Equals(
+                        MatchStatus.NotSupported))
                         continue;
 
                     // Each list keeps every address only once, so the sheet gets the number of

@@ -77,7 +77,7 @@ namespace SOCUtility.Statistics
         {
             // Anything other than PULL counts as a write. A data type outside the eight keys set
             // in Initialize makes the indexer throw KeyNotFoundException.
-            if (operation == EnumConstants.PullPush.PULL)
+            if (operation == EnumConstants.PullPush.Pull)
                 MultiDimArrVarTypeReadOcuurances[dataType]++;
             else
                 MultiDimArrVarTypeWriteOcuurances[dataType]++;
@@ -98,7 +98,7 @@ namespace SOCUtility.Statistics
         {
             // Anything other than PULL counts as a write. Counters wrap past uint.MaxValue unless
             // checked arithmetic is on.
-            if (operation == EnumConstants.PullPush.PULL) StructReadCount++;
+            if (operation == EnumConstants.PullPush.Pull) StructReadCount++;
             else StrctWriteCount++;
         }
     }

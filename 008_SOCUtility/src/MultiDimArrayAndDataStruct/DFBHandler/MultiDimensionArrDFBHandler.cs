@@ -29,12 +29,12 @@ namespace SOCUtility.MultiDimArrayAndDataStruct.DFBHandler
                     {
                         // Entries owned by arrays or array-structures are never reused here, even
                         // when the shape matches.
-                        if (dfb.ParentDataType.Equals(ParentDataType.ARRAYSTRUCT))
+                        if (dfb.ParentDataType.Equals(ParentDataType.IsNestedDataStruct))
                         {
                             continue;
                         }
 
-                        if (dfb.ParentDataType.Equals(ParentDataType.ARRAY))
+                        if (dfb.ParentDataType.Equals(ParentDataType.IsExplicitArray))
                         {
                             continue;
                         }
@@ -93,7 +93,7 @@ namespace SOCUtility.MultiDimArrayAndDataStruct.DFBHandler
             try
             {
                 var ffbSourceTemplateFileName = "MultiDimensionArr_PushFFBSource.xml";
-                if (pushPullType == EnumConstants.PullPush.PULL)
+                if (pushPullType == EnumConstants.PullPush.Pull)
                 {
                     ffbSourceTemplateFileName = "MultiDimensionArr_PullFFBSource.xml";
                 }
@@ -108,7 +108,7 @@ namespace SOCUtility.MultiDimArrayAndDataStruct.DFBHandler
                 string dfbStementName;
                 string intToArrDataTypeInDfbName;
                 string arrToIntDataTypeInDfbName;
-                if (pushPullType == EnumConstants.PullPush.PULL)
+                if (pushPullType == EnumConstants.PullPush.Pull)
                 {
                     dfbStementName = "ARR_TO_" + dfbInstanceName;
                     // The prefix keeps pull and push instances of the same shape distinct.
