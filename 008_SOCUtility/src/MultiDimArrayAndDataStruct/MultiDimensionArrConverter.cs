@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using SOCUtility.Constants;
-using SOCUtility.Constants.CommentDescription;
 using SOCUtility.Interfaces;
 using SOCUtility.MultiDimArrayAndDataStruct.DFBHandler;
 
@@ -53,7 +52,7 @@ namespace SOCUtility.MultiDimArrayAndDataStruct
                 var intVar = multiDimArrStructDfbParameters.VarInformation.OldVariableAddress + ":" + count;
                 // Anything other than PULL is treated as push: the array goes IN and the integer
                 // range comes OUT.
-                if (multiDimArrStructDfbParameters.PullPushType != EnumConstants.PullPush.PULL)
+                if (multiDimArrStructDfbParameters.PullPushType != EnumConstants.PullPush.Pull)
                 {
                     return string.Format("{0}(IN := {1}, OUT => {2});", dfbName, multiDimArrStructDfbParameters.VarInformation.Name, intVar);
                 }

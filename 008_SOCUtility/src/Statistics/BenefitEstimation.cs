@@ -8,8 +8,6 @@ using OfficeOpenXml;
 using OfficeOpenXml.Style;
 using SOCInterfaces;
 using SOCUtility.Constants;
-using SOCUtility.DataModel.Helper;
-using SOCUtility.Statistics.VariableUsageAnalysis.Source;
 using SOCUtility.SystembitsHandling;
 using UnityDataModelInterfaces;
 
@@ -28,7 +26,6 @@ namespace SOCUtility.Statistics
 
         private static ExcelWorksheet _missingFfbDataWorksheet;
 
-        private static int _totalAdditionalDeviationsData;
 
         private static string _plcName;
 
@@ -179,8 +176,8 @@ namespace SOCUtility.Statistics
 
                     // Addresses the handler does not know for this project family are skipped and
                     // appear in neither count.
-                    if (systemBitHandler.GetMatchStatus(clonedAddress, projectFamily) ==
-                        MatchStatus.NoMatchFound)
+                    if (systemBitHandler.GetMatchStatus(clonedAddress, projectFamily).Equals(
+                        MatchStatus.NotSupported))
                         continue;
 
                     // Each list keeps every address only once, so the sheet gets the number of
