@@ -1,11 +1,10 @@
 using GalaSoft.MvvmLight.Ioc;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using SOCUserInterface.ViewModel.Common;
 using SOCUserInterface.ViewModel.Premium;
 using SOCUserInterface.ViewModel.Quantum;
 using SOCUtility;
 using System;
-using Microsoft.Extensions.DependencyInjection;
 
 namespace SOCUserInterface.ViewModel
 {

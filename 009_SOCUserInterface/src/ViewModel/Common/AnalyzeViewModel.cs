@@ -1,6 +1,5 @@
 using GalaSoft.MvvmLight.Messaging;
 using SOCResources.Resources;
-using SOCUserInterface.Properties;
 using SOCUserInterface.View.UserControl.Common;
 using SOCUserInterface.Utilities;
 using System;

@@ -1,7 +1,5 @@
 using SOCResources;
-using SOCUserInterface.Model;
 using SOCUserInterface.Utilities;
-using SOCUserInterface.View.Common;
 using SOCUserInterface.View.UserControl.Common;
 using SOCUserInterface.ViewModel.Premium;
 using SOCUserInterface.ViewModel.Quantum;
@@ -16,7 +14,7 @@ using System.Windows.Media;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
-using SOCUtility.Interface;
+using SOCUtility.Interfaces;
 
 namespace SOCUserInterface.ViewModel.Common
 {

@@ -2,8 +2,6 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;
 using SOCResources;
 using System.Windows;
-using Microsoft.Extensions.DependencyInjection;
-using SOCInterfaces.Services;
 
 namespace SOCUserInterface.ViewModel.Common
 {

@@ -4,7 +4,6 @@ using System.Windows;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;
 using SOCResources;
-using SOCUserInterface.Model;
 using SOCUserInterface.Utilities;
 using SOCUtility.Common;
 

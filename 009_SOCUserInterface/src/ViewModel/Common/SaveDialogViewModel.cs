@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Windows;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;
-using SOCUserInterface.Model;
 using SOCResources;
 
 namespace SOCUserInterface.ViewModel.Common

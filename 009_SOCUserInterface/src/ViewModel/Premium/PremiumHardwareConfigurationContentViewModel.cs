@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Media;
 using GalaSoft.MvvmLight.Messaging;
 using SOCInterfaces;
-using SOCUserInterface.Model;
 using SOCUserInterface.ViewModel.Common;
 using SOCUtility.Common;
 using SOCConverterCore;

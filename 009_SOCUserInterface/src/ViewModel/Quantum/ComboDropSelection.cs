@@ -9,7 +9,7 @@ using System.Windows.Media;
 using SOCConverterCore;
 
 using SOCInterfaces;
-using SOCInterfaces.SharedConstants;
+using static SOCInterfaces.SharedConstants;
 
 using SOCUserInterface.View.UserControl.Quantum;
 

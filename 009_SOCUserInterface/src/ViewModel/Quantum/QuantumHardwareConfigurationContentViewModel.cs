@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Media;
-using SOCInterfaces.SharedConstants;
+using static SOCInterfaces.SharedConstants;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;
 using SOCConverterCore;

@@ -1,15 +1,8 @@
 using System.ComponentModel;
 using System.Windows;
-using SOCConverterCore.Common;
-using SOCConverterCore.Entity.CARXML;
-using SOCConverterCore.MigrationState;
 using SOCResources.Resources;
-using SOCUserInterface.Common;
-using SOCUserInterface.ConverterPages;
 using SOCUserInterface.ViewModel.Common;
-using SOCUserInterface.ViewModel.DeviceMemory;
 using SOCUtility.Common;
-using SOCConverterCore.Entity.GlassKoopa;
 using GalaSoft.MvvmLight.Messaging;
 using System.Windows.Controls;
 

@@ -1,8 +1,5 @@
 using System.Windows;
-using SOCConverterCore.GlobalSetting;
-using SOCConverterCore.MigrationState;
 using SOCResources.Resources;
-using SOCUserInterface.Common;
 using SOCUserInterface.ViewModel.Common;
 
 namespace SOCUserInterface.ViewModel.Quantum
