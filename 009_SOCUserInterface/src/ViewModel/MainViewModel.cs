@@ -164,27 +164,27 @@ namespace SOCUserInterface.ViewModel
         {
             // These indexes must match the order in InitializeLanguageList and the cases in
             // GetSelectedLanguage. A language not listed here leaves the index at 0.
-            if (CurrentLanguage.currentLanguage == SupportedLanguage.France_Fr)
+            if (CurrentLanguage.currentLanguage == SupportedLanguage.French)
             {
                 LangComboSelectedIndex = 1;
             }
-            if (CurrentLanguage.currentLanguage == SupportedLanguage.US_En)
+            if (CurrentLanguage.currentLanguage == SupportedLanguage.English)
             {
                 LangComboSelectedIndex = 0;
             }
-            if (CurrentLanguage.currentLanguage == SupportedLanguage.Deutschland_De)
+            if (CurrentLanguage.currentLanguage == SupportedLanguage.German)
             {
                 LangComboSelectedIndex = 2;
             }
-            if(CurrentLanguage.currentLanguage == SupportedLanguage.Espana_Es)
+            if(CurrentLanguage.currentLanguage == SupportedLanguage.Spanish)
             {
                 LangComboSelectedIndex = 3;
             }
-            if (CurrentLanguage.currentLanguage == SupportedLanguage.Italy_It)
+            if (CurrentLanguage.currentLanguage == SupportedLanguage.Italian)
             {
                 LangComboSelectedIndex = 4;
             }
-            if (CurrentLanguage.currentLanguage == SupportedLanguage.China_Cn)
+            if (CurrentLanguage.currentLanguage == SupportedLanguage.Chinese)
             {
                 LangComboSelectedIndex = 5;
             }
@@ -276,25 +276,25 @@ namespace SOCUserInterface.ViewModel
             switch((int)indexvalue)
             {
                 case 0:
-                    currLang = SupportedLanguage.US_En;
+                    currLang = SupportedLanguage.English;
                     break;
                 case 1:
-                    currLang = SupportedLanguage.France_Fr;
+                    currLang = SupportedLanguage.French;
                     break;
                 case 2:
-                    currLang = SupportedLanguage.Deutschland_De;
+                    currLang = SupportedLanguage.German;
                     break;
                 case 3:
-                    currLang = SupportedLanguage.Espana_Es;
+                    currLang = SupportedLanguage.Spanish;
                     break;
                 case 4:
-                    currLang = SupportedLanguage.Italy_It;
+                    currLang = SupportedLanguage.Italian;
                     break;
                 case 5:
-                    currLang = SupportedLanguage.China_Cn;
+                    currLang = SupportedLanguage.Chinese;
                     break;
                 default:
-                    currLang = SupportedLanguage.US_En;
+                    currLang = SupportedLanguage.English;
                     break;
             }
             return currLang;

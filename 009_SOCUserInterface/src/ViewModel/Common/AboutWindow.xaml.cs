@@ -6,6 +6,7 @@ using System.Windows.Input;
 using System.Windows.Resources;
 using System.Windows.Shapes;
 using Microsoft.Win32;
+using SOCUserInterface.Converters;
 using SOCUserInterface.Utilities;
 using SOCUtility;
 using System.Security;

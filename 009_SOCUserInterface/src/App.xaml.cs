@@ -1,0 +1,123 @@
+using System;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Windows;
+using SOCResources.Resources;
+using SOCUserInterface.License;
+using SOCUserInterface.Services;
+using SOCUserInterface.Services.Contracts;
+using SOCUserInterface.Utilities;
+using SOCUserInterface.View;
+using SOCUserInterface.ViewModel;
+using SOCUtility;
+using SOCUtility.Constants;
+using VelriVia;
+
+namespace SOCUserInterface
+{
+    /// <summary>
+    /// The converter program: merges the language texts, creates the view model locator, selects
+    /// the licensing environment, checks the licence and shows the main window. The application
+    /// ends through MainWindow, which calls Shutdown itself.
+    /// </summary>
+    public partial class App : Application
+    {
+        protected override void OnStartup(StartupEventArgs e)
+        {
+            base.OnStartup(e);
+
+            // The texts come first: every dialog view model reads "Ok" and "Cancel" when it is built.
+            Resources.MergedDictionaries.Add(ResourceLoader.Dictionary);
+            ViewModelLocator locator = new ViewModelLocator();
+            Resources["Locator"] = locator;
+
+            if (!ConstantData.SetEnvironmentFromConfig())
+            {
+                SelectLicenseServer();
+            }
+
+            CheckLicense();
+            if (CurrentLanguage.IsInValidLicense)
+            {
+                LicenseSelection licenseSelection = new LicenseSelection();
+                licenseSelection.ShowDialog();
+                if (licenseSelection.IsOkSelected)
+                {
+                    new UpgradeProduct().ShowDialog();
+                    CheckLicense();
+                }
+            }
+
+            MainViewModel mainViewModel = locator.Main;
+            MainWindow mainWindow = new MainWindow();
+            mainWindow.DataContext = mainViewModel;
+            MainWindow = mainWindow;
+            mainWindow.Show();
+        }
+
+        /// <summary>
+        /// Lets the user choose the licence server when the configuration names none.
+        /// </summary>
+        private static void SelectLicenseServer()
+        {
+            LicenseServerWindow serverWindow = new LicenseServerWindow();
+            if (serverWindow.ShowDialog() == true)
+            {
+                switch (serverWindow.SelectedServer)
+                {
+                    case "PROD":
+                        ConstantData._currentEnvironment = AppEnvironment.PROD;
+                        break;
+                    case "PRE PROD":
+                        ConstantData._currentEnvironment = AppEnvironment.PRE_PROD;
+                        break;
+                    case "DEV":
+                        ConstantData._currentEnvironment = AppEnvironment.DEV;
+                        break;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Standard edition when trusted storage holds the converter's feature and it can be
+        /// acquired; otherwise the Lite edition with the invalid-licence flag set.
+        /// </summary>
+        private static void CheckLicense()
+        {
+            ILicenseService licenseService = new LicenseService();
+            try
+            {
+                bool isInitialized = licenseService.InitializeLicensing(ConstantData.GetIdentityData(), ConstantData.GetLicensePath(), ConstantData.GetHostId(), string.Empty).GetAwaiter().GetResult();
+                IFeature feature = isInitialized && !licenseService.ClockWindBackDetection() ? licenseService.TSContent() : null;
+                if (feature != null && licenseService.AcquireAndReturnLicense(ConstantData.GetFeatureName(), Assembly.GetExecutingAssembly().GetName().Version.ToString(2)).IsSuccess)
+                {
+                    Match activationId = Regex.Match(feature.VendorString ?? string.Empty, @"ACT-ID=([A-Z0-9\-]+)");
+                    CurrentLanguage.SetGSEActivationId(activationId.Success ? activationId.Groups[1].Value : string.Empty);
+                    CurrentLanguage.GSEExpirartionDate = feature.Expiration.HasValue ? feature.Expiration.Value.ToShortDateString() : string.Empty;
+                    CurrentLanguage.RemainingDays = licenseService.GetRemainingDays() ?? 0;
+                    CurrentLanguage.ConverterToolType = "Standard";
+                    CurrentLanguage.IsInValidLicense = false;
+                    SOCUtilityManager.GetSOCUtility().SetLicenseType(EnumConstants.ConverterToolType.Standard);
+                    return;
+                }
+            }
+            catch (Exception exc)
+            {
+                LogManager.WriteErrorLog("App", "CheckLicense", exc);
+                (string flxnetErrorMessage, PublicLicensingException _) = licenseService.HandleLicensingException(exc);
+                if (!string.IsNullOrEmpty(flxnetErrorMessage))
+                {
+                    LogManager.WriteMessage("App --> CheckLicense: Flxnet Error message: " + flxnetErrorMessage);
+                }
+            }
+            finally
+            {
+                licenseService.Dispose();
+            }
+
+            CurrentLanguage.ConverterToolType = "Lite";
+            CurrentLanguage.RemainingDays = 0;
+            CurrentLanguage.IsInValidLicense = true;
+        }
+    }
+}
