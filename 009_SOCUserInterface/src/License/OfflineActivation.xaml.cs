@@ -338,7 +338,7 @@ namespace SOCUserInterface.License
             switch (licenseStatusType)
             {
                 case LicenseStatusType.Error:
-                case LicenseStatusType.Expired:
+                case LicenseStatusType.Warning:
                     MessageDialog.Show(ResourceLoader.GetResourceStringValue(message), ResourceLoader.GetResourceStringValue(messageType), MessageDialogType.Error);
                     break;
                 default:

@@ -817,28 +817,28 @@ namespace SOCUserInterface.ViewModel.Common
             // text.
             switch (key)
             {
-                case EnumConstants.SupportedLegacyProjectTypes.UnityPremiumToM580:
+                case EnumConstants.SupportedLegacyProjectTypes.PremiumUnityToM580Unity:
                     value = ResourceLoader.GetResource("Premium_Unity_To_M580_Unity") as string;
                     break;
-                case EnumConstants.SupportedLegacyProjectTypes.PL7PremiumToM580:
+                case EnumConstants.SupportedLegacyProjectTypes.PremiumPL7ToM580Unity:
                     value = ResourceLoader.GetResource("Premium_PL7_To_M580_Unity") as string;
                     break;
-                case EnumConstants.SupportedLegacyProjectTypes.PremiumToM340:
+                case EnumConstants.SupportedLegacyProjectTypes.PremiumToM340Unity:
                     value = ResourceLoader.GetResource("PremiumToM340AsInputstring") as string;
                     break;
-                case EnumConstants.SupportedLegacyProjectTypes.UnityQuantumToM580:
+                case EnumConstants.SupportedLegacyProjectTypes.QuantumUnityToM580Unity:
                     value = ResourceLoader.GetResource("Quantum_Unity_To_M580_Unity") as string;
                     break;
-                case EnumConstants.SupportedLegacyProjectTypes.NonUnityQuantumToM580:
+                case EnumConstants.SupportedLegacyProjectTypes.QuantumNonUnityToM580Unity:
                     value = ResourceLoader.GetResource("Quantum_Non_Unity_To_M580_Unity") as string;
                     break;
-                case EnumConstants.SupportedLegacyProjectTypes.QuantumToM340:
+                case EnumConstants.SupportedLegacyProjectTypes.QuantumToM340Unity:
                     value = ResourceLoader.GetResource("QuantumToM340AsInputstring") as string;
                     break;
-                case EnumConstants.SupportedLegacyProjectTypes.M340ToM580:
+                case EnumConstants.SupportedLegacyProjectTypes.M340UnityToM580Unity:
                     value = ResourceLoader.GetResource("M340ToM580AsInputstring") as string;
                     break;
-                case EnumConstants.SupportedLegacyProjectTypes.M580ToM580:
+                case EnumConstants.SupportedLegacyProjectTypes.M580UnityToM580Unity:
                     value = ResourceLoader.GetResource("M580AsInputstring") as string;
                     break;
                 default:

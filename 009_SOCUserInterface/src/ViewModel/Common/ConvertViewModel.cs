@@ -118,15 +118,15 @@ namespace SOCUserInterface.ViewModel.Common
         /// Stays Evaluation until an "UpdateLicense" message arrives. Demo is the only type that
         /// disables the conversion options.
         /// </summary>
-        private ConverterToolType currentLicenseType = ConverterToolType.Evaluation;
+        private ConverterToolType currentLicenseType = ConverterToolType.Basic;
 
         private void UpdateVisibilityOfSelectDrops()
         {
             // Select drops is offered only for project types that contain Quantum.
             // UpdateSelectDropButtonStatus writes the same property from the RIO rack check, so
             // whichever of the two runs last decides.
-            if (ProjectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.QuantumAndPremium ||
-                ProjectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.Quantum)
+            if (ProjectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.QuantumNonUnityToM580Unity ||
+                ProjectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.QuantumUnityToM580Unity)
             {
                 SelectDropsEnable = true;
             }
@@ -365,9 +365,9 @@ namespace SOCUserInterface.ViewModel.Common
         {
             // The I/O scanner notice depends on the card only for this project type. For
             // Premium2M340, UpdatePushPullFlipFlopOptions shows it unconditionally.
-            if(ProjectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.QuantumAndPremium2M340M580)
+            if(ProjectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.QuantumToM340Unity)
             {
-                QuantumPremium2M340IoscannerMsgVisible = (selectedNoeNoc == TargetBmxNocType.BMXNOC0401or2) ? 
+                QuantumPremium2M340IoscannerMsgVisible = (selectedNoeNoc == TargetBmxNocType.BMXNOC0401_2) ? 
                                                                     Visibility.Visible: Visibility.Collapsed;
             }
         }
@@ -381,10 +381,10 @@ namespace SOCUserInterface.ViewModel.Common
             switch (nocType)
             {
                 case "BMENOC0301_4":
-                    _bmeNocSelectionItemNew = TargetBmeNocTypeNew.BMENOC0301or4;
+                    _bmeNocSelectionItemNew = TargetBmeNocTypeNew.BMENOC0301_4;
                     break;
                 case "BMENOC0311_4":
-                    _bmeNocSelectionItemNew = TargetBmeNocTypeNew.BMENOC0311or4;
+                    _bmeNocSelectionItemNew = TargetBmeNocTypeNew.BMENOC0311_4;
                     break;
                 case "BMENOC0321":
                     _bmeNocSelectionItemNew = TargetBmeNocTypeNew.BMENOC0321;
@@ -393,17 +393,17 @@ namespace SOCUserInterface.ViewModel.Common
                     _bmeNocSelectionItemNew = TargetBmeNocTypeNew.BMENOC0302;
                     break;
                 case "BMXNOE0100_2":
-                    _bmxNocSelectionItem = TargetBmxNocType.BMXNOE0100or2;
+                    _bmxNocSelectionItem = TargetBmxNocType.BMXNOE0100_2;
                     // BMX cards also refresh the I/O scanner notice, which the BME cards never
                     // affect.
                     BmxNocChangedCommandHandler(_bmxNocSelectionItem);
                     break;
                 case "BMXNOE0110_2":
-                    _bmxNocSelectionItem = TargetBmxNocType.BMXNOE0110or2;
+                    _bmxNocSelectionItem = TargetBmxNocType.BMXNOE0110_2;
                     BmxNocChangedCommandHandler(_bmxNocSelectionItem);
                     break;
                 case "BMXNOC0401_2":
-                    _bmxNocSelectionItem = TargetBmxNocType.BMXNOC0401or2;
+                    _bmxNocSelectionItem = TargetBmxNocType.BMXNOC0401_2;
                     BmxNocChangedCommandHandler(_bmxNocSelectionItem);
                     break;                   
             }
@@ -425,7 +425,7 @@ namespace SOCUserInterface.ViewModel.Common
 
                 if (countDropsConfiguredOnSlot > 0)
                 {
-                    if (!currentLicenseType.Equals(ConverterToolType.Demo))
+                    if (!currentLicenseType.Equals(ConverterToolType.None))
                     {
                         OpenPremiumHwConfigurationEnabled = true;
                     }
@@ -451,10 +451,10 @@ namespace SOCUserInterface.ViewModel.Common
             // is shown for Unity, Premium, M580 input with only Premium, and
             // QuantumAndPremium2M340M580. Quantum is shown for every other type.
             if (ProjectSelectionType.SelectedLegacyProjectTypes ==
-                SupportedLegacyProjectTypes.Unity||
-                ProjectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.Premium ||
+                SupportedLegacyProjectTypes.PremiumUnityToM580Unity||
+                ProjectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.PremiumPL7ToM580Unity ||
                 _socConverterCoreManager._isM580AsInputWithOnlyPremium ||
-                ProjectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.QuantumAndPremium2M340M580)
+                ProjectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.QuantumToM340Unity)
             {
                 OpenQuantumHwConfigurationVisible = Visibility.Collapsed;
                 OpenQuantumHwConfigurationEnabled = false;
@@ -508,7 +508,7 @@ namespace SOCUserInterface.ViewModel.Common
             bool enable = false;
             if (!(_socConverterCoreManager._isM580AsInput || _socConverterCoreManager._isM340AsInput)) {
                 CpuSelectionComboEnable = true;
-                if (!currentLicenseType.Equals(ConverterToolType.Demo))
+                if (!currentLicenseType.Equals(ConverterToolType.None))
                     enable = true;
             }
 
@@ -547,7 +547,7 @@ namespace SOCUserInterface.ViewModel.Common
             CpuSelectionComboEnable = enable;
             // An M340 input on a license other than Demo keeps the CPU combo and the MBIO scanner
             // option enabled and checked. All other options stay off.
-            if (!currentLicenseType.Equals(ConverterToolType.Demo) 
+            if (!currentLicenseType.Equals(ConverterToolType.None) 
                 && _socConverterCoreManager._isM340AsInput)
             {
                 CpuSelectionComboEnable = true;
@@ -571,7 +571,7 @@ namespace SOCUserInterface.ViewModel.Common
                 }
                 if (countDropsConfiguredOnSlot > 0)
                 {
-                    if (!currentLicenseType.Equals(ConverterToolType.Demo))
+                    if (!currentLicenseType.Equals(ConverterToolType.None))
                     {
                         OpenQuantumHwConfigurationEnabled = true;
                     }
@@ -692,8 +692,8 @@ namespace SOCUserInterface.ViewModel.Common
 
                 // M340 targets take the first entry instead, overriding the choice above: for "A",
                 // "B", "C" that is "A".
-                if (ProjectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.Premium2M340 ||
-                    ProjectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.QuantumAndPremium2M340M580)
+                if (ProjectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.PremiumToM340Unity ||
+                    ProjectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.QuantumToM340Unity)
                 {
                     SelectedCpuType = CpuSelectionSource[0];
                    
@@ -713,7 +713,7 @@ namespace SOCUserInterface.ViewModel.Common
             currentLicenseType = licenseType;
             // Demo disables and unchecks every conversion option; all other license types enable
             // and check them.
-            EnableConverterFeaturesBasedOnLicense(!licenseType.Equals(ConverterToolType.Demo));
+            EnableConverterFeaturesBasedOnLicense(!licenseType.Equals(ConverterToolType.None));
             
         }
 
@@ -721,8 +721,8 @@ namespace SOCUserInterface.ViewModel.Common
         {
             // Both branches default to flip-flop. The push-pull choice is shown only for Unity and
             // Premium projects.
-            if (projectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.Unity||
-                projectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.Premium)
+            if (projectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.PremiumUnityToM580Unity||
+                projectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.PremiumPL7ToM580Unity)
             {
                 PushPullRadioButtonIsVisible = Visibility.Visible;
                 PushPullRadioButtonIsChecked = false;
@@ -747,12 +747,12 @@ namespace SOCUserInterface.ViewModel.Common
            // M340 targets use the BMX card combo; all others use one of the BME combos. For
            // QuantumAndPremium2M340M580, the I/O scanner notice waits for the card choice in
            // BmxNocChangedCommandHandler.
-           if(projectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.QuantumAndPremium2M340M580 ||
-                projectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.Premium2M340)
+           if(projectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.QuantumToM340Unity ||
+                projectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.PremiumToM340Unity)
             {
                 BmxNocSelectionComboVisible = Visibility.Visible;
                 QuantumPremium2M340IoscannerMsgVisible =
-                    projectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.Premium2M340 ?
+                    projectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.PremiumToM340Unity ?
                         Visibility.Visible : Visibility.Collapsed;
                 BmeNocSelectionComboVisible = Visibility.Collapsed;
                 BmeNocSelectionComboNewVisible = Visibility.Collapsed;
@@ -828,9 +828,9 @@ namespace SOCUserInterface.ViewModel.Common
             }
 
             // HW configuration is not applicable to Unity and Premium projects and M340 only project.
-            if(_projectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.Unity ||
-                _projectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.Premium ||
-                    _projectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.QuantumAndPremium2M340M580 )
+            if(_projectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.PremiumUnityToM580Unity ||
+                _projectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.PremiumPL7ToM580Unity ||
+                    _projectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.QuantumToM340Unity )
             {
                 OpenQuantumHwConfigurationEnabled = false;
             }
@@ -971,7 +971,7 @@ namespace SOCUserInterface.ViewModel.Common
                 // same target and method compare equal.
                 ProgressUpdateHandler.ProgressUpdateEvent -= new ProgressEventHandler(HandleProgressEvent);
                 ProgressUpdateHandler.HeaderUpdateEvent -= new ProgressEventHandler(HandleHeaderUpdateEvent);
-                HandlePserverEvent(CyclicProgressHandler.Stop.ToString());
+                HandlePserverEvent(CyclicProgressHandler.END.ToString());
                 return;
             }
 
@@ -1009,7 +1009,7 @@ namespace SOCUserInterface.ViewModel.Common
             // These three steps end every run that was not cancelled; the cancel branch repeats
             // them before its early return.
             Messenger.Default.Send(new List<bool> { true, false, true }, typeof(DialogFrameViewModel));
-            HandlePserverEvent(CyclicProgressHandler.Stop.ToString());
+            HandlePserverEvent(CyclicProgressHandler.END.ToString());
             ProgressUpdateHandler.ProgressUpdateEvent -= new ProgressEventHandler(HandleProgressEvent);
             ProgressUpdateHandler.HeaderUpdateEvent -= new ProgressEventHandler(HandleHeaderUpdateEvent);
         }
@@ -1183,14 +1183,14 @@ namespace SOCUserInterface.ViewModel.Common
             // The mode is always Detailed, and every option below is sent on each run, checked or
             // not.
             SOCUtility.SOCUtilityManager.GetSOCUtility().GetConverterSettingsManager().
-                SetConversionMode(ConversionMode.Detailed);
+                SetConversionMode(ConversionMode.DetailedMode);
 
             SOCUtility.SOCUtilityManager.GetSOCUtility().GetConverterSettingsManager().
-                SetDetailedModeOptions(DetailedModeOptions.FixMissingFFbs,
+                SetDetailedModeOptions(DetailedModeOptions.FixMissingffbs,
                 FixMissingFfBsCheckBoxIsChecked);
 
             SOCUtility.SOCUtilityManager.GetSOCUtility().GetConverterSettingsManager().
-                SetDetailedModeOptions(DetailedModeOptions.FixInvalidDirectDescriptors,
+                SetDetailedModeOptions(DetailedModeOptions.FixInvalidDirectDesc,
                 FixInvalidDirectDescriptorsCheckBoxIsChecked);
 
             SOCUtility.SOCUtilityManager.GetSOCUtility().GetConverterSettingsManager().
@@ -1198,15 +1198,15 @@ namespace SOCUserInterface.ViewModel.Common
                 FixAlignmentConstraintCheckBoxIsChecked);
 
             SOCUtility.SOCUtilityManager.GetSOCUtility().GetConverterSettingsManager().
-                SetDetailedModeOptions(DetailedModeOptions.FixAlignmentConstraintInArrayDs,
+                SetDetailedModeOptions(DetailedModeOptions.FixAlignmentInMultiDimArrStruct,
                 FixAlignmentInArrayDsCheckBoxIsChecked);
 
             SOCUtility.SOCUtilityManager.GetSOCUtility().GetConverterSettingsManager().
-                SetDetailedModeOptions(DetailedModeOptions.FixAdditionalDeviations,
+                SetDetailedModeOptions(DetailedModeOptions.FixAdditionalDeviation,
                 FixAdditionalDeviationsCheckBoxIsChecked);
 
             SOCUtility.SOCUtilityManager.GetSOCUtility().GetConverterSettingsManager().
-                SetDetailedModeOptions(DetailedModeOptions.TranslateMbioScanner,
+                SetDetailedModeOptions(DetailedModeOptions.TranslateModbusTcpIoScanners,
                 TranslateMbioScannerCheckBoxIsChecked);
 
             SOCUtility.SOCUtilityManager.GetSOCUtility().GetConverterSettingsManager().
@@ -1220,15 +1220,15 @@ namespace SOCUserInterface.ViewModel.Common
                 FlipFlopRadioButtonIsChecked);
 
             SOCUtility.SOCUtilityManager.GetSOCUtility().GetConverterSettingsManager().
-               SetDetailedModeOptions(DetailedModeOptions.FixInitialValues,
+               SetDetailedModeOptions(DetailedModeOptions.HandleInitialValues,
                FixInitialValuesCheckBoxIsChecked);
 
             SOCUtility.SOCUtilityManager.GetSOCUtility().GetConverterSettingsManager().
-                SetDetailedModeOptions(DetailedModeOptions.ReplaceAllRackWithBMERackInRIO,
+                SetDetailedModeOptions(DetailedModeOptions.HandleReplaceAllRackWithBMERack,
                 ReplaceAllRackWithBMERackCheckBoxIsChecked);
 
             SOCUtility.SOCUtilityManager.GetSOCUtility().GetConverterSettingsManager().
-               SetDetailedModeOptions(DetailedModeOptions.FixAnimationOprScreen,
+               SetDetailedModeOptions(DetailedModeOptions.HandleAnimationTableOperatorScreen,
                FixAnimationOprScreenCheckBoxIsChecked);
 
         }
@@ -1264,9 +1264,9 @@ namespace SOCUserInterface.ViewModel.Common
         {
             // Only the Start and Stop names are translated, into true and false messages for
             // recipients registered under this type's token. Other values send nothing.
-            if (param.Equals(CyclicProgressHandler.Start.ToString()))
+            if (param.Equals(CyclicProgressHandler.START.ToString()))
                 Messenger.Default.Send(true, typeof(ConvertViewModel));
-            if (param.Equals(CyclicProgressHandler.Stop.ToString()))
+            if (param.Equals(CyclicProgressHandler.END.ToString()))
                 Messenger.Default.Send(false, typeof(ConvertViewModel));
         }
 
@@ -1422,9 +1422,9 @@ namespace SOCUserInterface.ViewModel.Common
                 // becomes "Line1". A name shorter than four characters makes Substring throw.
                 projectName = projectName.Substring(0, projectName.Length - 4);
                 if (ProjectSelectionType.SelectedLegacyProjectTypes ==
-                    SupportedLegacyProjectTypes.QuantumAndPremium2M340M580 ||
+                    SupportedLegacyProjectTypes.QuantumToM340Unity ||
                     ProjectSelectionType.SelectedLegacyProjectTypes ==
-                    SupportedLegacyProjectTypes.Premium2M340)
+                    SupportedLegacyProjectTypes.PremiumToM340Unity)
                 {
                     // M340 targets get the suffix " - M340" and all others get " - M580", so
                     // "Line1" is offered as "Line1 - M580".

@@ -464,16 +464,16 @@ namespace SOCUserInterface.ViewModel.Common
                     updatedSettings.SelectedLegacyProjectTypes = EnumConstants.SupportedLegacyProjectTypes.QuantumUnityToM580Unity;
                     break;
                 case 3:
-                    updatedSettings.SelectedLegacyProjectTypes = EnumConstants.SupportedLegacyProjectTypes.QuantumPL7ToM580Unity;
+                    updatedSettings.SelectedLegacyProjectTypes = EnumConstants.SupportedLegacyProjectTypes.QuantumNonUnityToM580Unity;
                     break;
                 case 4:
                     updatedSettings.SelectedLegacyProjectTypes = EnumConstants.SupportedLegacyProjectTypes.M580UnityToM580Unity;
                     break;
                 case 5:
-                    updatedSettings.SelectedLegacyProjectTypes = EnumConstants.SupportedLegacyProjectTypes.PremiumUnityToM340Unity;
+                    updatedSettings.SelectedLegacyProjectTypes = EnumConstants.SupportedLegacyProjectTypes.PremiumToM340Unity;
                     break;
                 case 6:
-                    updatedSettings.SelectedLegacyProjectTypes = EnumConstants.SupportedLegacyProjectTypes.QuantumUnityToM340Unity;
+                    updatedSettings.SelectedLegacyProjectTypes = EnumConstants.SupportedLegacyProjectTypes.QuantumToM340Unity;
                     break;
                 case 7:
                     updatedSettings.SelectedLegacyProjectTypes = EnumConstants.SupportedLegacyProjectTypes.M340UnityToM580Unity;
@@ -514,7 +514,7 @@ namespace SOCUserInterface.ViewModel.Common
                 new ElementViewModel<EnumConstants.SupportedLegacyProjectTypes>(Application.Current.Resources["Quantum_Unity_To_M580_Unity"] as string,
                                         EnumConstants.SupportedLegacyProjectTypes.QuantumUnityToM580Unity),
                 new ElementViewModel<EnumConstants.SupportedLegacyProjectTypes>(Application.Current.Resources["Quantum_Non_Unity_To_M580_Unity"] as string,
-                                                                                EnumConstants.SupportedLegacyProjectTypes.QuantumPL7ToM580Unity),
+                                                                                EnumConstants.SupportedLegacyProjectTypes.QuantumNonUnityToM580Unity),
             };
 
             foreach (ElementViewModel<EnumConstants.SupportedLegacyProjectTypes> item in availOptions)
