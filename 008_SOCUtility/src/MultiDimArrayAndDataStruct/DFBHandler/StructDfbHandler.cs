@@ -36,8 +36,8 @@ namespace SOCUtility.MultiDimensionArrayAndDataStruct.DFBHandler
             DfbData dfbData = null;
             foreach (var dfb in dfbDataInstances)
             {
-                // Only blocks made for structures of the same type, size and direction are reused.
-                if (dfb.ParentDataType.Equals(ParentDataType.IsStruct) &&
+                // Only blocks made for structures of the same kind, type, size and direction are reused.
+                if (dfb.ParentDataType.Equals(variable.ParentVariableDataType) &&
                     dfb.DataTransferType.Equals(multiDimArrStructDfbParameters.PullPushType) &&
                     dfb.RowSize.Equals(wordCount) &&
                     string.Equals(dfb.DfbName, GetDfbStatementName(structType, multiDimArrStructDfbParameters.PullPushType), StringComparison.Ordinal))
@@ -49,7 +49,7 @@ namespace SOCUtility.MultiDimensionArrayAndDataStruct.DFBHandler
 
             if (dfbData == null)
             {
-                dfbData = CreateNewDfbInstance(multiDimArrStructDfbParameters.PullPushType, structType, wordCount);
+                dfbData = CreateNewDfbInstance(multiDimArrStructDfbParameters.PullPushType, structType, wordCount, variable.ParentVariableDataType);
                 if (dfbData == null)
                 {
                     return string.Empty;
@@ -71,7 +71,7 @@ namespace SOCUtility.MultiDimensionArrayAndDataStruct.DFBHandler
         /// package folder and fills its placeholders: {0} block type name, {1} upper bound of the
         /// 0-based integer buffer, {2} structure type.
         /// </summary>
-        private DfbData CreateNewDfbInstance(EnumConstants.PullPush pushPullType, string structType, int wordCount)
+        private DfbData CreateNewDfbInstance(EnumConstants.PullPush pushPullType, string structType, int wordCount, ParentDataType parentDataType)
         {
             DfbData dfbData = null;
             try
@@ -86,7 +86,7 @@ namespace SOCUtility.MultiDimensionArrayAndDataStruct.DFBHandler
                 var dfbStatementName = GetDfbStatementName(structType, pushPullType);
                 var dfbInstanceName = (pushPullType == EnumConstants.PullPush.Pull ? "Pull_" : "Push_") + structType;
                 var ffbSource = string.Format(ffbSourceDocument.OuterXml, dfbStatementName, wordCount - 1, structType);
-                dfbData = new DfbData(EnumConstants.DataType.NOT_SUPPORTED, wordCount, 0, 0, 0, pushPullType, dfbInstanceName, dfbStatementName, ffbSource, ParentDataType.IsStruct);
+                dfbData = new DfbData(EnumConstants.DataType.NOT_SUPPORTED, wordCount, 0, 0, 0, pushPullType, dfbInstanceName, dfbStatementName, ffbSource, parentDataType);
             }
             catch (Exception ex)
             {
