@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using SOCInterfaces.SharedConstants;
+using static SOCInterfaces.SharedConstants;
 using UnityDataModelInterfaces;
 using UnityDataModelInterfaces.HardwareReplacementToX80;
 using HwIOModuleDataConstants = UnityDataModelInterfaces.Constants.HwIOModuleDataConstants;

@@ -26,7 +26,7 @@ namespace HwIoModulesConverter
         /// token, or a null module, yields an empty string.
         /// </summary>
         [ExcludeFromCodeCoverage]
-        public static string GetLinkingCodeForDirectTopoAddrArrayWithDddt(string token, TopoogicalAddrHandling.TopoAddrVarInfo varInfo, UnityDataModelInterfaces.HardwareReplacementToX80.IModule module)
+        public static string GetLinkingCodeForDirectTopoAddrArrayWithDddt(string token, SOCUtility.TopoogicalAddrHandling.TopoAddrVarInfo varInfo, UnityDataModelInterfaces.HardwareReplacementToX80.IModule module)
         {
             StringBuilder programLinkingCode = new StringBuilder();
             uint length = 0;
@@ -112,7 +112,7 @@ namespace HwIoModulesConverter
         /// token maps to module health and a channel error token maps to channel health. Any other
         /// token returns an empty string.
         /// </summary>
-        public static string GetLinkingCodeForDirectTopoAddrModErrChErr(string token, TopoogicalAddrHandling.TopoAddrVarInfo varInfo, UnityDataModelInterfaces.IUnityModel unityModel, IModule srcModule)
+        public static string GetLinkingCodeForDirectTopoAddrModErrChErr(string token, SOCUtility.TopoogicalAddrHandling.TopoAddrVarInfo varInfo, UnityDataModelInterfaces.IUnityModel unityModel, IModule srcModule)
         {
             string programCodeForModErrChErr = string.Empty;
 
@@ -121,7 +121,7 @@ namespace HwIoModulesConverter
                 return GenerateModuleErrorStProgramForM340Target(token, varInfo, unityModel, srcModule);
             }
 
-            if (Helper.IsTopoAddressMatchingWithPremiumModErr(token, unityModel))
+            if (SOCUtility.Helper.IsTopoAddressMatchingWithPremiumModErr(token, unityModel))
             {
                 // A source module split into two targets reports an error when either target is
                 // unhealthy. Only the first two targets are used.
@@ -151,7 +151,7 @@ namespace HwIoModulesConverter
                     }
                 }
             }
-            else if (Helper.IsTopoAddressMatchingWithPremiumChannelErr(token, unityModel) && (varInfo != null))
+            else if (SOCUtility.Helper.IsTopoAddressMatchingWithPremiumChannelErr(token, unityModel) && (varInfo != null))
             {
                 // Module families other than Discrete and Analog, and categories other than Input
                 // and Output, produce no code.
@@ -194,10 +194,10 @@ namespace HwIoModulesConverter
         /// addresses. A source module with a single target gets no code here.
         /// </summary>
         [ExcludeFromCodeCoverage]
-        private static string GenerateModuleErrorStProgramForM340Target(string token, TopoogicalAddrHandling.TopoAddrVarInfo varInfo, UnityDataModelInterfaces.IUnityModel unityModel, IModule srcModule)
+        private static string GenerateModuleErrorStProgramForM340Target(string token, SOCUtility.TopoogicalAddrHandling.TopoAddrVarInfo varInfo, UnityDataModelInterfaces.IUnityModel unityModel, IModule srcModule)
         {
             string programCodeForModErrChErr = string.Empty;
-            if (Helper.IsTopoAddressMatchingWithPremiumModErr(token, unityModel))
+            if (SOCUtility.Helper.IsTopoAddressMatchingWithPremiumModErr(token, unityModel))
             {
                 if (srcModule != null && srcModule.TargetModuleInfolist.Count > 1)
                 {
@@ -267,7 +267,7 @@ namespace HwIoModulesConverter
         /// collections. Tokens are compared ignoring case. It runs only for Premium projects or
         /// M580 applications flagged as input-only Premium.
         /// </summary>
-        public static void GenerateStLinkingCodeForTopoAddrWithArrayAndWithError(string token, TopoogicalAddrHandling.TopoAddrVarInfo varInfo, UnityDataModelInterfaces.IUnityModel unityModel, UnityDataModelInterfaces.HardwareReplacementToX80.IDrop premiumDrop, IModule srcModule)
+        public static void GenerateStLinkingCodeForTopoAddrWithArrayAndWithError(string token, SOCUtility.TopoogicalAddrHandling.TopoAddrVarInfo varInfo, UnityDataModelInterfaces.IUnityModel unityModel, UnityDataModelInterfaces.HardwareReplacementToX80.IDrop premiumDrop, IModule srcModule)
         {
             if (unityModel == null)
             {
@@ -276,7 +276,7 @@ namespace HwIoModulesConverter
 
             if (unityModel.GetProjectFamily() == "Premium" || unityModel.IsM580ApplicationAsInputOnlyPremium)
             {
-                if ((premiumDrop != null) && Helper.IsTopoAddressMatchingWithPremiumTopoAddrArray(token, unityModel) && !premiumDrop.DoesStProgramExistsForDirectTopoAddrWithArray(token))
+                if ((premiumDrop != null) && SOCUtility.Helper.IsTopoAddressMatchingWithPremiumTopoAddrArray(token, unityModel) && !premiumDrop.DoesStProgramExistsForDirectTopoAddrWithArray(token))
                 {
                     string programCodeForDirectTopoAddrArr = GetLinkingCodeForDirectTopoAddrArrayWithDddt(token, varInfo, srcModule);
                     if (programCodeForDirectTopoAddrArr != string.Empty)
@@ -294,7 +294,7 @@ namespace HwIoModulesConverter
                         }
                     }
                 }
-                else if (Helper.IsTopoAddressMatchingWithPremiumModErr(token, unityModel) || Helper.IsTopoAddressMatchingWithPremiumChannelErr(token, unityModel))
+                else if (SOCUtility.Helper.IsTopoAddressMatchingWithPremiumModErr(token, unityModel) || SOCUtility.Helper.IsTopoAddressMatchingWithPremiumChannelErr(token, unityModel))
                 {
                     if (varInfo != null && (premiumDrop != null))
                     {

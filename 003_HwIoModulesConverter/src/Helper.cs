@@ -1,6 +1,3 @@
-using UnityDataModelInterfaces.Export;
-using UnityDataModelInterfaces.Models;
-
 namespace HwIoModulesConverter
 {
     using System;

@@ -10,7 +10,6 @@ using System.Xml;
 using System.Linq;
 using System.IO;
 using System.IO.Compression;
-using UnityDataModelInterfaces.InternalDataRepresentation;
 using static SOCInterfaces.SharedConstants;
 using static SOCUtility.Constants.EnumConstants;
 
@@ -588,7 +587,7 @@ namespace HwIoModulesConverter
             string actionListFilePath = Constants.ActionsListFileAddModulePath;
             String actionListFileName = "actionsListFile.xml";
 
-            Helper.CreateFileFromSourceData(actionListFilePath, actionListFileName, actionListFileNode_AddModule);
+            SOCUtility.Helper.CreateFileFromSourceData(actionListFilePath, actionListFileName, actionListFileNode_AddModule);
 
             string requestfilePath = Constants.RequestFileAddModulePath;
             String sourcetRequestFilePath = Path.Combine(requestfilePath, "request");

@@ -4,7 +4,7 @@ namespace HwIoModulesConverter
     using System.Collections.Generic;
     using System.Diagnostics.CodeAnalysis;
     using System.Linq;
-    using SOCInterfaces.SharedConstants;
+    using static SOCInterfaces.SharedConstants;
     using SOCUtility.Constants;
     using SOCResources.Resources;
     using UnityDataModelInterfaces;

@@ -1,7 +1,7 @@
-using SOCInterfaces.SharedConstants;
+using static SOCInterfaces.SharedConstants;
 using SOCUtility;
 using SOCUtility.Constants;
-using SOCUtility.Constants.EnumConstants;
+using static SOCUtility.Constants.EnumConstants;
 using SOCUtility.TopoogicalAddrHandling;
 using System;
 using System.Collections.Generic;
@@ -10,7 +10,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using UnityDataModelInterfaces;
 using UnityDataModelInterfaces.Constants;
-using UnityDataModelInterfaces.Constants.HwIOModuleDataConstants;
+using static UnityDataModelInterfaces.Constants.HwIOModuleDataConstants;
 using UnityDataModelInterfaces.HardwareReplacementToX80;
 namespace HwIoModulesConverter.TopologicalAddressHandling
 {
@@ -193,12 +193,12 @@ namespace HwIoModulesConverter.TopologicalAddressHandling
             string premiumTopoAddrErrDatatype = "BOOL";
 
 
-            if (Helper.IsTopoAddressMatchingWithPremiumModErr(directTopoAddr, UnityModel)
-                    || Helper.IsTopoAddressMatchingWithPremiumChannelErr(directTopoAddr, UnityModel))
+            if (SOCUtility.Helper.IsTopoAddressMatchingWithPremiumModErr(directTopoAddr, UnityModel)
+                    || SOCUtility.Helper.IsTopoAddressMatchingWithPremiumChannelErr(directTopoAddr, UnityModel))
             {
                 dataType = premiumTopoAddrErrDatatype;
             }
-            else if (Helper.IsTopoAddressMatchingWithPremiumTopoAddrArray(directTopoAddr, UnityModel))
+            else if (SOCUtility.Helper.IsTopoAddressMatchingWithPremiumTopoAddrArray(directTopoAddr, UnityModel))
             {
                 // The length is read from the ":n" suffix of array addresses. For example,
                 // "%I0.1.2:16" gives 16, and the type becomes ARRAY[0..15] OF EBOOL. A zero or
@@ -220,9 +220,9 @@ namespace HwIoModulesConverter.TopologicalAddressHandling
         /// </summary>
         private bool CheckIsAliasingRequired(string directTopoAddr, IUnityModel unityModel)
         {
-            if (Helper.IsTopoAddressMatchingWithPremiumModErr(directTopoAddr, UnityModel)
-                || Helper.IsTopoAddressMatchingWithPremiumChannelErr(directTopoAddr, UnityModel)
-                || Helper.IsTopoAddressMatchingWithPremiumTopoAddrArray(directTopoAddr, UnityModel))
+            if (SOCUtility.Helper.IsTopoAddressMatchingWithPremiumModErr(directTopoAddr, UnityModel)
+                || SOCUtility.Helper.IsTopoAddressMatchingWithPremiumChannelErr(directTopoAddr, UnityModel)
+                || SOCUtility.Helper.IsTopoAddressMatchingWithPremiumTopoAddrArray(directTopoAddr, UnityModel))
             {
                 return false;
             }
@@ -456,7 +456,7 @@ namespace HwIoModulesConverter.TopologicalAddressHandling
 
                                     DirectTopoAddressProgramGenerator.GenerateStLinkingCodeForTopoAddrWithArrayAndWithError(topoAddress, topoAddrVarInfo, UnityModel, rootDrop, GetSourceModule(topoAddress));
                                     
-                                    if (Helper.IsTopoAddressMatchingWithPremiumTopoAddrArray(topoAddress, UnityModel))
+                                    if (SOCUtility.Helper.IsTopoAddressMatchingWithPremiumTopoAddrArray(topoAddress, UnityModel))
                                     {
                                         // The helper INT variable "i" is used by the generated ST
                                         // code that walks array addresses.
@@ -876,7 +876,7 @@ namespace HwIoModulesConverter.TopologicalAddressHandling
 
                 // Module error addresses carry "ERR" in the channel slot. It is replaced with "0"
                 // so that the Convert.ToUInt16 below does not throw.
-                if (Helper.IsTopoAddressMatchingWithPremiumModErr(directTopoAddr, UnityModel))
+                if (SOCUtility.Helper.IsTopoAddressMatchingWithPremiumModErr(directTopoAddr, UnityModel))
                 {
                     topoAddrComponents[5] = premiumModErrorChannel;
                 }
