@@ -29,8 +29,8 @@ namespace HwIoModulesConverter
 
         public void Initialize()
         {
-            if (_selectedConversionType == SOCUtility.Constants.EnumConstants.SupportedLegacyProjectTypes.PremiumToLocalM580 ||
-               _selectedConversionType == SOCUtility.Constants.EnumConstants.SupportedLegacyProjectTypes.PremiumToRemoteM580)
+            if (_selectedConversionType == SOCUtility.Constants.EnumConstants.SupportedLegacyProjectTypes.PremiumUnityToM580Unity ||
+               _selectedConversionType == SOCUtility.Constants.EnumConstants.SupportedLegacyProjectTypes.PremiumPL7ToM580Unity)
             {
                 // Premium-to-M580 conversions start with positions 0 to 3 and give up only the
                 // main rack at position 0, so positions 1 to 3 stay free for reservations.
@@ -52,8 +52,8 @@ namespace HwIoModulesConverter
 
         private void RemoveMainRackPositionFromAvailableRackPositions()
         {
-            RemoveMainRackPositionFromAvailableRackPositionsForBus(HwIOModuleDataConstants.BusCategory.QuantumIoBus);
-            RemoveMainRackPositionFromAvailableRackPositionsForBus(HwIOModuleDataConstants.BusCategory.PremiumIoBus);
+            RemoveMainRackPositionFromAvailableRackPositionsForBus(HwIOModuleDataConstants.BusCategory.LocalQuantumBus);
+            RemoveMainRackPositionFromAvailableRackPositionsForBus(HwIOModuleDataConstants.BusCategory.XBus);
         }
 
         private void RemoveMainRackPositionFromAvailableRackPositionsForBus(HwIOModuleDataConstants.BusCategory busCategory)
@@ -82,9 +82,9 @@ namespace HwIoModulesConverter
 
         private void CalculateFreeLocalRacksCount()
         {
-            if (UnityModel.Plc.BusesInPlc.ContainsKey(HwIOModuleDataConstants.BusCategory.QuantumIoBus))
+            if (UnityModel.Plc.BusesInPlc.ContainsKey(HwIOModuleDataConstants.BusCategory.LocalQuantumBus))
             {
-                var localQtmIoBusList = UnityModel?.Plc?.BusesInPlc[HwIOModuleDataConstants.BusCategory.QuantumIoBus];
+                var localQtmIoBusList = UnityModel?.Plc?.BusesInPlc[HwIOModuleDataConstants.BusCategory.LocalQuantumBus];
                 // Only the first drop of the first local bus counts as local racks. Racks on other
                 // drops stay free in the pool.
                 var localQtmRackList = localQtmIoBusList?[0]?.DropsInBus[0].RacksInDrop;
@@ -97,9 +97,9 @@ namespace HwIoModulesConverter
                 }
             }
 
-            if (UnityModel.Plc.BusesInPlc.ContainsKey(HwIOModuleDataConstants.BusCategory.PremiumIoBus))
+            if (UnityModel.Plc.BusesInPlc.ContainsKey(HwIOModuleDataConstants.BusCategory.XBus))
             {
-                var localPremiumIoBusList = UnityModel?.Plc?.BusesInPlc[HwIOModuleDataConstants.BusCategory.PremiumIoBus];
+                var localPremiumIoBusList = UnityModel?.Plc?.BusesInPlc[HwIOModuleDataConstants.BusCategory.XBus];
                 var localPremiumRackList = localPremiumIoBusList?[0]?.DropsInBus?[0].RacksInDrop;
 
                 if (localPremiumRackList != null)
@@ -140,8 +140,8 @@ namespace HwIoModulesConverter
             // to give back.
             switch (previousSelection)
             {
-                case ReplacementType.KeepModuleDuringConfigurationConversion:
-                case ReplacementType.SelectReplacementForConversionToM580IO:
+                case ReplacementType.No_Replacement:
+                case ReplacementType.EioX80:
                     return;
             }
 
@@ -169,8 +169,8 @@ namespace HwIoModulesConverter
 
             // Only the two transition-wizard choices reserve numbers. Any other choice leaves the
             // pool untouched.
-            if (currentSelection != ReplacementType.GenerateTransitionWizardForConversionToX80CM &&
-                currentSelection != ReplacementType.GenerateTransitionWizardForConversionToHSBY)
+            if (currentSelection != ReplacementType.LocalX80 &&
+                currentSelection != ReplacementType.LocalPremium)
             {
                 return;
             }
@@ -182,7 +182,7 @@ namespace HwIoModulesConverter
             {
                 switch (currentSelection)
                 {
-                    case ReplacementType.GenerateTransitionWizardForConversionToHSBY:
+                    case ReplacementType.LocalPremium:
                         {
                             // For HSBY, a primary rack at position 0 is given number 0 without
                             // taking it from the pool, because 0 may already be removed as the
@@ -207,7 +207,7 @@ namespace HwIoModulesConverter
                             break;
                         }
 
-                    case ReplacementType.GenerateTransitionWizardForConversionToX80CM:
+                    case ReplacementType.LocalX80:
                         {
                             // For X80CM, auxiliary racks get no number. Only non-auxiliary racks
                             // in the chain draw from the pool.

@@ -37,7 +37,7 @@ namespace HwIoModulesConverter
         {
             // BCD alerts apply only to Quantum projects. The same text goes to both the conversion
             // list and the error list of the report.
-            if (module != null && UnityModel.GetProjectFamily() == "Quantum" && module.RegisterType == HardwareReplacementConstants.RegisterType.BCD)
+            if (module != null && UnityModel.GetProjectFamily() == "Quantum" && module.RegisterType == HardwareReplacementConstants.RegisterType.Bcd)
             {
                 var data = ResourceLoader.GetResource("ReportInfoOnBcdConfiguration").ToString();
                 data = string.Format(data, module.SrcTopoAddress);

@@ -109,7 +109,7 @@ namespace HwIoModulesConverter
             catch (Exception ex)
             {
                 // Errors are logged and swallowed. The ref counters may be left partly advanced.
-                LogManager.WriteErrorLog(instanceName: GetType().Name, methodName: "UpdateSrcModuleConfiguredDataToTargetDiscrete", exception: ex);
+                LogManager.WriteErrorLog(fileName: GetType().Name, methodName: "UpdateSrcModuleConfiguredDataToTargetDiscrete", exception: ex);
             }
         }
 

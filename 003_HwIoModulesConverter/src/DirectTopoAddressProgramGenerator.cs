@@ -116,7 +116,7 @@ namespace HwIoModulesConverter
         {
             string programCodeForModErrChErr = string.Empty;
 
-            if (SOCUtilityManager.GetSOCUtility().SelectedConversionType == SOCUtility.Constants.EnumConstants.SupportedLegacyProjectTypes.M340_2_M580_CIO_Bundle_Converter)
+            if (SOCUtilityManager.GetSOCUtility().SelectedConversionType == SOCUtility.Constants.EnumConstants.SupportedLegacyProjectTypes.PremiumToM340Unity)
             {
                 return GenerateModuleErrorStProgramForM340Target(token, varInfo, unityModel, srcModule);
             }
@@ -242,7 +242,7 @@ namespace HwIoModulesConverter
                 return string.Empty;
             }
             string modErrorAndingDetails = SOCResources.Resources.ResourceLoader.GetResource("ModErrorAnding") as string;
-            if (SOCUtilityManager.GetSOCUtility().SelectedConversionType == SOCUtility.Constants.EnumConstants.SupportedLegacyProjectTypes.M340_2_M580_CIO_Bundle_Converter)
+            if (SOCUtilityManager.GetSOCUtility().SelectedConversionType == SOCUtility.Constants.EnumConstants.SupportedLegacyProjectTypes.PremiumToM340Unity)
             {
                 modErrorAndingDetails = SOCResources.Resources.ResourceLoader.GetResource("ModErrorORing") as string;
             }

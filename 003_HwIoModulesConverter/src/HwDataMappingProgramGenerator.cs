@@ -23,7 +23,7 @@ namespace HwIoModulesConverter
             UnityVersionNumber = unityVersionNumber;
             // The conversion type is read once here, so changing it later does not affect this
             // instance.
-            if(SOCUtility.SOCUtilityManager.GetSOCUtility().SelectedConversionType == EnumConstants.SupportedLegacyProjectTypes.QuantumToM340)
+            if(SOCUtility.SOCUtilityManager.GetSOCUtility().SelectedConversionType == EnumConstants.SupportedLegacyProjectTypes.QuantumToM340Unity)
             {
                 QuantumToM340Conversion = true;
             }

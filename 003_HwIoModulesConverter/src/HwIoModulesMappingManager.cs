@@ -159,7 +159,7 @@ namespace HwIoModulesConverter
             var dropTypeStr = dropType.ToString();
             // Part numbers for these two drop types carry no underscores. For example,
             // "IOScan_CRA_X80" is compared as "IOScanCRAX80".
-            if ((dropType == DropType.IOScan_BMX_EIA_X80) || (dropType == DropType.IOScan_CRA_X80))
+            if ((dropType == DropType._800IODrop) || (dropType == DropType._800IODropM580))
             {
                 dropTypeStr = dropType.ToString().Replace("_", string.Empty);
             }
@@ -173,7 +173,7 @@ namespace HwIoModulesConverter
                     {
                         // On local and remote I/O buses, dropNumbers is assigned the rack
                         // positions of the drop rather than having drop numbers appended.
-                        if ((busCategory == HwIOModuleDataConstants.BusCategory.LocalBus) || (busCategory == HwIOModuleDataConstants.BusCategory.RemoteIO))
+                        if ((busCategory == HwIOModuleDataConstants.BusCategory.XBus) || (busCategory == HwIOModuleDataConstants.BusCategory.XBusM580))
                         {
                             dropNumbers = GetRacksList(dropInBus.Value.RacksInDrop);
                         }
@@ -181,7 +181,7 @@ namespace HwIoModulesConverter
                         {
                             // On aux-rack, DIO and EIO buses, every drop that holds a module is
                             // listed, whatever its part number.
-                            if ((busCategory == HwIOModuleDataConstants.BusCategory.DropConnectedToAuxRack) || (busCategory == HwIOModuleDataConstants.BusCategory.DIO) || (busCategory == HwIOModuleDataConstants.BusCategory.EIO))
+                            if ((busCategory == HwIOModuleDataConstants.BusCategory.LocalQuantumBus) || (busCategory == HwIOModuleDataConstants.BusCategory.DIObus) || (busCategory == HwIOModuleDataConstants.BusCategory.ERIObus))
                             {
                                 dropNumbers.Add(dropInBus.Key);
                             }
@@ -250,53 +250,53 @@ namespace HwIoModulesConverter
             // entry for them.
             if (UnityModel.GetProjectFamily() == "Premium")
             {
-                var dropNumberList = GetDropsForBus(HwIOModuleDataConstants.BusCategory.LocalBus, DropType.IOScan_STB_XBE_1000);
-                DropNumbersOfBuses.Add(DropType.IOScan_STB_XBE_1000, dropNumberList);
+                var dropNumberList = GetDropsForBus(HwIOModuleDataConstants.BusCategory.XBus, DropType.PremiumDropforlocal);
+                DropNumbersOfBuses.Add(DropType.PremiumDropforlocal, dropNumberList);
                 return;
             }
             if (UnityModel.GetProjectFamily() == "M580")
             {
                 // M580 also lists racks on the RemoteIO bus. The remaining categories below apply
                 // to every non-Premium family.
-                var dropNumberList = GetDropsForBus(HwIOModuleDataConstants.BusCategory.RemoteIO, DropType.IOScan_LOCAL_M340_BACKPLANE);
-                DropNumbersOfBuses.Add(DropType.IOScan_LOCAL_M340_BACKPLANE, dropNumberList);
+                var dropNumberList = GetDropsForBus(HwIOModuleDataConstants.BusCategory.XBusM580, DropType.PremiumDropforlocalM580);
+                DropNumbersOfBuses.Add(DropType.PremiumDropforlocalM580, dropNumberList);
             }
 
             {
-                var dropNumberList = GetDropsForBus(HwIOModuleDataConstants.BusCategory.DropConnectedToAuxRack, DropType.AUX_RACK_ASI_X80);
-                DropNumbersOfBuses.Add(DropType.AUX_RACK_ASI_X80, dropNumberList);
+                var dropNumberList = GetDropsForBus(HwIOModuleDataConstants.BusCategory.LocalQuantumBus, DropType.QuantumDropforlocal);
+                DropNumbersOfBuses.Add(DropType.QuantumDropforlocal, dropNumberList);
             }
             {
-                var dropNumberList = GetDropsForBus(HwIOModuleDataConstants.BusCategory.EIO, DropType.IOScan_ERIO_DROP);
-                DropNumbersOfBuses.Add(DropType.IOScan_ERIO_DROP, dropNumberList);
+                var dropNumberList = GetDropsForBus(HwIOModuleDataConstants.BusCategory.ERIObus, DropType.QuantumDropforERIO);
+                DropNumbersOfBuses.Add(DropType.QuantumDropforERIO, dropNumberList);
             }
             {
-                var dropNumberList = GetDropsForBus(HwIOModuleDataConstants.BusCategory.DIO, DropType.DIO_DROP);
-                DropNumbersOfBuses.Add(DropType.DIO_DROP, dropNumberList);
+                var dropNumberList = GetDropsForBus(HwIOModuleDataConstants.BusCategory.DIObus, DropType.QuantumDropforDIO);
+                DropNumbersOfBuses.Add(DropType.QuantumDropforDIO, dropNumberList);
             }
             {
-                var dropNumberList = GetDropsForBus(HwIOModuleDataConstants.BusCategory.RIO, DropType.IOScan_RIO_DROP);
-                DropNumbersOfBuses.Add(DropType.IOScan_RIO_DROP, dropNumberList);
+                var dropNumberList = GetDropsForBus(HwIOModuleDataConstants.BusCategory.RIObus, DropType.QuantumDropforRIO);
+                DropNumbersOfBuses.Add(DropType.QuantumDropforRIO, dropNumberList);
             }
             {
-                var dropNumberList = GetDropsForBus(HwIOModuleDataConstants.BusCategory.RIO, DropType.AUX_RACK_ACI_X80);
-                DropNumbersOfBuses.Add(DropType.AUX_RACK_ACI_X80, dropNumberList);
+                var dropNumberList = GetDropsForBus(HwIOModuleDataConstants.BusCategory.RIObus, DropType.SymaxDrop);
+                DropNumbersOfBuses.Add(DropType.SymaxDrop, dropNumberList);
             }
             {
-                var dropNumberList = GetDropsForBus(HwIOModuleDataConstants.BusCategory.RIO, DropType.IOScan_BMX_EIA_X80);
-                DropNumbersOfBuses.Add(DropType.IOScan_BMX_EIA_X80, dropNumberList);
+                var dropNumberList = GetDropsForBus(HwIOModuleDataConstants.BusCategory.RIObus, DropType._800IODrop);
+                DropNumbersOfBuses.Add(DropType._800IODrop, dropNumberList);
             }
             {
-                var dropNumberList = GetDropsForBus(HwIOModuleDataConstants.BusCategory.DropConnectedToAuxRackInScanner, DropType.IOScan_AUX_RACK_X80);
-                DropNumbersOfBuses.Add(DropType.IOScan_AUX_RACK_X80, dropNumberList);
+                var dropNumberList = GetDropsForBus(HwIOModuleDataConstants.BusCategory.BusRIODIO, DropType.QuantumDropforM580ERIO);
+                DropNumbersOfBuses.Add(DropType.QuantumDropforM580ERIO, dropNumberList);
             }
             {
-                var dropNumberList = GetDropsForBus(HwIOModuleDataConstants.BusCategory.REMOTEIO, DropType.IOScan_X80_PRIMARY_RACK);
-                DropNumbersOfBuses.Add(DropType.IOScan_X80_PRIMARY_RACK, dropNumberList);
+                var dropNumberList = GetDropsForBus(HwIOModuleDataConstants.BusCategory.RIObus, DropType.QuantumDropM580S908RIO);
+                DropNumbersOfBuses.Add(DropType.QuantumDropM580S908RIO, dropNumberList);
             }
             {
-                var dropNumberList = GetDropsForBus(HwIOModuleDataConstants.BusCategory.REMOTEIO, DropType.IOScan_CRA_X80);
-                DropNumbersOfBuses.Add(DropType.IOScan_CRA_X80, dropNumberList);
+                var dropNumberList = GetDropsForBus(HwIOModuleDataConstants.BusCategory.RIObus, DropType._800IODropM580);
+                DropNumbersOfBuses.Add(DropType._800IODropM580, dropNumberList);
             }
         }
 
@@ -311,7 +311,7 @@ namespace HwIoModulesConverter
             {
                 // For these two types, dropOrRackNumber is a rack position. Its rack numbers must
                 // be re-reserved before the selection is stored.
-                if ((dropType == DropType.IOScan_STB_XBE_1000) || (dropType == DropType.IOScan_LOCAL_M340_BACKPLANE))
+                if ((dropType == DropType.PremiumDropforlocal) || (dropType == DropType.PremiumDropforlocalM580))
                 {
                     UpdateAvailableLocalRacksToModel(busNumber, dropOrRackNumber, replacementType);
                 }
@@ -329,11 +329,11 @@ namespace HwIoModulesConverter
             UInt16 rackNumber = dropOrRackNumber;
 
             // The LocalBus category is tried first, then RemoteIO, for the same bus number.
-            IBus busFromBusNumber = this.ValidateChecker.GetBusFromBusNumber(busNumber, HwIOModuleDataConstants.BusCategory.LocalBus);
+            IBus busFromBusNumber = this.ValidateChecker.GetBusFromBusNumber(busNumber, HwIOModuleDataConstants.BusCategory.XBus);
             
             if (busFromBusNumber == null)
             {
-                busFromBusNumber = this.ValidateChecker.GetBusFromBusNumber(busNumber, HwIOModuleDataConstants.BusCategory.RemoteIO);
+                busFromBusNumber = this.ValidateChecker.GetBusFromBusNumber(busNumber, HwIOModuleDataConstants.BusCategory.XBusM580);
             }
 
             // These buses are read through drop key 0 only. The rack is matched by position, not
@@ -372,13 +372,13 @@ namespace HwIoModulesConverter
             if (UnityModel.Plc.BusesInPlc.TryGetValue(busCategory, out hwBusList))
             {
                 IBus selectedBus = GetBusFromBusNumber(hwBusList, busNumber);
-                if ((busCategory == HwIOModuleDataConstants.BusCategory.DIO) && (selectedBus != null))
+                if ((busCategory == HwIOModuleDataConstants.BusCategory.DIObus) && (selectedBus != null))
                 {
                     // Only DIO buses recompute the topological address of the converted drop.
                     selectedBus.UpdateTopoAddrOfDropConverted(dropNumber, replacementType);
                 }
                 //for Remote drops buses,the drop number holds the rack number..rack number is unique as these buses have only one drop
-                if (dropType == DropType.IOScan_STB_XBE_1000 || dropType == DropType.IOScan_LOCAL_M340_BACKPLANE)
+                if (dropType == DropType.PremiumDropforlocal || dropType == DropType.PremiumDropforlocalM580)
                 {
                     var rackNumber = dropNumber;
                     var rackToDrop = selectedBus?.DropsInBus[0]?.RacksInDrop.Where(r => r.Position == rackNumber).FirstOrDefault();
@@ -489,28 +489,28 @@ namespace HwIoModulesConverter
             RioQuantumToEioQtm_X80.SetAvailableEioDrops(availableEioDrops);
 
             List<IBus> localBusList;
-            if (hwPlcConfiguration.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.RIO, out localBusList))
+            if (hwPlcConfiguration.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.RIObus, out localBusList))
             {
                 if (localBusList.Count > 0)
                 {
                     //Assume only local bus is available.
                     IBus localBus = localBusList[0];
 
-                    RioQuantumToEioQtm_X80.ReplaceLegacyDropsToX80(localBus, HwIOModuleDataConstants.BusCategory.RIO);
+                    RioQuantumToEioQtm_X80.ReplaceLegacyDropsToX80(localBus, HwIOModuleDataConstants.BusCategory.RIObus);
 
                     LegacyToX80ConversionDetails.CreateRioDetails(localBus.OutputX80DropsNodelist, RioQuantumToEioQtm_X80.DropsReplacedToX80, RioQuantumToEioQtm_X80.DropsMovedToEioQuantum);
                 }
             }
 
             List<IBus> remoteBusList;
-            if (hwPlcConfiguration.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.REMOTEIO, out remoteBusList))
+            if (hwPlcConfiguration.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.RIObus, out remoteBusList))
             {
                 if (remoteBusList.Count > 0)
                 {
                     //Assume only remote bus is available.
                     IBus remoteBus = remoteBusList[0];
         
-                    RioQuantumToEioQtm_X80.ReplaceLegacyDropsToX80(remoteBus, HwIOModuleDataConstants.BusCategory.REMOTEIO);
+                    RioQuantumToEioQtm_X80.ReplaceLegacyDropsToX80(remoteBus, HwIOModuleDataConstants.BusCategory.RIObus);
 
                     LegacyToX80ConversionDetails.CreateRioDetails(remoteBus.OutputX80DropsNodelist, RioQuantumToEioQtm_X80.DropsReplacedToX80, RioQuantumToEioQtm_X80.DropsMovedToEioQuantum);
                 }
@@ -529,11 +529,11 @@ namespace HwIoModulesConverter
             DioQuantumToEioQtm_X80.SetAvailableEioDrops(availableEioDrops);
 
             List<IBus> dioBusList;
-            if (hwPlcConfiguration.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.DIO, out dioBusList))
+            if (hwPlcConfiguration.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.DIObus, out dioBusList))
             {
                 foreach (IBus bus in dioBusList)
                 {
-                    DioQuantumToEioQtm_X80.ReplaceLegacyDropsToX80(bus, HwIOModuleDataConstants.BusCategory.DIO);
+                    DioQuantumToEioQtm_X80.ReplaceLegacyDropsToX80(bus, HwIOModuleDataConstants.BusCategory.DIObus);
 
                     // The lists are copied so that each bus's details hold a snapshot taken right
                     // after that bus was converted.
@@ -656,15 +656,15 @@ namespace HwIoModulesConverter
         /// <param name="hwPlcConfiguration">PLC Cnf</param>
         private void ReplaceLegacyDropsToEioX80(IPlc hwPlcConfiguration)
         {
-            HwIOModuleDataConstants.BusCategory busType = HwIOModuleDataConstants.BusCategory.DriveComuniction;
+            HwIOModuleDataConstants.BusCategory busType = HwIOModuleDataConstants.BusCategory.Unknown;
             List<IBus> eioBusList;
             // For M580 projects that take Premium input, the RemoteIO bus is used. Otherwise the
             // EIO, LocalBus and scanner aux-rack buses are tried in that order.
             if(UnityModel.IsM580ApplicationAsInputOnlyPremium == true)
             {
-                if (hwPlcConfiguration.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.RemoteIO, out eioBusList))
+                if (hwPlcConfiguration.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.XBusM580, out eioBusList))
                 {
-                    busType = HwIOModuleDataConstants.BusCategory.RemoteIO;
+                    busType = HwIOModuleDataConstants.BusCategory.XBusM580;
                 }
             }
             else
@@ -673,7 +673,7 @@ namespace HwIoModulesConverter
             }
             // eioBusList stays null when no lookup succeeds, and the null-conditional count then
             // fails the check.
-            if (busType != HwIOModuleDataConstants.BusCategory.DriveComuniction && eioBusList?.Count > 0)
+            if (busType != HwIOModuleDataConstants.BusCategory.Unknown && eioBusList?.Count > 0)
             {
                 IBus eioBus = eioBusList[0];
                 LegacyToEioX80.ReplaceLegacyDropsToX80(eioBus, busType);
@@ -691,17 +691,17 @@ namespace HwIoModulesConverter
         private static List<IBus> GetBusCategory(IPlc hwPlcConfiguration, ref HwIOModuleDataConstants.BusCategory busCategory)
         {
             List<IBus> eioBusList;
-            if (hwPlcConfiguration.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.EIO, out eioBusList))
+            if (hwPlcConfiguration.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.ERIObus, out eioBusList))
             {
-                busCategory = HwIOModuleDataConstants.BusCategory.EIO;
+                busCategory = HwIOModuleDataConstants.BusCategory.ERIObus;
             }
-            else if (hwPlcConfiguration.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.LocalBus, out eioBusList))
+            else if (hwPlcConfiguration.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.XBus, out eioBusList))
             {
-                busCategory = HwIOModuleDataConstants.BusCategory.LocalBus;
+                busCategory = HwIOModuleDataConstants.BusCategory.XBus;
             }
-            else if (hwPlcConfiguration.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.DropConnectedToAuxRackInScanner, out eioBusList))
+            else if (hwPlcConfiguration.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.BusRIODIO, out eioBusList))
             {
-                busCategory = HwIOModuleDataConstants.BusCategory.DropConnectedToAuxRackInScanner;
+                busCategory = HwIOModuleDataConstants.BusCategory.BusRIODIO;
             }
             return eioBusList;
         }
@@ -772,7 +772,7 @@ namespace HwIoModulesConverter
         public void ParseM340LocalRacksData()
         {
             X80RacksToBeAddedInLocalBus.Clear();
-            IList<IRack> m340localRacksList = UnityModel?.Plc?.BusesInPlc[HwIOModuleDataConstants.BusCategory.M580ToM340]?[0]?.DropsInBus?[0]?.RacksInDrop;
+            IList<IRack> m340localRacksList = UnityModel?.Plc?.BusesInPlc[HwIOModuleDataConstants.BusCategory.XBusMicro]?[0]?.DropsInBus?[0]?.RacksInDrop;
             if (m340localRacksList == null)
             {
                 return;

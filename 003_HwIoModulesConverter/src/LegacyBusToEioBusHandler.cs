@@ -109,7 +109,7 @@ namespace HwIoModulesConverter
                 /*clear the st program strings*/
                 inputStProgramOfDrop = string.Empty;
                 outputStProgramOfDrop = string.Empty;
-                if (src_drop.ReplacementType == SharedConstants.ReplacementType.Replace ||
+                if (src_drop.ReplacementType == SharedConstants.ReplacementType.EioX80 ||
                     unityModelFamily == "Premium"
                     || UnityModel.IsM580ApplicationAsInputOnlyPremium)// these should be moved to eio
                 {
@@ -129,10 +129,10 @@ namespace HwIoModulesConverter
                     }
                     this.UpdateStProgramsToDrop(drop.Value, busCategory, bus.BusNumber);
                 }
-                else if (src_drop.ReplacementType == SharedConstants.ReplacementType.MoveTo)
+                else if (src_drop.ReplacementType == SharedConstants.ReplacementType.EioQuantum)
                 {
                     this.DropsMovedToEioQuantum.Add(dropNumber.ToString());
-                    if (busCategory == HwIOModuleDataConstants.BusCategory.Dio)
+                    if (busCategory == HwIOModuleDataConstants.BusCategory.DIObus)
                     {
                         this.CheckAvailabilityOfPowerSupplyInDioBus(src_drop);
                     }
@@ -213,8 +213,8 @@ namespace HwIoModulesConverter
 
             var racks = drop.RacksInDrop;
             var dropNumberForEio = -1;
-            if (busCategory == HwIOModuleDataConstants.BusCategory.Eio ||
-                busCategory == HwIOModuleDataConstants.BusCategory.M580LocalEio)
+            if (busCategory == HwIOModuleDataConstants.BusCategory.ERIObus ||
+                busCategory == HwIOModuleDataConstants.BusCategory.BusRIODIO)
             {
                 dropNumberForEio = drop.DropNumber;
             }
@@ -223,8 +223,8 @@ namespace HwIoModulesConverter
             {
                 var rack1ToTargetDrop = new List<int>();
                 if (UnityModel.GetProjectFamily() == "Quantum" || (UnityModel.GetProjectFamily() == "M580" && !UnityModel.IsM580ApplicationAsInputOnlyPremium ||
-                                                                                     (UnityModel.GetProjectFamily() == "M580" && UnityModel.IsM580ApplicationAsInputOnlyPremium && rack.ReplacementType == SharedConstants.ReplacementType.Replace||
-                                                                                      UnityModel.GetProjectFamily() == "Premium" && rack.ReplacementType==SharedConstants.ReplacementType.Replace)))
+                                                                                     (UnityModel.GetProjectFamily() == "M580" && UnityModel.IsM580ApplicationAsInputOnlyPremium && rack.ReplacementType == SharedConstants.ReplacementType.EioX80||
+                                                                                      UnityModel.GetProjectFamily() == "Premium" && rack.ReplacementType==SharedConstants.ReplacementType.EioX80)))
                 {
 
                     // The loop walks the rack and then its chain of AuxillaryRack links. Each rack
@@ -244,7 +244,7 @@ namespace HwIoModulesConverter
                         {
                             this.topoAddressHandler.InitializeM580SlotNumbersWrtRackForQuantum(
                                 currentRack.PartNumber, currentRack.Position, new List<int>(),
-                                SharedConstants.ReplacementType.Replace, false);
+                                SharedConstants.ReplacementType.EioX80, false);
                         }
                         // A rack with no modules produces no drop. It also takes no drop number,
                         // because the number is only reserved further down.
@@ -536,17 +536,17 @@ namespace HwIoModulesConverter
             var targerDropNumber = new StringBuilder();
             var i = 0;
             var busString = "EIO ";
-            if (busCategory == HwIOModuleDataConstants.BusCategory.M580LocalEio)
+            if (busCategory == HwIOModuleDataConstants.BusCategory.BusRIODIO)
             {
                 busString = "EIO ";
             }
 
-            if (busCategory == HwIOModuleDataConstants.BusCategory.M580LocalRio || busCategory == HwIOModuleDataConstants.BusCategory.Rio)
+            if (busCategory == HwIOModuleDataConstants.BusCategory.RIOMx80bus || busCategory == HwIOModuleDataConstants.BusCategory.RIObus)
             {
                 busString = "RIO ";
             }
 
-            if (busCategory == HwIOModuleDataConstants.BusCategory.Dio)
+            if (busCategory == HwIOModuleDataConstants.BusCategory.DIObus)
             {
                 busString = "DIO " + srcBusNumber;
             }
@@ -604,7 +604,7 @@ namespace HwIoModulesConverter
                 module.ClearAllOutputDataForFreshConversion();
                 var errorCode = new StringBuilder();
                 var index = 0;
-                if (UnityModel.IsModuleUnSupported(module.SrcModuleName, SharedConstants.ReplacementType.Replace))
+                if (UnityModel.IsModuleUnSupported(module.SrcModuleName, SharedConstants.ReplacementType.EioX80))
                 {
                     this.ReserveTopoAddressForUnSupportedModule(module.SrcModuleName, module.SrcTopoAddress, dropNumber);
                     continue;
@@ -799,7 +799,7 @@ namespace HwIoModulesConverter
             if (module.Family == HardwareReplacementConstants.ModuleFamily.Discrete)
             {
                 if (module.Category == HardwareReplacementConstants.Category.Output ||
-                    module.Category == HardwareReplacementConstants.Category.InputOutput)
+                    module.Category == HardwareReplacementConstants.Category.InOut)
                 {
                     if (UnityModel.GetProjectFamily() == "Premium"
                         || UnityModel.IsM580ApplicationAsInputOnlyPremium)
@@ -1088,7 +1088,7 @@ namespace HwIoModulesConverter
                     filePath = AppDomain.CurrentDomain.BaseDirectory +
                                "\\Templates\\HwTemplates\\Discretemodules.xml";
                     break;
-                case HardwareReplacementConstants.ModuleFamily.Counter:
+                case HardwareReplacementConstants.ModuleFamily.Counting:
                     filePath = AppDomain.CurrentDomain.BaseDirectory +
                                "\\Templates\\HwTemplates\\Countingmodules.xml";
                     break;
@@ -1112,7 +1112,7 @@ namespace HwIoModulesConverter
                     break;
                 case HardwareReplacementConstants.ModuleFamily.Discrete:
                 case HardwareReplacementConstants.ModuleFamily.Expert:
-                case HardwareReplacementConstants.ModuleFamily.Counter:
+                case HardwareReplacementConstants.ModuleFamily.Counting:
                     xPath = "//moduleATS/partItem[@partNumber='{ModuleName}']";
                     break;
                 default:

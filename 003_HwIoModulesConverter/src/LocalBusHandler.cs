@@ -122,9 +122,9 @@ namespace HwIoModulesConverter
             if (plc != null)
             {
                 // Get the single Local Bus Drop list from the Plc Bus.
-                if (!plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.LocalIo, out List<IBus> localBusdropList) &&
-                    !plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.CommModule, out localBusdropList) &&
-                    !plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.CommFromIoModule, out localBusdropList))
+                if (!plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.LocalQuantumBus, out List<IBus> localBusdropList) &&
+                    !plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.XBus, out localBusdropList) &&
+                    !plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.XBusM580, out localBusdropList))
                 {
                     return null;
                 }
@@ -149,7 +149,7 @@ namespace HwIoModulesConverter
                         // The whole drop is converted when the drop asks for full replacement or
                         // the project is Premium-type. Racks are then still filtered one by one in
                         // CreateX80DropForLocalLegacyDrop.
-                        if (localBusDrop.ReplacementType == HardwareReplacementType.ReplaceAllIoModules ||
+                        if (localBusDrop.ReplacementType == HardwareReplacementType.LocalX80 ||
                             this.UnityModel.GetProjectFamily() == "Premium" || this.UnityModel.IsM580ApplicationAsInputOnlyPremium)
                         {
                             listOfX80ModuleNodes = this.CreateX80DropForLocalLegacyDrop(localBusDrop, slotNumbersOfBmeNoc);
@@ -159,7 +159,7 @@ namespace HwIoModulesConverter
                             this.UpdateStProgramsToDrop(localBusDrop, "Local", localBus.BusNumber);
                         }
 
-                        if (localBusDrop.ReplacementType == HardwareReplacementType.NoReplacement)
+                        if (localBusDrop.ReplacementType == HardwareReplacementType.No_Replacement)
                         {
                             this.LocalBusRetainSelected = true;
                         }
@@ -200,8 +200,8 @@ namespace HwIoModulesConverter
                 {
                     // A rack that is neither retained nor marked for replacement, in a drop not
                     // marked for full replacement, produces no X80 nodes.
-                    if (localBusDrop.ReplacementType == HardwareReplacementType.ReplaceAllIoModules ||
-                        rack.ReplacementType == HardwareReplacementType.ReplaceAllIoModules)
+                    if (localBusDrop.ReplacementType == HardwareReplacementType.LocalX80 ||
+                        rack.ReplacementType == HardwareReplacementType.LocalX80)
                     {
                         IRack currentRack = rack;
 
@@ -231,11 +231,11 @@ namespace HwIoModulesConverter
                                 // Initialize slot number list of X80 rack.
                                 if (this.UnityModel.GetProjectFamily() == "Premium" || this.UnityModel.IsM580ApplicationAsInputOnlyPremium)
                                 {
-                                    this.TopoAddressHandler.InitializeM580SlotNumbersWrtRackForPremium(currentRack, slotNumbersOfBmeNoc, HardwareReplacementType.ReplaceAllIoModules, modifyRackTopoAddress, isMainRack);
+                                    this.TopoAddressHandler.InitializeM580SlotNumbersWrtRackForPremium(currentRack, slotNumbersOfBmeNoc, HardwareReplacementType.LocalX80, modifyRackTopoAddress, isMainRack);
                                 }
                                 else
                                 {
-                                    this.TopoAddressHandler.InitializeM580SlotNumbersWrtRackForQuantum(currentRack.PartNumber, currentRack.Position, slotNumbersOfBmeNoc, HardwareReplacementType.ReplaceAllIoModules, modifyRackTopoAddress);
+                                    this.TopoAddressHandler.InitializeM580SlotNumbersWrtRackForQuantum(currentRack.PartNumber, currentRack.Position, slotNumbersOfBmeNoc, HardwareReplacementType.LocalX80, modifyRackTopoAddress);
                                 }
                             }
                             else
@@ -291,7 +291,7 @@ namespace HwIoModulesConverter
                 else
                 {
                     // Code for handling Retension racks
-                    if (rack.ReplacementType == HardwareReplacementType.ReplaceAllModulesRetainRack)
+                    if (rack.ReplacementType == HardwareReplacementType.LocalPremium)
                     {
                         IRack currentRack = rack;
 
@@ -465,8 +465,8 @@ namespace HwIoModulesConverter
 
             // Both branches require ReplaceAllModulesRetainRack and differ only in family, so only
             // "Premium" or "M580" projects can have retention racks.
-            if ((this.UnityModel.GetProjectFamily() == "Premium" && rack.ReplacementType == HardwareReplacementType.ReplaceAllModulesRetainRack) ||
-                (this.UnityModel.GetProjectFamily() == "M580" && rack.ReplacementType == HardwareReplacementType.ReplaceAllModulesRetainRack))
+            if ((this.UnityModel.GetProjectFamily() == "Premium" && rack.ReplacementType == HardwareReplacementType.LocalPremium) ||
+                (this.UnityModel.GetProjectFamily() == "M580" && rack.ReplacementType == HardwareReplacementType.LocalPremium))
             {
                 // This check also records the position. A later rack at the same position returns
                 // false and is handled as a replaced rack, not a retained one, so calling this
@@ -591,7 +591,7 @@ namespace HwIoModulesConverter
             {
                 // An unsupported module still counts one slot, because
                 // ReserveTopoAddressForUnSupportedModule reserves an address for it.
-                if (this.UnityModel.IsModuleUnSupported(module.SrcModuleName, HardwareReplacementType.ReplaceAllIoModules))
+                if (this.UnityModel.IsModuleUnSupported(module.SrcModuleName, HardwareReplacementType.LocalX80))
                 {
                     totalCountOfX80ModulesToBeAdded++;
                     continue;
@@ -608,7 +608,7 @@ namespace HwIoModulesConverter
                     }
 
                     // Collect only X80 modules.
-                    IReadOnlyList<X80IoModuleData> x80ModuleList = this.ValidateChecker.GetX80ReplacementModuleData(module.SrcModuleName);
+                    IList<X80IoModuleData> x80ModuleList = this.ValidateChecker.GetX80ReplacementModuleData(module.SrcModuleName);
                     foreach (X80IoModuleData x80IoModuleData in x80ModuleList)
                     {
                         // Only the X80 choice picked for a multi-choice module, and only the
@@ -705,7 +705,7 @@ namespace HwIoModulesConverter
                 int countOfX80Modules = 0;
                 module.ClearAllOutputDataForFreshConversion();
 
-                if (this.UnityModel.IsModuleUnSupported(module.SrcModuleName, HardwareReplacementType.ReplaceAllIoModules))
+                if (this.UnityModel.IsModuleUnSupported(module.SrcModuleName, HardwareReplacementType.LocalX80))
                 {
                     this.ReserveTopoAddressForUnSupportedModule(module.SrcModuleName, module.SrcTopoAddress, ref rackNumber, selectedRack, ref targetRackNumbers);
                 }
@@ -721,7 +721,7 @@ namespace HwIoModulesConverter
                     }
 
                     // Collect only X80 modules.
-                    IReadOnlyList<X80IoModuleData> x80ModuleDataList = this.ValidateChecker.GetX80ReplacementModuleData(module.SrcModuleName);
+                    IList<X80IoModuleData> x80ModuleDataList = this.ValidateChecker.GetX80ReplacementModuleData(module.SrcModuleName);
 
                     foreach (X80IoModuleData x80IoModuleData in x80ModuleDataList)
                     {
@@ -768,7 +768,7 @@ namespace HwIoModulesConverter
                             string moduleXml = File.ReadAllText(System.AppDomain.CurrentDomain.BaseDirectory + "\\Templates\\HwTemplates\\AddModule.xml");
                             string version = x80IoModuleData.IoVersion;
 
-                            if (this.ValidateChecker.ProjectConversionType == SupportedLegacyProjectTypes.TebTsxQuantumConversion || this.ValidateChecker.ProjectConversionType == SupportedLegacyProjectTypes.TebTsxPremiumConversion)
+                            if (this.ValidateChecker.ProjectConversionType == SupportedLegacyProjectTypes.QuantumToM340Unity || this.ValidateChecker.ProjectConversionType == SupportedLegacyProjectTypes.PremiumToM340Unity)
                             {
                                 // For the TEB TSX conversions the ".2" variants of these two
                                 // modules are written without the suffix and with version "01.00".
@@ -974,7 +974,7 @@ namespace HwIoModulesConverter
             int slotNumber;
             // Same slot rules as UpdateTopoParameters, so unsupported modules use up a slot just
             // as replaced ones do.
-            if (SOCUtilityManager.GetSOCUtility().SelectedConversionType == SupportedLegacyProjectTypes.TebTsxQuantumConversion)
+            if (SOCUtilityManager.GetSOCUtility().SelectedConversionType == SupportedLegacyProjectTypes.QuantumToM340Unity)
             {
                 slotNumber = this.GetSourceMatchingSlotNumberOfRack(this.GetSlotNumberFromTopologyAddress(srcTopoAddress), modulePartNumber);
             }
@@ -1049,7 +1049,7 @@ namespace HwIoModulesConverter
             int slotNumber;
             // Quantum TEB TSX conversions keep the source slot where possible; all others take the
             // next free slot. Either way the slot leaves the free pool.
-            if (SOCUtilityManager.GetSOCUtility().SelectedConversionType == SupportedLegacyProjectTypes.TebTsxQuantumConversion)
+            if (SOCUtilityManager.GetSOCUtility().SelectedConversionType == SupportedLegacyProjectTypes.QuantumToM340Unity)
             {
                 slotNumber = this.GetSourceMatchingSlotNumberOfRack(this.GetSlotNumberFromTopologyAddress(module.SrcTopoAddress), module.SrcModuleName);
             }

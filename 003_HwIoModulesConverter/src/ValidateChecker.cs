@@ -172,11 +172,11 @@ namespace HwIoModulesConverter
             List<IBus> busList = new List<IBus>();
             // The plain EIO bus is preferred, and the Premium EIO bus is checked only when it is
             // absent. Only the first bus in the list is counted.
-            bool isBusDetected = this.UnityModel.Plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.EIO, out busList);
+            bool isBusDetected = this.UnityModel.Plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.ERIObus, out busList);
 
             if (!isBusDetected)
             {
-                isBusDetected = this.UnityModel.Plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.PremiumEIO, out busList);
+                isBusDetected = this.UnityModel.Plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.RIOMx80bus, out busList);
             }
 
             if (isBusDetected && busList.Count > 0)
@@ -214,7 +214,7 @@ namespace HwIoModulesConverter
             }
 
             List<IBus> busList = new List<IBus>();
-            if (!this.UnityModel.Plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.QuantumEIOLocal, out busList))
+            if (!this.UnityModel.Plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.LocalQuantumBus, out busList))
             {
                 return false;
             }
@@ -311,9 +311,9 @@ namespace HwIoModulesConverter
             string validationFailureStr = string.Empty;
 
             // When selected options is Modicon X80 RACK or X80 EIO ADAPTOR, need to perform validation.
-            if (replacementType == ReplacementType.X80RACKS || replacementType == ReplacementType.X80EIO_ADAPTOR)
+            if (replacementType == ReplacementType.EioX80 || replacementType == ReplacementType.EioQuantum)
             {
-                if (replacementType == ReplacementType.X80RACKS)
+                if (replacementType == ReplacementType.EioX80)
                 {
                     // Perform validation if selected module can be mapped to Modicon X80 RACK
                     if (availableDrops >= racksCount)
@@ -330,7 +330,7 @@ namespace HwIoModulesConverter
                     }
                 }
 
-                if (replacementType == ReplacementType.X80EIO_ADAPTOR)
+                if (replacementType == ReplacementType.EioQuantum)
                 {
                     // Perform validation if selected module can be mapped to Modicon X80 EIO ADAPTOR
                     if (availableDrops > 0)
@@ -384,13 +384,13 @@ namespace HwIoModulesConverter
         private ushort FreeEioDropsPlaceHoldersOfPreviousSelection(ushort racksCount, ReplacementType oldReplacementType, HwIOModuleDataConstants.BusCategory busCategory)
         {
             ushort availableDrops = this.AvailableEioDrops;
-            if (oldReplacementType == ReplacementType.X80EIO_ADAPTOR)
+            if (oldReplacementType == ReplacementType.EioQuantum)
             {
                 // An old adaptor choice held one drop and an old X80 rack choice held one drop per
                 // rack. Other old types held none.
                 availableDrops += 1;
             }
-            else if (oldReplacementType == ReplacementType.X80RACKS)
+            else if (oldReplacementType == ReplacementType.EioX80)
             {
                 availableDrops += racksCount;
             }
@@ -412,7 +412,7 @@ namespace HwIoModulesConverter
             ushort racksCount = 1;
 
             // For EIO and PERIPHERAL RIO type of drops, racks count always will be 1.
-            if (dropType == DropType.PERIPHERAL_RIO_DROP || dropType == DropType.RIO_DROP)
+            if (dropType == DropType.SymaxDrop || dropType == DropType.QuantumDropforRIO)
             {
                 return racksCount;
             }
@@ -433,48 +433,48 @@ namespace HwIoModulesConverter
         /// <returns>returns bus type</returns>
         public HwIOModuleDataConstants.BusCategory GetBusCategoryFromDropType(DropType dropType)
         {
-            if (dropType == DropType.QUANTUM_DROP)
+            if (dropType == DropType.QuantumDropM580S908RIO)
             {
-                return HwIOModuleDataConstants.BusCategory.QuantumEioRIO;
+                return HwIOModuleDataConstants.BusCategory.RIObus;
             }
 
-            if (dropType == DropType.RIO_DROP)
+            if (dropType == DropType.QuantumDropforRIO)
             {
-                return HwIOModuleDataConstants.BusCategory.RIO;
+                return HwIOModuleDataConstants.BusCategory.RIObus;
             }
 
-            if (dropType == DropType.EIO_DROP)
+            if (dropType == DropType.QuantumDropforERIO)
             {
-                return HwIOModuleDataConstants.BusCategory.EIO;
+                return HwIOModuleDataConstants.BusCategory.ERIObus;
             }
 
             // Three different drop types share the local Quantum EIO bus category.
-            if (dropType == DropType.EIO_SNM_DROP || dropType == DropType.PERIPHERAL_RIO_DROP || dropType == DropType.QUANTUM_LOCAL_DROP)
+            if (dropType == DropType._800IODrop || dropType == DropType.SymaxDrop || dropType == DropType.QuantumDropforlocal)
             {
-                return HwIOModuleDataConstants.BusCategory.QuantumEIOLocal;
+                return HwIOModuleDataConstants.BusCategory.LocalQuantumBus;
             }
 
-            if (dropType == DropType.EIO_PREMIUM_DROP)
+            if (dropType == DropType.QuantumDropforM580ERIO)
             {
-                return HwIOModuleDataConstants.BusCategory.PremiumEIO;
+                return HwIOModuleDataConstants.BusCategory.RIOMx80bus;
             }
 
-            if (dropType == DropType.EIO_KEY_COMM_DROP || dropType == DropType.PREMIUM_DROP)
+            if (dropType == DropType._800IODropM580 || dropType == DropType.QuantumDropforDIO)
             {
-                return HwIOModuleDataConstants.BusCategory.PremiumRioQuantumEio;
+                return HwIOModuleDataConstants.BusCategory.RIObus;
             }
-            else if (dropType == DropType.PREMIUM_REMOTE_DROP)
+            else if (dropType == DropType.PremiumDropforlocalM580)
             {
-                return HwIOModuleDataConstants.BusCategory.RIOHotStandby;
+                return HwIOModuleDataConstants.BusCategory.DIObus;
             }
-            else if (dropType == DropType.PREMIUM_LOCAL_DROP)
+            else if (dropType == DropType.PremiumDropforlocal)
             {
-                return HwIOModuleDataConstants.BusCategory.PRIMARYLOCAL;
+                return HwIOModuleDataConstants.BusCategory.XBus;
             }
 
             // Drop types not listed here map to Unsupported, and no bus is found under that
             // category.
-            return HwIOModuleDataConstants.BusCategory.Unsupported;
+            return HwIOModuleDataConstants.BusCategory.Unknown;
         }
 
         /// <summary>
@@ -485,14 +485,14 @@ namespace HwIoModulesConverter
         /// <returns>true if type is EIO or PREMIUM EIO.</returns>
         public bool CheckIsModuleValidationRequiredForDrop(DropType dropType, ReplacementType replacementType)
         {
-            if ((dropType == DropType.EIO_DROP && replacementType == ReplacementType.X80RACKS) ||
-              (dropType == DropType.EIO_PREMIUM_DROP && replacementType == ReplacementType.X80RACKS) ||
-              (dropType == DropType.PREMIUM_DROP && replacementType == ReplacementType.X80RACKS) ||
-              (dropType == DropType.EIO_SNM_DROP && replacementType == ReplacementType.X80RACKS) ||
-              (dropType == DropType.PERIPHERAL_RIO_DROP && replacementType == ReplacementType.X80RACKS) ||
-              (dropType == DropType.RIO_DROP && replacementType == ReplacementType.X80RACKS) ||
-              (dropType == DropType.PREMIUM_REMOTE_DROP) ||
-              (dropType == DropType.PREMIUM_LOCAL_DROP))
+            if ((dropType == DropType.QuantumDropforERIO && replacementType == ReplacementType.EioX80) ||
+              (dropType == DropType.QuantumDropforM580ERIO && replacementType == ReplacementType.EioX80) ||
+              (dropType == DropType.QuantumDropforDIO && replacementType == ReplacementType.EioX80) ||
+              (dropType == DropType._800IODrop && replacementType == ReplacementType.EioX80) ||
+              (dropType == DropType.SymaxDrop && replacementType == ReplacementType.EioX80) ||
+              (dropType == DropType.QuantumDropforRIO && replacementType == ReplacementType.EioX80) ||
+              (dropType == DropType.PremiumDropforlocalM580) ||
+              (dropType == DropType.PremiumDropforlocal))
             {
                 return true;
             }
@@ -655,7 +655,7 @@ namespace HwIoModulesConverter
                         // The index keeps its position across empty parts, so a multi-value
                         // channel length lines up with its module by position. For example, "A;;B"
                         // gives B the index 2.
-                        x80ReplacementIoModuleData.Add(new X80IoModuleData(x80Module.Trim(), x80ModuleCountParsed, dddtInStartingIndex, dddtOpStartingIndex, this.GetModuleChannelLength(x80ModulechannelLengthIn, HardwareReplacementConstants.Category.X80_IN, index), this.GetModuleChannelLength(x80ModulechannelLengthOut, HardwareReplacementConstants.Category.X80_OUT, index), x80IoVersion, string.Empty, string.Empty, string.Empty));
+                        x80ReplacementIoModuleData.Add(new X80IoModuleData(x80Module.Trim(), x80ModuleCountParsed, dddtInStartingIndex, dddtOpStartingIndex, this.GetModuleChannelLength(x80ModulechannelLengthIn, HardwareReplacementConstants.Category.Input, index), this.GetModuleChannelLength(x80ModulechannelLengthOut, HardwareReplacementConstants.Category.Output, index), x80IoVersion, string.Empty, string.Empty, string.Empty));
                     }
 
                     ++index;
@@ -740,7 +740,7 @@ namespace HwIoModulesConverter
         {
             // Premium remote and local drops are checked by rack position. All other drop types
             // are checked by drop number.
-            if ((dropType == DropType.PREMIUM_REMOTE_DROP) || (dropType == DropType.PREMIUM_LOCAL_DROP))
+            if ((dropType == DropType.PremiumDropforlocalM580) || (dropType == DropType.PremiumDropforlocal))
             {
                 return this.ValidateHardwareConfigurationForPremium(dropType, busNumber, dropOrRackNumber, replacementType, selectedX80DeviceList);
             }
@@ -760,7 +760,7 @@ namespace HwIoModulesConverter
         private string ValidateHardwareConfigurationForQuantum(DropType dropType, ushort busNumber, ushort dropNumber, ReplacementType replacementType, Dictionary<string, string> selectedX80DeviceList)
         {
             string validationFailureStr = string.Empty;
-            if (replacementType != ReplacementType.X80RACKS)
+            if (replacementType != ReplacementType.EioX80)
             {
                 return this.PerformValidationForNumberOfDropsRequired(dropType, busNumber, dropNumber, replacementType);
             }
@@ -796,12 +796,12 @@ namespace HwIoModulesConverter
 
             switch (replacementType)
             {
-                case ReplacementType.X80HSBY_V2:
+                case ReplacementType.No_Replacement:
                     // This choice has no capacity check and sets the main rack right away.
-                    this.UnityModel.SetMainRack(HardwareReplacementConstants.X80Rack.BMXXBP0800V2H.ToString());
+                    this.UnityModel.SetMainRack(HardwareReplacementConstants.X80Rack.BMXXBP0800.ToString());
                     break;
 
-                case ReplacementType.SWITCH_TO_X80HSBY:
+                case ReplacementType.LocalPremium:
                     // Check if the rack position has any other module connected in local rack. If yes, validation error is thrown as there is no way the switch can be executed.
                     if (!this.CheckIsRetentionRackPositionAvailable(busNumber, rackNumber))
                     {
@@ -811,8 +811,8 @@ namespace HwIoModulesConverter
                     }
 
                     break;
-                case ReplacementType.X80RACKS:
-                case ReplacementType.LOCAL_X80RACKS:
+                case ReplacementType.EioX80:
+                case ReplacementType.LocalX80:
                     // Check whether selected rack can be mapped with premium X80 rack or not?.
                     validationFailureStr = this.ValidatePremiumRacksReplacementToLocalOrEioX80(dropType, busNumber, rackNumber, replacementType, selectedX80DeviceList);
                     break;
@@ -830,11 +830,11 @@ namespace HwIoModulesConverter
         [ExcludeFromCodeCoverage]
         private bool CheckIsRetentionRackPositionAvailable(ushort busNumber, ushort rackNumber)
         {
-            IBus bus = this.GetBusFromBusNumber(busNumber, HwIOModuleDataConstants.BusCategory.RIOHotStandby);
+            IBus bus = this.GetBusFromBusNumber(busNumber, HwIOModuleDataConstants.BusCategory.DIObus);
 
             if (bus == null)
             {
-                bus = this.GetBusFromBusNumber(busNumber, HwIOModuleDataConstants.BusCategory.PRIMARYLOCAL);
+                bus = this.GetBusFromBusNumber(busNumber, HwIOModuleDataConstants.BusCategory.XBus);
             }
 
             // Premium racks live in drop 0. A bus that is found in neither category makes this
@@ -862,16 +862,16 @@ namespace HwIoModulesConverter
         /// <returns>Returns true if selection is changed, else false.</returns>
         private bool CheckDoesComboSelectionChanged(ushort busNumber, ushort rackNumber, ReplacementType selectedReplacement)
         {
-            IBus bus = this.GetBusFromBusNumber(busNumber, HwIOModuleDataConstants.BusCategory.RIOHotStandby);
+            IBus bus = this.GetBusFromBusNumber(busNumber, HwIOModuleDataConstants.BusCategory.DIObus);
             if (bus == null)
             {
-                bus = this.GetBusFromBusNumber(busNumber, HwIOModuleDataConstants.BusCategory.PRIMARYLOCAL);
+                bus = this.GetBusFromBusNumber(busNumber, HwIOModuleDataConstants.BusCategory.XBus);
             }
 
             if (bus != null)
             {
                 // A position with no rack counts as holding X80HSBY_V2.
-                ReplacementType oldReplacementType = ReplacementType.X80HSBY_V2;
+                ReplacementType oldReplacementType = ReplacementType.No_Replacement;
                 IRack selectedRack = bus.DropsInBus[0].RacksInDrop.Where(r => r.Position == rackNumber).FirstOrDefault();
                 if (selectedRack != null)
                 {
@@ -920,16 +920,16 @@ namespace HwIoModulesConverter
         {
             string validationFailureStr = string.Empty;
 
-            IBus bus = this.GetBusFromBusNumber(busNumber, HwIOModuleDataConstants.BusCategory.RIOHotStandby);
+            IBus bus = this.GetBusFromBusNumber(busNumber, HwIOModuleDataConstants.BusCategory.DIObus);
 
             if (bus == null)
             {
-                bus = this.GetBusFromBusNumber(busNumber, HwIOModuleDataConstants.BusCategory.PRIMARYLOCAL);
+                bus = this.GetBusFromBusNumber(busNumber, HwIOModuleDataConstants.BusCategory.XBus);
             }
 
             if (bus != null)
             {
-                ReplacementType oldReplacementType = ReplacementType.X80HSBY_V2;
+                ReplacementType oldReplacementType = ReplacementType.No_Replacement;
                 IRack selectedRack = bus.DropsInBus[0].RacksInDrop.Where(r => r.Position == dropOrRackNumber).FirstOrDefault();
                 if (selectedRack != null)
                 {
@@ -962,11 +962,11 @@ namespace HwIoModulesConverter
         private string ValidatePremiumSelectionForReplacementType(ushort availableFreeLocalRacks, ReplacementType replacementType, ushort racksCount)
         {
             string validationFailureStr = string.Empty;
-            if (replacementType == ReplacementType.X80RACKS)
+            if (replacementType == ReplacementType.EioX80)
             {
                 validationFailureStr = this.ValidatePremiumToEIOX80Replacement(racksCount);
             }
-            else if (replacementType == ReplacementType.LOCAL_X80RACKS)
+            else if (replacementType == ReplacementType.LocalX80)
             {
                 validationFailureStr = this.ValidatePremiumToLocalX80Replacement(availableFreeLocalRacks, racksCount);
             }
@@ -1045,15 +1045,15 @@ namespace HwIoModulesConverter
             // a running total. The old selection's racks are then added back so the same rack lane
             // can pick again without counting itself twice.
             ushort availableDrops = Convert.ToUInt16(this.BackplaneTopoAddressHandler.Target_LocalAvailableRacks.Count());
-            if (oldReplacementType == ReplacementType.SWITCH_TO_X80HSBY)
+            if (oldReplacementType == ReplacementType.LocalPremium)
             {
                 availableDrops += 1;
             }
-            else if (oldReplacementType == ReplacementType.LOCAL_X80RACKS)
+            else if (oldReplacementType == ReplacementType.LocalX80)
             {
                 availableDrops += racksCount;
             }
-            else if (oldReplacementType == ReplacementType.X80RACKS)
+            else if (oldReplacementType == ReplacementType.EioX80)
             {
                 // A previous EIO X80 rack choice gives its racks back to the shared EIO drop
                 // counter right here, as a side effect. ValidatePremiumToEIOX80Replacement then
@@ -1086,7 +1086,7 @@ namespace HwIoModulesConverter
             IBus bus = this.GetBusFromBusNumber(busNumber, busCategory);
 
             // Get selected drop and Iterate for each rack in this drop and check whether x80 rack has enough space to add selected type of modules.
-            if (dropType == DropType.PREMIUM_REMOTE_DROP || dropType == DropType.PREMIUM_LOCAL_DROP)
+            if (dropType == DropType.PremiumDropforlocalM580 || dropType == DropType.PremiumDropforlocal)
             {
                 ushort rackNumber = dropOrRackNumber;
                 IRack selectedRack = bus.DropsInBus[0].RacksInDrop.Where(r => r.Position == rackNumber).FirstOrDefault();
@@ -1097,8 +1097,8 @@ namespace HwIoModulesConverter
                 {
                     switch (replacementType)
                     {
-                        case ReplacementType.X80RACKS:
-                        case ReplacementType.LOCAL_X80RACKS:
+                        case ReplacementType.EioX80:
+                        case ReplacementType.LocalX80:
                             break;
                         default:
                             selectedRack = selectedRack.AuxillaryRack; // aux rack selection.
@@ -1143,7 +1143,7 @@ namespace HwIoModulesConverter
         private string ValidateRack(IRack rack, IBus bus, ushort dropNumber, Dictionary<string, string> selectedX80DeviceList, ReplacementType replacementType, DropType dropType)
         {
             // For premium local ignore as it is always having single drop
-            if (dropType == DropType.PREMIUM_REMOTE_DROP || dropType == DropType.PREMIUM_LOCAL_DROP)
+            if (dropType == DropType.PremiumDropforlocalM580 || dropType == DropType.PremiumDropforlocal)
             {
                 // Premium racks always sit in drop 0, so the rack position passed in is not used
                 // as a drop index.
@@ -1170,10 +1170,10 @@ namespace HwIoModulesConverter
         /// <returns>true if valid else false.</returns>
         private bool ValidateWithX80AvailableSlots(int numberOfSlots, IRack rack, DropType dropType, ReplacementType replacementType)
         {
-            HardwareReplacementConstants.X80Rack selectedX80Rack = rack.GetX80RackForLegacyRack(rack.PartNumber, replacementType == ReplacementType.LOCAL_X80RACKS);
+            HardwareReplacementConstants.X80Rack selectedX80Rack = rack.GetX80RackForLegacyRack(rack.PartNumber, replacementType == ReplacementType.LocalX80);
             int x80Rackslots = 0;
 
-            if (dropType == DropType.PREMIUM_REMOTE_DROP || dropType == DropType.PREMIUM_LOCAL_DROP)
+            if (dropType == DropType.PremiumDropforlocalM580 || dropType == DropType.PremiumDropforlocal)
             {
                 // we need to adjust the slots count here.
                 // For premium ehsby, reserve main' aux slot for Ethernet and PM slot
@@ -1194,7 +1194,7 @@ namespace HwIoModulesConverter
 
             // Choosing an X80 rack for the main primary rack updates the model as a side effect,
             // even during validation.
-            if (selectedX80Rack != HardwareReplacementConstants.X80Rack.NONE && rack.MainPrimaryRack)
+            if (selectedX80Rack != HardwareReplacementConstants.X80Rack.None && rack.MainPrimaryRack)
             {
                 this.UnityModel.SetMainRack(selectedX80Rack.ToString());
             }
@@ -1215,8 +1215,8 @@ namespace HwIoModulesConverter
             {
                 // For  Premium ehsby, reserve main' aux slot for Ethernet  and PM slot
                 // For Premium(non-ehsby), reserve main' aux slot for Ethernet slot
-                if (this.ProjectConversionType == EnumConstants.SupportedLegacyProjectTypes.PREMIUM_MODICON_M340_TO_EIO_X80 ||
-                    this.ProjectConversionType == EnumConstants.SupportedLegacyProjectTypes.PREMIUM_MODICON_M340_TO_PREMIUM_EIO_X80)
+                if (this.ProjectConversionType == EnumConstants.SupportedLegacyProjectTypes.PremiumToM340Unity ||
+                    this.ProjectConversionType == EnumConstants.SupportedLegacyProjectTypes.QuantumToM340Unity)
                 {
                     --x80RackTotalSlotCount;
                 }
@@ -1232,7 +1232,7 @@ namespace HwIoModulesConverter
 
             // This extra slot is taken for every rack in an X80RACKS replacement, whether it is a
             // main or an auxiliary rack.
-            if (replacementType == ReplacementType.X80RACKS)
+            if (replacementType == ReplacementType.EioX80)
             {
                 --x80RackTotalSlotCount;
             }
@@ -1269,7 +1269,7 @@ namespace HwIoModulesConverter
                     bool sourceModuleHasMultipleReplacementChoices = false;
 
                     // For premium cases or drops in root, no drop found, hence we need to check the module name in rack itself.
-                    if (dropType == DropType.PREMIUM_REMOTE_DROP || dropType == DropType.PREMIUM_LOCAL_DROP)
+                    if (dropType == DropType.PremiumDropforlocalM580 || dropType == DropType.PremiumDropforlocal)
                     {
                         sourceModuleHasMultipleReplacementChoices = rack.CheckIsItModuleWithMultipleReplacementChoices(module.SrcModuleName);
                     }
@@ -1358,18 +1358,18 @@ namespace HwIoModulesConverter
         {
             // Reserved numbers apply only to the hot standby switch and local X80 rack
             // replacement.
-            if (replacementType != ReplacementType.SWITCH_TO_X80HSBY && replacementType != ReplacementType.LOCAL_X80RACKS)
+            if (replacementType != ReplacementType.LocalPremium && replacementType != ReplacementType.LocalX80)
             {
                 return string.Empty;
             }
 
             string reservedRackNos = string.Empty;
 
-            IBus bus = this.GetBusFromBusNumber(busNumber, HwIOModuleDataConstants.BusCategory.RIOHotStandby);
+            IBus bus = this.GetBusFromBusNumber(busNumber, HwIOModuleDataConstants.BusCategory.DIObus);
 
             if (bus == null)
             {
-                bus = this.GetBusFromBusNumber(busNumber, HwIOModuleDataConstants.BusCategory.PRIMARYLOCAL);
+                bus = this.GetBusFromBusNumber(busNumber, HwIOModuleDataConstants.BusCategory.XBus);
             }
 
             IRack selectedRackInRackLane = bus.DropsInBus[0].RacksInDrop.Where(r => r.Position == rackNUmber).FirstOrDefault();

@@ -140,8 +140,8 @@ namespace HwIoModulesConverter.TopologicalAddressHandling
                                 // Discrete modules mapped by word are linked through the drop's
                                 // state-RAM table. All other modules get channel aliases on the
                                 // target device DDT.
-                                if (module.Family != HardwareReplacementConstants.ModuleFamily.DiscreteModule
-                                    || module.MappingType != HardwareReplacementConstants.MappingType.Word)
+                                if (module.Family != HardwareReplacementConstants.ModuleFamily.Discrete
+                                    || module.MappingType != HardwareReplacementConstants.MappingType.INT)
                                 {
                                     CaptureAliasObjectsOfDddt(varName, directTopoAddr, targetX80Module,
                                     topoAddressValues, module.Family, isVariableNameExistForLocatedVar);
@@ -292,13 +292,13 @@ namespace HwIoModulesConverter.TopologicalAddressHandling
         
         private bool checkIsDropMaintainedAsEioQuantum(ReplacementType replacementType)
         {
-            return (replacementType == ReplacementType.MaintainedAsEIOQuantum);
+            return (replacementType == ReplacementType.EioQuantum);
         }
 
         private bool checkIsDropReplacedToX80(ReplacementType replacementType)
         {
-            if (replacementType == ReplacementType.FullyReplaceableDrop
-                || replacementType == ReplacementType.PartiallyReplaceableDrop)
+            if (replacementType == ReplacementType.EioX80
+                || replacementType == ReplacementType.LocalX80)
             {
                 return true;
             }
@@ -391,7 +391,7 @@ namespace HwIoModulesConverter.TopologicalAddressHandling
                     return bus.DropsInBus[topoAddressValues.DropNum].ReplacementType;
                 }
             }
-            return ReplacementType.NotConfigured;
+            return ReplacementType.No_Replacement;
         }
 
         //Handles the linking of located variables created for direct topo addr
@@ -447,8 +447,8 @@ namespace HwIoModulesConverter.TopologicalAddressHandling
                                     // The root drop is the first drop of the first bus in the
                                     // category. The indexer throws if that category is missing,
                                     // and the outer catch then stops the rest of the loop.
-                                    IDrop rootDrop = (UnityModel.IsM580ApplicationAsInputOnlyPremium) ? UnityModel?.Plc?.BusesInPlc[BusCategory.LocalBus][0]?.DropsInBus[0]
-                                        : UnityModel.Plc?.BusesInPlc[BusCategory.PremiumM340RIO][0]?.DropsInBus[0];
+                                    IDrop rootDrop = (UnityModel.IsM580ApplicationAsInputOnlyPremium) ? UnityModel?.Plc?.BusesInPlc[BusCategory.XBusM580][0]?.DropsInBus[0]
+                                        : UnityModel.Plc?.BusesInPlc[BusCategory.XBus][0]?.DropsInBus[0];
 
                                     TopoAddrVarInfo topoAddrVarInfo = new TopoAddrVarInfo(variableName,
                                                         targetX80Module.TargetModuleDeviceDDT, boolType,
@@ -478,8 +478,8 @@ namespace HwIoModulesConverter.TopologicalAddressHandling
                                 //Alias does not require in Premium error and Premium complete topo address array messages
                                 if (CheckIsAliasingRequired(topoAddress, UnityModel) && !isAddressedBeforeInDirectTopo)
                                 {
-                                    if (module.Family != HardwareReplacementConstants.ModuleFamily.DiscreteModule
-                                        || module.MappingType != HardwareReplacementConstants.MappingType.Word)
+                                    if (module.Family != HardwareReplacementConstants.ModuleFamily.Discrete
+                                        || module.MappingType != HardwareReplacementConstants.MappingType.INT)
                                     {
                                         CaptureAliasObjectsOfDddt(variableName, topoAddress, targetX80Module,
                                             topoAddressValues, module.Family, true);
@@ -585,7 +585,7 @@ namespace HwIoModulesConverter.TopologicalAddressHandling
             string premiumBridgeTopoAddress = string.Empty;
             // Premium aliases also record the target channel address, for example %I<target topo
             // tail>.<channel>. Other types store an empty string.
-            if (SOCUtilityManager.GetSOCUtility().SelectedConversionType == SupportedLegacyProjectTypes.Premium)
+            if (SOCUtilityManager.GetSOCUtility().SelectedConversionType == SupportedLegacyProjectTypes.PremiumToM340Unity)
             {
                 premiumBridgeTopoAddress = GetChannelTopologicAddress(targetX80Module, topoAddressValues, directTopoAddress);
             }
@@ -622,22 +622,22 @@ namespace HwIoModulesConverter.TopologicalAddressHandling
                 targetModuleTopoNum = "%I";
             }
             else if (targetX80Module.Category == HardwareReplacementConstants.Category.Input &&
-                targetX80Module.MappingType == HardwareReplacementConstants.MappingType.Bit)
+                targetX80Module.MappingType == HardwareReplacementConstants.MappingType.EBOOL)
             {
                 targetModuleTopoNum = "%I";
             }
             else if (targetX80Module.Category == HardwareReplacementConstants.Category.Input &&
-                targetX80Module.MappingType == HardwareReplacementConstants.MappingType.Word)
+                targetX80Module.MappingType == HardwareReplacementConstants.MappingType.INT)
             {
                 targetModuleTopoNum = "%IW";
             }
             else if (targetX80Module.Category == HardwareReplacementConstants.Category.Output &&
-                targetX80Module.MappingType == HardwareReplacementConstants.MappingType.Bit)
+                targetX80Module.MappingType == HardwareReplacementConstants.MappingType.EBOOL)
             {
                 targetModuleTopoNum = "%Q";
             }
             else if (targetX80Module.Category == HardwareReplacementConstants.Category.Output &&
-                targetX80Module.MappingType == HardwareReplacementConstants.MappingType.Word)
+                targetX80Module.MappingType == HardwareReplacementConstants.MappingType.INT)
             {
                 targetModuleTopoNum = "%QW";
             }
@@ -672,18 +672,18 @@ namespace HwIoModulesConverter.TopologicalAddressHandling
             {
                 string val = targetModuleDeviceDDT;
                 string topoAddr = string.Empty;
-                bool isPremium = SOCUtilityManager.GetSOCUtility().SelectedConversionType == SupportedLegacyProjectTypes.Premium;
+                bool isPremium = SOCUtilityManager.GetSOCUtility().SelectedConversionType == SupportedLegacyProjectTypes.PremiumToM340Unity;
 
                 // For non-Premium projects the key is the DDT channel path, for example
                 // DDT.ANA_CH_OUT[2].ANA.VALUE. For Premium it is the target channel topo address.
                 // Only the first reference for a key is kept.
-                if (family == HardwareReplacementConstants.ModuleFamily.AnalogModule)
+                if (family == HardwareReplacementConstants.ModuleFamily.Analog)
                 {
                     topoAddr = "%QW";
                     val = val + ".ANA_CH_OUT[{channelNum}].ANA.VALUE";
                 }
 
-                if (family == HardwareReplacementConstants.ModuleFamily.DiscreteModule)
+                if (family == HardwareReplacementConstants.ModuleFamily.Discrete)
                 {
                     topoAddr = "%Q";
                     val = val + ".DIS_CH_OUT[{channelNum}].VALUE";
@@ -897,17 +897,17 @@ namespace HwIoModulesConverter.TopologicalAddressHandling
         //returns -1 if there is no local rack
         private int GetLocalBusNumber()
         {
-            BusCategory busCategory = BusCategory.None;
+            BusCategory busCategory = BusCategory.Unknown;
             if (UnityModel.GetProjectFamily() == "Premium")
             {
-                busCategory = BusCategory.PremiumM340RIO;
+                busCategory = BusCategory.XBus;
             }
             else if (UnityModel.GetProjectFamily() == "M580")
             {
-                busCategory = BusCategory.LocalBus;
+                busCategory = BusCategory.XBusM580;
             }
 
-            // If the family is neither Premium nor M580, BusCategory.None is looked up, which
+            // If the family is neither Premium nor M580, BusCategory.Unknown is looked up, which
             // normally returns -1.
             if (UnityModel.Plc.BusesInPlc.TryGetValue(busCategory, out List<IBus> busList) && busList?.Count > 0)
             {
@@ -928,13 +928,13 @@ namespace HwIoModulesConverter.TopologicalAddressHandling
                 string refDesignation = "[" + eachTopoInfo.Key + "]";
                 string dataType = eachTopoInfo.Value.DataType;
 
-                if (SOCUtilityManager.GetSOCUtility().SelectedConversionType == SupportedLegacyProjectTypes.Premium ||
+                if (SOCUtilityManager.GetSOCUtility().SelectedConversionType == SupportedLegacyProjectTypes.PremiumToM340Unity ||
                     SOCUtilityManager.GetSOCUtility().SelectedConversionType == SupportedLegacyProjectTypes.Momentum)
                 {
                     // For Premium and Momentum, analog non-word addresses get no topo address and
                     // are typed EBOOL. Every other case uses the topo address. Ref designation is
                     // only kept for other project types.
-                    if (eachTopoInfo.Value.ModuleFamily == HardwareReplacementConstants.ModuleFamily.AnalogModule)
+                    if (eachTopoInfo.Value.ModuleFamily == HardwareReplacementConstants.ModuleFamily.Analog)
                     {
                         if (eachTopoInfo.Key.ToUpper().Trim().StartsWith("%IW") ||
                             eachTopoInfo.Key.ToUpper().Trim().StartsWith("%QW") ||
@@ -971,12 +971,12 @@ namespace HwIoModulesConverter.TopologicalAddressHandling
             string xmlStringAlias = string.Empty;
             string xmlFormat = string.Empty;
 
-            if (family == HardwareReplacementConstants.ModuleFamily.DiscreteModule) //XML format design
+            if (family == HardwareReplacementConstants.ModuleFamily.Discrete) //XML format design
             {
                 xmlFormat = "<instanceElementDesc name = \"[{Bit}]\" ><instanceElementDesc name=\"VALUE\"><attribute name = \"Alias\" value=\"{varName}\"></attribute></instanceElementDesc></instanceElementDesc>";
             }
 
-            if (family == HardwareReplacementConstants.ModuleFamily.AnalogModule) //XML format design
+            if (family == HardwareReplacementConstants.ModuleFamily.Analog) //XML format design
             {
                 xmlFormat = "<instanceElementDesc name=\"[{Bit}]\"><instanceElementDesc name=\"ANA\"><instanceElementDesc name = \"VALUE\" ><attribute name=\"Alias\" value=\"{varName}\"></attribute></instanceElementDesc></instanceElementDesc></instanceElementDesc>";
             }
@@ -1012,7 +1012,7 @@ namespace HwIoModulesConverter.TopologicalAddressHandling
             HardwareReplacementConstants.ModuleFamily family)
         {
             string channelTypeName = string.Empty;
-            if (family == HardwareReplacementConstants.ModuleFamily.AnalogModule)
+            if (family == HardwareReplacementConstants.ModuleFamily.Analog)
             {
                 if (aliasObjectType == HardwareReplacementConstants.Category.Input)
                 {
@@ -1025,7 +1025,7 @@ namespace HwIoModulesConverter.TopologicalAddressHandling
                 return channelTypeName;
             }
 
-            if (family == HardwareReplacementConstants.ModuleFamily.DiscreteModule)
+            if (family == HardwareReplacementConstants.ModuleFamily.Discrete)
             {
                 if (aliasObjectType == HardwareReplacementConstants.Category.Input)
                 {
