@@ -20,7 +20,11 @@ namespace UnityDataModelInterfaces.HardwareReplacementToX80
             RemoteBusX,
             Safety,
             Weighing,
-            Unknown
+            Unknown,
+            /// <summary>
+            /// HART analog modules, which get no state RAM mapping program.
+            /// </summary>
+            HART
         }
         /// <summary>
         /// Target rack part numbers; None is the value for when no x80 rack applies.
