@@ -608,7 +608,12 @@ namespace SOCUtility.Constants
             /// The explicit numbers may be stored or compared as integers, so existing values must
             /// not be renumbered.
             /// </summary>
-            M340UnityToM580Unity =7
+            M340UnityToM580Unity =7,
+            /// <summary>
+            /// Modicon Momentum source: its direct topological addresses also record the target
+            /// channel address (003 TopologicalAddrHandler).
+            /// </summary>
+            Momentum = 8
         }
         #endregion ConversionExplorer
 
