@@ -1,0 +1,155 @@
+using System.Collections.Generic;
+using HwIoModulesConverter;
+using Moq;
+using UnityDataModelInterfaces;
+using UnityDataModelInterfaces.HardwareReplacementToX80;
+using Xunit;
+using static SOCInterfaces.SharedConstants;
+using static SOCUtility.Constants.EnumConstants;
+using static UnityDataModelInterfaces.Constants.HwIOModuleDataConstants;
+
+namespace ConverterTests.HwIoModulesConverter
+{
+    public class HardwareMappingTests
+    {
+        // A model whose PLC has no buses: enough for the rules that only count free numbers.
+        private static IUnityModel EmptyModel()
+        {
+            var plc = new Mock<IPlc>();
+            plc.Setup(p => p.BusesInPlc).Returns(new Dictionary<BusCategory, List<IBus>>());
+            var model = new Mock<IUnityModel>();
+            model.Setup(m => m.Plc).Returns(plc.Object);
+            return model.Object;
+        }
+
+        private static ValidateChecker Checker(SupportedLegacyProjectTypes type)
+        {
+            var backplane = new BackplaneTopoAddressHandler(EmptyModel(), type);
+            backplane.Initialize();
+            var checker = new ValidateChecker(EmptyModel(), new X80ModuleSelector(15), 15, backplane);
+            checker.SetProjectConversionType(type);
+            return checker;
+        }
+
+        [Theory]
+        [InlineData("140DRC83000", 12.0, "BMXDRA0805")]
+        [InlineData("140DRC83000", 13.1, "BMXDRC0805")]
+        [InlineData("tsxdey32d3k", 13.1, "No Replacement")]
+        [InlineData("TSXDEY32D3K", 15.0, "BMXDDI3203")]
+        [InlineData("140DDI35310", 15.0, null)]
+        public void X80ModuleDependsOnUnityVersion(string source, double version, string expected)
+        {
+            var selector = new X80ModuleSelector(version);
+            selector.Initialize();
+            Assert.Equal(expected, selector.GetX80ModuleWrtUnityVersion(source, version));
+        }
+
+        [Theory]
+        [InlineData(12.0, true)]
+        [InlineData(13.1, false)]
+        public void NewX80ModuleAvailabilityFollowsTheSelectorVersion(double version, bool expected)
+        {
+            var selector = new X80ModuleSelector(version);
+            selector.Initialize();
+            Assert.Equal(expected, selector.CheckIsNewX80ModuleAvailable("B809"));
+        }
+
+        [Theory]
+        [InlineData(SupportedLegacyProjectTypes.PremiumUnityToM580Unity, new[] { 0, 1, 2, 3 })]
+        [InlineData(SupportedLegacyProjectTypes.QuantumUnityToM580Unity, new[] { 0, 1, 2, 3, 4, 5, 6, 7 })]
+        public void LocalRackPoolDependsOnConversionType(SupportedLegacyProjectTypes type, int[] expected)
+        {
+            var handler = new BackplaneTopoAddressHandler(EmptyModel(), type);
+            handler.Initialize();
+            Assert.Equal(expected, handler.Target_LocalAvailableRacks);
+            Assert.Equal(31, handler.M580EioAvailableRacks.Count);
+        }
+
+        [Theory]
+        [InlineData(ReplacementType.LocalPremium, 2, 5, 31)]
+        [InlineData(ReplacementType.LocalX80, 2, 6, 31)]
+        [InlineData(ReplacementType.EioX80, 2, 4, 33)]
+        public void PreviousSelectionGivesBackItsPlaceHolders(ReplacementType old, ushort racks, ushort expectedLocal, ushort expectedEio)
+        {
+            var checker = Checker(SupportedLegacyProjectTypes.PremiumUnityToM580Unity);
+            Assert.Equal(expectedLocal, checker.FreePlaceHoldersOfPreviousSelection(racks, old));
+            Assert.Equal(expectedEio, checker.AvailableEioDrops);
+        }
+
+        [Theory]
+        [InlineData(true, 30)]
+        [InlineData(false, 31)]
+        public void HotStandbyCpuLeavesOneEioDropFewer(bool hsby, ushort expected)
+        {
+            var checker = Checker(SupportedLegacyProjectTypes.QuantumUnityToM580Unity);
+            checker.SetHsbyInfoOfCpu(hsby);
+            Assert.Equal(expected, checker.AvailableEioDrops);
+        }
+
+        [Theory]
+        [InlineData(DropType.QuantumDropforERIO, ReplacementType.EioX80, true)]
+        [InlineData(DropType.QuantumDropforERIO, ReplacementType.EioQuantum, false)]
+        [InlineData(DropType.QuantumDropforlocal, ReplacementType.EioX80, false)]
+        [InlineData(DropType.PremiumDropforlocal, ReplacementType.No_Replacement, true)]
+        public void ModulesAreValidatedOnlyForRackReplacementsAndPremiumDrops(DropType drop, ReplacementType replacement, bool expected)
+        {
+            Assert.Equal(expected, Checker(SupportedLegacyProjectTypes.QuantumUnityToM580Unity).CheckIsModuleValidationRequiredForDrop(drop, replacement));
+        }
+
+        [Theory]
+        [InlineData(DropType.QuantumDropforRIO, BusCategory.RIObus)]
+        [InlineData(DropType.QuantumDropforERIO, BusCategory.ERIObus)]
+        [InlineData(DropType.QuantumDropforlocal, BusCategory.LocalQuantumBus)]
+        [InlineData(DropType.PremiumDropforlocal, BusCategory.XBus)]
+        [InlineData(DropType.None, BusCategory.Unknown)]
+        public void DropTypeSelectsItsBus(DropType drop, BusCategory expected)
+        {
+            Assert.Equal(expected, Checker(SupportedLegacyProjectTypes.QuantumUnityToM580Unity).GetBusCategoryFromDropType(drop));
+        }
+
+        [Fact]
+        public void EioDropRackKeepsSlotZeroForTheAdapterAndOverflowsToTheExtensionRack()
+        {
+            var handler = new TopoAddressHandler(SupportedLegacyProjectTypes.QuantumUnityToM580Unity);
+            handler.InitializeM580SlotNumbersWrtRackForQuantum("140XBP01000", 2, new List<int>(), ReplacementType.EioX80, false);
+
+            Assert.Equal(7, handler.GetNumberOfFreeSlotsInPrimaryRack());
+            Assert.Equal(1, handler.GetPrimaryRackFreeSlotNumber());
+            Assert.Equal(0, handler.GetSecondaryRackFreeSlotNumber());
+        }
+
+        [Fact]
+        public void LocalMainRackKeepsCpuAndNocSlots()
+        {
+            var handler = new TopoAddressHandler(SupportedLegacyProjectTypes.QuantumUnityToM580Unity);
+            handler.InitializeM580SlotNumbersWrtRackForQuantum("140XBP01600", 1, new List<int> { 2 }, ReplacementType.LocalX80, true);
+
+            Assert.Equal(3, handler.GetLocalBusFreeSlotNumber());
+            Assert.Equal(9, handler.GetNumberOfFreeSlotsInLocalBusRack());
+            Assert.Equal(7, handler.GetLocalBusSourceMatchingSlotNumber(7, "140DDI35310"));
+            Assert.Equal(3, handler.GetLocalBusSourceMatchingSlotNumber(2, "140DDI35310"));
+            handler.ReInitializeLocalBusFreeSlotNumber();
+            Assert.Equal(12, handler.GetNumberOfFreeSlotsInLocalBusRack());
+        }
+
+        [Theory]
+        [InlineData(SupportedLegacyProjectTypes.QuantumUnityToM580Unity, 6)]
+        [InlineData(SupportedLegacyProjectTypes.QuantumToM340Unity, 7)]
+        public void MainRackCapacityLosesTheCpuSlots(SupportedLegacyProjectTypes type, int expected)
+        {
+            var handler = new TopoAddressHandler(type);
+            Assert.Equal(expected, handler.GetX80BackplaneTotalSlotsCount(HardwareReplacementConstants.X80Rack.BMXXBP0800, "Quantum", true));
+        }
+
+        [Fact]
+        public void ErioDropNumbersAreHandedOutOnce()
+        {
+            var handler = new TopoAddressHandler(SupportedLegacyProjectTypes.QuantumUnityToM580Unity);
+            Assert.Equal(1, handler.GetFreeErioDropNumber());
+            handler.RemoveDropFromAvailableFreeErioDropNumbers(1);
+            Assert.Equal(2, handler.GetFreeErioDropNumber());
+            handler.SetAvailableEioDrops(new List<int>());
+            Assert.Equal(-1, handler.GetFreeErioDropNumber());
+        }
+    }
+}
