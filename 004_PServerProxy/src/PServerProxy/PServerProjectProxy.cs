@@ -117,7 +117,7 @@ namespace PServerProxy
             {
                 // The original exception is only logged; the rethrown SOCConveterException carries
                 // a fixed message with no inner exception.
-                LogManager.WriteErrorLog(nameof(PServerComponentWrapper), nameof(CreateProject),e);
+                LogManager.WriteErrorLog(nameof(PServerProjectProxy), nameof(CreateProject),e);
                 throw new SOCConveterException("New Unity Project creation Failed");
             }
 
@@ -138,7 +138,7 @@ namespace PServerProxy
             }
             catch (Exception e)
             {
-                LogManager.WriteErrorLog(nameof(PServerComponentWrapper), nameof(ReplaceMainRack),e);
+                LogManager.WriteErrorLog(nameof(PServerProjectProxy), nameof(ReplaceMainRack),e);
             }
         }
         /// <summary>
@@ -264,7 +264,7 @@ namespace PServerProxy
             }
             catch (Exception ex)
             {
-                LogManager.WriteErrorLog(nameof(PServerComponentWrapper), nameof(RemoveEioRioBusData), ex);
+                LogManager.WriteErrorLog(nameof(PServerProjectProxy), nameof(RemoveEioRioBusData), ex);
                 throw new SOCConveterException("RemoveEioRioBusData Failed");
             }
 
@@ -338,7 +338,7 @@ namespace PServerProxy
             }
             catch (Exception ex)
             {
-                LogManager.WriteErrorLog(nameof(PServerComponentWrapper), nameof(RemoveLocalBusPremiumData), ex);
+                LogManager.WriteErrorLog(nameof(PServerProjectProxy), nameof(RemoveLocalBusPremiumData), ex);
                 throw new SOCConveterException("RemoveLocalBusPremiumData Failed");
             }
 
@@ -436,7 +436,7 @@ namespace PServerProxy
             }
             catch (Exception ex)
             {
-                LogManager.WriteErrorLog(nameof(PServerComponentWrapper), nameof(ReplaceRack), ex);
+                LogManager.WriteErrorLog(nameof(PServerProjectProxy), nameof(ReplaceRack), ex);
                 throw new SOCConveterException("ReplaceRack Failed");
             }
             return replaceRackStatus;

@@ -12,6 +12,6 @@ namespace UnityProServer
         /// </summary>
         [DispId(2)]
         [return: MarshalAs(UnmanagedType.Interface)]
-        Bus Item([In] int lTopoNumber, [In] int lExtendedNumber, [In] int Id, [MarshalAs(UnmanagedType.Struct), In] object IndexNameKey);
+        Bus Item([In] int lTopoNumber, [In] int lExtendedNumber, [In] int Id, [MarshalAs(UnmanagedType.Struct), In] object IndexNameKey = null);
     }
 }

@@ -12,12 +12,12 @@ namespace UnityProServer
         /// </summary>
         [DispId(2)]
         [return: MarshalAs(UnmanagedType.Interface)]
-        Drop Item([In] int lTopoNumber, [In] int lExtendedNumber, [In] int Id, [MarshalAs(UnmanagedType.Struct), In] object IndexNameKey);
+        Drop Item([In] int lTopoNumber, [In] int lExtendedNumber, [In] int Id, [MarshalAs(UnmanagedType.Struct), In] object IndexNameKey = null);
 
         /// <summary>
         /// Removes the drop at the given topological and extended numbers.
         /// </summary>
         [DispId(7)]
-        void DeleteChild([In] int lTopoNumber, [In] int lExtendedNumber);
+        void DeleteChild([In] int lTopoNumber, [In] int lExtendedNumber = -1);
     }
 }

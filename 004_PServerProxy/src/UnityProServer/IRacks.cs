@@ -39,7 +39,7 @@ namespace UnityProServer
         /// </summary>
         [DispId(7)]
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
-        void DeleteChild([In] int lTopoNumber, [In] int lExtendedNumber);
+        void DeleteChild([In] int lTopoNumber, [In] int lExtendedNumber = 0);
 
         /// <summary>
         /// Replaces a rack in place; the current part number and version must be given along with
