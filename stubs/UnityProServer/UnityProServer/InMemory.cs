@@ -267,7 +267,7 @@ namespace UnityProServer
                 Rack added = _racks.AddChild((int)rack.Attribute("Topo"), (int)rack.Attribute("Ext"), (string)rack.Attribute("PartNumber"), (string)rack.Attribute("Version"));
                 foreach (XElement module in rack.Elements("Module"))
                 {
-                    added.Modules.AddChild((int)module.Attribute("Topo"), 0, (string)module.Attribute("PartNumber"), (string)module.Attribute("Version"));
+                    added.Modules.AddChild((int)module.Attribute("Topo"), (int)module.Attribute("Ext"), (string)module.Attribute("PartNumber"), (string)module.Attribute("Version"));
                 }
             }
         }
@@ -379,7 +379,7 @@ namespace UnityProServer
 
         internal XElement ToXml()
         {
-            return new XElement("Module", new XAttribute("Topo", TopoNumber), new XAttribute("PartNumber", PartNumber ?? string.Empty), new XAttribute("Version", Version ?? string.Empty));
+            return new XElement("Module", new XAttribute("Topo", TopoNumber), new XAttribute("Ext", ExtendedNumber), new XAttribute("PartNumber", PartNumber ?? string.Empty), new XAttribute("Version", Version ?? string.Empty));
         }
     }
 }
