@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityDataModelInterfaces;
+using UnityDataModelInterfaces.Constants;
 
 namespace UnityDataModel
 {
@@ -20,7 +21,7 @@ namespace UnityDataModel
         {
             // Starts with an empty list so callers can add sub-items without a null check.
             subPrograms = new List<IUnityProProjectItem>();
-            ProgramType = Constants.ProgramSectionType.DFB;
+            ProgramType = ProgramSectionType.DerivedFunctionBlock;
         }
 
         /// <summary>

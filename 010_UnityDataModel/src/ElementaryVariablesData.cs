@@ -7,7 +7,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml;
 using UnityDataModelInterfaces;
-using static UnityDataModelInterfaces.Constants;
+using UnityDataModelInterfaces.Constants;
 
 namespace UnityDataModel
 {
@@ -250,7 +250,7 @@ namespace UnityDataModel
                     variableType = node.Attributes["DDTName"]?.Value;
                 }
 
-                variableInfo = new VariableInfo(variableType, string.Empty, string.Empty, string.Empty, variableName, string.Empty, ParentDataType.None, null);
+                variableInfo = new VariableInfo(variableType, string.Empty, string.Empty, string.Empty, variableName, string.Empty, ParentDataType.IsBasicType, null);
 
                 XmlNode arrayNode = node.SelectSingleNode("./array");
                 XmlNodeList structNodes = node.SelectNodes("structure/variables");
@@ -360,7 +360,7 @@ namespace UnityDataModel
                 return;
             }
 
-            IoScannerVariableslist.Add(new VariableInfo(variableName, oldvariableType, newvariableType, value, variableAddress, comment, ParentDataType.None, null));
+            IoScannerVariableslist.Add(new VariableInfo(variableName, oldvariableType, newvariableType, value, variableAddress, comment, ParentDataType.IsBasicType, null));
         }
 
         public void AddGeneratedOutputVarsToVariablelist(
@@ -379,7 +379,7 @@ namespace UnityDataModel
                 return;
             }
 
-            GeneratedVarsToBeAddedToDataBlock.Add(new VariableInfo(variableName, oldvariableType, newvariableType, value, variableAddress, comment, ParentDataType.None, null));
+            GeneratedVarsToBeAddedToDataBlock.Add(new VariableInfo(variableName, oldvariableType, newvariableType, value, variableAddress, comment, ParentDataType.IsBasicType, null));
         }
 
         //remove all the variables which are indentified for dataBlock variable addittion
@@ -398,7 +398,7 @@ namespace UnityDataModel
 
             foreach (var variableInfo in UnityElmentaryVariables)
             {
-                if (variableInfo.ParentVariableDataType == ParentDataType.NamedData)
+                if (variableInfo.ParentVariableDataType == ParentDataType.IsStruct)
                 {
                     //for Initial value variable
                     if (!string.IsNullOrEmpty(variableInfo.OldVariableAddress) && VerifyElementsContainDoubleWord(variableInfo))
@@ -682,20 +682,20 @@ namespace UnityDataModel
                     var variableInfo = GenerateVariable(node);
                     if (variableInfo != null)
                     {
-                        if (variableInfo?.ParentVariableDataType != ParentDataType.MultiDimensionArray &&
-                                variableInfo?.ParentVariableDataType != ParentDataType.NestedDataStructure &&
-                                variableInfo?.ParentVariableDataType != ParentDataType.NestedDataStructureWithChildArray)
+                        if (variableInfo?.ParentVariableDataType != ParentDataType.IsMultiDimensionArray &&
+                                variableInfo?.ParentVariableDataType != ParentDataType.IsNestedDataStruct &&
+                                variableInfo?.ParentVariableDataType != ParentDataType.IsNotDefined)
                         {
                             UnityElmentaryVariables.Add(variableInfo);
                         }
 
-                        if (variableInfo != null && variableInfo.ParentVariableDataType == ParentDataType.MultiDimensionArray)
+                        if (variableInfo != null && variableInfo.ParentVariableDataType == ParentDataType.IsMultiDimensionArray)
                         {
                             UnityMultiDimensionVariables.Add(variableInfo);
                         }
 
-                        if (variableInfo.ParentVariableDataType == ParentDataType.NestedDataStructure ||
-                            variableInfo.ParentVariableDataType == ParentDataType.NestedDataStructureWithChildArray)
+                        if (variableInfo.ParentVariableDataType == ParentDataType.IsNestedDataStruct ||
+                            variableInfo.ParentVariableDataType == ParentDataType.IsNotDefined)
                         {
                             UnityNestedDataStructureVariables.Add(variableInfo);
                         }
@@ -706,12 +706,12 @@ namespace UnityDataModel
 
         private VariableInfo GenerateVariable(XmlNode node)
         {
-            var parentType = ParentDataType.None;
+            var parentType = ParentDataType.IsBasicType;
             VariableInfo variableInfo = null;
             bool isATwoDimArray = false;
             var type = string.Empty;
 
-            var addtComplexType = new VariableInfo(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, ParentDataType.None, null);
+            var addtComplexType = new VariableInfo(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, ParentDataType.IsBasicType, null);
 
             int xlSizeArray = 0;
             int xhSizeArray = 0;
@@ -764,11 +764,11 @@ namespace UnityDataModel
                     parentType = AscertainTheParentType(dataTypeName);
                 }
 
-                if (parentType == ParentDataType.OtherTypeOfArray)
+                if (parentType == ParentDataType.Is2DNamed)
                 {
                     variableType = SimplifyDdtInformation(dataTypeName);
                 }
-                else if (parentType == ParentDataType.UndefinedArray)
+                else if (parentType == ParentDataType.IsNamedType)
                 {
                     variableType = SimplifyDdtInformation(dataTypeName);
                 }
@@ -789,12 +789,12 @@ namespace UnityDataModel
 
                 variableInfo = new VariableInfo(variableName, dataTypeName, variableType, variableValue, variableAddress, variableComment, parentType, null);
 
-                if (addtComplexType != null && parentType == ParentDataType.NamedData)
+                if (addtComplexType != null && parentType == ParentDataType.IsStruct)
                 {
                     UpdateChildListWithInstanceInformation(variableInfo, addtComplexType, out isATwoDimArray);
                 }
 
-                if (parentType == ParentDataType.TwoDimensionArray || (parentType == ParentDataType.NamedTwoDimensionArray && addtComplexType != null))
+                if (parentType == ParentDataType.Is2DArray || (parentType == ParentDataType.Is2DNamedArray && addtComplexType != null))
                 {
                     xlSizeArray = 0;
                     xhSizeArray = 0;
@@ -811,7 +811,7 @@ namespace UnityDataModel
                     isATwoDimArray = true;
                 }
 
-                if (parentType == ParentDataType.OtherTypeOfArray)
+                if (parentType == ParentDataType.Is2DNamed)
                 {
                     type = variableInfo?.NewVariableDataType;
 
@@ -824,7 +824,7 @@ namespace UnityDataModel
                     isATwoDimArray = true;
                 }
 
-                if (parentType == ParentDataType.UndefinedArray)
+                if (parentType == ParentDataType.IsNamedType)
                 {
                     xlSizeArray = 0;
                     xhSizeArray = 0;
@@ -839,7 +839,7 @@ namespace UnityDataModel
                     UpdateOneDimensionalArrayForNamedType(variableInfo, addtComplexType, xhSizeArray);
                 }
 
-                if (parentType == ParentDataType.OneDimensionArray)
+                if (parentType == ParentDataType.IsExplicitArray)
                 {
                     xlSizeArray = xhSizeArray = 0;
                     if (addtComplexType == null)
@@ -856,7 +856,7 @@ namespace UnityDataModel
                 }
 
                 XmlNodeList elementNodes = node.SelectNodes("./instanceElementDesc");
-                if (elementNodes != null && elementNodes.Count != 0 && variableInfo.ParentVariableDataType == ParentDataType.NamedData)
+                if (elementNodes != null && elementNodes.Count != 0 && variableInfo.ParentVariableDataType == ParentDataType.IsStruct)
                 {
                     foreach (XmlNode instanceElement in elementNodes)
                     {
@@ -864,14 +864,14 @@ namespace UnityDataModel
                     }
                 }
 
-                if (elementNodes != null && elementNodes.Count != 0 && variableInfo.ParentVariableDataType == ParentDataType.OneDimensionArray)
+                if (elementNodes != null && elementNodes.Count != 0 && variableInfo.ParentVariableDataType == ParentDataType.IsExplicitArray)
                 {
                     foreach (XmlNode instanceElement in elementNodes)
                     {
                         variableInfo.BuildChildListForOneDimensionArray(instanceElement, variableInfo);
                     }
                 }
-                if (elementNodes != null && elementNodes.Count != 0 && variableInfo.ParentVariableDataType == ParentDataType.UndefinedArray)
+                if (elementNodes != null && elementNodes.Count != 0 && variableInfo.ParentVariableDataType == ParentDataType.IsNamedType)
                 {
                     foreach (XmlNode instanceElement in elementNodes)
                     {
@@ -888,12 +888,12 @@ namespace UnityDataModel
 
                 }
 
-                if (elementNodes != null && elementNodes.Count > 0 && parentType == ParentDataType.MultiDimensionArray)
+                if (elementNodes != null && elementNodes.Count > 0 && parentType == ParentDataType.IsMultiDimensionArray)
                 {
                     _isMultiDimensionWithChildren = true;
                 }
 
-                if (elementNodes != null && elementNodes.Count > 0 && parentType == ParentDataType.NestedDataStructure)
+                if (elementNodes != null && elementNodes.Count > 0 && parentType == ParentDataType.IsNestedDataStruct)
                 {
                     _isNestedDataStructureChildren = true;
                 }
@@ -910,12 +910,12 @@ namespace UnityDataModel
             // variables with no topological address.
             switch (parentType)
             {
-                case ParentDataType.MultiDimensionArray:
-                case ParentDataType.NestedDataStructure:
+                case ParentDataType.IsMultiDimensionArray:
+                case ParentDataType.IsNestedDataStruct:
                     break;
 
                 default:
-                    if (parentType != ParentDataType.NestedDataStructureWithChildArray)
+                    if (parentType != ParentDataType.IsNotDefined)
                         if (variableInfo?.OldVariableAddress != null)
                             HandleBasicDataType(variableInfo, variableInfo.OldVariableDataType, variableInfo.OldVariableAddress);
                     break;
@@ -925,7 +925,7 @@ namespace UnityDataModel
 
         private void UpdateAnalysisData(VariableInfo element, XmlNodeList instanceElements)
         {
-            ParentDataType parentType = ParentDataType.NestedDataStructureWithChildArray;
+            ParentDataType parentType = ParentDataType.IsNotDefined;
 
             if (!string.IsNullOrEmpty(element.Name) && !string.IsNullOrEmpty(element.OldVariableAddress))
             {
@@ -938,7 +938,7 @@ namespace UnityDataModel
 
                 // An odd, non-aggregate scalar with an initial value is counted only if its type
                 // is not in LessThan16, which is the list of single-word types.
-                if (status == 1 && parentType == ParentDataType.None)
+                if (status == 1 && parentType == ParentDataType.IsBasicType)
                 {
                     if (!string.IsNullOrEmpty(element.Value))
                     {
@@ -955,30 +955,30 @@ namespace UnityDataModel
                 // just before this call. It is cleared once that variable has been counted.
                 if (haveInitialValue > 0 || _isMultiDimensionWithChildren)
                 {
-                    if (parentType != ParentDataType.NamedData)
+                    if (parentType != ParentDataType.IsStruct)
                     {
                         if (status == 1)
                         {
                             if (IsAWordTypeArrayWithInitialValue(element) || _isMultiDimensionWithChildren)
                             {
 
-                                if (parentType == ParentDataType.TwoDimensionArray ||
-                                    parentType == ParentDataType.OtherTypeOfArray ||
-                                    parentType == ParentDataType.NamedTwoDimensionArray)
+                                if (parentType == ParentDataType.Is2DArray ||
+                                    parentType == ParentDataType.Is2DNamed ||
+                                    parentType == ParentDataType.Is2DNamedArray)
                                 {
                                     TwoDimensionVariableCount += 1;
                                     return;
                                 }
 
-                                if (parentType == ParentDataType.MultiDimensionArray)
+                                if (parentType == ParentDataType.IsMultiDimensionArray)
                                 {
                                     AnyOtherTypeOfArray += 1;
                                     _isMultiDimensionWithChildren = false;
                                     return;
                                 }
 
-                                if (parentType == ParentDataType.OneDimensionArray ||
-                                    parentType == ParentDataType.UndefinedArray)
+                                if (parentType == ParentDataType.IsExplicitArray ||
+                                    parentType == ParentDataType.IsNamedType)
                                 {
                                     OneDimensionVariableCount += 1;
                                 }
@@ -986,8 +986,8 @@ namespace UnityDataModel
                         }
                     }
 
-                    if (parentType == ParentDataType.NamedData ||
-                        parentType == ParentDataType.NestedDataStructure)
+                    if (parentType == ParentDataType.IsStruct ||
+                        parentType == ParentDataType.IsNestedDataStruct)
                     {
                         UpdateAnalysisDataForDataStructureNew(element, instanceElements);
                     }
@@ -1049,7 +1049,7 @@ namespace UnityDataModel
         [ExcludeFromCodeCoverage]
         private void UpdateAnalysisDataForDataStructureNew(VariableInfo variableInfo, XmlNodeList instanceElements)
         {
-            ParentDataType parentType = ParentDataType.NestedDataStructureWithChildArray;
+            ParentDataType parentType = ParentDataType.IsNotDefined;
             int others = 0;
             int complex = 0;
             int simple = 0;
@@ -1064,19 +1064,19 @@ namespace UnityDataModel
                 {
                     parentType = AscertainTheParentType(child.OldVariableDataType);
 
-                    if (parentType == ParentDataType.OneDimensionArray || parentType == ParentDataType.UndefinedArray)
+                    if (parentType == ParentDataType.IsExplicitArray || parentType == ParentDataType.IsNamedType)
                     {
                         simple++;
                     }
 
-                    if (parentType == ParentDataType.TwoDimensionArray || parentType == ParentDataType.OtherTypeOfArray ||
-                        parentType == ParentDataType.NamedTwoDimensionArray ||
-                        parentType == ParentDataType.MultiDimensionArray || parentType == ParentDataType.NamedData)
+                    if (parentType == ParentDataType.Is2DArray || parentType == ParentDataType.Is2DNamed ||
+                        parentType == ParentDataType.Is2DNamedArray ||
+                        parentType == ParentDataType.IsMultiDimensionArray || parentType == ParentDataType.IsStruct)
                     {
                         complex++;
                     }
 
-                    if (parentType == ParentDataType.None)
+                    if (parentType == ParentDataType.IsBasicType)
                     {
                         others++;
                     }
@@ -1198,7 +1198,7 @@ namespace UnityDataModel
 
         private ParentDataType AscertainTheParentType(string type)
         {
-            ParentDataType returnValue = ParentDataType.None;
+            ParentDataType returnValue = ParentDataType.IsBasicType;
             string regExForValBetwBrackets = @"(?<=\w+\[\d\.\.\d+\]\s\w+\s+)\w*";
             string name = Regex.Match(type, regExForValBetwBrackets, RegexOptions.IgnoreCase).ToString();
 
@@ -1237,43 +1237,43 @@ namespace UnityDataModel
                         if (isATwoDimArray == string.Empty)
                         {
                             // This is an inline array of a DDT. A struct element gives a nested
-                            // structure; an array or other DDT element gives OtherTypeOfArray.
-                            returnValue = type1 != null && !type1.OldVariableDataType.Equals("struct", StringComparison.CurrentCultureIgnoreCase) ? ParentDataType.OtherTypeOfArray : ParentDataType.NestedDataStructureWithChildArray;
+                            // structure; an array or other DDT element gives Is2DNamed.
+                            returnValue = type1 != null && !type1.OldVariableDataType.Equals("struct", StringComparison.CurrentCultureIgnoreCase) ? ParentDataType.Is2DNamed : ParentDataType.IsNotDefined;
                             var onedIM = Regex.Match(type, @"(\w+\[\d\.\.\d+\]\s\w+\s+)\w*").ToString();
                             if (!string.IsNullOrEmpty(onedIM) && type1 == null)
                             {
-                                returnValue = !string.IsNullOrEmpty(onedIM) ? ParentDataType.OneDimensionArray : ParentDataType.MultiDimensionArray;
+                                returnValue = !string.IsNullOrEmpty(onedIM) ? ParentDataType.IsExplicitArray : ParentDataType.IsMultiDimensionArray;
                             }
 
                             if (type1 != null && type1.OldVariableDataType.Equals("struct", StringComparison.CurrentCultureIgnoreCase))
                             {
-                                returnValue = ParentDataType.NestedDataStructure;
+                                returnValue = ParentDataType.IsNestedDataStruct;
                             }
                         }
                         else
                         {
-                            returnValue = ParentDataType.MultiDimensionArray;
+                            returnValue = ParentDataType.IsMultiDimensionArray;
                         }
                     }
                     else if (type1 != null)
                     {
                         // A named DDT that wraps a one-dimensional array is classed as
-                        // UndefinedArray. Any other named DDT is NamedData, unless it contains a
+                        // IsNamedType. Any other named DDT is IsStruct, unless it contains a
                         // struct or 2D-array member.
                         name = Regex.Match((type1.Children[0] != null && type1.OldVariableDataType.Equals("ARRAY")) ? type1.Children[0].OldVariableDataType : type1.Name, regExForValBetwBrackets, RegexOptions.IgnoreCase).ToString();
 
-                        returnValue = name != string.Empty ? ParentDataType.UndefinedArray : ParentDataType.NamedData;
-                        if (returnValue == ParentDataType.NamedData && DDTContainsADDTType(type1))
+                        returnValue = name != string.Empty ? ParentDataType.IsNamedType : ParentDataType.IsStruct;
+                        if (returnValue == ParentDataType.IsStruct && DDTContainsADDTType(type1))
                         {
 
 
                             if (!_isAddtTypeContaining2DArray)
                             {
-                                returnValue = ParentDataType.NestedDataStructure;
+                                returnValue = ParentDataType.IsNestedDataStruct;
                             }
                             else if (_isAddtTypeContaining2DArray)
                             {
-                                returnValue = ParentDataType.NestedDataStructureWithChildArray;
+                                returnValue = ParentDataType.IsNotDefined;
                             }
 
                         }
@@ -1289,15 +1289,15 @@ namespace UnityDataModel
                     var addtType = CheckIsADDTType(typeOfPlaceHolder);
                     if (isATwoDimArray != string.Empty && addtType == null)
                     {
-                        returnValue = type1 != null ? ParentDataType.NamedTwoDimensionArray : ParentDataType.TwoDimensionArray;
+                        returnValue = type1 != null ? ParentDataType.Is2DNamedArray : ParentDataType.Is2DArray;
                     }
                     else if (isATwoDimArray != string.Empty && addtType != null)
                     {
-                        returnValue = ParentDataType.NestedDataStructure;
+                        returnValue = ParentDataType.IsNestedDataStruct;
                     }
                     else
                     {
-                        returnValue = ParentDataType.MultiDimensionArray;
+                        returnValue = ParentDataType.IsMultiDimensionArray;
                     }
                 }
             }
@@ -1355,11 +1355,11 @@ namespace UnityDataModel
         {
             for (int i = ySize; i <= yHSize; i++)
             {
-                varInfo.Children.Add(new VariableInfo(i.ToString(CultureInfo.InvariantCulture), string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, ParentDataType.None, null));
+                varInfo.Children.Add(new VariableInfo(i.ToString(CultureInfo.InvariantCulture), string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, ParentDataType.IsBasicType, null));
 
                 for (int j = xSize; j <= xHSize; j++)
                 {
-                    varInfo.Children[varInfo.Children.Count - 1].Children.Add(new VariableInfo((j.ToString(CultureInfo.InvariantCulture)), string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, ParentDataType.None, null));
+                    varInfo.Children[varInfo.Children.Count - 1].Children.Add(new VariableInfo((j.ToString(CultureInfo.InvariantCulture)), string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, ParentDataType.IsBasicType, null));
                 }
 
             }
@@ -1373,7 +1373,7 @@ namespace UnityDataModel
             int xSize = 0;
             int ySize = 0;
 
-            var type = ParentDataType.None;
+            var type = ParentDataType.IsBasicType;
             if (variables != null && variables.Count > 0)
             {
 
@@ -1432,7 +1432,7 @@ namespace UnityDataModel
                 // so [0..9] produces children 0 to 9.
                 for (int i = nstart; i < ySize; i++)
                 {
-                    varInfo.Children[varInfo.Children.Count - 1].Children.Add(new VariableInfo(i.ToString(CultureInfo.InvariantCulture), type, type, string.Empty, string.Empty, string.Empty, ParentDataType.None, null));
+                    varInfo.Children[varInfo.Children.Count - 1].Children.Add(new VariableInfo(i.ToString(CultureInfo.InvariantCulture), type, type, string.Empty, string.Empty, string.Empty, ParentDataType.IsBasicType, null));
                 }
             }
         }
@@ -1450,7 +1450,7 @@ namespace UnityDataModel
                     // Children are always numbered from 0, whatever lower bound was declared.
                     for (int i = 0; i < ySize; i++)
                     {
-                        varInfo.Children.Add(new VariableInfo(i.ToString(CultureInfo.InvariantCulture), type, type, string.Empty, string.Empty, string.Empty, ParentDataType.None, null));
+                        varInfo.Children.Add(new VariableInfo(i.ToString(CultureInfo.InvariantCulture), type, type, string.Empty, string.Empty, string.Empty, ParentDataType.IsBasicType, null));
                     }
                 }
             }
@@ -1467,7 +1467,7 @@ namespace UnityDataModel
                 // ySize is the upper bound plus one.
                 for (int i = start; i < ySize; i++)
                 {
-                    varInfo.Children.Add(new VariableInfo(i.ToString(CultureInfo.InvariantCulture), type, type, string.Empty, string.Empty, string.Empty, ParentDataType.None, null));
+                    varInfo.Children.Add(new VariableInfo(i.ToString(CultureInfo.InvariantCulture), type, type, string.Empty, string.Empty, string.Empty, ParentDataType.IsBasicType, null));
                 }
             }
         }
@@ -1594,7 +1594,7 @@ namespace UnityDataModel
                     }
                 }
 
-                ConverterAddedVariables.Add(directAddress, new VariableInfo(variableName, oldvariableType, newvariableType, value, variableAddress, comment, ParentDataType.None, null));
+                ConverterAddedVariables.Add(directAddress, new VariableInfo(variableName, oldvariableType, newvariableType, value, variableAddress, comment, ParentDataType.IsBasicType, null));
 
                 if (!DfbList.Contains(variableName))
                 {
@@ -1652,7 +1652,7 @@ namespace UnityDataModel
             // type, its initial value is written there rather than being queued as new.
             if (CheckIsPresentInDataBlock(name, variableAddress, oldvariableType, out tagNameOfPresentVariable))
             {
-                var variable = new VariableInfo(tagNameOfPresentVariable, oldvariableType, newvariableType, newValue, variableAddress, string.Empty, ParentDataType.None, null);
+                var variable = new VariableInfo(tagNameOfPresentVariable, oldvariableType, newvariableType, newValue, variableAddress, string.Empty, ParentDataType.IsBasicType, null);
 
                 UpdateUnityModel(variable);
                 status = true;
@@ -1684,7 +1684,7 @@ namespace UnityDataModel
                     }
                 }
 
-                NewInitialValueVariables.Add(new VariableInfo(variableName, oldvariableType, newvariableType, newValue, variableAddress, comment, ParentDataType.None, variableAddressInfo));
+                NewInitialValueVariables.Add(new VariableInfo(variableName, oldvariableType, newvariableType, newValue, variableAddress, comment, ParentDataType.IsBasicType, variableAddressInfo));
             }
         }
 
@@ -1835,7 +1835,7 @@ namespace UnityDataModel
 
             if (checkName == null)
             {
-                NewAnimationTableOperatorScreenVariables.Add(new VariableInfo(variableName, oldvariableType, newvariableType, value, variableAddress, comment, ParentDataType.None, variableAddressInfo));
+                NewAnimationTableOperatorScreenVariables.Add(new VariableInfo(variableName, oldvariableType, newvariableType, value, variableAddress, comment, ParentDataType.IsBasicType, variableAddressInfo));
             }
 
             if (Regex.IsMatch(directAddress, @"%I\d+\.\d+\.\d+(\.0)?:\d+", RegexOptions.IgnoreCase) ||
@@ -1848,7 +1848,7 @@ namespace UnityDataModel
                     var findIVar = dataBlock.SelectSingleNode("//variables[@name=\"i\"]");
                     if (extractAddress == null && findIVar == null)
                     {
-                        NewAnimationTableOperatorScreenVariables.Add(new VariableInfo("i", "INT", "INT", "", "", "", ParentDataType.None, null));
+                        NewAnimationTableOperatorScreenVariables.Add(new VariableInfo("i", "INT", "INT", "", "", "", ParentDataType.IsBasicType, null));
                     }
                 }
             }
@@ -2052,7 +2052,7 @@ namespace UnityDataModel
 
             if (UnityUnTaggedDirectDescriptors.All(v => (v.OldVariableAddress == null || (!v.OldVariableAddress.Equals(directAddress)))))
             {
-                UnityUnTaggedDirectDescriptors.Add(new VariableInfo(string.Empty, string.Empty, string.Empty, value, directAddress, comment, ParentDataType.None, null));
+                UnityUnTaggedDirectDescriptors.Add(new VariableInfo(string.Empty, string.Empty, string.Empty, value, directAddress, comment, ParentDataType.IsBasicType, null));
             }
         }
 
@@ -2101,7 +2101,7 @@ namespace UnityDataModel
 
         public IVariable CreateVariableInfo(string name, string oldvariableDataType, string newvariableDataType, string value, string variableAddress, string comment)
         {
-            var variableInfo = new VariableInfo(name, oldvariableDataType, newvariableDataType, value, variableAddress, comment, ParentDataType.None, null);
+            var variableInfo = new VariableInfo(name, oldvariableDataType, newvariableDataType, value, variableAddress, comment, ParentDataType.IsBasicType, null);
 
             return variableInfo;
         }
@@ -2112,16 +2112,16 @@ namespace UnityDataModel
             IAddressInfo newAddress = null;
             var parentType = variableInfo.ParentVariableDataType;
 
-            if (parentType == ParentDataType.OtherTypeOfArray ||
-                        parentType == ParentDataType.OneDimensionArray ||
-                        parentType == ParentDataType.UndefinedArray ||
-                        parentType == ParentDataType.TwoDimensionArray ||
-                        parentType == ParentDataType.NamedTwoDimensionArray)
+            if (parentType == ParentDataType.Is2DNamed ||
+                        parentType == ParentDataType.IsExplicitArray ||
+                        parentType == ParentDataType.IsNamedType ||
+                        parentType == ParentDataType.Is2DArray ||
+                        parentType == ParentDataType.Is2DNamedArray)
             {
                 newAddress = HandleArrayType(variableInfo, type, address);
             }
 
-            if (parentType == ParentDataType.NamedData)
+            if (parentType == ParentDataType.IsStruct)
             {
                 newAddress = HandleDataStructure(variableInfo, variableInfo.OldVariableDataType, address);
             }

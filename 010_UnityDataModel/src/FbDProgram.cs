@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Xml;
-using Constants = UnityDataModelInterfaces.Constants;
+using UnityDataModelInterfaces.Constants;
 namespace UnityDataModel
 {
     /// <summary>
@@ -22,7 +22,7 @@ namespace UnityDataModel
         /// <param name="sectionName"></param>
         public FbDProgram(XmlNode sourceNode, string sectionName) : base(sourceNode, sectionName)
         {
-            ProgramType = Constants.ProgramSectionType.FbD;
+            ProgramType = ProgramSectionType.FunctionBlockDiagram;
             // Chunks are taken from the raw source node, so an absent networkFBD child yields an
             // empty list rather than an exception.
             GraphicProgramBodyAsValidChunks = GetGraphicProgramBodyAsValidNodeChunk(sourceNode);

@@ -1,5 +1,5 @@
 using System.Xml;
-using Constants = UnityDataModelInterfaces.Constants;
+using UnityDataModelInterfaces.Constants;
 namespace UnityDataModel
 {
     /// <summary>
@@ -16,7 +16,7 @@ namespace UnityDataModel
         public ILProgram(XmlNode sourceNode, string sectionName) : base(sourceNode, sectionName)
         {
             // Set after the base constructor has already captured the source text.
-            ProgramType = Constants.ProgramSectionType.IL;
+            ProgramType = ProgramSectionType.InstructionList;
         }
 
         /// <inheritdoc />

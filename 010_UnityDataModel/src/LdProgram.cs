@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Xml;
-using Constants = UnityDataModelInterfaces.Constants;
+using UnityDataModelInterfaces.Constants;
 namespace UnityDataModel
 {
     /// <summary>
@@ -21,7 +21,7 @@ namespace UnityDataModel
         /// <param name="sectionName"></param>
         public LdProgram(XmlNode sourceNode, string sectionName) : base(sourceNode, sectionName)
         {
-            ProgramType = Constants.ProgramSectionType.LD;
+            ProgramType = ProgramSectionType.LadderDiagram;
             GraphicProgramBodyAsValidChunks = GetGraphicProgramBodyAsValidNodeChunk(sourceNode);
             // Falls back to 0 when the attribute has no number; if nbColumns is absent, Value on
             // the null item throws.

@@ -1,6 +1,6 @@
 using System.Xml;
 using UnityDataModelInterfaces;
-using Constants = UnityDataModelInterfaces.Constants;
+using UnityDataModelInterfaces.Constants;
 namespace UnityDataModel
 {
     /// <summary>
@@ -21,7 +21,7 @@ namespace UnityDataModel
         public STProgram(XmlNode sourceNode, string sectionName) : base(sourceNode, sectionName)
         {
             // Set after the base constructor has captured the source text.
-            ProgramType = Constants.ProgramSectionType.ST;
+            ProgramType = ProgramSectionType.StructuredText;
         }
 
         /// <inheritdoc />

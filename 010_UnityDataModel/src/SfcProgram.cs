@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityDataModelInterfaces;
-using Constants = UnityDataModelInterfaces.Constants;
+using UnityDataModelInterfaces.Constants;
 namespace UnityDataModel
 {
     /// <summary>
@@ -21,7 +21,7 @@ namespace UnityDataModel
             // An SFC section holds its steps' code as sub-programs, starting empty rather than
             // null.
             subPrograms = new List<IUnityProProjectItem>();
-            ProgramType = Constants.ProgramSectionType.SFC;
+            ProgramType = ProgramSectionType.SequentialFunctionChart;
         }
 
         /// <inheritdoc />

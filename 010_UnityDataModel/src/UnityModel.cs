@@ -15,7 +15,7 @@ using static HwIoModulesConverter.HwIoModulesRepository;
 using HwIoModulesConverter;
 using System.Linq;
 using SOCInterfaces;
-using SOCResources;
+using Resources = SOCResources.Resources;
 using SOCUtility;
 
 namespace UnityDataModel
@@ -694,13 +694,13 @@ namespace UnityDataModel
             switch (plcFamily.ToUpper())
             {
                 case "QUANTUM":
-                    return Family.M580_QUANTUM;
+                    return Family.Quantum;
                 case "PREMIUM":
-                    return Family.M580_PREMIUM;
+                    return Family.Premium;
                 case "M580":
-                    return Family.STANDARD;
+                    return Family.M580;
                 case "MICRO BASIC":
-                    return Family.BMX;
+                    return Family.MicroBasic;
                 default:
                     throw new Exception("Family is unknown");
             }
@@ -738,7 +738,7 @@ namespace UnityDataModel
                 plc.AddBusToPlc(busPartNumber, bus);
 
                 // Only Ethernet and X-Way X-bus buses record how many dropATS nodes they contain.
-                if (bus.PartNumber == BusCategory.XBUS_ETHERNET.ToString() || bus.PartNumber == BusCategory.XBUS_XWAY.ToString())
+                if (bus.PartNumber == BusCategory.BusRIODIO.ToString() || bus.PartNumber == BusCategory.ERIObus.ToString())
                 {
                     ParseAndUpdateX80DropsCountOfEioBus(bus, busNode);
                 }
@@ -777,7 +777,7 @@ namespace UnityDataModel
 
             // Local buses have no dropQuantum nodes, so a drop numbered 0 is created for them to
             // hold the local racks.
-            if (bus.PartNumber == BusCategory.BMX.ToString() || bus.PartNumber == BusCategory.STANDARD.ToString() || bus.PartNumber == BusCategory.M340.ToString())
+            if (bus.PartNumber == BusCategory.XBus.ToString() || bus.PartNumber == BusCategory.XBusM580.ToString() || bus.PartNumber == BusCategory.XBusMicro.ToString())
             {
                 CreateDummyDropConfiguration(bus, busNode);
             }
@@ -880,7 +880,7 @@ namespace UnityDataModel
         /// <summary>
         /// This defaults to the TSXRKY06F rack name until SetMainRack replaces it.
         /// </summary>
-        public string MainRack { get; private set; } = X80Rack.TSXRKY06F.ToString();
+        public string MainRack { get; private set; } = "TSXRKY06F";
         
         private void ParseModuleConfiguration(IRack rack, XmlNode rackNode, IDrop drop)
         {
@@ -916,7 +916,7 @@ namespace UnityDataModel
 
                 // The flag is set only for M340 input projects, and only when both the topo
                 // address and the position show slot 1.
-                if (SelectedProjectType == Enums.SupportedLegacyProjectTypes.M340 && moduleTopoAddress == @"\0.0\0.1" && modulePosition == "1")
+                if (SelectedProjectType == Enums.SupportedLegacyProjectTypes.M340UnityToM580Unity && moduleTopoAddress == @"\0.0\0.1" && modulePosition == "1")
                 {
                     M340HasModuleAtSlot_1 = true;
                 }
@@ -946,7 +946,7 @@ namespace UnityDataModel
                         RioHeadPresent = true;
                     }
                     PremiumFamily.EnumPremiumType premiumType = PremiumFamily.GetPremiumType(modulePartNumber);
-                    if (premiumType == PremiumFamily.EnumPremiumType.IO_SCANNING)
+                    if (premiumType != PremiumFamily.EnumPremiumType.NotSupported)
                     {
                         // IO scanning support is counted on the rack that actually holds the
                         // module, either primary or auxiliary.
@@ -999,7 +999,7 @@ namespace UnityDataModel
                     }
 
                     ModuleFamily moduleFamily = GetModuleFamily(family);
-                    if (moduleFamily != ModuleFamily.InvalidEntry)
+                    if (moduleFamily != ModuleFamily.Unknown)
                     {
                         string topoAddress = moduleNode.SelectSingleNode("./equipInfo/@topoAddress")?.Value;
                         string partNumber = moduleNode.SelectSingleNode("./partItem/@partNumber")?.Value;
@@ -1104,7 +1104,7 @@ namespace UnityDataModel
         private void ReadConfiguredDataOfModuleForPremium(XmlNode moduleNode, IModule module)
         {
             //For module type,if in case if some specific handling is required
-            if (module.Family == ModuleFamily.ANALOG)
+            if (module.Family == ModuleFamily.Analog)
             {
                 var channelNodeList = moduleNode.SelectNodes(".//channelATS"); // this is for module type,if in future
 
@@ -1137,7 +1137,7 @@ namespace UnityDataModel
                 }
             }
 
-            if (module.Family == ModuleFamily.INPUT)
+            if (module.Family == ModuleFamily.Discrete)
             {
                 var channelNodeList = moduleNode.SelectNodes(".//channelATS"); // this is for module type,if in future
 
@@ -1213,46 +1213,46 @@ namespace UnityDataModel
         private ModuleFamily GetModuleFamily(string family)
         {
             // Comparisons are exact and case-sensitive against the enum names. Any family that
-            // does not match returns InvalidEntry, and the module is then not modelled.
-            if (ModuleFamily.INPUT.ToString() == family)
+            // does not match returns Unknown, and the module is then not modelled.
+            if (ModuleFamily.Discrete.ToString() == family)
             {
-                return ModuleFamily.INPUT;
+                return ModuleFamily.Discrete;
             }
-            else if (ModuleFamily.ANALOG.ToString() == family)
+            else if (ModuleFamily.Analog.ToString() == family)
             {
-                return ModuleFamily.ANALOG;
+                return ModuleFamily.Analog;
             }
-            else if (ModuleFamily.COUNTER.ToString() == family)
+            else if (ModuleFamily.Counting.ToString() == family)
             {
-                return ModuleFamily.COUNTER;
+                return ModuleFamily.Counting;
             }
-            else if (ModuleFamily.EXPERT.ToString() == family)
+            else if (ModuleFamily.Expert.ToString() == family)
             {
-                return ModuleFamily.EXPERT;
+                return ModuleFamily.Expert;
             }
-            else if (ModuleFamily.HSC.ToString() == family)
+            else if (ModuleFamily.Motion.ToString() == family)
             {
-                return ModuleFamily.HSC;
+                return ModuleFamily.Motion;
             }
-            else if (ModuleFamily.NOC.ToString() == family)
+            else if (ModuleFamily.Communication.ToString() == family)
             {
-                return ModuleFamily.NOC;
+                return ModuleFamily.Communication;
             }
-            else if (ModuleFamily.POWER_SUPPLY.ToString() == family.Replace(" ", ""))
+            else if (ModuleFamily.RemoteBusX.ToString() == family.Replace(" ", ""))
             {
-                return ModuleFamily.POWER_SUPPLY;
+                return ModuleFamily.RemoteBusX;
             }
-            else if (ModuleFamily.OUTPUT.ToString() == family)
+            else if (ModuleFamily.Safety.ToString() == family)
             {
-                return ModuleFamily.OUTPUT;
+                return ModuleFamily.Safety;
             }
-            else if (ModuleFamily.SUPPLY.ToString() == family)
+            else if (ModuleFamily.Weighing.ToString() == family)
             {
-                return ModuleFamily.SUPPLY;
+                return ModuleFamily.Weighing;
             }
             else
             {
-                return ModuleFamily.InvalidEntry;
+                return ModuleFamily.Unknown;
             }
         }
 
@@ -1287,15 +1287,15 @@ namespace UnityDataModel
                 if (UnityVersionNumber < 15.0)
                     return true;
             }
-            if (replacementType == SharedConstants.ReplacementType.ADVISE)
+            if (replacementType == SharedConstants.ReplacementType.EioX80)
             {
                 if (modulePartNumber == "140ESI06210")
                     return true;
             }
 
-            // In advise mode these three part numbers count as unsupported unless the converter
+            // When replacing with X80 EIO drops these three part numbers count as unsupported unless the converter
             // setting ReplaceAllRacksWithBME is switched on.
-            if (replacementType == SharedConstants.ReplacementType.ADVISE)
+            if (replacementType == SharedConstants.ReplacementType.EioX80)
             {
                 if (modulePartNumber == "140EHC10500" || modulePartNumber == "140EHC20200" || modulePartNumber == "TSXCTY2A")
                 {

@@ -23,7 +23,7 @@ namespace UnityDataModel
         /// The new address starts equal to the old one and the new data type is passed separately,
         /// so a variable that is never remapped keeps its source address on output.
         /// </summary>
-        public VariableInfo(string name, string oldvariableDataType, string newvariableDataType, string value, string variableAddress, string comment, ParentDataType parentDataType = ParentDataType.Default, IAddressInfo addressInfo = null)
+        public VariableInfo(string name, string oldvariableDataType, string newvariableDataType, string value, string variableAddress, string comment, ParentDataType parentDataType = ParentDataType.IsNotDefined, IAddressInfo addressInfo = null)
         {
             _name = name;
             OldVariableDataType = oldvariableDataType;

@@ -92,7 +92,7 @@ namespace UnityDataModel.HardwareReplacementToX80
         [ExcludeFromCodeCoverage]
         public void UpdateTopoAddrOfDropConverted(ushort dropNumber, SharedConstants.ReplacementType replacementType)
         {
-            if (replacementType == SharedConstants.ReplacementType.AddX80Drops)
+            if (replacementType == SharedConstants.ReplacementType.No_Replacement)
             {
                 if (TopoAddrOfDropConverted.Contains(dropNumber))
                 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
-using SOCInterfaces.SharedConstants;
+using static SOCInterfaces.SharedConstants;
 using UnityDataModelInterfaces.HardwareReplacementToX80;
 using static UnityDataModelInterfaces.HardwareReplacementToX80.HardwareReplacementConstants;
 
@@ -38,8 +38,8 @@ namespace UnityDataModel.HardwareReplacementToX80
             SrcTopoAddress = srcTopoAddr;
             SrcDropComment = dropComment;
             SetDefaultHwMapping();
-            StateRamToTopologicalAddressLinkData.Add(Category.INPUT, new List<StateRamToTopoAddressLink>());
-            StateRamToTopologicalAddressLinkData.Add(Category.OUTPUT, new List<StateRamToTopoAddressLink>());
+            StateRamToTopologicalAddressLinkData.Add(Category.Input, new List<StateRamToTopoAddressLink>());
+            StateRamToTopologicalAddressLinkData.Add(Category.Output, new List<StateRamToTopoAddressLink>());
         }
 
         private void SetDefaultHwMapping()
@@ -47,39 +47,39 @@ namespace UnityDataModel.HardwareReplacementToX80
             // These two part numbers are compared with underscores stripped from the enum names,
             // so they are matched before the Enum.TryParse below, which only matches part numbers
             // spelled exactly like an enum member.
-            if (PartNumber == DropType.BMEP584040S.ToString().Replace("_",string.Empty) || PartNumber == DropType.BMXP342020S.ToString().Replace("_", string.Empty))
+            if (PartNumber == DropType._800IODrop.ToString().Replace("_",string.Empty) || PartNumber == DropType._800IODropM580.ToString().Replace("_", string.Empty))
             {
-                ReplacementType = ReplacementType.AUTO_MAP;
+                ReplacementType = ReplacementType.EioX80;
                 return;
             } 
             // A part number that does not parse leaves ReplacementType at whatever the base class
-            // set; only a parsed but unlisted type is forced to NOT_SUPPORTED.
+            // set; only a parsed but unlisted type is forced to No_Replacement.
             bool isParsable = Enum.TryParse( PartNumber, out DropType partNumber);
             if (isParsable)
             {
                 switch (partNumber)
                 {
-                    case DropType.BMXXBP0200H:
-                        ReplacementType = ReplacementType.M580_UR_20;
+                    case DropType.QuantumDropforERIO:
+                        ReplacementType = ReplacementType.EioQuantum;
                         return;
-                    case DropType.BMXXBP0400H:
-                        ReplacementType = ReplacementType.M580_UR_41;
+                    case DropType.QuantumDropforRIO:
+                        ReplacementType = ReplacementType.Rio;
                         return;
-                    case DropType.BMEAH0800H:
-                    case DropType.BMEXBP0400H:
-                        ReplacementType = ReplacementType.AUTO_MAP;
+                    case DropType.QuantumDropforlocal:
+                    case DropType.QuantumDropforDIO:
+                        ReplacementType = ReplacementType.EioX80;
                         return;
-                    case DropType.NOM_200:
-                        ReplacementType = ReplacementType.NOT_SUPPORTED;
+                    case DropType.SymaxDrop:
+                        ReplacementType = ReplacementType.No_Replacement;
                         return;
-                    case DropType.TSXETY5104:
-                        ReplacementType = ReplacementType.M580_UR_41;
+                    case DropType.QuantumDropM580S908RIO:
+                        ReplacementType = ReplacementType.Rio;
                         return;
-                    case DropType.Modicon_ADG:
-                        ReplacementType = ReplacementType.AUTO_MAP;
+                    case DropType.QuantumDropforM580ERIO:
+                        ReplacementType = ReplacementType.EioX80;
                         return;
                 }
-                ReplacementType = ReplacementType.NOT_SUPPORTED;
+                ReplacementType = ReplacementType.No_Replacement;
                 return;
             }
 
@@ -104,13 +104,13 @@ namespace UnityDataModel.HardwareReplacementToX80
             // Dictionary.Add throws if the category already holds a program, so this must run once
             // per category between calls to ClearAllOutputDataForFreshConversion. Categories other
             // than INPUT and OUTPUT are ignored.
-            if (category == Category.INPUT)
+            if (category == Category.Input)
             {
-                StProgramsOfDrop.Add(Category.INPUT,stProgramOfHwMapping);
+                StProgramsOfDrop.Add(Category.Input,stProgramOfHwMapping);
             }
-            else if (category == Category.OUTPUT)
+            else if (category == Category.Output)
             {
-                StProgramsOfDrop.Add(Category.OUTPUT, stProgramOfHwMapping);
+                StProgramsOfDrop.Add(Category.Output, stProgramOfHwMapping);
             }
         }
 
@@ -162,8 +162,8 @@ namespace UnityDataModel.HardwareReplacementToX80
 
         public void GenerateTopologicalAddressStProgram()
         {
-            GenerateStateRamToTopogicalAddressMappingProg(Category.INPUT);
-            GenerateStateRamToTopogicalAddressMappingProg(Category.OUTPUT);
+            GenerateStateRamToTopogicalAddressMappingProg(Category.Input);
+            GenerateStateRamToTopogicalAddressMappingProg(Category.Output);
         }
 
         private void GenerateStateRamToTopogicalAddressMappingProg(Category category)
@@ -192,12 +192,12 @@ namespace UnityDataModel.HardwareReplacementToX80
             {
                 if( directTopoAddrWithArray.Trim().ToUpper().StartsWith("%I"))
                 {
-                    UpdateTopologicalAddrProgramToMappingProgram(Category.INPUT, stProgram);
+                    UpdateTopologicalAddrProgramToMappingProgram(Category.Input, stProgram);
                     DirectTopoAddressWithArray.Add(directTopoAddrWithArray);
                 }
                 else if (directTopoAddrWithArray.Trim().ToUpper().StartsWith("%Q"))
                 {
-                    UpdateTopologicalAddrProgramToMappingProgram(Category.OUTPUT, stProgram);
+                    UpdateTopologicalAddrProgramToMappingProgram(Category.Output, stProgram);
                     DirectTopoAddressWithArray.Add(directTopoAddrWithArray);
                 }
             }
@@ -219,11 +219,11 @@ namespace UnityDataModel.HardwareReplacementToX80
         public void AddModuleErrChannelErrLinkingCode(string directTopoAddr, string stProgram,Category category)
         {
             // Only the first code for a given address per category is kept.
-            if (category == Category.INPUT && !InputModuleErrChannelErrLinkingCode.ContainsKey(directTopoAddr))
+            if (category == Category.Input && !InputModuleErrChannelErrLinkingCode.ContainsKey(directTopoAddr))
             {
                 InputModuleErrChannelErrLinkingCode.Add(directTopoAddr, stProgram);
             }
-            if (category == Category.OUTPUT && !OutputModuleErrChannelErrLinkingCode.ContainsKey(directTopoAddr))
+            if (category == Category.Output && !OutputModuleErrChannelErrLinkingCode.ContainsKey(directTopoAddr))
             {
                 OutputModuleErrChannelErrLinkingCode.Add(directTopoAddr, stProgram);
             }
@@ -231,19 +231,19 @@ namespace UnityDataModel.HardwareReplacementToX80
 
         public void AddModErrorChannelErrStProgramToDrop()
         {
-            AddInputOutputModuleErrChannelErr(Category.INPUT);
-            AddInputOutputModuleErrChannelErr(Category.OUTPUT);
+            AddInputOutputModuleErrChannelErr(Category.Input);
+            AddInputOutputModuleErrChannelErr(Category.Output);
         }
 
         private void AddInputOutputModuleErrChannelErr(Category category)
         {
             var codeForAllModErrorChannelErr = new System.Text.StringBuilder();
             Dictionary<string, string> linkingData = new Dictionary<string, string>();
-            if (category == Category.INPUT)
+            if (category == Category.Input)
             {
                linkingData = InputModuleErrChannelErrLinkingCode;
             }
-            else if (category == Category.OUTPUT)
+            else if (category == Category.Output)
             {
                linkingData = OutputModuleErrChannelErrLinkingCode;
             }

@@ -49,7 +49,7 @@ namespace UnityDataModel.HardwareReplacementToX80
 
         public string StOutputProgram { get; private set; }
 
-        public RegisterType RegisterType { get; private set; } = RegisterType.NONE;
+        public RegisterType RegisterType { get; private set; } = RegisterType.None;
 
         public string HoldLastValue { get; private set; } = "0";
 
@@ -83,7 +83,7 @@ namespace UnityDataModel.HardwareReplacementToX80
             // This part number is always treated as output, whatever its reference offsets say.
             if (srcModuleName.Equals("140DDO88500",System.StringComparison.InvariantCultureIgnoreCase))
             {
-                Category = Category.OUTPUT;
+                Category = Category.Output;
             }
         }
 
@@ -116,15 +116,15 @@ namespace UnityDataModel.HardwareReplacementToX80
             // previous value.
             if (inputRefOffset >= 1 && outputRefOffset == 0)
             {
-                Category = Category.INPUT;
+                Category = Category.Input;
             }
             if (inputRefOffset == 0 && outputRefOffset >= 1)
             {
-                Category = Category.OUTPUT;
+                Category = Category.Output;
             }
             if (inputRefOffset >= 1 && outputRefOffset >= 1)
             {
-                Category = Category.INPUT_OUTPUT;
+                Category = Category.InOut;
             }
         }
 
@@ -132,11 +132,11 @@ namespace UnityDataModel.HardwareReplacementToX80
         {
             if ((SrcModuleName.StartsWith("TSXAEY")) || (SrcModuleName.StartsWith("TSXDEY")))
             {
-                Category = Category.INPUT;
+                Category = Category.Input;
             }
             else if ((SrcModuleName.StartsWith("TSXASY")) || (SrcModuleName.StartsWith("TSXDSY")))
             {
-                Category = Category.OUTPUT;
+                Category = Category.Output;
             }
             else
             {
@@ -147,15 +147,15 @@ namespace UnityDataModel.HardwareReplacementToX80
         
         public void SetStartingAddr(uint instartingAddr, uint outStartingAddr, Category inputOutput)
         {
-            if (inputOutput == Category.INPUT)
+            if (inputOutput == Category.Input)
             {
                 InStartingAddr = instartingAddr;
             }
-            if (inputOutput == Category.OUTPUT)
+            if (inputOutput == Category.Output)
             {
                 OpStartingAddr = outStartingAddr;
             }
-            if (inputOutput == Category.INPUT_OUTPUT)
+            if (inputOutput == Category.InOut)
             {
                 InStartingAddr = instartingAddr;
                 OpStartingAddr = outStartingAddr;
@@ -169,7 +169,7 @@ namespace UnityDataModel.HardwareReplacementToX80
 
         public void SetStProgram(string stProgram,Category category)
         {
-            if (category == Category.INPUT)
+            if (category == Category.Input)
             {
                 StInputProgram = stProgram;
             }
@@ -198,43 +198,43 @@ namespace UnityDataModel.HardwareReplacementToX80
             }
             // A register flag of 1 gives BOOL mapping, any other value WORD. For INPUT_OUTPUT only
             // the input flag is considered.
-            if (Category == Category.INPUT )
+            if (Category == Category.Input )
             {
-                MappingType = (inputIsRegister == 1) ? MappingType.BOOL : MappingType.WORD;
+                MappingType = (inputIsRegister == 1) ? MappingType.EBOOL : MappingType.INT;
             }
-            else if (Category == Category.OUTPUT)
+            else if (Category == Category.Output)
             {
-                MappingType = (outputIsRegister == 1) ? MappingType.BOOL : MappingType.WORD;
+                MappingType = (outputIsRegister == 1) ? MappingType.EBOOL : MappingType.INT;
             }
-            else if (Category == Category.INPUT_OUTPUT)
+            else if (Category == Category.InOut)
             {
-                MappingType = (inputIsRegister == 1) ? MappingType.BOOL : MappingType.WORD;
+                MappingType = (inputIsRegister == 1) ? MappingType.EBOOL : MappingType.INT;
             }
 
         }
         private void SetMappingTypeForPremium()
         {
-            if (Family == ModuleFamily.ANALOG)
+            if (Family == ModuleFamily.Analog)
             {
-                MappingType = MappingType.WORD;
+                MappingType = MappingType.INT;
             }
-            else if (Family == ModuleFamily.DISCRETE)
+            else if (Family == ModuleFamily.Discrete)
             {
-                MappingType = MappingType.BOOL;
+                MappingType = MappingType.EBOOL;
             }
         }
         
         public string GetMapping(Category category)
         {
-            if (category == Category.INPUT)
+            if (category == Category.Input)
             {
                 // Outputs map to memory bits or words (%M or %MW), not %Q. Any category other than
                 // INPUT or OUTPUT returns an empty string.
-                return (MappingType == MappingType.BOOL ) ? "%I" : "%IW";
+                return (MappingType == MappingType.EBOOL ) ? "%I" : "%IW";
             }
-            else if (category == Category.OUTPUT)
+            else if (category == Category.Output)
             {
-                return (MappingType == MappingType.BOOL) ? "%M" : "%MW";
+                return (MappingType == MappingType.EBOOL) ? "%M" : "%MW";
             }
 
             return string.Empty;
@@ -264,38 +264,38 @@ namespace UnityDataModel.HardwareReplacementToX80
             {
                 return;
             }
-            if (Category == Category.INPUT)
+            if (Category == Category.Input)
             {
                 if (System.Convert.ToUInt16(conversionModeIn) == 1)
                 {
-                    RegisterType = RegisterType.WORD;
+                    RegisterType = RegisterType.Bcd;
                 }
                 else
                 {
-                    RegisterType = RegisterType.BOOLEAN;
+                    RegisterType = RegisterType.Binary;
                 }
             }
-            if (Category == Category.OUTPUT)
+            if (Category == Category.Output)
             {
                 if (System.Convert.ToUInt16(conversionModeOp) == 1)
                 {
-                    RegisterType = RegisterType.WORD;
+                    RegisterType = RegisterType.Bcd;
                 }
                 else
                 {
-                    RegisterType = RegisterType.BOOLEAN;
+                    RegisterType = RegisterType.Binary;
                 }
             }
-            if (Category == Category.INPUT_OUTPUT)
+            if (Category == Category.InOut)
             {
                 // A mixed module becomes WORD if either direction is in mode 1.
                 if (System.Convert.ToUInt16(conversionModeIn) == 1 || System.Convert.ToUInt16(conversionModeOp) == 1)
                 {
-                    RegisterType = RegisterType.WORD;
+                    RegisterType = RegisterType.Bcd;
                 }
                 else
                 {
-                    RegisterType = RegisterType.BOOLEAN;
+                    RegisterType = RegisterType.Binary;
                 }
             }
         }
@@ -312,7 +312,7 @@ namespace UnityDataModel.HardwareReplacementToX80
         {
             if (!ModuleConfigParametersForPremium.ContainsKey(channelIndex))
             {
-                if (Family == ModuleFamily.ANALOG)
+                if (Family == ModuleFamily.Analog)
                 {
                     // A channel is stored only when it carries a fallback setting: status for
                     // analog, mode for discrete. Other families are never stored, and the first
@@ -322,7 +322,7 @@ namespace UnityDataModel.HardwareReplacementToX80
                          ModuleConfigParametersForPremium.Add(channelIndex, channelInfo);
                     }
                 }
-                else if (Family == ModuleFamily.DISCRETE)
+                else if (Family == ModuleFamily.Discrete)
                 {
                     if ((channelInfo != null) && (channelInfo.FallbackMode != string.Empty))
                     {

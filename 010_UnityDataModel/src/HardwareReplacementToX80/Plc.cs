@@ -46,10 +46,10 @@ namespace UnityDataModel.HardwareReplacementToX80
         /// <param name="bus"></param>
         public void AddBusToPlc(string busPartNum, IBus bus)
         {
-            // An unrecognised part number maps to MaxBusCategory, which acts as "no category";
+            // An unrecognised part number maps to Unknown, which acts as "no category";
             // such buses are silently dropped and never appear in BusesInPlc.
             HwIOModuleDataConstants.BusCategory busCategory = GetBusCategory(busPartNum);
-            if (busCategory == HwIOModuleDataConstants.BusCategory.MaxBusCategory)
+            if (busCategory == HwIOModuleDataConstants.BusCategory.Unknown)
             {
                 return;
             }
@@ -74,66 +74,66 @@ namespace UnityDataModel.HardwareReplacementToX80
         /// <returns></returns>
         public HwIOModuleDataConstants.BusCategory GetBusCategory(string busPartNum)
         {
-            // Matching compares against the enum member names ignoring case, so "ethernet" and
-            // "ETHERNET" both resolve to Ethernet; a null part number matches nothing and falls
+            // Matching compares against the enum member names ignoring case, so "xbusm580" and
+            // "XBUSM580" both resolve to XBusM580; a null part number matches nothing and falls
             // through to MaxBusCategory.
-            if (string.Equals(busPartNum, HwIOModuleDataConstants.BusCategory.AS_Bus.ToString(),
+            if (string.Equals(busPartNum, HwIOModuleDataConstants.BusCategory.LocalQuantumBus.ToString(),
                 StringComparison.InvariantCultureIgnoreCase))
             {
-                return HwIOModuleDataConstants.BusCategory.AS_Bus;
+                return HwIOModuleDataConstants.BusCategory.LocalQuantumBus;
             }
 
-            if (string.Equals(busPartNum, HwIOModuleDataConstants.BusCategory.CAN_Open.ToString(),
+            if (string.Equals(busPartNum, HwIOModuleDataConstants.BusCategory.DIObus.ToString(),
                 StringComparison.InvariantCultureIgnoreCase))
             {
-                return HwIOModuleDataConstants.BusCategory.CAN_Open;
+                return HwIOModuleDataConstants.BusCategory.DIObus;
             }
 
-            if (string.Equals(busPartNum, HwIOModuleDataConstants.BusCategory.CAN_RIO.ToString(),
+            if (string.Equals(busPartNum, HwIOModuleDataConstants.BusCategory.RIObus.ToString(),
                 StringComparison.InvariantCultureIgnoreCase))
             {
-                return HwIOModuleDataConstants.BusCategory.CAN_RIO;
+                return HwIOModuleDataConstants.BusCategory.RIObus;
             }
 
-            if (string.Equals(busPartNum, HwIOModuleDataConstants.BusCategory.CAN_Bus.ToString(),
+            if (string.Equals(busPartNum, HwIOModuleDataConstants.BusCategory.ERIObus.ToString(),
                 StringComparison.InvariantCultureIgnoreCase))
             {
-                return HwIOModuleDataConstants.BusCategory.CAN_Bus;
+                return HwIOModuleDataConstants.BusCategory.ERIObus;
             }
 
-            if (string.Equals(busPartNum, HwIOModuleDataConstants.BusCategory.Ethernet.ToString(),
+            if (string.Equals(busPartNum, HwIOModuleDataConstants.BusCategory.RIOMx80bus.ToString(),
                 StringComparison.InvariantCultureIgnoreCase))
             {
-                return HwIOModuleDataConstants.BusCategory.Ethernet;
+                return HwIOModuleDataConstants.BusCategory.RIOMx80bus;
             }
 
-            if (string.Equals(busPartNum, HwIOModuleDataConstants.BusCategory.Modbus_Plus.ToString(),
+            if (string.Equals(busPartNum, HwIOModuleDataConstants.BusCategory.XBusM580.ToString(),
                 StringComparison.InvariantCultureIgnoreCase))
             {
-                return HwIOModuleDataConstants.BusCategory.Modbus_Plus;
+                return HwIOModuleDataConstants.BusCategory.XBusM580;
             }
 
-            if (string.Equals(busPartNum, HwIOModuleDataConstants.BusCategory.PCMCIA_1.ToString(),
+            if (string.Equals(busPartNum, HwIOModuleDataConstants.BusCategory.BusRIODIO.ToString(),
                 StringComparison.InvariantCultureIgnoreCase))
             {
-                return HwIOModuleDataConstants.BusCategory.PCMCIA_1;
+                return HwIOModuleDataConstants.BusCategory.BusRIODIO;
             }
 
-            if (string.Equals(busPartNum, HwIOModuleDataConstants.BusCategory.PCMCIA_2.ToString(),
+            if (string.Equals(busPartNum, HwIOModuleDataConstants.BusCategory.XBus.ToString(),
                 StringComparison.InvariantCultureIgnoreCase))
             {
-                return HwIOModuleDataConstants.BusCategory.PCMCIA_2;
+                return HwIOModuleDataConstants.BusCategory.XBus;
             }
 
-            if (string.Equals(busPartNum, HwIOModuleDataConstants.BusCategory.Serial.ToString(),
+            if (string.Equals(busPartNum, HwIOModuleDataConstants.BusCategory.XBusMicro.ToString(),
                 StringComparison.InvariantCultureIgnoreCase))
             {
-                return HwIOModuleDataConstants.BusCategory.Serial;
+                return HwIOModuleDataConstants.BusCategory.XBusMicro;
             }
 
-            // MaxBusCategory doubles as the "not found" result, so callers must test for it before
+            // Unknown doubles as the "not found" result, so callers must test for it before
             // using the value as a real category.
-            return HwIOModuleDataConstants.BusCategory.MaxBusCategory;
+            return HwIOModuleDataConstants.BusCategory.Unknown;
         }
     }
 }

@@ -1,4 +1,4 @@
-using SOCInterfaces.SharedConstants;
+using static SOCInterfaces.SharedConstants;
 using SOCUtility;
 using SOCUtility.Constants;
 using System.Collections.Generic;
@@ -120,7 +120,7 @@ namespace UnityDataModel.HardwareReplacementToX80
                 case "140XBP01600":
                     rackPartNum = bLocalX80 ?
                         HardwareReplacementConstants.X80Rack.BMXXBP1200 :
-                        HardwareReplacementConstants.X80Rack.BMEXBP1202;
+                        HardwareReplacementConstants.X80Rack.BMEXBP1200;
                     break;
                 case "AS-H810-208": case "AS-H810-209":
                 case "AS-H819-209": case "AS-H810-100":
@@ -163,11 +163,11 @@ namespace UnityDataModel.HardwareReplacementToX80
                 if (!rackPartNum.ToString().Equals("BMXXBP1600"))
                 {
                     // The BME name is derived by text replacement, e.g. BMXXBP0800 becomes
-                    // BMEXBP0800; BMEXBP0400 is then swapped for BMEXBP0402.
+                    // BMEXBP0800; BMEXBP0400 is then swapped for BMEXBP0602.
                     string bmePartNum = rackPartNum.ToString().Replace("BMX", "BME");
 
                     if (bmePartNum == HardwareReplacementConstants.X80Rack.BMEXBP0400.ToString())
-                        bmePartNum = HardwareReplacementConstants.X80Rack.BMEXBP0402.ToString();
+                        bmePartNum = HardwareReplacementConstants.X80Rack.BMEXBP0602.ToString();
 
                     // If the derived name is not an X80Rack member, the result falls back to
                     // BMXXBP1200.
@@ -271,22 +271,22 @@ namespace UnityDataModel.HardwareReplacementToX80
         /// </summary>
         private void SetDefaultHwMapping()
         {
-            // Position 0 and the MCReset/MCFile project types always become M580 RIO and reserve
+            // Position 0 and the M340-target project types always become M580 RIO and reserve
             // no rack number.
-            if (Position == 0 || SelectedProjectType == EnumConstants.SupportedLegacyProjectTypes.MCReset || SelectedProjectType == EnumConstants.SupportedLegacyProjectTypes.MCFile)
+            if (Position == 0 || SelectedProjectType == EnumConstants.SupportedLegacyProjectTypes.PremiumToM340Unity || SelectedProjectType == EnumConstants.SupportedLegacyProjectTypes.QuantumToM340Unity)
             {
-                ReplacementType = ReplacementType.ReplaceWithM580RIO;
+                ReplacementType = ReplacementType.EioX80;
                 return;
             }
             else if (PartNumber.StartsWith("BMX", System.StringComparison.OrdinalIgnoreCase)
                 || PartNumber.StartsWith("BME", System.StringComparison.OrdinalIgnoreCase))
             {
-                ReplacementType = ReplacementType.ReplaceWithM580RIO;
+                ReplacementType = ReplacementType.EioX80;
             }
             else
             {
                 // Any part number not starting with BMX or BME keeps its expansion drop unchanged.
-                ReplacementType = ReplacementType.ExpansionDrop_NoChange;
+                ReplacementType = ReplacementType.No_Replacement;
             }
 
             // Auxiliary racks reserve no M580 rack number of their own; only their primary rack

@@ -21,7 +21,7 @@ namespace UnityDataModel.HardwareReplacementToX80
         [ExcludeFromCodeCoverage]
         public Dictionary<string, string> ModulesWithDefaultSelection { get; private set; } = new Dictionary<string, string>();
 
-        public SharedConstants.ReplacementType ReplacementType { get; set; } = SharedConstants.ReplacementType.Default;
+        public SharedConstants.ReplacementType ReplacementType { get; set; } = SharedConstants.ReplacementType.No_Replacement;
 
         private double UnityVersionNumber;
 
@@ -105,7 +105,7 @@ namespace UnityDataModel.HardwareReplacementToX80
         }
 
         /// <summary>
-        /// Only Manual and ManualPersistExternalVariable apply user selections; under any other
+        /// Only EioX80 and LocalX80 apply user selections; under any other
         /// type the defaults stay. Entries for modules not already recorded through
         /// UpdateRepoOfModuleWithMultipleReplacementOption are ignored, and chosen values are not
         /// checked against the allowed list.
@@ -114,7 +114,7 @@ namespace UnityDataModel.HardwareReplacementToX80
         {
             // The input is copied into tempList before it is iterated.
             Dictionary<string, string> tempList = new Dictionary<string, string>(selectedX80DeviceList);
-            if (ReplacementType == SharedConstants.ReplacementType.Manual || ReplacementType == SharedConstants.ReplacementType.ManualPersistExternalVariable)
+            if (ReplacementType == SharedConstants.ReplacementType.EioX80 || ReplacementType == SharedConstants.ReplacementType.LocalX80)
             {
                 foreach (var item in tempList)
                 {

@@ -47,9 +47,6 @@ namespace HwIoModulesConverter
             //get the path of supported IO modules file
             var fileInfo = new FileInfo(AppDomain.CurrentDomain.BaseDirectory + "\\Configuration\\SupportedHwModules\\LegacyToX80ModuleMapping.xlsx");
 
-            // EPPlus refuses to open a package until a license context is set, so this must
-            // precede the constructor below.
-            ExcelPackage.LicenseContext = LicenseContext.NonCommercial;
             //open the excel package object
             xlPackage = new ExcelPackage(fileInfo);
 
