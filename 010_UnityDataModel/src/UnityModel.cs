@@ -738,7 +738,7 @@ namespace UnityDataModel
                 plc.AddBusToPlc(busPartNumber, bus);
 
                 // Only Ethernet and X-Way X-bus buses record how many dropATS nodes they contain.
-                if (bus.PartNumber == BusCategory.BusRIODIO.ToString() || bus.PartNumber == BusCategory.ERIObus.ToString())
+                if (bus.PartNumber == BusCategory.ERIObus.ToString() || bus.PartNumber == BusCategory.RIOMx80bus.ToString())
                 {
                     ParseAndUpdateX80DropsCountOfEioBus(bus, busNode);
                 }
