@@ -11,10 +11,8 @@ using SOCUtility.SystembitsHandling;
 using SOCUtility.Statistics;
 
 using UnityDataModelInterfaces;
-using UnityDataModelInterfaces.PluginModelMultiBox;
 using UnityDataModelInterfaces.Constants;
 
-using SOCConverterInterfaces.PStarNotations;
 
 using SOCResources;
 

@@ -7,7 +7,6 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml;
-using SOCConverter.VariableManager;
 using SOCUtility;
 using SOCUtility.Common;
 using SOCUtility.Constants;

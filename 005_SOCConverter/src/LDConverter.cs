@@ -16,12 +16,7 @@ using SOCUtility.Statistics;
 using SOCConverterInterfaces;
 using UnityDataModelInterfaces;
 using SOCConverter.Constants;
-using SOCConverter.CustomizedMapping;
-using SOCConverter.Customizations;
-using SOCConverter.Customizations.SectionCustomizer;
-using SOCConverter.DataInstanceConverter;
 using SOCConverter.LDConversion;
-using SOCConverter.ResourceMapping;
 
 
 

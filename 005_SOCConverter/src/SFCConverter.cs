@@ -14,7 +14,7 @@ using ProgramSectionType = UnityDataModelInterfaces.Constants.ProgramSectionType
 namespace SOCConverter
 {
     using HwIoModulesConverter.TopologicalAddressHandling;
-    using static SOCUtility.Common;
+    using SOCUtility.Common;
 
     /// <summary>
     /// This class converts unity project item of type SFC

@@ -1,5 +1,4 @@
 using SOCConverter.Constants;
-using SOCInterfaces.Interface;
 using SOCResources.Resources;
 using SOCUtility;
 using System;

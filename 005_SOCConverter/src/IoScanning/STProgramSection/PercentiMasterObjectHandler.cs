@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Text;
 using System.Collections.Generic;
-using SOCConverter.ZallanexProGenerator;
 using UnityDataModelInterfaces;
 using LogManager = SOCUtility.LogManager;
 using SOCUtility.Constants;

@@ -1,9 +1,7 @@
 using System;
 using System.Text;
 using System.Collections.Generic;
-using SOCConverter.ZallanexProGenerator;
 using UnityDataModelInterfaces;
-using SOCUtility.Resources;
 using SOCUtility.Constants;
 
 namespace SOCConverter.IoScanning.STProgramSection

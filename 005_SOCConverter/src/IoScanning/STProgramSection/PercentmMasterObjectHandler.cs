@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using SOCConverter.ZallanexProGenerator;
 using SOCUtility.Constants;
 
 namespace SOCConverter.IoScanning.STProgramSection

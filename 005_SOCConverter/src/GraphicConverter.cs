@@ -1,0 +1,6 @@
+namespace SOCConverter
+{
+    public abstract class GraphicConverter : TextualConverter
+    {
+    }
+}
