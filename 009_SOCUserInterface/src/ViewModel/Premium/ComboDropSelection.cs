@@ -164,11 +164,11 @@ namespace SOCUserInterface.ViewModel.Premium
                         // paired.
                         if (_socConverterCoreManager._isM580AsInputWithOnlyPremium)
                         {
-                            ShowMultiSelectionX80DeviceListWindow(busNumber, dropNumber, HwIOModuleDataConstants.BusCategory.Premium);
+                            ShowMultiSelectionX80DeviceListWindow(busNumber, dropNumber, HwIOModuleDataConstants.BusCategory.XBusM580);
                         }
                         else
                         {
-                            ShowMultiSelectionX80DeviceListWindow(busNumber, dropNumber, HwIOModuleDataConstants.BusCategory.RemoteBus);
+                            ShowMultiSelectionX80DeviceListWindow(busNumber, dropNumber, HwIOModuleDataConstants.BusCategory.XBus);
                         }
                     }
                     else
@@ -183,18 +183,18 @@ namespace SOCUserInterface.ViewModel.Premium
                 Dictionary<string, string> moduleWithMultipleReplacementChoices = _socConverterCoreManager.ModuleWithMultipleX80ReplacementChoices;
                 if (_socConverterCoreManager._isM580AsInputWithOnlyPremium)
                 {
-                    errorInfo = _socConverterCoreManager.ValidateHardwareConfigurationSelection(SOCInterfaces.SharedConstants.DropType.Premium, busNumber, dropNumber, SOCInterfaces.SharedConstants.ReplacementType.LocalConnection, moduleWithMultipleReplacementChoices);
+                    errorInfo = _socConverterCoreManager.ValidateHardwareConfigurationSelection(SOCInterfaces.SharedConstants.DropType.PremiumDropforlocalM580, busNumber, dropNumber, SOCInterfaces.SharedConstants.ReplacementType.LocalX80, moduleWithMultipleReplacementChoices);
                 }
                 else
                 {
-                    errorInfo = _socConverterCoreManager.ValidateHardwareConfigurationSelection(SOCInterfaces.SharedConstants.DropType.RemoteIO, busNumber, dropNumber, SOCInterfaces.SharedConstants.ReplacementType.LocalConnection, moduleWithMultipleReplacementChoices);
+                    errorInfo = _socConverterCoreManager.ValidateHardwareConfigurationSelection(SOCInterfaces.SharedConstants.DropType.PremiumDropforlocal, busNumber, dropNumber, SOCInterfaces.SharedConstants.ReplacementType.LocalX80, moduleWithMultipleReplacementChoices);
                 }
 
                 if (string.IsNullOrEmpty(errorInfo))
                 {
                     // The reserved rack numbers come from the core manager. They are shown only
                     // when validation returns no error.
-                    ReservedSlotDetail = "Local - " + _socConverterCoreManager.GetM580ReservedRackNumbers(busNumber, (int)dropNumber, SOCInterfaces.SharedConstants.ReplacementType.LocalConnection);
+                    ReservedSlotDetail = "Local - " + _socConverterCoreManager.GetM580ReservedRackNumbers(busNumber, (int)dropNumber, SOCInterfaces.SharedConstants.ReplacementType.LocalX80);
                 }
                 else
                 {
@@ -218,11 +218,11 @@ namespace SOCUserInterface.ViewModel.Premium
                     {
                         if (_socConverterCoreManager._isM580AsInputWithOnlyPremium)
                         {
-                            ShowMultiSelectionX80DeviceListWindow(busNumber, dropNumber, HwIOModuleDataConstants.BusCategory.Premium);
+                            ShowMultiSelectionX80DeviceListWindow(busNumber, dropNumber, HwIOModuleDataConstants.BusCategory.XBusM580);
                         }
                         else
                         {
-                            ShowMultiSelectionX80DeviceListWindow(busNumber, dropNumber, HwIOModuleDataConstants.BusCategory.RemoteBus);
+                            ShowMultiSelectionX80DeviceListWindow(busNumber, dropNumber, HwIOModuleDataConstants.BusCategory.XBus);
                         }
                     }
                     else
@@ -234,11 +234,11 @@ namespace SOCUserInterface.ViewModel.Premium
                 Dictionary<string, string> moduleWithMultipleReplacementChoices = _socConverterCoreManager.ModuleWithMultipleX80ReplacementChoices;
                 if (_socConverterCoreManager._isM580AsInputWithOnlyPremium)
                 {
-                    errorInfo = _socConverterCoreManager.ValidateHardwareConfigurationSelection(SOCInterfaces.SharedConstants.DropType.Premium, busNumber, dropNumber, SOCInterfaces.SharedConstants.ReplacementType.ExtendedIO, moduleWithMultipleReplacementChoices);
+                    errorInfo = _socConverterCoreManager.ValidateHardwareConfigurationSelection(SOCInterfaces.SharedConstants.DropType.PremiumDropforlocalM580, busNumber, dropNumber, SOCInterfaces.SharedConstants.ReplacementType.EioX80, moduleWithMultipleReplacementChoices);
                 }
                 else
                 {
-                    errorInfo = _socConverterCoreManager.ValidateHardwareConfigurationSelection(SOCInterfaces.SharedConstants.DropType.RemoteIO, busNumber, dropNumber, SOCInterfaces.SharedConstants.ReplacementType.ExtendedIO, moduleWithMultipleReplacementChoices);
+                    errorInfo = _socConverterCoreManager.ValidateHardwareConfigurationSelection(SOCInterfaces.SharedConstants.DropType.PremiumDropforlocal, busNumber, dropNumber, SOCInterfaces.SharedConstants.ReplacementType.EioX80, moduleWithMultipleReplacementChoices);
                 }
                 if (string.IsNullOrEmpty(errorInfo))
                 {
@@ -262,11 +262,11 @@ namespace SOCUserInterface.ViewModel.Premium
                 {
                     // The rack option card choice and the no-replacement choice never open the
                     // dialog. They validate with an empty choices dictionary.
-                    errorInfo = _socConverterCoreManager.ValidateHardwareConfigurationSelection(SOCInterfaces.SharedConstants.DropType.Premium, busNumber, rackNumber, SOCInterfaces.SharedConstants.ReplacementType.X80RackOptionCard, new Dictionary<string, string>());
+                    errorInfo = _socConverterCoreManager.ValidateHardwareConfigurationSelection(SOCInterfaces.SharedConstants.DropType.PremiumDropforlocalM580, busNumber, rackNumber, SOCInterfaces.SharedConstants.ReplacementType.LocalPremium, new Dictionary<string, string>());
                 }
                 else
                 {
-                    errorInfo = _socConverterCoreManager.ValidateHardwareConfigurationSelection(SOCInterfaces.SharedConstants.DropType.RemoteIO, busNumber, rackNumber, SOCInterfaces.SharedConstants.ReplacementType.X80RackOptionCard, new Dictionary<string, string>());
+                    errorInfo = _socConverterCoreManager.ValidateHardwareConfigurationSelection(SOCInterfaces.SharedConstants.DropType.PremiumDropforlocal, busNumber, rackNumber, SOCInterfaces.SharedConstants.ReplacementType.LocalPremium, new Dictionary<string, string>());
                 }
 
                 if (string.IsNullOrEmpty(errorInfo))
@@ -295,11 +295,11 @@ namespace SOCUserInterface.ViewModel.Premium
                 }
                 if (_socConverterCoreManager._isM580AsInputWithOnlyPremium)
                 {
-                    errorInfo = _socConverterCoreManager.ValidateHardwareConfigurationSelection(SOCInterfaces.SharedConstants.DropType.Premium, busNumber, rackNumber, SOCInterfaces.SharedConstants.ReplacementType.NoReplacement, new Dictionary<string, string>());
+                    errorInfo = _socConverterCoreManager.ValidateHardwareConfigurationSelection(SOCInterfaces.SharedConstants.DropType.PremiumDropforlocalM580, busNumber, rackNumber, SOCInterfaces.SharedConstants.ReplacementType.No_Replacement, new Dictionary<string, string>());
                 }
                 else
                 {
-                    errorInfo = _socConverterCoreManager.ValidateHardwareConfigurationSelection(SOCInterfaces.SharedConstants.DropType.RemoteIO, busNumber, rackNumber, SOCInterfaces.SharedConstants.ReplacementType.NoReplacement, new Dictionary<string, string>());
+                    errorInfo = _socConverterCoreManager.ValidateHardwareConfigurationSelection(SOCInterfaces.SharedConstants.DropType.PremiumDropforlocal, busNumber, rackNumber, SOCInterfaces.SharedConstants.ReplacementType.No_Replacement, new Dictionary<string, string>());
                 }
 
                 if (string.IsNullOrEmpty(errorInfo))

@@ -171,11 +171,11 @@ namespace SOCUserInterface.ViewModel.Premium
             UnityDataModelInterfaces.HardwareReplacementToX80.IPlc plcInfo = _socConverterCoreManager.GetUnityModel().Plc;
             List<UnityDataModelInterfaces.HardwareReplacementToX80.IBus> buses = null;
 
-            if (plcInfo.BusesInPlc.ContainsKey(UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.IO))
-                buses = plcInfo.BusesInPlc[UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.IO];
+            if (plcInfo.BusesInPlc.ContainsKey(UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.XBus))
+                buses = plcInfo.BusesInPlc[UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.XBus];
             // When both categories exist, the Modbus buses replace the IO buses.
-            if (plcInfo.BusesInPlc.ContainsKey(UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.Modbus))
-                buses = plcInfo.BusesInPlc[UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.Modbus];
+            if (plcInfo.BusesInPlc.ContainsKey(UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.XBusM580))
+                buses = plcInfo.BusesInPlc[UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.XBusM580];
 
             if (buses != null)
             {
@@ -192,16 +192,16 @@ namespace SOCUserInterface.ViewModel.Premium
                             // row, or the combo shows no selection.
                             switch (rack.ReplacementType)
                             {
-                                case SharedConstants.ReplacementType.AsRemoteM580:
+                                case SharedConstants.ReplacementType.LocalX80:
                                     returnvalue = Application.Current.Resources["PremiumLocalBusComboBoxOption1"] as string;
                                     break;
-                                case SharedConstants.ReplacementType.AsEio:
+                                case SharedConstants.ReplacementType.EioX80:
                                     returnvalue = Application.Current.Resources["PremiumLocalBusComboBoxOption2"] as string;
                                     break;
-                                case SharedConstants.ReplacementType.NoReplacement:
+                                case SharedConstants.ReplacementType.No_Replacement:
                                     returnvalue = Application.Current.Resources["PremiumLocalBusComboBoxOption4"] as string;
                                     break;
-                                case SharedConstants.ReplacementType.AsLocalM580:
+                                case SharedConstants.ReplacementType.LocalPremium:
                                     returnvalue = Application.Current.Resources["PremiumLocalBusComboBoxOption3"] as string;
                                     break;
                             }
@@ -224,10 +224,10 @@ namespace SOCUserInterface.ViewModel.Premium
             UnityDataModelInterfaces.HardwareReplacementToX80.IPlc plcInfo = _socConverterCoreManager.GetUnityModel().Plc;
             List<UnityDataModelInterfaces.HardwareReplacementToX80.IBus> buses = null;
 
-            if (plcInfo.BusesInPlc.ContainsKey(UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.IO))
-                buses = plcInfo.BusesInPlc[UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.IO];
-            if (plcInfo.BusesInPlc.ContainsKey(UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.Modbus))
-                buses = plcInfo.BusesInPlc[UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.Modbus];
+            if (plcInfo.BusesInPlc.ContainsKey(UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.XBus))
+                buses = plcInfo.BusesInPlc[UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.XBus];
+            if (plcInfo.BusesInPlc.ContainsKey(UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.XBusM580))
+                buses = plcInfo.BusesInPlc[UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.XBusM580];
 
             if (buses != null)
             {
@@ -241,17 +241,17 @@ namespace SOCUserInterface.ViewModel.Premium
                         {
                             switch (rack.ReplacementType)
                             {
-                                case SharedConstants.ReplacementType.AsRemoteM580:
-                                    returnvalue = "Local - " + _socConverterCoreManager.GetM580ReservedRackNumbers(0, rackNum, SharedConstants.ReplacementType.AsRemoteM580);
+                                case SharedConstants.ReplacementType.LocalX80:
+                                    returnvalue = "Local - " + _socConverterCoreManager.GetM580ReservedRackNumbers(0, rackNum, SharedConstants.ReplacementType.LocalX80);
                                     break;
-                                case SharedConstants.ReplacementType.AsEio:
+                                case SharedConstants.ReplacementType.EioX80:
                                     returnvalue = "EIO - " + Application.Current.Resources["PremiumHardwareConfigurationUiInfo7"];
                                     break;
-                                case SharedConstants.ReplacementType.NoReplacement:
+                                case SharedConstants.ReplacementType.No_Replacement:
                                     returnvalue =  Application.Current.Resources["NoReplacementReservedSlotInfo"] as string;
                                     break;
-                                case SharedConstants.ReplacementType.AsLocalM580:
-                                    returnvalue = "Local - " + _socConverterCoreManager.GetM580ReservedRackNumbers(0, rackNum, SharedConstants.ReplacementType.AsLocalM580);
+                                case SharedConstants.ReplacementType.LocalPremium:
+                                    returnvalue = "Local - " + _socConverterCoreManager.GetM580ReservedRackNumbers(0, rackNum, SharedConstants.ReplacementType.LocalPremium);
                                     break;
                             }
                         }
@@ -284,7 +284,7 @@ namespace SOCUserInterface.ViewModel.Premium
         {
             // Only M580 and Modbus drop types produce rows. Buses with an empty drop list are
             // skipped.
-            if (data.Key == SharedConstants.DropType.M580 || data.Key == SharedConstants.DropType.Modbus)
+            if (data.Key == SharedConstants.DropType.PremiumDropforlocalM580 || data.Key == SharedConstants.DropType.PremiumDropforlocal)
             {
                 foreach (KeyValuePair<int, IList<int>> item in data.Value)
                 {
@@ -409,7 +409,7 @@ namespace SOCUserInterface.ViewModel.Premium
         }
         private void LocalBusComboBoxData(KeyValuePair<SharedConstants.DropType, Dictionary<int, IList<int>>> data)
         {
-            if (data.Key == SharedConstants.DropType.M580 || data.Key == SharedConstants.DropType.Modbus)
+            if (data.Key == SharedConstants.DropType.PremiumDropforlocalM580 || data.Key == SharedConstants.DropType.PremiumDropforlocal)
             {
                 foreach (KeyValuePair<int, IList<int>> item in data.Value)
                 {
@@ -422,7 +422,7 @@ namespace SOCUserInterface.ViewModel.Premium
                                 // The default option 1 for drop 0 is paired with the AsRemoteM580
                                 // reserved-slot text, matching what FindSlotNumberLocalBus returns
                                 // for that type.
-                                string reservedSlot = "Local - " + _socConverterCoreManager.GetM580ReservedRackNumbers(0, dropnum, SharedConstants.ReplacementType.AsRemoteM580);
+                                string reservedSlot = "Local - " + _socConverterCoreManager.GetM580ReservedRackNumbers(0, dropnum, SharedConstants.ReplacementType.LocalX80);
                                 LocalDropSelectionPremium.Add(new ComboDropSelection
                                 {
                                     BusNumber = item.Key,
@@ -485,10 +485,10 @@ namespace SOCUserInterface.ViewModel.Premium
             UnityDataModelInterfaces.HardwareReplacementToX80.IPlc plcInfo = _socConverterCoreManager.GetUnityModel().Plc;
             List<UnityDataModelInterfaces.HardwareReplacementToX80.IBus> buses = null;
 
-            if (plcInfo.BusesInPlc.ContainsKey(UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.IO))
-                buses = plcInfo.BusesInPlc[UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.IO];
-            if (plcInfo.BusesInPlc.ContainsKey(UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.Modbus))
-                buses = plcInfo.BusesInPlc[UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.Modbus];
+            if (plcInfo.BusesInPlc.ContainsKey(UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.XBus))
+                buses = plcInfo.BusesInPlc[UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.XBus];
+            if (plcInfo.BusesInPlc.ContainsKey(UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.XBusM580))
+                buses = plcInfo.BusesInPlc[UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.XBusM580];
 
             if (buses != null)
             {

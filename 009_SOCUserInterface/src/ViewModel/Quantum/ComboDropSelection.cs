@@ -257,7 +257,7 @@ namespace SOCUserInterface.ViewModel.Quantum
                 ushort bnum = 0;
                 ushort.TryParse(BusNumber.ToString(), out bnum);
 
-                result = _socConverterCoreManager.ValidateHardwareConfigurationSelection(DropType.LOCALRACK, bnum, dnum, ReplacementType.ExactMatch, new Dictionary<string, string>());
+                result = _socConverterCoreManager.ValidateHardwareConfigurationSelection(DropType.QuantumDropforlocal, bnum, dnum, ReplacementType.EioQuantum, new Dictionary<string, string>());
                 quantumHardwareConfigurationContent.LabelNote.Visibility = Visibility.Hidden;
             }
 
@@ -275,7 +275,7 @@ namespace SOCUserInterface.ViewModel.Quantum
                 // currently holds.
                 if (!CancelClicked)
                 {
-                    ShowMultiSelectionX80DeviceListWindow(bnum, dnum, HwIOModuleDataConstants.BusCategory.LOCAL);
+                    ShowMultiSelectionX80DeviceListWindow(bnum, dnum, HwIOModuleDataConstants.BusCategory.LocalQuantumBus);
                 }
                 else
                 {
@@ -286,7 +286,7 @@ namespace SOCUserInterface.ViewModel.Quantum
                 Dictionary<string, string> ModuleWithMultipleX80ReplacementChoices = _socConverterCoreManager.ModuleWithMultipleX80ReplacementChoices;
                 // The local rack uses its own recommended-alternative replacement type, unlike the
                 // EIO, RIO and DIO drops.
-                result = _socConverterCoreManager.ValidateHardwareConfigurationSelection(DropType.LOCALRACK, bnum, dnum, ReplacementType.X80RECCommendedAlternativeForLocalRack, ModuleWithMultipleX80ReplacementChoices);
+                result = _socConverterCoreManager.ValidateHardwareConfigurationSelection(DropType.QuantumDropforlocal, bnum, dnum, ReplacementType.LocalX80, ModuleWithMultipleX80ReplacementChoices);
 
             }
 
@@ -298,7 +298,7 @@ namespace SOCUserInterface.ViewModel.Quantum
                 ushort.TryParse(BusNumber.ToString(), out bnum);
 
                 quantumHardwareConfigurationContent.LabelNote.Visibility = Visibility.Hidden;
-                result = _socConverterCoreManager.ValidateHardwareConfigurationSelection(DropType.LOCALRACK, bnum, dnum, ReplacementType.PremiumOption, new Dictionary<string, string>());
+                result = _socConverterCoreManager.ValidateHardwareConfigurationSelection(DropType.QuantumDropforlocal, bnum, dnum, ReplacementType.No_Replacement, new Dictionary<string, string>());
             }
 
             // An empty result means valid. If selectedOption matches none of the resource options,
@@ -340,9 +340,9 @@ namespace SOCUserInterface.ViewModel.Quantum
                 // In M580-as-input mode an EIO drop is validated as the input option drop type
                 // instead of as an EIO drop.
                 if (_socConverterCoreManager._isM580AsInput)
-                    result = _socConverterCoreManager.ValidateHardwareConfigurationSelection(DropType.M580AsInputOption1, bnum, dnum, ReplacementType.ExactMatch, new Dictionary<string, string>());
+                    result = _socConverterCoreManager.ValidateHardwareConfigurationSelection(DropType.QuantumDropforM580ERIO, bnum, dnum, ReplacementType.EioQuantum, new Dictionary<string, string>());
                 else
-                    result = _socConverterCoreManager.ValidateHardwareConfigurationSelection(DropType.EIODrop, bnum, dnum, ReplacementType.ExactMatch, new Dictionary<string, string>());
+                    result = _socConverterCoreManager.ValidateHardwareConfigurationSelection(DropType.QuantumDropforERIO, bnum, dnum, ReplacementType.EioQuantum, new Dictionary<string, string>());
             }
 
             if (string.Equals(selectedOption, Application.Current.Resources["EioBusComboBoxOption2"] as string))
@@ -359,7 +359,7 @@ namespace SOCUserInterface.ViewModel.Quantum
                     {
                         // The dialog reads the drop from the output-option bus category, while
                         // validation below uses the input drop type.
-                        ShowMultiSelectionX80DeviceListWindow(bnum, dnum, HwIOModuleDataConstants.BusCategory.M580AS_OUTPUT_OPTION);
+                        ShowMultiSelectionX80DeviceListWindow(bnum, dnum, HwIOModuleDataConstants.BusCategory.BusRIODIO);
                     }
                     else
                     {
@@ -370,7 +370,7 @@ namespace SOCUserInterface.ViewModel.Quantum
                 {
                     if (!CancelClicked)
                     {
-                        ShowMultiSelectionX80DeviceListWindow(bnum, dnum, HwIOModuleDataConstants.BusCategory.EIO);
+                        ShowMultiSelectionX80DeviceListWindow(bnum, dnum, HwIOModuleDataConstants.BusCategory.ERIObus);
                     }
                     else
                     {
@@ -380,9 +380,9 @@ namespace SOCUserInterface.ViewModel.Quantum
 
                 Dictionary<string, string> ModuleWithMultipleX80ReplacementChoices = _socConverterCoreManager.ModuleWithMultipleX80ReplacementChoices;
                 if (_socConverterCoreManager._isM580AsInput)
-                    result = _socConverterCoreManager.ValidateHardwareConfigurationSelection(DropType.M580AsInputOption1, bnum, dnum, ReplacementType.X80RECCommendedAlternative, ModuleWithMultipleX80ReplacementChoices);
+                    result = _socConverterCoreManager.ValidateHardwareConfigurationSelection(DropType.QuantumDropforM580ERIO, bnum, dnum, ReplacementType.EioX80, ModuleWithMultipleX80ReplacementChoices);
                 else
-                    result = _socConverterCoreManager.ValidateHardwareConfigurationSelection(DropType.EIODrop, bnum, dnum, ReplacementType.X80RECCommendedAlternative, ModuleWithMultipleX80ReplacementChoices);
+                    result = _socConverterCoreManager.ValidateHardwareConfigurationSelection(DropType.QuantumDropforERIO, bnum, dnum, ReplacementType.EioX80, ModuleWithMultipleX80ReplacementChoices);
             }
 
             if (string.IsNullOrEmpty(result))
@@ -462,9 +462,9 @@ namespace SOCUserInterface.ViewModel.Quantum
             var result = string.Empty;
             // The drop type is fixed once for all three RIO options. In M580-as-input mode the RIO
             // variant of the input drop type is used.
-            DropType dropType = DropType.RIODrop;
+            DropType dropType = DropType.QuantumDropforRIO;
             if(_socConverterCoreManager._isM580AsInput)
-                dropType = DropType.M580AsInputOption1rio;
+                dropType = DropType.QuantumDropM580S908RIO;
             if (string.Equals(selectedOption, Application.Current.Resources["RioBusComboBoxOption1"] as string))
             {
 
@@ -473,7 +473,7 @@ namespace SOCUserInterface.ViewModel.Quantum
                 ushort.TryParse(DropNumber.ToString(), out dnum);
                 ushort bnum = 0;
                 ushort.TryParse(BusNumber.ToString(), out bnum);
-                result = _socConverterCoreManager.ValidateHardwareConfigurationSelection(dropType, bnum, dnum, ReplacementType.ExactMatchWithMaxNumberBusesSupportedInPartnership, new Dictionary<string, string>());
+                result = _socConverterCoreManager.ValidateHardwareConfigurationSelection(dropType, bnum, dnum, ReplacementType.Rio, new Dictionary<string, string>());
             }
 
             if (string.Equals(selectedOption, Application.Current.Resources["RioBusComboBoxOption2"] as string))
@@ -484,7 +484,7 @@ namespace SOCUserInterface.ViewModel.Quantum
                 ushort.TryParse(DropNumber.ToString(), out dnum);
                 ushort bnum = 0;
                 ushort.TryParse(BusNumber.ToString(), out bnum);
-                result = _socConverterCoreManager.ValidateHardwareConfigurationSelection(dropType, bnum, dnum, ReplacementType.ExactMatch, new Dictionary<string, string>());
+                result = _socConverterCoreManager.ValidateHardwareConfigurationSelection(dropType, bnum, dnum, ReplacementType.EioQuantum, new Dictionary<string, string>());
             }
 
             if (string.Equals(selectedOption, Application.Current.Resources["RioBusComboBoxOption3"] as string))
@@ -504,7 +504,7 @@ namespace SOCUserInterface.ViewModel.Quantum
                     {
                         if (!CancelClicked)
                         {
-                            ShowMultiSelectionX80DeviceListWindow(bnum, dnum, HwIOModuleDataConstants.BusCategory.M580AS_OUTPUT_OPTION_RIO);
+                            ShowMultiSelectionX80DeviceListWindow(bnum, dnum, HwIOModuleDataConstants.BusCategory.RIObus);
                         }
                         else
                         {
@@ -514,7 +514,7 @@ namespace SOCUserInterface.ViewModel.Quantum
                     else {
                         if (!CancelClicked)
                         {
-                            ShowMultiSelectionX80DeviceListWindow(bnum, dnum, HwIOModuleDataConstants.BusCategory.RIO);
+                            ShowMultiSelectionX80DeviceListWindow(bnum, dnum, HwIOModuleDataConstants.BusCategory.RIObus);
                         }
                         else
                         {
@@ -529,7 +529,7 @@ namespace SOCUserInterface.ViewModel.Quantum
                     {
                         if (!CancelClicked)
                         {
-                            ShowMultiSelectionB800X80DeviceListWindow(bnum, dnum, HwIOModuleDataConstants.BusCategory.M580AS_OUTPUT_OPTION_RIO);
+                            ShowMultiSelectionB800X80DeviceListWindow(bnum, dnum, HwIOModuleDataConstants.BusCategory.RIObus);
                         }
                         else
                         {
@@ -539,7 +539,7 @@ namespace SOCUserInterface.ViewModel.Quantum
                     else {
                         if (!CancelClicked)
                         {
-                            ShowMultiSelectionB800X80DeviceListWindow(bnum, dnum, HwIOModuleDataConstants.BusCategory.RIO);
+                            ShowMultiSelectionB800X80DeviceListWindow(bnum, dnum, HwIOModuleDataConstants.BusCategory.RIObus);
                         }
                         else
                         {
@@ -551,7 +551,7 @@ namespace SOCUserInterface.ViewModel.Quantum
                 }
                 // For a B800 drop and for any other drop, the choices come from the core manager
                 // after the dialog closes.
-                result = _socConverterCoreManager.ValidateHardwareConfigurationSelection(dropType, bnum, dnum, ReplacementType.X80RECCommendedAlternative, ModuleWithMultipleX80ReplacementChoices);
+                result = _socConverterCoreManager.ValidateHardwareConfigurationSelection(dropType, bnum, dnum, ReplacementType.EioX80, ModuleWithMultipleX80ReplacementChoices);
 
             }
 
@@ -585,7 +585,7 @@ namespace SOCUserInterface.ViewModel.Quantum
                 ushort.TryParse(DropNumber.ToString(), out dnum);
                 ushort bnum = 0;
                 ushort.TryParse(BusNumber.ToString(), out bnum);
-                result = _socConverterCoreManager.ValidateHardwareConfigurationSelection(DropType.DIODrop, bnum, dnum, ReplacementType.PremiumOption, new Dictionary<string, string>());
+                result = _socConverterCoreManager.ValidateHardwareConfigurationSelection(DropType.QuantumDropforDIO, bnum, dnum, ReplacementType.No_Replacement, new Dictionary<string, string>());
             }
 
             if (string.Equals(selectedOption, Application.Current.Resources["DioBusComboBoxOption2"] as string))
@@ -594,7 +594,7 @@ namespace SOCUserInterface.ViewModel.Quantum
                 ushort.TryParse(DropNumber.ToString(), out dnum);
                 ushort bnum = 0;
                 ushort.TryParse(BusNumber.ToString(), out bnum);
-                result = _socConverterCoreManager.ValidateHardwareConfigurationSelection(DropType.DIODrop, bnum, dnum, ReplacementType.ExactMatch, new Dictionary<string, string>());
+                result = _socConverterCoreManager.ValidateHardwareConfigurationSelection(DropType.QuantumDropforDIO, bnum, dnum, ReplacementType.EioQuantum, new Dictionary<string, string>());
             }
 
             // Only this DIO option opens the replacement dialog. The other two validate with an
@@ -608,7 +608,7 @@ namespace SOCUserInterface.ViewModel.Quantum
 
                 if (!CancelClicked)
                 {
-                    ShowMultiSelectionX80DeviceListWindow(bnum, dnum, HwIOModuleDataConstants.BusCategory.DIO);
+                    ShowMultiSelectionX80DeviceListWindow(bnum, dnum, HwIOModuleDataConstants.BusCategory.DIObus);
                 }
                 else
                 {
@@ -616,7 +616,7 @@ namespace SOCUserInterface.ViewModel.Quantum
                 }
 
                 Dictionary<string, string> ModuleWithMultipleX80ReplacementChoices = _socConverterCoreManager.ModuleWithMultipleX80ReplacementChoices;
-                result = _socConverterCoreManager.ValidateHardwareConfigurationSelection(DropType.DIODrop, bnum, dnum, ReplacementType.X80RECCommendedAlternative, ModuleWithMultipleX80ReplacementChoices);
+                result = _socConverterCoreManager.ValidateHardwareConfigurationSelection(DropType.QuantumDropforDIO, bnum, dnum, ReplacementType.EioX80, ModuleWithMultipleX80ReplacementChoices);
 
             }
 

@@ -236,21 +236,21 @@ namespace SOCUserInterface.ViewModel.Quantum
             ushort.TryParse(dropNum.ToString(), out localDrop);
 
             // busCat is not used here; the Local category is always read.
-            var busesInPlc = _socConverterCoreManager.GetUnityModel().Plc.BusesInPlc[HwIOModuleDataConstants.BusCategory.Local];
+            var busesInPlc = _socConverterCoreManager.GetUnityModel().Plc.BusesInPlc[HwIOModuleDataConstants.BusCategory.LocalQuantumBus];
             foreach (var unityBus in busesInPlc)
             {
                 if (unityBus.BusNumber == bnum)
                 {
                     // DropsInBus is indexed with the converted drop number.
                     var isReplacementType = unityBus.DropsInBus[localDrop].ReplacementType;
-                    if (isReplacementType == ReplacementType.Quantum)
+                    if (isReplacementType == ReplacementType.LocalX80)
                         item = Application.Current.Resources["LocalBusComboBoxOption2"] as String;
-                    if (isReplacementType == ReplacementType.EIO)
+                    if (isReplacementType == ReplacementType.EioQuantum)
                         item = Application.Current.Resources["LocalBusComboBoxOption1"] as String;
                     // M340 reuses the EioBusComboBoxOption2 resource for its label.
-                    if (isReplacementType == ReplacementType.M340)
+                    if (isReplacementType == ReplacementType.EioX80)
                         item = Application.Current.Resources["EioBusComboBoxOption2"] as String;
-                    if (isReplacementType == ReplacementType.M340Premium)
+                    if (isReplacementType == ReplacementType.No_Replacement)
                         item = Application.Current.Resources["PremiumLocalBusComboBoxOption4"] as String;
                 }
             }
@@ -270,9 +270,9 @@ namespace SOCUserInterface.ViewModel.Quantum
                 if (unityBus.BusNumber == bnum)
                 {
                     var isReplacementType = unityBus.DropsInBus[localDrop].ReplacementType;
-                    if (isReplacementType == ReplacementType.M340)
+                    if (isReplacementType == ReplacementType.EioX80)
                         item = Application.Current.Resources["EioBusComboBoxOption2"] as String;
-                    if (isReplacementType == ReplacementType.EIO)
+                    if (isReplacementType == ReplacementType.EioQuantum)
                         item = Application.Current.Resources["EioBusComboBoxOption1"] as String;
                 }
             }
@@ -291,11 +291,11 @@ namespace SOCUserInterface.ViewModel.Quantum
                 if (unityBus.BusNumber == bnum)
                 {
                     var isReplacementType = unityBus.DropsInBus[localDrop].ReplacementType;
-                    if (isReplacementType == ReplacementType.HSTBP)
+                    if (isReplacementType == ReplacementType.Rio)
                         item = Application.Current.Resources["RioBusComboBoxOption1"] as String;
-                    if (isReplacementType == ReplacementType.EIO)
+                    if (isReplacementType == ReplacementType.EioQuantum)
                         item = Application.Current.Resources["RioBusComboBoxOption2"] as String;
-                    if (isReplacementType == ReplacementType.M340)
+                    if (isReplacementType == ReplacementType.EioX80)
                         item = Application.Current.Resources["RioBusComboBoxOption3"] as String;
                 }
             }
@@ -314,11 +314,11 @@ namespace SOCUserInterface.ViewModel.Quantum
                 if (unityBus.BusNumber == bnum)
                 {
                     var isReplacementType = unityBus.DropsInBus[localDrop].ReplacementType;
-                    if (isReplacementType == ReplacementType.M340Premium)
+                    if (isReplacementType == ReplacementType.No_Replacement)
                         item = Application.Current.Resources["DioBusComboBoxOption1"] as String;
-                    if (isReplacementType == ReplacementType.EIO)
+                    if (isReplacementType == ReplacementType.EioQuantum)
                         item = Application.Current.Resources["DioBusComboBoxOption2"] as String;
-                    if (isReplacementType == ReplacementType.M340)
+                    if (isReplacementType == ReplacementType.EioX80)
                         item = Application.Current.Resources["DioBusComboBoxOption3"] as String;
                 }
             }
@@ -353,7 +353,7 @@ namespace SOCUserInterface.ViewModel.Quantum
 
         private void UpdateQuantumHwConfigDioBusAfterLangChange(KeyValuePair<DropType, Dictionary<int, IList<int>>> originalData)
         {
-            if (originalData.Key == DropType.DioDrop)
+            if (originalData.Key == DropType.QuantumDropforDIO)
             {
                 foreach (var data in originalData.Value)
                 {
@@ -367,7 +367,7 @@ namespace SOCUserInterface.ViewModel.Quantum
                                 DropNumber = i,
                                 DropName = "DIO" + data.Key.ToString() + " " + Application.Current.Resources["QuantumHardwareConfigurationUiComboInfo1"]?.ToString() + " " + i.ToString(),
                                 Selection = new ObservableCollection<string> { Application.Current.Resources["DioBusComboBoxOption1"] as String, Application.Current.Resources["DioBusComboBoxOption2"] as String, Application.Current.Resources["DioBusComboBoxOption3"] as String },
-                                SelectedItemDioBus = FindSelectedItemDioBus(data.Key, i, HwIOModuleDataConstants.BusCategory.DioBus),
+                                SelectedItemDioBus = FindSelectedItemDioBus(data.Key, i, HwIOModuleDataConstants.BusCategory.DIObus),
                                 StatusFlagImage = new Uri(ValidFlag),
                                 StatusToolTipText = Application.Current.Resources["QuantumHardwareValidConfiguration"] as String
                             });
@@ -381,7 +381,7 @@ namespace SOCUserInterface.ViewModel.Quantum
         {
             // These drop types get two options, 1 and 3, while the types in
             // UpdateQuantumHwConfigRioBusAfterLangChange get three.
-            if (data.Key == DropType.AsiIFace800Drop || data.Key == DropType.AsiIFaceQuantumDrop)
+            if (data.Key == DropType._800IODrop || data.Key == DropType._800IODropM580)
             {
                 foreach (var item in data.Value)
                 {
@@ -395,7 +395,7 @@ namespace SOCUserInterface.ViewModel.Quantum
                                 DropNumber = i,
                                 DropName = Application.Current.Resources["QuantumHardwareConfigurationUiComboInfo3"]?.ToString() + " " + i.ToString(),
                                 Selection = new ObservableCollection<string> { Application.Current.Resources["RioBusComboBoxOption1"] as String, Application.Current.Resources["RioBusComboBoxOption3"] as String },
-                                SelectedItemRioBus = FindSelectedItemRioBus(item.Key, i, _socConverterCoreManager._isM580AsInput ? HwIOModuleDataConstants.BusCategory.M580 : HwIOModuleDataConstants.BusCategory.RioBus),
+                                SelectedItemRioBus = FindSelectedItemRioBus(item.Key, i, _socConverterCoreManager._isM580AsInput ? HwIOModuleDataConstants.BusCategory.RIObus : HwIOModuleDataConstants.BusCategory.RIObus),
                                 StatusFlagImage = new Uri(ValidFlag),
                                 StatusToolTipText = Application.Current.Resources["QuantumHardwareValidConfiguration"] as String
                             });
@@ -407,7 +407,7 @@ namespace SOCUserInterface.ViewModel.Quantum
 
         private void UpdateQuantumHwConfigRioBusAfterLangChange(KeyValuePair<DropType, Dictionary<int, IList<int>>> data)
         {
-            if (data.Key == DropType.AsiIFaceDrop || data.Key == DropType.AsiDualIFaceDrop)
+            if (data.Key == DropType.QuantumDropforRIO || data.Key == DropType.QuantumDropM580S908RIO)
             {
                 foreach (var item in data.Value)
                 {
@@ -421,7 +421,7 @@ namespace SOCUserInterface.ViewModel.Quantum
                                 DropNumber = i,
                                 DropName = Application.Current.Resources["QuantumHardwareConfigurationUiComboInfo1"]?.ToString() + " " + i.ToString(),
                                 Selection = new ObservableCollection<string> { Application.Current.Resources["RioBusComboBoxOption1"] as String, Application.Current.Resources["RioBusComboBoxOption2"] as String, Application.Current.Resources["RioBusComboBoxOption3"] as String },
-                                SelectedItemRioBus = FindSelectedItemRioBus(item.Key, i, _socConverterCoreManager._isM580AsInput ? HwIOModuleDataConstants.BusCategory.M580 : HwIOModuleDataConstants.BusCategory.RioBus),
+                                SelectedItemRioBus = FindSelectedItemRioBus(item.Key, i, _socConverterCoreManager._isM580AsInput ? HwIOModuleDataConstants.BusCategory.RIObus : HwIOModuleDataConstants.BusCategory.RIObus),
                                 StatusFlagImage = new Uri(ValidFlag),
                                 StatusToolTipText = Application.Current.Resources["QuantumHardwareValidConfiguration"] as String
                             });
@@ -433,7 +433,7 @@ namespace SOCUserInterface.ViewModel.Quantum
 
         private void UpdateQuantumHwConfigEioBusAfterLangChange(KeyValuePair<DropType, Dictionary<int, IList<int>>> data)
         {
-            if (data.Key == DropType.RemoteIoFaceDrop || data.Key == DropType.Rio800IfDrop)
+            if (data.Key == DropType.QuantumDropforERIO || data.Key == DropType.QuantumDropforM580ERIO)
             {
                 foreach (var item in data.Value)
                 {
@@ -443,7 +443,7 @@ namespace SOCUserInterface.ViewModel.Quantum
                         {
                             // With _isM580AsInput set, the current choice is read from EioSlaveBus
                             // instead of EioBus.
-                            var SelectedItem = FindSelectedItemEioBus(item.Key, i, _socConverterCoreManager._isM580AsInput ? HwIOModuleDataConstants.BusCategory.EioSlaveBus : HwIOModuleDataConstants.BusCategory.EioBus);
+                            var SelectedItem = FindSelectedItemEioBus(item.Key, i, _socConverterCoreManager._isM580AsInput ? HwIOModuleDataConstants.BusCategory.BusRIODIO : HwIOModuleDataConstants.BusCategory.ERIObus);
                             EioDropSelection.Add(new ComboDropSelection
                             {
                                 BusNumber = item.Key,
@@ -462,7 +462,7 @@ namespace SOCUserInterface.ViewModel.Quantum
 
         private void UpdateQuantumHwConfigLocalBusAfterLangChange(KeyValuePair<DropType, Dictionary<int, IList<int>>> data)
         {
-            if (data.Key == DropType.LocalDrop)
+            if (data.Key == DropType.QuantumDropforlocal)
             {
                 foreach (var item in data.Value)
                 {
@@ -478,7 +478,7 @@ namespace SOCUserInterface.ViewModel.Quantum
                                 DropNumber = item.Value[0],
                                 DropName = Application.Current.Resources["QuantumHardwareConfigurationUiComboInfo2"] as String,
                                 Selection = new ObservableCollection<string> { Application.Current.Resources["LocalBusComboBoxOption2"] as String, Application.Current.Resources["PremiumLocalBusComboBoxOption4"] as String },
-                                SelectedItemLocalBus = FindSelectedItemLocalBus(item.Key, item.Value[0], HwIOModuleDataConstants.BusCategory.Local),
+                                SelectedItemLocalBus = FindSelectedItemLocalBus(item.Key, item.Value[0], HwIOModuleDataConstants.BusCategory.LocalQuantumBus),
                                 StatusFlagImage = new Uri(ValidFlag),
                                 StatusToolTipText = Application.Current.Resources["QuantumHardwareValidConfiguration"] as String
                             });
@@ -494,7 +494,7 @@ namespace SOCUserInterface.ViewModel.Quantum
                                 DropNumber = item.Value[0],
                                 DropName = Application.Current.Resources["QuantumHardwareConfigurationUiComboInfo2"] as String,
                                 Selection = new ObservableCollection<string> { Application.Current.Resources["LocalBusComboBoxOption2"] as String, Application.Current.Resources["LocalBusComboBoxOption1"] as String },
-                                SelectedItemLocalBus = FindSelectedItemLocalBus(item.Key, item.Value[0], HwIOModuleDataConstants.BusCategory.Local),
+                                SelectedItemLocalBus = FindSelectedItemLocalBus(item.Key, item.Value[0], HwIOModuleDataConstants.BusCategory.LocalQuantumBus),
                                 StatusFlagImage = new Uri(ValidFlag),
                                 StatusToolTipText = Application.Current.Resources["QuantumHardwareValidConfiguration"] as String
                             });
@@ -658,7 +658,7 @@ namespace SOCUserInterface.ViewModel.Quantum
 
         private void DioBusComboData(KeyValuePair<DropType, Dictionary<int, IList<int>>> data)
         {
-            if (data.Key == DropType.DioDrop)
+            if (data.Key == DropType.QuantumDropforDIO)
             {
                 foreach (var item in data.Value)
                 {
@@ -684,7 +684,7 @@ namespace SOCUserInterface.ViewModel.Quantum
 
         private void RioBus800SComboData(KeyValuePair<DropType, Dictionary<int, IList<int>>> data)
         {
-            if (data.Key == DropType.AsiIFace800Drop || data.Key == DropType.AsiIFaceQuantumDrop)
+            if (data.Key == DropType._800IODrop || data.Key == DropType._800IODropM580)
             {
                 foreach (var item in data.Value)
                 {
@@ -710,7 +710,7 @@ namespace SOCUserInterface.ViewModel.Quantum
 
         private void RioBusQComboData(KeyValuePair<DropType, Dictionary<int, IList<int>>> data)
         {
-            if (data.Key == DropType.AsiIFaceDrop || data.Key == DropType.AsiDualIFaceDrop)
+            if (data.Key == DropType.QuantumDropforRIO || data.Key == DropType.QuantumDropM580S908RIO)
             {
                 foreach (var item in data.Value)
                 {
@@ -736,7 +736,7 @@ namespace SOCUserInterface.ViewModel.Quantum
 
         private void EioBusComboBoxData(KeyValuePair<DropType, Dictionary<int, IList<int>>> data)
         {
-            if (data.Key == DropType.RemoteIoFaceDrop || data.Key == DropType.Rio800IfDrop)
+            if (data.Key == DropType.QuantumDropforERIO || data.Key == DropType.QuantumDropforM580ERIO)
             {
                 foreach (var item in data.Value)
                 {
@@ -762,7 +762,7 @@ namespace SOCUserInterface.ViewModel.Quantum
 
         private void LocalBusComboBoxData(KeyValuePair<DropType, Dictionary<int, IList<int>>> data)
         {
-            if (data.Key == DropType.LocalDrop)
+            if (data.Key == DropType.QuantumDropforlocal)
             {
                 foreach (var item in data.Value)
                 {
@@ -814,7 +814,7 @@ namespace SOCUserInterface.ViewModel.Quantum
         private void CheckIsX80ReplacementOptionVisible()
         {
             List<UnityDataModelInterfaces.HardwareReplacementToX80.IBus> busesList;
-            if (_socConverterCoreManager.GetUnityModel().Plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.Local, out busesList))
+            if (_socConverterCoreManager.GetUnityModel().Plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.LocalQuantumBus, out busesList))
             {
                 foreach (var bus in busesList)
                 {
