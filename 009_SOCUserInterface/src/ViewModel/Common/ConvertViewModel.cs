@@ -2009,6 +2009,7 @@ namespace SOCUserInterface.ViewModel.Common
         private bool _openQuantumHwConfigurationEnabled;
         private Visibility _openQuantumHwConfigurationVisible;
         private Visibility _openPremiumHwConfigurationVisible;
+        private bool _openPremiumHwConfigurationEnabled;
         private Visibility _bmeNocSelectionComboVisible;
 
         public Visibility OpenQuantumHwConfigurationVisible
