@@ -81,7 +81,7 @@ namespace SOCConverterCore
             string sAppPath = ConfigurationM580BaseAppDataPath;
             
             // M340 source projects always map to M340 templates, whatever the CPU family.
-            if (selectedProjectType == EnumConstants.SupportedLegacyProjectTypes.M340HardwareProjectTypeXEF||selectedProjectType== EnumConstants.SupportedLegacyProjectTypes.M340ApplicationProjectTypePax)
+            if (selectedProjectType == EnumConstants.SupportedLegacyProjectTypes.PremiumToM340Unity||selectedProjectType== EnumConstants.SupportedLegacyProjectTypes.QuantumToM340Unity)
             {
                 return GetTargetFilePathForM340Family(targetCPU);
             }

@@ -75,8 +75,8 @@ namespace SOCConverterCore
         private static List<string> GenerateCpuSelectionList()
         {
             // M340 projects get a fixed list whatever the hardware counts.
-            if (_selectedConversionType == EnumConstants.SupportedLegacyProjectTypes.M340ApplicationProjectTypePax ||
-                _selectedConversionType == EnumConstants.SupportedLegacyProjectTypes.M340HardwareProjectTypeXEF)
+            if (_selectedConversionType == EnumConstants.SupportedLegacyProjectTypes.PremiumToM340Unity ||
+                _selectedConversionType == EnumConstants.SupportedLegacyProjectTypes.QuantumToM340Unity)
             {
                 return GetM340CpusList();
             }

@@ -1,17 +1,12 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Xml.Serialization;
-using ConfigurationManager = SOCConverterCore.DeviceDriverManager.ConfigurationManager;
 using SOCConverterInterfaces;
 using SOCConverterCore.License;
-using SOCConverterInterfaces.FolderTreeArtificialDataModel;
-using SOCConverterInterfaces.SymbolInformation;
 using SOCInterfaces;
 using SOCResources;
 using SOCUtility.Constants;
-using SOCUtility.Messages;
 using UnityDataModelInterfaces;
-using SOCConverterCore.DeviceDriverManager;
 
 namespace SOCConverterCore
 {
@@ -61,8 +56,8 @@ namespace SOCConverterCore
             // Stays empty for every replacement type other than the two M580 targets below, so
             // callers must treat an empty string as no reserved racks.
             string reservedRacksetting = string.Empty;
-            if (replacementType == SharedConstants.ReplacementType.Quantum_140_To_M580 ||
-                replacementType == SharedConstants.ReplacementType.Premium_140_To_M580)
+            if (replacementType == SharedConstants.ReplacementType.LocalX80 ||
+                replacementType == SharedConstants.ReplacementType.LocalPremium)
             {
                 reservedRacksetting = HwIoModulesMappingManager.GetM580ReservedRackNumbers(
                     busNumber, rackNUmber, replacementType);

@@ -6,15 +6,13 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Reflection;
 using System.Xml;
-using HwIoModulesConverter.Constants;
-using HwIoModulesConverter.HardwareMapping;
 using HwIoModulesConverter.TopologicalAddressHandling;
 using SOCConverter;
 using SOCConverter.DummyDFB;
 using SOCConverter.IoScanning;
 using SOCConverterInterfaces;
 using SOCInterfaces;
-using SOCResources;
+using Resources = SOCResources.Resources;
 using SOCUtility;
 using SOCUtility.Constants;
 using SOCUtility.MultiDimArrayAndDataStruct.DFBHandler;
@@ -88,7 +86,7 @@ namespace SOCConverterCore
 
 
 
-			if (projectType == EnumConstants.SupportedLegacyProjectTypes.Premium_M340)
+			if (projectType == EnumConstants.SupportedLegacyProjectTypes.PremiumToM340Unity)
 			{
 				// Both M340 targets use this Ethernet module in place of a BMENOC.
 				selectedBMENOC = "BMXNOE0100_2";
@@ -97,24 +95,24 @@ namespace SOCConverterCore
 				ValidateSlotEmptyForPremiumIoReplacingWith2X80();
 			}
 
-			if (projectType == EnumConstants.SupportedLegacyProjectTypes.Quantum_M340)
+			if (projectType == EnumConstants.SupportedLegacyProjectTypes.QuantumToM340Unity)
 			{
 				selectedBMENOC = "BMXNOE0100_2";
 				PerformQuantumToM340Validation();
 			}
 
-			if (projectType == EnumConstants.SupportedLegacyProjectTypes.M340_M580)
+			if (projectType == EnumConstants.SupportedLegacyProjectTypes.M340UnityToM580Unity)
 			{
 				PerformM340ToM580Validation();
 				NoeSlotPositionsValidation();
 
 			}
 
-			if (projectType == EnumConstants.SupportedLegacyProjectTypes.Premium_M580 ||
-				projectType == EnumConstants.SupportedLegacyProjectTypes.Premium_Hot_Standby_M580 ||
-				projectType == EnumConstants.SupportedLegacyProjectTypes.Quantum_M580 ||
-				projectType == EnumConstants.SupportedLegacyProjectTypes.Quantum_M580_Hsby ||
-				projectType == EnumConstants.SupportedLegacyProjectTypes.M340_M580)
+			if (projectType == EnumConstants.SupportedLegacyProjectTypes.PremiumUnityToM580Unity ||
+				projectType == EnumConstants.SupportedLegacyProjectTypes.PremiumPL7ToM580Unity ||
+				projectType == EnumConstants.SupportedLegacyProjectTypes.QuantumUnityToM580Unity ||
+				projectType == EnumConstants.SupportedLegacyProjectTypes.QuantumNonUnityToM580Unity ||
+				projectType == EnumConstants.SupportedLegacyProjectTypes.M340UnityToM580Unity)
 			{
 				// Newer Unity versions select a later revision of the NOC module.
 				if (UnityVersionNumber >= 13.1)
@@ -160,7 +158,7 @@ namespace SOCConverterCore
                 QuantumHardwareConfiguration.PremiumLocalIoRacks = rackNodesList.Count - 1;
 				VerifyIOModulesInPremiumBaseRack(rackNodesList);
 				ValidatePremiumLocalX80Replacement();
-				if (selectedProjectType == EnumConstants.SupportedLegacyProjectTypes.Premium_M340)
+				if (selectedProjectType == EnumConstants.SupportedLegacyProjectTypes.PremiumToM340Unity)
 				{
 					VerifyEthernetAdapterPresentMainRackForM340(rackNodesList);
 				}
@@ -220,7 +218,7 @@ namespace SOCConverterCore
 				BenefitEstimation.CreateEvaluationReport(_unityModel, analysisData, filePath, "Quantum");
 				RaiseProgressUpdateWithInformation(50);
 
-				if (selectedProjectType == EnumConstants.SupportedLegacyProjectTypes.Quantum_M340)
+				if (selectedProjectType == EnumConstants.SupportedLegacyProjectTypes.QuantumToM340Unity)
 				{
 					_isQuantumToM340 = true;
 				}
@@ -310,7 +308,7 @@ namespace SOCConverterCore
 			var unityXmlDoc = (XmlDocument)_unityModel.UnityXmlDoc.CloneNode(true);
 			// Only the first drop of the first local bus is checked. An auxiliary rack shares its
 			// primary rack's position and shows up here as a nested auxiliaryRackATS node.
-			foreach (var rack in _unityModel.Plc.BusesInPlc[HwIOModuleDataConstants.BusCategory.Local][0].DropsInBus[0].RacksInDrop)
+			foreach (var rack in _unityModel.Plc.BusesInPlc[HwIOModuleDataConstants.BusCategory.XBus][0].DropsInBus[0].RacksInDrop)
 			{
 				var rackNode = unityXmlDoc.SelectSingleNode(string.Format("//rackATS[equipInfo/@position='{0}']", rack.Position));
 				if (rackNode != null)
@@ -323,7 +321,7 @@ namespace SOCConverterCore
 						{
 							// A missing position attribute gives null, which Convert.ToInt32 turns
 							// into 0.
-							var modulePosition = Convert.ToInt32(module.SelectSingleNode("./equipInfo/@position")?.Value);
+							var modulePosition = System.Convert.ToInt32(module.SelectSingleNode("./equipInfo/@position")?.Value);
 							var rackPartNumber = rackNode.SelectSingleNode("./partItem/@partNumber")?.Value;
 							// Positions past the primary rack's last slot belong to the auxiliary
 							// rack, so that rack's part number decides the limit.
@@ -426,7 +424,7 @@ namespace SOCConverterCore
 		[ExcludeFromCodeCoverage]
 		private void ValidateDioBusForM340Conversion()
 		{
-			_unityModel.Plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.Remote, out List<IBus> dioBuses);
+			_unityModel.Plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.DIObus, out List<IBus> dioBuses);
 			// The check fails only when some remote bus has a drop that holds at least one rack.
 			// Empty or null buses, drops and rack lists count as no DIO.
 			bool isDioBusPresent = dioBuses?.Any(db => db.DropsInBus?.Count > 0 && db.DropsInBus.Any(d => d.Value?.RacksInDrop?.Count > 0)) == true;
@@ -454,14 +452,14 @@ namespace SOCConverterCore
 		{
 			var plcPartNumber = _unityModel.Plc.PartNumber;
 
-			if (selectedProjectType == EnumConstants.SupportedLegacyProjectTypes.Quantum_M340)
+			if (selectedProjectType == EnumConstants.SupportedLegacyProjectTypes.QuantumToM340Unity)
 			{
 				if (!plcPartNumber.Equals("140CPU31110") && !plcPartNumber.Equals("140CPU43412A/U"))
 				{
 					throw new SOCConveterException(Resources.ResourceLoader.GetResource("M340ProcessorError") as string);
 				}
 			}
-			else if (selectedProjectType == EnumConstants.SupportedLegacyProjectTypes.Premium_M340)
+			else if (selectedProjectType == EnumConstants.SupportedLegacyProjectTypes.PremiumToM340Unity)
 			{
 				if (!plcPartNumber.Equals("TSXP57104M") && !plcPartNumber.Equals("TSXP57154M") && !plcPartNumber.Equals("TSXP570244M") && !plcPartNumber.Equals("TSXP572634M"))
 				{
@@ -483,7 +481,7 @@ namespace SOCConverterCore
 		{
 			BenefitEstimation.SetConversionType(projectType);
 
-			if (projectType == EnumConstants.SupportedLegacyProjectTypes.Quantum_M340 || projectType == EnumConstants.SupportedLegacyProjectTypes.Premium_M340)
+			if (projectType == EnumConstants.SupportedLegacyProjectTypes.QuantumToM340Unity || projectType == EnumConstants.SupportedLegacyProjectTypes.PremiumToM340Unity)
 			{
 				BenefitEstimation.SelectedCpuType = selectedCpuType = "BMX P34 20302";
 				SOCUtilityManager.GetSOCUtility().GetConverterSettingsManager().SetCpu(selectedCpuType);
@@ -494,7 +492,7 @@ namespace SOCConverterCore
 		{
 			// Counts racks on the first drop of the first local bus. An attached auxiliary rack
 			// counts as a rack of its own.
-			IBus localBus = _unityModel.Plc.BusesInPlc[HwIOModuleDataConstants.BusCategory.Local][0];
+			IBus localBus = _unityModel.Plc.BusesInPlc[HwIOModuleDataConstants.BusCategory.XBus][0];
 			if (localBus != null)
 			{
 				IList<IRack> rackList = localBus.DropsInBus[0].RacksInDrop;
@@ -621,9 +619,9 @@ namespace SOCConverterCore
 		/// </summary>
 		private void CheckForPlatformCompatibility(EnumConstants.SupportedLegacyProjectTypes projectType, string projectFamily)
 		{
-			if (projectType == EnumConstants.SupportedLegacyProjectTypes.Premium_M580
-               || projectType == EnumConstants.SupportedLegacyProjectTypes.Premium_Hot_Standby_M580
-               || projectType == EnumConstants.SupportedLegacyProjectTypes.Premium_M340)
+			if (projectType == EnumConstants.SupportedLegacyProjectTypes.PremiumUnityToM580Unity
+               || projectType == EnumConstants.SupportedLegacyProjectTypes.PremiumPL7ToM580Unity
+               || projectType == EnumConstants.SupportedLegacyProjectTypes.PremiumToM340Unity)
 			{
 				if (projectFamily.Equals("Premium"))
 				{
@@ -631,9 +629,9 @@ namespace SOCConverterCore
 				}
 			}
 
-			if (projectType == EnumConstants.SupportedLegacyProjectTypes.Quantum_M580
-               || projectType == EnumConstants.SupportedLegacyProjectTypes.Quantum_M580_Hsby
-               || projectType == EnumConstants.SupportedLegacyProjectTypes.Quantum_M340)
+			if (projectType == EnumConstants.SupportedLegacyProjectTypes.QuantumUnityToM580Unity
+               || projectType == EnumConstants.SupportedLegacyProjectTypes.QuantumNonUnityToM580Unity
+               || projectType == EnumConstants.SupportedLegacyProjectTypes.QuantumToM340Unity)
 			{
 				if (projectFamily.Equals("Quantum"))
 				{
@@ -641,13 +639,13 @@ namespace SOCConverterCore
 				}
 			}
 
-			if (projectType == EnumConstants.SupportedLegacyProjectTypes.M580_Migration && projectFamily.Equals("M580"))
+			if (projectType == EnumConstants.SupportedLegacyProjectTypes.M580UnityToM580Unity && projectFamily.Equals("M580"))
 			{
 				return;
 			}
 
 			// The M340-to-M580 option expects the project family to be reported as "Micro Basic".
-			if (projectType == EnumConstants.SupportedLegacyProjectTypes.M340_M580 && projectFamily.Equals("Micro Basic"))
+			if (projectType == EnumConstants.SupportedLegacyProjectTypes.M340UnityToM580Unity && projectFamily.Equals("Micro Basic"))
 			{
 				return;
 			}

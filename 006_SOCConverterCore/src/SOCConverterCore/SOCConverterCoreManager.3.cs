@@ -33,7 +33,7 @@ namespace SOCConverterCore
             cpuSelector.SetSelectedConversionType(selectedProjectType);
             // Premium rack counts are not gathered for the RPI target type; that path does not use
             // them.
-            if (_unityModel.GetProjectFamily().Equals("Premium", StringComparison.CurrentCultureIgnoreCase) && selectedProjectType != SupportedLegacyProjectTypes.PremiumM580Rpi)
+            if (_unityModel.GetProjectFamily().Equals("Premium", StringComparison.CurrentCultureIgnoreCase) && selectedProjectType != SupportedLegacyProjectTypes.PremiumToM340Unity)
             {
                 CpuSelector.PremiumRackCount = _unityModel.UnityDoc.GetElementsByTagName("rackATS").Count;
                 CpuSelector.IsPremiumProject = true;
@@ -45,7 +45,7 @@ namespace SOCConverterCore
             {
                 // The RPI conversion types skip the Quantum rack statistics, so the CpuSelector
                 // keeps whatever values it already held for them.
-                if (selectedProjectType != SupportedLegacyProjectTypes.PremiumM580Rpi && selectedProjectType != SupportedLegacyProjectTypes.QuantumM580Rpi)
+                if (selectedProjectType != SupportedLegacyProjectTypes.PremiumToM340Unity && selectedProjectType != SupportedLegacyProjectTypes.QuantumToM340Unity)
                 {
                     CpuSelector.IsHsby = QuantumHardwareConfiguration.IsHsbyQuatumCpu;
                     CpuSelector.IsAnIoModulePresent = QuantumHardwareConfiguration.IOModulesListPresentInQuatumLocalRack1.Count > 0 ||
@@ -502,9 +502,9 @@ namespace SOCConverterCore
                 ResetDataForFreshConversion();
                 _unsupportedQuantumModuleListDetailForConvError.AddRange(_unsupportedQuantumModuleListAnalysisData);
 
-                HandleCyclicProgressControl(EnumConstants.CyclicProgressHandler.Start);
-                if (selectedProjectType == SupportedLegacyProjectTypes.PremiumM580Rpi ||
-                    selectedProjectType == SupportedLegacyProjectTypes.QuantumM580Rpi)
+                HandleCyclicProgressControl(EnumConstants.CyclicProgressHandler.START);
+                if (selectedProjectType == SupportedLegacyProjectTypes.PremiumToM340Unity ||
+                    selectedProjectType == SupportedLegacyProjectTypes.QuantumToM340Unity)
                 {
                     // The RPI conversion types always target BMXP342000, whatever CPU was
                     // selected.
@@ -526,7 +526,7 @@ namespace SOCConverterCore
                 PerformIoScanningMigrationFromLegacyToM580(ioConversionManager, numberOfScanlinesBasedOnCpu);
                 PerformHardwareMigration(ioConversionManager.SlotNumbersOfBmeNoc);
 
-                HandleCyclicProgressControl(EnumConstants.CyclicProgressHandler.End);
+                HandleCyclicProgressControl(EnumConstants.CyclicProgressHandler.END);
                 
                 LogManager.WriteMessage("Export Project started");
                 var targetCpuDefaultTemplatePath = _service.GetTargetCPUDefaultApplicationPath(TargetCPUSettings, selectedProjectType);
@@ -663,9 +663,9 @@ namespace SOCConverterCore
             }
 
             //Added to give message in the report
-            if ((selectedProjectType == SupportedLegacyProjectTypes.QuantumM580Rpi)
-                || (selectedProjectType == SupportedLegacyProjectTypes.QuantumQ170011)
-                || (selectedProjectType == SupportedLegacyProjectTypes.QuantumQ170041))
+            if ((selectedProjectType == SupportedLegacyProjectTypes.QuantumToM340Unity)
+                || (selectedProjectType == SupportedLegacyProjectTypes.QuantumUnityToM580Unity)
+                || (selectedProjectType == SupportedLegacyProjectTypes.QuantumNonUnityToM580Unity))
             {
                 // More than one power supply in a Quantum project means redundant supplies; the
                 // report notes this once.
@@ -774,15 +774,15 @@ namespace SOCConverterCore
                 var plc = _unityModel.Plc;
                 List<IBus> lstBus=null;
 
-                if (plc.BusesInPlc.ContainsKey(BusCategory.M580))
+                if (plc.BusesInPlc.ContainsKey(BusCategory.XBusM580))
                 {
-                    lstBus = plc?.BusesInPlc[BusCategory.M580];
+                    lstBus = plc?.BusesInPlc[BusCategory.XBusM580];
                 }
                 // When both M580 and Premium buses exist, the Premium list overwrites the M580
                 // one, so only the Premium buses are scanned.
-                if (plc.BusesInPlc.ContainsKey(BusCategory.Premium))
+                if (plc.BusesInPlc.ContainsKey(BusCategory.XBus))
                 {
-                    lstBus = plc?.BusesInPlc[BusCategory.Premium];
+                    lstBus = plc?.BusesInPlc[BusCategory.XBus];
                 }
                 if (lstBus != null)
                 {
@@ -794,12 +794,12 @@ namespace SOCConverterCore
                         {
                             foreach (var rack in bus.DropsInBus[0].RacksInDrop)
                             {
-                                if (rack.ReplacementType == ReplacementType.None)
+                                if (rack.ReplacementType == ReplacementType.LocalX80)
                                 {
                                     xmlFileInfo.AddRange(rack.M580ReservedRackNumbers);
                                 }
 
-                                if ((rack.AuxillaryRack != null) && (rack.AuxillaryRack.ReplacementType == ReplacementType.None))
+                                if ((rack.AuxillaryRack != null) && (rack.AuxillaryRack.ReplacementType == ReplacementType.LocalX80))
                                 {
                                     xmlFileInfo.AddRange(rack.AuxillaryRack.M580ReservedRackNumbers);
                                 }

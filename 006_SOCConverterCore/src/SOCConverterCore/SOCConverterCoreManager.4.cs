@@ -2,15 +2,10 @@ using SOCConverter;
 using SOCConverterInterfaces;
 using SOCInterfaces;
 using SOCUtility;
-using SOCUtility.ApplicationModel;
 using SOCUtility.Common;
 using SOCUtility.Constants;
-using SOCUtility.Enums;
-using SOCUtility.Interface;
 using SOCUtility.MultiDimArrayAndDataStruct;
-using SOCUtility.PluginHandler;
 using SOCUtility.TopoogicalAddrHandling;
-using SOCUtility.Utilities;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
@@ -23,7 +18,6 @@ using System.IO.Compression;
 using System.Xml;
 using UnityDataModel.Constants;
 using HwIoModulesConverter;
-using SutBrick;
 using HwIoModulesConverter.TopologicalAddressHandling;
 using SOCResources.Resources;
 using static SOCUtility.Constants.EnumConstants;
@@ -54,7 +48,7 @@ namespace SOCConverterCore
                     HwIoModulesMappingManager.SetAvailableEioDrops(QuantumHardwareConfiguration.AvailableErioDropNumbersList);
                 }
                 LegacyToX80ConversionDetails legacyToX80ConversionDetails = new LegacyToX80ConversionDetails();
-                if (_SOCUtilityMgr.LicenseType == ConverterToolType.TsxToModicon || _SOCUtilityMgr.LicenseType == ConverterToolType.QuantumToModicon)
+                if (_SOCUtilityMgr.LicenseType == ConverterToolType.Basic || _SOCUtilityMgr.LicenseType == ConverterToolType.Standard)
                 {
                     // An M340 source only has its local racks re-created. It returns early, so the
                     // Premium and Quantum configuration copies below are skipped for it.
@@ -78,7 +72,7 @@ namespace SOCConverterCore
                     }
                     legacyToX80ConversionDetails = HwIoModulesMappingManager.GetLegacyToX80ConversionDetails();
                     QuantumHardwareConfiguration.UpdateAvailableErioDropNumbersList(legacyToX80ConversionDetails.AvailableErioDropNumbers);
-                    if ((_unityModel.GetProjectFamily() == "Premium" && selectedProjectType != EnumConstants.SupportedLegacyProjectTypes.ModiconTSXETYPremiumToSCADAModiconM580)
+                    if ((_unityModel.GetProjectFamily() == "Premium" && selectedProjectType != EnumConstants.SupportedLegacyProjectTypes.PremiumToM340Unity)
                         || (_unityModel.GetProjectFamily() == "M580" && _isM580AsInputWithOnlyPremium))
                     {
                         PerformPremiumHwConfiguration(XmlSelectedAppDocument, legacyToX80ConversionDetails);
@@ -116,7 +110,7 @@ namespace SOCConverterCore
             {
                 return;
             }
-            if (_unityModel.Plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.LocalBusOfQuantum, out var dioBusList))
+            if (_unityModel.Plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.DIObus, out var dioBusList))
             {
                 foreach (IBus dioBus in dioBusList)
                 {
@@ -245,7 +239,7 @@ namespace SOCConverterCore
             // The steps below depend on each other. Topological variables are pushed into the
             // model before the variable section and the dataBlock are rebuilt. The error sections
             // are created only after the hardware and program errors have been gathered.
-            if (_SOCUtilityMgr.LicenseType == ConverterToolType.QuantumToModicon || _SOCUtilityMgr.LicenseType == ConverterToolType.TsxToModicon)
+            if (_SOCUtilityMgr.LicenseType == ConverterToolType.Standard || _SOCUtilityMgr.LicenseType == ConverterToolType.Basic)
             {
                 UpdateIoScannerAdaptationsInTarget(ioScanningConversionManager);
                 CopyStateRamDataToDirectTopoVariables();
@@ -295,7 +289,7 @@ namespace SOCConverterCore
                 UpdateAddressRange(XmlM580AppDocument);
                 UpdateSettings(XmlM580AppDocument);
 
-                if (_SOCUtilityMgr.GetConverterSettingsManager().HandleAnimationTableOperatorScreen || _isM580AsInputWithOnlyPremium || selectedProjectType == SupportedLegacyProjectTypes.SpecialTSXETYPremiumToSCADAModiconM580)
+                if (_SOCUtilityMgr.GetConverterSettingsManager().HandleAnimationTableOperatorScreen || _isM580AsInputWithOnlyPremium || selectedProjectType == SupportedLegacyProjectTypes.PremiumPL7ToM580Unity)
                 {
                     if (_isM580AsInputWithOnlyPremium)
                         UpdateAnimationTableData(XmlSelectedAppDocument, XmlM580AppDocument);
@@ -468,7 +462,7 @@ namespace SOCConverterCore
         {
             // The first bus category found wins, checked in the order LocalBus, then Modicon, then
             // Premium. Only the first bus and its first drop are processed.
-            if (_unityModel.Plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.LocalBus, out List<IBus> buses) || _unityModel.Plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.LocalBusOfModicon, out buses) || _unityModel.Plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.LocalBusOfPremium, out buses))
+            if (_unityModel.Plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.LocalQuantumBus, out List<IBus> buses) || _unityModel.Plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.XBusM580, out buses) || _unityModel.Plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.XBus, out buses))
             {
                 if (buses.Count <= 0)
                 {
@@ -495,7 +489,7 @@ namespace SOCConverterCore
                         // Configuration is copied only when the rack or its whole drop was
                         // replaced; modules in racks that were not replaced keep their existing
                         // configuration.
-                        if (rackToRead.ReplacementType == SharedConstants.ReplacementType.Replaced || localDrop.ReplacementType == SharedConstants.ReplacementType.Replaced)
+                        if (rackToRead.ReplacementType == SharedConstants.ReplacementType.LocalX80 || localDrop.ReplacementType == SharedConstants.ReplacementType.LocalX80)
                         {
                             foreach (IModule module in rackToRead.ModulesInRack)
                             {
@@ -521,7 +515,7 @@ namespace SOCConverterCore
             byte initialCategoryValue = 1;
             int dIAutoModeChannelNumber = 0;
             byte[] bfNumbersAvailable = new byte[2];
-            if (module.Family == HardwareReplacementConstants.ModuleFamily.Premium)
+            if (module.Family == HardwareReplacementConstants.ModuleFamily.Analog)
             {
                 initialCategoryValue = 3;
             }
@@ -537,7 +531,7 @@ namespace SOCConverterCore
                 // Discrete input and output modules of the Modicon family use either the Premium
                 // mapping or the general mapping, depending on the source project. Only the
                 // general mapping threads the shared counters through.
-                if (module.Family == HardwareReplacementConstants.ModuleFamily.Modicon && (module.Category == HardwareReplacementConstants.Category.Input || module.Category == HardwareReplacementConstants.Category.Output))
+                if (module.Family == HardwareReplacementConstants.ModuleFamily.Discrete && (module.Category == HardwareReplacementConstants.Category.Input || module.Category == HardwareReplacementConstants.Category.Output))
                 {
                     if (_unityModel.GetProjectFamily() == "Premium" || _unityModel.IsM580ApplicationAsInputOnlyPremium)
                     {
@@ -548,7 +542,7 @@ namespace SOCConverterCore
                         ConfigurationDataMapping.UpdateSrcModuleConfiguredDataToTargetDiscrete(module, targetModuleATSXmlNode, ref initialCategoryValue, ref bfNumbersAvailable, ref dIAutoModeChannelNumber);
                     }
                 }
-                if (module.Family == HardwareReplacementConstants.ModuleFamily.Premium && module.Category == HardwareReplacementConstants.Category.Input)
+                if (module.Family == HardwareReplacementConstants.ModuleFamily.Analog && module.Category == HardwareReplacementConstants.Category.Input)
                 {
                     if (_unityModel.GetProjectFamily() == "Premium" || _unityModel.IsM580ApplicationAsInputOnlyPremium)
                     {

@@ -1,7 +1,7 @@
 using Microsoft.Win32;
 using PServerProxy;
 using PServerProxy.Interfaces;
-using SOCResources;
+using Resources = SOCResources.Resources;
 using SOCResources.Resources;
 using SOCUtility;
 using SOCUtility.Constants;
@@ -16,22 +16,15 @@ using System.Security.Policy;
 using System.Xml;
 using System.Runtime.ExceptionServices;
 using System.Security;
-using PServerProxy.Constants;
-using SOCUtility.Constants.EnumConstants;
-using SOCConverterCore.HwIoModulesConverter;
-using UnityDataModelInterfaces.HardwareReplacementToX80.HardwareReplacementConstants;
+using static SOCUtility.Constants.EnumConstants;
+using static UnityDataModelInterfaces.HardwareReplacementToX80.HardwareReplacementConstants;
 using UnityDataModelInterfaces.HardwareReplacementToX80;
 using UnityDataModelInterfaces.Constants;
 using SOCInterfaces;
 using UnityDataModelInterfaces;
-using SOCUtility.Constants.ConfigurationConstants;
 using System.Reflection;
 using System.Windows;
-using UnityDataModelInterfaces.UnitinfoDatamodel;
-using UnityDataModelInterfaces.LadderDataModel;
 using SOCConverterInterfaces;
-using SOCConverterCoreModelServices;
-using SOCConverterCore.FBConversion;
 
 namespace SOCConverterCore
 {
@@ -52,13 +45,13 @@ namespace SOCConverterCore
                 return;
             }
 
-            if (ioScanningConversionManager == null || _SOCUtilityMgr.LicenseType == EnumConstants.ConverterToolType.QUANTUM)
+            if (ioScanningConversionManager == null || _SOCUtilityMgr.LicenseType == EnumConstants.ConverterToolType.Basic)
             {
                 return;
             }
 
-            if (this.selectedProjectType == EnumConstants.SupportedLegacyProjectTypes.Premium ||
-                this.selectedProjectType == EnumConstants.SupportedLegacyProjectTypes.Quantum)
+            if (this.selectedProjectType == EnumConstants.SupportedLegacyProjectTypes.PremiumToM340Unity ||
+                this.selectedProjectType == EnumConstants.SupportedLegacyProjectTypes.QuantumToM340Unity)
             {
                 // create comms node which will have list of ethernet nodes.
                 this.CreateCommNodeWithEthernetNodes(ioScanningConversionManager);
@@ -163,7 +156,7 @@ namespace SOCConverterCore
 
         private void AddHwMigrationDataMappingStProgramsToOutput()
         {
-            if (this._SOCUtilityMgr.LicenseType == EnumConstants.ConverterToolType.QUANTUM)
+            if (this._SOCUtilityMgr.LicenseType == EnumConstants.ConverterToolType.Basic)
             {
                 return;
             }
@@ -182,9 +175,9 @@ namespace SOCConverterCore
             // Only the first matching category is used, checked in this order: ETHERNET_RIO,
             // LOCALRACKS, ERIO_REMOTE_DROP. Programs are taken only from the first drop of that
             // category's first bus.
-            if (this._unityModel.Plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.ETHERNET_RIO, out List<IBus> busList)
-                || this._unityModel.Plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.LOCALRACKS, out busList)
-                || this._unityModel.Plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.ERIO_REMOTE_DROP, out busList))
+            if (this._unityModel.Plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.LocalQuantumBus, out List<IBus> busList)
+                || this._unityModel.Plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.XBus, out busList)
+                || this._unityModel.Plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.XBusM580, out busList))
             {
                 // First() throws if the first bus has no drops.
                 IDrop cpuDrop = busList[0].DropsInBus.First().Value;
@@ -194,7 +187,7 @@ namespace SOCConverterCore
                 {
                     // An input-only Premium M580 application keeps its main drop on the first ERIO
                     // remote drop bus. Otherwise the main drop is the first local rack drop.
-                    IDrop premiumMainDrop = this._unityModel.IsM580ApplicationAsInputOnlyPremium == true ? this._unityModel.Plc?.BusesInPlc[HwIOModuleDataConstants.BusCategory.ERIO_REMOTE_DROP]?[0]?.DropsInBus[0] : this._unityModel.Plc?.BusesInPlc[HwIOModuleDataConstants.BusCategory.LOCALRACKS]?[0]?.DropsInBus[0];
+                    IDrop premiumMainDrop = this._unityModel.IsM580ApplicationAsInputOnlyPremium == true ? this._unityModel.Plc?.BusesInPlc[HwIOModuleDataConstants.BusCategory.XBusM580]?[0]?.DropsInBus[0] : this._unityModel.Plc?.BusesInPlc[HwIOModuleDataConstants.BusCategory.XBus]?[0]?.DropsInBus[0];
                     if (premiumMainDrop != null)
                     {
                         premiumMainDrop.AddModErrorChannelErrStProgramToDrop();
@@ -207,17 +200,14 @@ namespace SOCConverterCore
                 GetInputOutputProgramsOfDrop(cpuDrop, Category.Output, ref outputPrograms, ref ioScanningOutputProgramNames);
             }
 
-            // get st programs from all drops from skipped buses like AS-i, Sercos
-            this.GetInputOutputProgramsOfBus(HwIOModuleDataConstants.BusCategory.ASI, ref inputPrograms, ref ioScanningInputProgramNames, ref outputPrograms, ref ioScanningOutputProgramNames);
-            this.GetInputOutputProgramsOfBus(HwIOModuleDataConstants.BusCategory.SERCOS, ref inputPrograms, ref ioScanningInputProgramNames, ref outputPrograms, ref ioScanningOutputProgramNames);
-            this.GetInputOutputProgramsOfBus(HwIOModuleDataConstants.BusCategory.PROFIBUS, ref inputPrograms, ref ioScanningInputProgramNames, ref outputPrograms, ref ioScanningOutputProgramNames);
-            this.GetInputOutputProgramsOfBus(HwIOModuleDataConstants.BusCategory.ETHERNET, ref inputPrograms, ref ioScanningInputProgramNames, ref outputPrograms, ref ioScanningOutputProgramNames);
-            this.GetInputOutputProgramsOfBus(HwIOModuleDataConstants.BusCategory.CANOPEN, ref inputPrograms, ref ioScanningInputProgramNames, ref outputPrograms, ref ioScanningOutputProgramNames);
+            // get st programs from all drops from skipped buses like AS-i, Sercos, Profibus, Ethernet and CANopen:
+            // the model files these field buses under BusCategory.Unknown
+            this.GetInputOutputProgramsOfBus(HwIOModuleDataConstants.BusCategory.Unknown, ref inputPrograms, ref ioScanningInputProgramNames, ref outputPrograms, ref ioScanningOutputProgramNames);
 
             // Inputs are added before outputs. The MAST task section order then places inputs
             // ahead of the existing logic and outputs after it.
-            this.AddStProgramsToTargetApplication(inputPrograms, InputOutputType.INPUTS);
-            this.AddStProgramsToTargetApplication(outputPrograms, InputOutputType.OUTPUTS);
+            this.AddStProgramsToTargetApplication(inputPrograms, InputOutputType.Input);
+            this.AddStProgramsToTargetApplication(outputPrograms, InputOutputType.Output);
 
             this.UpdateLogicConfSection(ioScanningInputProgramNames, ioScanningOutputProgramNames);
         }
@@ -321,13 +311,13 @@ namespace SOCConverterCore
 
             // Uses the same guards as the caller, so it can also be called on its own without
             // adding programs for QUANTUM licenses or a null manager.
-            if (ioScanningConversionManager == null || this._SOCUtilityMgr.LicenseType == EnumConstants.ConverterToolType.QUANTUM)
+            if (ioScanningConversionManager == null || this._SOCUtilityMgr.LicenseType == EnumConstants.ConverterToolType.Basic)
             {
                 return;
             }
 
-            this.AddStProgramsToTargetApplication(ioScanningConversionManager.IoScanningInputPrograms, InputOutputType.INPUTS);
-            this.AddStProgramsToTargetApplication(ioScanningConversionManager.IoScanningOutputPrograms, InputOutputType.OUTPUTS);
+            this.AddStProgramsToTargetApplication(ioScanningConversionManager.IoScanningInputPrograms, InputOutputType.Input);
+            this.AddStProgramsToTargetApplication(ioScanningConversionManager.IoScanningOutputPrograms, InputOutputType.Output);
         }
 
         private void PerformIoScanningMigrationFromLegacyToM580(IIoScanningConversionManager ioScanningConversionManager, int numberOfScanlinesBasedOnCpu)
@@ -339,7 +329,7 @@ namespace SOCConverterCore
 
             // Only the NIN_X and PREMIUM_X license types perform I/O scanning migration. All other
             // licenses return here.
-            if (this._SOCUtilityMgr.LicenseType != EnumConstants.ConverterToolType.NIN_X && this._SOCUtilityMgr.LicenseType != EnumConstants.ConverterToolType.PREMIUM_X)
+            if (this._SOCUtilityMgr.LicenseType != EnumConstants.ConverterToolType.Standard && this._SOCUtilityMgr.LicenseType != EnumConstants.ConverterToolType.Premium)
             {
                 return;
             }
@@ -358,7 +348,7 @@ namespace SOCConverterCore
 
             if (ioScanningConversionManager.IoScanningMappingPresent)
             {
-                this.UpdateCommonReccomendationsInReport();
+                UpdateCommonReccomendationsInReport();
             }
 
             // After the stage, current progress jumps to the stage's end, and the range moves on
@@ -454,8 +444,8 @@ namespace SOCConverterCore
 
                 // Premium and Quantum sources use the M340 default project name and settings file.
                 // Every other source keeps the M580 defaults.
-                if (this.selectedProjectType == EnumConstants.SupportedLegacyProjectTypes.Premium ||
-                    this.selectedProjectType == EnumConstants.SupportedLegacyProjectTypes.Quantum)
+                if (this.selectedProjectType == EnumConstants.SupportedLegacyProjectTypes.PremiumToM340Unity ||
+                    this.selectedProjectType == EnumConstants.SupportedLegacyProjectTypes.QuantumToM340Unity)
                 {
                     m580ProjectName = this._service.DefaultM340ProjectName;
                     projectSettingsFile = "ProjectSettings_m340.txt";
@@ -470,7 +460,7 @@ namespace SOCConverterCore
                 {
                     // The indexers throw if LOCALRACKS is absent or the bus list is empty. Such an
                     // error is reported through the catch below.
-                    IDrop mainDrop = this._unityModel?.Plc?.BusesInPlc?[HwIOModuleDataConstants.BusCategory.LOCALRACKS][0]?.DropsInBus[0];
+                    IDrop mainDrop = this._unityModel?.Plc?.BusesInPlc?[HwIOModuleDataConstants.BusCategory.XBus][0]?.DropsInBus[0];
                     if (mainDrop != null)
                     {
                         //the auxiliary rack should be manually created in the target application side so send that rack part number to create project.
@@ -637,7 +627,7 @@ namespace SOCConverterCore
             // The indexers throw if the chosen bus category is absent.
             if (this._unityModel.GetProjectFamily() == "Premium" || this._unityModel.IsM580ApplicationAsInputOnlyPremium)
             {
-                IDrop mainDrop = this._unityModel.IsM580ApplicationAsInputOnlyPremium == true ? this._unityModel.Plc?.BusesInPlc[HwIOModuleDataConstants.BusCategory.ERIO_REMOTE_DROP]?[0]?.DropsInBus[0] : this._unityModel.Plc?.BusesInPlc[HwIOModuleDataConstants.BusCategory.LOCALRACKS]?[0]?.DropsInBus[0];
+                IDrop mainDrop = this._unityModel.IsM580ApplicationAsInputOnlyPremium == true ? this._unityModel.Plc?.BusesInPlc[HwIOModuleDataConstants.BusCategory.XBusM580]?[0]?.DropsInBus[0] : this._unityModel.Plc?.BusesInPlc[HwIOModuleDataConstants.BusCategory.XBus]?[0]?.DropsInBus[0];
                 if (mainDrop != null)
                 {
                     mainDrop.ClearAllOutputDataForFreshConversion();

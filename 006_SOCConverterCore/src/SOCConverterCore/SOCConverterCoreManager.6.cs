@@ -10,16 +10,11 @@ using SOCUtility.Common;
 using SOCInterfaces;
 using SOCUtility.Constants;
 using PServerProxy.Interfaces;
-using PServerProxy.Model.Common;
-using PServerProxy.Model.RequestEvent;
-using PServerProxy.Model.RequestEvent.ProjectConversion;
 using System.IO;
 using HwIoModulesConverter;
 using System.IO.Compression;
 using System.Windows;
 using SOCUtility.Statistics;
-using UnityDataModelInterfaces.Interfaces;
-using UnityDataModelInterfaces.Enums;
 using System.Runtime.CompilerServices;
 using EnumConstants = SOCUtility.Constants.EnumConstants;
 
@@ -469,7 +464,7 @@ namespace SOCConverterCore
                 // The drop lists and the RIO/ERIO flags used below are set here only in analysis
                 // mode. In other modes, the earlier state of QuantumHardwareConfiguration decides
                 // which requests are sent.
-                if ( _SOCUtilityMgr.LicenseType == EnumConstants.ConverterToolType.PROJECT_CONVERSION_ANALYSIS)
+                if ( _SOCUtilityMgr.LicenseType == EnumConstants.ConverterToolType.None)
                 {
                     // Updates local rack, RIO bus moved to EIO, and all DIO bus EIO Quantum drop numbers
                     QuantumHardwareConfiguration.SelectedRioDropNumbersList = legacyDropsToX80DropsDetail.RioDetails.RioQtmDropNumbersMovedToEioQuantum;
@@ -675,7 +670,7 @@ namespace SOCConverterCore
             BenefitEstimation.HwConfigRackListPremiumRetention = HwIoModulesMappingManager.GetPremiumRetentionRackNumbers();
 
             // Clear the required list used only for analysis case
-            if (_SOCUtilityMgr.LicenseType == EnumConstants.ConverterToolType.PROJECT_CONVERSION_ANALYSIS)
+            if (_SOCUtilityMgr.LicenseType == EnumConstants.ConverterToolType.None)
             {
                 _unsupportedPremiumModuleListDetailForConvError.Clear();
                 _unsupportedPremiumModuleTuples.Clear();
@@ -693,7 +688,7 @@ namespace SOCConverterCore
                 int.TryParse(finalRackNode?.SelectSingleNode("./equipInfo")?.Attributes["position"]?.Value, out costomerRakNumber);
 
                 // Analysis case
-                if (_SOCUtilityMgr.LicenseType == EnumConstants.ConverterToolType.PROJECT_CONVERSION_ANALYSIS)
+                if (_SOCUtilityMgr.LicenseType == EnumConstants.ConverterToolType.None)
                 {
                     // If premium retention is not enabled, skip supported & unsupported premium modules in that rack. So, not need to converted anything. Just copies to final xml document
                     if (!listPremiumRacks.Contains(costomerRakNumber))

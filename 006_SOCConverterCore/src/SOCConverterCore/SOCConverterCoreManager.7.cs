@@ -209,7 +209,7 @@ namespace SOCConverterCore
             
             // Runs after the unsupported list was updated. These NOE/NOC parts can be accepted
             // here while still staying in _unsupportedQuantumModuleList.
-            if(selectedProjectType == EnumConstants.SupportedLegacyProjectTypes.QuantumECM)
+            if(selectedProjectType == EnumConstants.SupportedLegacyProjectTypes.QuantumToM340Unity)
             {
                 if (partNumber.Contains("140NOE77100") || partNumber.Contains("140NOE77101") || partNumber.Contains("140NOE77110") || partNumber.Contains("140NOE77111") || partNumber.Contains("140NOC77100") || partNumber.Contains("140NOC77101"))
                 {
@@ -672,7 +672,7 @@ namespace SOCConverterCore
         {
             // Replacement runs in safe mode, or in quick mode only when fixing additional
             // deviations is enabled.
-            if((_SOCUtilityMgr.GetConverterSettingsManager().ConversionMode == ConversionMode.SafeConversion) || (_SOCUtilityMgr.GetConverterSettingsManager().ConversionMode == ConversionMode.QuickConversion && SOCUtilityManager.GetSOCUtility().GetConverterSettingsManager().FixAdditionalDeviation))
+            if((_SOCUtilityMgr.GetConverterSettingsManager().ConversionMode == ConversionMode.StraightMode) || (_SOCUtilityMgr.GetConverterSettingsManager().ConversionMode == ConversionMode.DetailedMode && SOCUtilityManager.GetSOCUtility().GetConverterSettingsManager().FixAdditionalDeviation))
             {
                 foreach (var entry in SOCUtilityManager.GetSOCUtility().GetFBMappingsManager().ReplacingVarType)
                 {

@@ -17,7 +17,6 @@ namespace SOCConverterCore
     using System.Xml;
     using UnityDataModel;
     using UnityDataModelInterfaces;
-    using UnityInterfaces;
 
     #endregion
 
@@ -182,7 +181,7 @@ namespace SOCConverterCore
             // Refresh sections are built only when no conversion is requested, or when a complete
             // conversion is requested with missing FFB fixing enabled. Every other mode leaves the
             // document unchanged.
-            if (conversionMode == SOCUtility.Constants.ConversionMode.NoConversion || (conversionMode == SOCUtility.Constants.ConversionMode.Complete  
+            if (conversionMode == SOCUtility.Constants.ConversionMode.StraightMode || (conversionMode == SOCUtility.Constants.ConversionMode.DetailedMode  
                     && SOCUtilityManager.GetSOCUtility().GetConverterSettingsManager().FixMissingffbs==true))
             {
                 Dictionary<string, List<string>> dfbInstances = new Dictionary<string, List<string>>();
@@ -594,7 +593,7 @@ namespace SOCConverterCore
                 // Entries with an Unknown parent data type are ignored. The first entry with a
                 // matching name wins, and its source text is parsed fresh and returned as the
                 // first node of that parsed document.
-                if (dfbData.ParentDataType == Constants.ParentDataType.Unknown || !dfbData.DfbName.Equals(dfbName)) 
+                if (dfbData.ParentDataType == UnityDataModelInterfaces.Constants.ParentDataType.IsNotDefined || !dfbData.DfbName.Equals(dfbName)) 
                     continue;
                 string source = dfbData.DfbSource;
                 var doc = new XmlDocument();
@@ -800,7 +799,7 @@ namespace SOCConverterCore
         /// </returns>
         private bool IsDFBSection(IUnityProProjectItem projItem)
         {
-            return (projItem.ProgramType == Constants.ProgramSectionType.Dfb);
+            return (projItem.ProgramType == UnityDataModelInterfaces.Constants.ProgramSectionType.DerivedFunctionBlock);
         }
 
         /// <summary>
@@ -905,13 +904,13 @@ namespace SOCConverterCore
                                         // FBD and LD action bodies are replaced as markup. Any
                                         // other language replaces the text of the action's first
                                         // child.
-                                        if (item.ProgramType == Constants.ProgramSectionType.Fbd)
+                                        if (item.ProgramType == UnityDataModelInterfaces.Constants.ProgramSectionType.FunctionBlockDiagram)
                                         {
                                             var fbdSource = reqdActionNode?.SelectSingleNode("./FBDSource");
                                             fbdSource.InnerXml = item.OutputCodeSection;
                                             UpdateRowValue(fbdSource);
                                         }
-                                        else if (item.ProgramType == Constants.ProgramSectionType.Ld)
+                                        else if (item.ProgramType == UnityDataModelInterfaces.Constants.ProgramSectionType.LadderDiagram)
                                         {
                                             var ldSource = reqdActionNode?.SelectSingleNode("./LDSource");
                                             ldSource.InnerXml = item.OutputCodeSection;
@@ -1089,7 +1088,7 @@ namespace SOCConverterCore
         /// </returns>
         private bool IsFbdSection(IUnityProProjectItem projItem)
         {
-            return (projItem.ProgramType == Constants.ProgramSectionType.Fbd);
+            return (projItem.ProgramType == UnityDataModelInterfaces.Constants.ProgramSectionType.FunctionBlockDiagram);
         }
 
         /// <summary>

@@ -12,12 +12,9 @@ using UnityDataModelInterfaces.Constants;
 using SOCResources.Resources;
 using SOCConverterInterfaces;
 using SOCUtility.MultiDimArrayAndDataStruct.DFBHandler;
-using SOCUtility.MultiDimArrayAndDataStruct.VariableInstanceHandler;
 using UnityDataModel;
-using PServerProxy.PServerProxy;
 using SOCInterfaces;
 using HwIoModulesConverter;
-using SOCConverter.UI.Resources;
 using System.Collections.ObjectModel;
 using SOCUtility.Constants;
 using System.Text.RegularExpressions;
@@ -145,19 +142,19 @@ namespace SOCConverterCore
         }
         private bool IsStSection(IUnityProProjectItem projItem)
         {
-            return projItem.ProgramType == ProgramSectionType.STSection;
+            return projItem.ProgramType == ProgramSectionType.StructuredText;
         }
         private bool IsILSection(IUnityProProjectItem projItem)
         {
-            return projItem.ProgramType == ProgramSectionType.ILSection;
+            return projItem.ProgramType == ProgramSectionType.InstructionList;
         }
         private bool IsLdSection(IUnityProProjectItem projItem)
         {
-            return projItem.ProgramType == ProgramSectionType.LDSection;
+            return projItem.ProgramType == ProgramSectionType.LadderDiagram;
         }
         private bool IsSFCSection(IUnityProProjectItem projItem)
         {
-            return projItem.ProgramType == ProgramSectionType.SFCSection;
+            return projItem.ProgramType == ProgramSectionType.SequentialFunctionChart;
         }
         public static ISOCConverterCoreManager GetSocConverterCoreManager() => SocConverterCoreManager;
 
@@ -401,8 +398,8 @@ namespace SOCConverterCore
                 // Only FFB conversion, or FFB/OOB with FixMissingffbs set, replaces a
                 // template-supported source with a generated DFB. The source node itself is then
                 // not appended.
-                if (_SOCUtilityMgr.GetConverterSettingsManager().ConversionMode == SOCUtility.Constants.ConversionMode.FFBConversion ||
-                    (_SOCUtilityMgr.GetConverterSettingsManager().ConversionMode == SOCUtility.Constants.ConversionMode.FFBOOB &&
+                if (_SOCUtilityMgr.GetConverterSettingsManager().ConversionMode == SOCUtility.Constants.ConversionMode.StraightMode ||
+                    (_SOCUtilityMgr.GetConverterSettingsManager().ConversionMode == SOCUtility.Constants.ConversionMode.DetailedMode &&
                     _SOCUtilityMgr.GetConverterSettingsManager().FixMissingffbs == true)
                     )
                 {
@@ -929,7 +926,7 @@ namespace SOCConverterCore
         /// </summary>
         private string GetCPUVersion(string cpuName)
         {
-            if (selectedProjectType == SupportedLegacyProjectTypes.PremiumToM340 || selectedProjectType == SupportedLegacyProjectTypes.QuantumToM340)
+            if (selectedProjectType == SupportedLegacyProjectTypes.PremiumToM340Unity || selectedProjectType == SupportedLegacyProjectTypes.QuantumToM340Unity)
             {
                 return GetCPUVersionForM340(cpuName);
             }

@@ -4,54 +4,36 @@ namespace SOCConverterCore
     using System.Collections.Generic;
     using UnityDataModel;
     using UnityDataModelInterfaces.Constants;
-    using UnityDataModelInterfaces.Constants.HwIOModuleDataConstants;
+    using static UnityDataModelInterfaces.Constants.HwIOModuleDataConstants;
     using SOCUtility.Statistics;
     using System.Reflection;
-    using SOCResources;
+    using Resources = SOCResources.Resources;
     using System.Linq;
     using SOCUtility.Constants;
     using System.Security.Cryptography;
     using System.Xml;
     using System.Collections;
-    using Com.Zallanex.UnsupportedPremium;
     using SOCUtility;
     using SOCConverter;
     using SOCConverterInterfaces;
     using System.Diagnostics.CodeAnalysis;
     using System.Collections.ObjectModel;
     using PServerProxy.Interfaces;
-    using PServerProxy.Constants;
-    using PServerProxy.Alerts;
     using UnityDataModelInterfaces;
     using HwIoModulesConverter;
-    using HwIoModulesConverter.RedundancyHotStandby;
     using System.Reflection.Emit;
-    using UnityDataModelInterfaces.UnityDataModelHelper;
     using System.IO;
     using System.Windows;
     using UnityDataModelInterfaces.HardwareReplacementToX80;
     using SOCConverter.DummyDFB;
-    using SOCUtility.Constants.EnumConstants;
+    using static SOCUtility.Constants.EnumConstants;
     using System.Windows.Documents;
     using static System.Net.Mime.MediaTypeNames;
     using System.IO.Compression;
-    using global::HwIoModulesConverter.Vc020DTM;
-    using global::HwIoModulesConverter.Vc020DTM.QuantumToM340DtmVc020;
-    using global::HwIoModulesConverter.QuantumToM580DTM;
-    using global::HwIoModulesConverter.M340ToM580.DTMConfiguration;
-    using global::HwIoModulesConverter.QuantumHTBcConversion;
     using global::HwIoModulesConverter.TopologicalAddressHandling;
-    using global::HwIoModulesConverter.M340ToM580.DTMConfigBitfieldConversion;
-    using global::HwIoModulesConverter.CopyTopology;
-    using global::HwIoModulesConverter.EventMapping;
-    using global::HwIoModulesConverter.M340ToM580;
-    using global::HwIoModulesConverter.M3xxM5xxAsInputDtmHandling;
-    using global::HwIoModulesConverter.M340ToM580.SpecialDtmConversions;
-    using global::HwIoModulesConverter.M340ToM580.HtblHssbpConversion;
-    using global::HwIoModulesConverter.M340ToM580.RouterModuleConversion;
     using SOCUtility.Interfaces;
     using SOCInterfaces;
-    using SOCInterfaces.SharedConstants;
+    using static SOCInterfaces.SharedConstants;
 
 
 
@@ -239,13 +221,6 @@ namespace SOCConverterCore
         #endregion Private Members
 
         #region EventHandler
-
-        /// <summary>
-        /// Delegate PServer api event handler
-        /// </summary>
-        /// <param name="sender">object type sender</param>
-        /// <param name="e">PServerProgressEventArgs type e</param>
-        public delegate void PServerApiEventHandler(object sender, PServerProgressEventArgs e);
 
         public event PServerApiEventHandler PServerApiProgressEvent;
         #endregion
@@ -519,7 +494,7 @@ namespace SOCConverterCore
             _dtmConfigurationManager = new DTMConfigurationManager();
             _unityFileParser = new UnityFileParser();
             _variableHandler = new VariableHandler();
-            selectedTask = TaskType.CreateNewCode;
+            selectedTask = TaskType.Cyclic;
             BenefitEstimation.SelectedCpuType = selectedCpuType;
             SOCUtilityManager.GetSOCUtility().GetConverterSettingsManager().SetCpu(selectedCpuType);
 
@@ -629,25 +604,25 @@ namespace SOCConverterCore
         {
             // Premium local x80 to M341 projects check every local rack, each with its own
             // position, so they take a separate path and skip the single-rack check below.
-            if (selectedProjectType == SupportedLegacyProjectTypes.PremiumLocalX80ToM341)
+            if (selectedProjectType == SupportedLegacyProjectTypes.PremiumToM340Unity)
             {
               ValidatePremiumToM340LocalX80Replacement();
                 return;
             }
 
-            if (_unityModel.Plc.BusesInPlc.ContainsKey(BusCategory.LocalRackBus))
+            if (_unityModel.Plc.BusesInPlc.ContainsKey(BusCategory.XBus))
             {
                 // Only the first rack of the first drop on the first local bus is checked here. An
                 // empty bus, drop or rack list throws instead of yielding null, because the
                 // null-conditional operators do not guard the indexers.
-                IRack racksInLocal = _unityModel.Plc?.BusesInPlc[BusCategory.LocalRackBus][0]?.DropsInBus[0]?.RacksInDrop[0];
+                IRack racksInLocal = _unityModel.Plc?.BusesInPlc[BusCategory.XBus][0]?.DropsInBus[0]?.RacksInDrop[0];
 
                 if (racksInLocal != null)
                 {
                     // Drop and rack are passed as 0 because this path checks only the main local
                     // rack; a non-empty result lists the modules whose replacement selection is
                     // not valid.
-                    string strModules = ValidateHardwareConfigurationSelection(DropType.Local, 0, 0, ReplacementType.PremiumX80Replacement, racksInLocal.ModulesWithDefaultSelection);
+                    string strModules = ValidateHardwareConfigurationSelection(DropType.PremiumDropforlocal, 0, 0, ReplacementType.LocalX80, racksInLocal.ModulesWithDefaultSelection);
 
                     if (strModules != string.Empty)
                     {
@@ -670,11 +645,11 @@ namespace SOCConverterCore
 
         private void ValidatePremiumToM340LocalX80Replacement()
         {
-            if (_unityModel.Plc.BusesInPlc.ContainsKey(BusCategory.LocalRackBus))
+            if (_unityModel.Plc.BusesInPlc.ContainsKey(BusCategory.XBus))
             {
                 // All racks in the first local drop are checked, each reported with its own
                 // position, unlike the single-rack check above.
-                IList<IRack> racksInLocal = _unityModel.Plc?.BusesInPlc[BusCategory.LocalRackBus][0]?.DropsInBus[0]?.RacksInDrop;
+                IList<IRack> racksInLocal = _unityModel.Plc?.BusesInPlc[BusCategory.XBus][0]?.DropsInBus[0]?.RacksInDrop;
 
                 if (racksInLocal != null)
                 {                    
@@ -682,8 +657,8 @@ namespace SOCConverterCore
                     {
                         // Convert.ToUInt16 throws OverflowException if the position is negative or
                         // above 65535.
-                        ushort rackPosition = Convert.ToUInt16(localRack.Position);
-                        string strModules = ValidateHardwareConfigurationSelection(DropType.Local, 0, rackPosition, ReplacementType.PremiumX80Replacement, localRack.ModulesWithDefaultSelection);
+                        ushort rackPosition = System.Convert.ToUInt16(localRack.Position);
+                        string strModules = ValidateHardwareConfigurationSelection(DropType.PremiumDropforlocal, 0, rackPosition, ReplacementType.LocalX80, localRack.ModulesWithDefaultSelection);
 
                         if (strModules != string.Empty)
                         {
@@ -707,11 +682,11 @@ namespace SOCConverterCore
 
         private void ValidatePremiumCommunicationModuleMainAuxillaryRack()
         {
-            if (_unityModel.Plc.BusesInPlc.ContainsKey(BusCategory.LocalRackBus))
+            if (_unityModel.Plc.BusesInPlc.ContainsKey(BusCategory.XBus))
             {
                 // Only the main local rack is checked, through the auxiliary rack attached to it;
                 // an empty bus, drop or rack list throws at the indexer.
-                IRack racksInLocal = _unityModel.Plc?.BusesInPlc[BusCategory.LocalRackBus][0]?.DropsInBus[0]?.RacksInDrop[0];
+                IRack racksInLocal = _unityModel.Plc?.BusesInPlc[BusCategory.XBus][0]?.DropsInBus[0]?.RacksInDrop[0];
 
                 // Conversion stops when the main rack's auxiliary rack holds a communication
                 // module; having no auxiliary rack passes the check.

@@ -13,7 +13,7 @@ namespace SOCUserInterface.License
             // Retain or Adjust features.
             SupportedConvFeatures = UmacFeature.ConvertPremiumHardware | UmacFeature.ConvertQuantumEio |
                                     UmacFeature.ConvertQuantumRio;
-            ConverterType = ConverterToolType.BasicConverter;
+            ConverterType = ConverterToolType.Basic;
         }
     }
 }

@@ -18,7 +18,7 @@ namespace SOCUserInterface.License
                                     UmacFeature.HandleAlignmentInStructures | UmacFeature.HandleOddAddressIssue |
                                     UmacFeature.HandleAddrAndAddmInst | UmacFeature.RetainLogic |
                                     UmacFeature.AdjustMemoryBuffer | UmacFeature.HandleIoScanner;
-            ConverterType = ConverterToolType.StandardConverter;
+            ConverterType = ConverterToolType.Standard;
         }
     }
 }

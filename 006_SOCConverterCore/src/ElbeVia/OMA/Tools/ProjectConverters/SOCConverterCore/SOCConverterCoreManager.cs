@@ -1,26 +1,25 @@
-using ElbeVia.OMA.Tools.ProjectConverters.SOCConverter;
-using ElbeVia.OMA.Tools.ProjectConverters.SOCConverter.DummyDFB;
-using ElbeVia.OMA.Tools.ProjectConverters.SOCUtility;
-using ElbeVia.OMA.Tools.ProjectConverters.SOCUtility.Constants;
-using ElbeVia.OMA.Tools.ProjectConverters.SOCUtility.ConvErrorSections;
-using ElbeVia.OMA.Tools.ProjectConverters.SOCUtility.MultiDimArrayAndDataStruct.DFBHandler;
-using ElbeVia.OMA.Tools.ProjectConverters.SOCUtility.MultiDimArrayAndDataStruct.Variables;
-using ElbeVia.OMA.Tools.ProjectConverters.SOCConverterInterfaces;
-using ElbeVia.OMA.Tools.ProjectConverters.UnityDataModel;
+using SOCConverter;
+using SOCConverter.DummyDFB;
+using SOCUtility;
+using SOCUtility.Constants;
+using SOCUtility.ConvErrorSections;
+using SOCUtility.MultiDimArrayAndDataStruct.DFBHandler;
+using SOCConverterInterfaces;
+using UnityDataModel;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml;
-using ElbeVia.OMA.Tools.ProjectConverters.HwIoModulesConverter;
-using ElbeVia.OMA.Tools.ProjectConverters.HwIoModulesConverter.TopologicalAddressHandling;using ElbeVia.OMA.Tools.ProjectConverters.UnityDataModelInterfaces;
-using ElbeVia.OMA.Tools.ProjectConverters.UnityDataModelInterfaces.HardwareReplacementToX80;
-using ElbeVia.OMA.Tools.ProjectConverters.SOCUtility.Statistics;
-using ElbeVia.OMA.Tools.ProjectConverters.UnityDataModelInterfaces.Constants;
+using HwIoModulesConverter;
+using HwIoModulesConverter.TopologicalAddressHandling;using UnityDataModelInterfaces;
+using UnityDataModelInterfaces.HardwareReplacementToX80;
+using SOCUtility.Statistics;
+using UnityDataModelInterfaces.Constants;
+using SOCInterfaces;
 
-using ElbeVia.OMA.Tools.ProjectConverters.SOCUtility.ContextConversion;
-namespace ElbeVia.OMA.Tools.ProjectConverters.SOCConverterCore
+namespace SOCConverterCore
 {
     /// <summary>
     /// SystemOnChip Converter Engine managers
@@ -510,17 +509,17 @@ namespace ElbeVia.OMA.Tools.ProjectConverters.SOCConverterCore
                     }
                 }
 
-                if(selectedProjectType == EnumConstants.SupportedLegacyProjectTypes.QuantumToM580Magelis)
+                if(selectedProjectType == EnumConstants.SupportedLegacyProjectTypes.QuantumUnityToM580Unity)
                 {
                     conErr += "\n{ convError('If the project analyze generates I/O module errors “At least one module configuration needs State RAM address. Configure CPU with Mixed topological and State RAM.” perform an export and import of the project.'); }";
                 }                
 
-                if (selectedProjectType == EnumConstants.SupportedLegacyProjectTypes.PremiumToM580)
+                if (selectedProjectType == EnumConstants.SupportedLegacyProjectTypes.PremiumUnityToM580Unity)
                 {
                     conErr += "\n{ convError('Premium modules with variables of type IO DDT is not available in its X80 replacement. The variable will need to be manually added to the X80 channel using an X80 IO DDT type (example: _STD use _BMX)'); }";
                 }
 
-                if (selectedProjectType == EnumConstants.SupportedLegacyProjectTypes.M340ToM580)
+                if (selectedProjectType == EnumConstants.SupportedLegacyProjectTypes.QuantumToM340Unity)
                 {
                     conErr += "\n{ convError('The M340’s Memory Management selection needs manually changed to Mixed Topological and State Ram'); }";
                     conErr += "\n{ convError('If the Quantum project used IO DDT variable assignments, UMAC did not automatically make these assignments due to IO DDT structure differences. Manual editing will be required to assign the variables to the channels, to link the IO DDT variable to the topological address etc.'); }";
@@ -825,8 +824,8 @@ namespace ElbeVia.OMA.Tools.ProjectConverters.SOCConverterCore
 
             // Program conversion runs only for Developer and Demo licenses. Other licenses still
             // get both progress events.
-            if (_SOCUtilityMgr.LicenseType == EnumConstants.ConverterToolType.Developer ||
-                _SOCUtilityMgr.LicenseType == EnumConstants.ConverterToolType.Demo)
+            if (_SOCUtilityMgr.LicenseType == EnumConstants.ConverterToolType.Standard ||
+                _SOCUtilityMgr.LicenseType == EnumConstants.ConverterToolType.Premium)
             {
                 // The progress range of the conversion follows the one of the copy operation
                 ProgressUpdateHandler.CustomizeRange(_maxtimeForCopyOperation, timeForConversion);
@@ -894,7 +893,7 @@ namespace ElbeVia.OMA.Tools.ProjectConverters.SOCConverterCore
         private void CopyIoModules(XmlDocument xmlSelectedAppDocument, XmlDocument xmlM580AppDocument)
         {
             // Assumes the XBus has at least one bus and one drop. Otherwise the index throws.
-            IList<IRack> racks =_unityModel.Plc.BusesInPlc[HwIoModuleDataConstants.BusCategory.XBus][0].DropsInBus[0].RacksInDrop;
+            IList<IRack> racks =_unityModel.Plc.BusesInPlc[HwIOModuleDataConstants.BusCategory.XBus][0].DropsInBus[0].RacksInDrop;
             bool isArtModuleMaintained = false;
             foreach (var rack in racks)
             {
@@ -969,7 +968,7 @@ namespace ElbeVia.OMA.Tools.ProjectConverters.SOCConverterCore
         private void GeneratelinkingCodeFromM340StateRamToM580Topologic(XmlNode moduleAtsNode)
         {
             // Advisor licenses only copy modules and generate no linking code.
-            if (_SOCUtilityMgr.LicenseType == EnumConstants.ConverterToolType.Advisor)
+            if (_SOCUtilityMgr.LicenseType == EnumConstants.ConverterToolType.None)
             {
                 return;
             }
