@@ -265,8 +265,8 @@ namespace SOCConverter
                         // && binds tighter than ||. ANALYSISCONVERSION always runs this step,
                         // ANALYZE runs it only when FixMissingffbs is set, and any other mode
                         // skips it.
-                        if ((ConversionMode == SOCUtility.Constants.ConversionMode.ANALYSISCONVERSION
-                             || ConversionMode == SOCUtility.Constants.ConversionMode.ANALYZE && FixMissingffbs))
+                        if ((ConversionMode == SOCUtility.Constants.ConversionMode.StraightMode
+                             || ConversionMode == SOCUtility.Constants.ConversionMode.DetailedMode && FixMissingffbs))
                         {
                             unityProProjectItem.OutputCodeSection = CheckMissingDFBsForFDB(
                                 unityProProjectItem.OutputCodeSection);
@@ -278,8 +278,8 @@ namespace SOCConverter
 
                         // Same precedence as above. ANALYSISCONVERSION always runs the deviation
                         // step, and ANALYZE runs it only with FixAdditionalDeviation set.
-                        if ((ConversionMode == SOCUtility.Constants.ConversionMode.ANALYSISCONVERSION
-                             || ConversionMode == SOCUtility.Constants.ConversionMode.ANALYZE
+                        if ((ConversionMode == SOCUtility.Constants.ConversionMode.StraightMode
+                             || ConversionMode == SOCUtility.Constants.ConversionMode.DetailedMode
                              && SOCUtilityManager.GetSOCUtility().GetConverterSettingsManager()
                                  .FixAdditionalDeviation))
                         {
@@ -883,8 +883,8 @@ namespace SOCConverter
                         .Match(tagValue, @"%SW(\d+)", RegexOptions.IgnoreCase)
                         .Value.ToUpper();
                 }
-                var systemBitMatchStatus = systemBitHandler.GetMatchStatus(tagValue,_unityModel.GetProjectFamily());
-                if ((systemBitMatchStatus) == MatchStatus.NotIdentified)
+                var systemBitMatchStatus = (MatchStatus)systemBitHandler.GetMatchStatus(tagValue,_unityModel.GetProjectFamily());
+                if ((systemBitMatchStatus) == MatchStatus.NotEqual)
                 {
                     tagIsPresentInNMList = true;
                     _unityModel.SystemBitWordHasBeenProvided = true;
@@ -918,8 +918,8 @@ namespace SOCConverter
                 }
                 if (tagValue.StartsWith("%S",StringComparison.CurrentCultureIgnoreCase)&& !string.IsNullOrEmpty(tagValue))
                 {
-                    var systemBitMatchStatus = systemBitHandler.GetMatchStatus(tagValue,_unityModel.GetProjectFamily());
-                    if ((systemBitMatchStatus) == MatchStatus.UnSupported)
+                    var systemBitMatchStatus = (MatchStatus)systemBitHandler.GetMatchStatus(tagValue,_unityModel.GetProjectFamily());
+                    if ((systemBitMatchStatus) == MatchStatus.NotSupported)
                     {
                         tagIsPresentInUSList = true;
                     }
@@ -1065,7 +1065,7 @@ namespace SOCConverter
 
         public override ProgramSectionType GetProgramSectionType()
         {
-            return ProgramSectionType.FunctionBlockSection;
+            return ProgramSectionType.FunctionBlockDiagram;
         }
 
         /// <summary>
@@ -1082,12 +1082,12 @@ namespace SOCConverter
             }
             else
             {
-                if (ConversionMode == SOCUtility.Constants.ConversionMode.ANALYSISCONVERSION
-                    || (ConversionMode == SOCUtility.Constants.ConversionMode.ANALYZE &&
+                if (ConversionMode == SOCUtility.Constants.ConversionMode.StraightMode
+                    || (ConversionMode == SOCUtility.Constants.ConversionMode.DetailedMode &&
                         FixInvalidDirectDesc))
                 {
                     analyzeHelper.UpdateDetailedReportForInvalidDesc(programTask, programName,
-                        ProgramSectionType.FunctionBlockSection,
+                        ProgramSectionType.FunctionBlockDiagram,
                         DetailedReportGenerator.GetDetailedConversionReport());
                 }
             }
@@ -1416,11 +1416,11 @@ namespace SOCConverter
                     {
                         // Input pins read the variable, so it is pulled from its old address.
                         // Output pins write it, so it is pushed back.
-                        Constants.PullPush operationType = pushPullFlag.Equals("IN", StringComparison.OrdinalIgnoreCase)
-                            ? Constants.PullPush.Pull
-                            : Constants.PullPush.Push; //operation type
+                        EnumConstants.PullPush operationType = pushPullFlag.Equals("IN", StringComparison.OrdinalIgnoreCase)
+                            ? EnumConstants.PullPush.Pull
+                            : EnumConstants.PullPush.Push; //operation type
                         string stStatement;
-                        if (unityVariable.ParentVariableDataType == ParentDataType.Structure)
+                        if (unityVariable.ParentVariableDataType == ParentDataType.IsStruct)
                         {
                             GeneratePushPullCommandsForDataStructure(unityVariable, operationType, DfbDataInstances,
                                 out stStatement);
@@ -1431,13 +1431,13 @@ namespace SOCConverter
                                 out stStatement);
                         }
 
-                        if (operationType == Constants.PullPush.Push)
+                        if (operationType == EnumConstants.PullPush.Push)
                         {
                             _unityModel.UpdateFlipFLopSections(
                                 CurrentProjectItem.SectionType, "push", stStatement);
                             
                         }
-                        if (operationType == Constants.PullPush.Pull)
+                        if (operationType == EnumConstants.PullPush.Pull)
                         {
                             _unityModel.UpdateFlipFLopSections(
                                 CurrentProjectItem.SectionType, "pull", stStatement);
@@ -1455,12 +1455,12 @@ namespace SOCConverter
                 {
                     if (CheckForOneDimArray(unityVariable.ParentVariableDataType))
                     {
-                        Constants.PullPush operationType;
+                        EnumConstants.PullPush operationType;
                         var stStatement = string.Empty;
 
                         operationType = pushPullFlag.Equals("IN", StringComparison.OrdinalIgnoreCase)
-                            ? Constants.PullPush.Pull
-                            : Constants.PullPush.Push;
+                            ? EnumConstants.PullPush.Pull
+                            : EnumConstants.PullPush.Push;
                         GeneratePushPullCommandsForOneDimensionArray(unityVariable, operationType, DfbDataInstances,
                             out stStatement);
                         
@@ -1486,7 +1486,7 @@ namespace SOCConverter
 
                         if (PerformOnlyAnalysis == false)
                         {
-                            var pushPullStatementForAnalyze = operationType == Constants.PullPush.Pull
+                            var pushPullStatementForAnalyze = operationType == EnumConstants.PullPush.Pull
                                 ? "Pull"
                                 : "Push";
                             // The copy block instance is declared as a variable of the DFB type
@@ -1497,10 +1497,10 @@ namespace SOCConverter
                             _unityModel.GetVariableInstancesData().UpdateVariablelist(instanceName, instanceName, type, type,
                                     string.Empty); //adding variable to the symbol editor
                             
-                            if (operationType == Constants.PullPush.Push)
+                            if (operationType == EnumConstants.PullPush.Push)
                                 _unityModel.UpdateFlipFLopSections(
                                     CurrentProjectItem.SectionType, "push", stStatement);
-                            if (operationType == Constants.PullPush.Pull)
+                            if (operationType == EnumConstants.PullPush.Pull)
                                 _unityModel.UpdateFlipFLopSections(
                                     CurrentProjectItem.SectionType, "pull", stStatement);
 
@@ -4202,12 +4202,12 @@ namespace SOCConverter
                 if (SystemBitListinFBD.Count > 0)
                 {
                     analyzeHelper.UpdateDetailedReportForSystemBits(programTask, programName,
-                        ProgramSectionType.FunctionBlockSection, SystemBitListinFBD);
+                        ProgramSectionType.FunctionBlockDiagram, SystemBitListinFBD);
                 }
                 if (SystemWordListinFBD.Count > 0)
                 {
                     analyzeHelper.UpdateDetailedReportForSystemBits(programTask, programName,
-                        ProgramSectionType.FunctionBlockSection, SystemWordListinFBD);
+                        ProgramSectionType.FunctionBlockDiagram, SystemWordListinFBD);
                 }
             }
             catch (Exception ex)

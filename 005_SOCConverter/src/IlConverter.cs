@@ -15,7 +15,7 @@ using UnityDataModelInterfaces.Constants;
 using SOCConverterInterfaces;
 using EnumConstants = SOCUtility.Constants.EnumConstants;
 using ConversionMode = SOCUtility.Constants.ConversionMode;
-using SOCResources;
+using Resources = SOCResources.Resources;
 
 namespace SOCConverter
 {
@@ -209,8 +209,8 @@ namespace SOCConverter
 
                         }
 
-                        if ((ConversionMode == ConversionMode.Convert) ||
-                            (ConversionMode == ConversionMode.Custom && FixMissingffbs))
+                        if ((ConversionMode == ConversionMode.StraightMode) ||
+                            (ConversionMode == ConversionMode.DetailedMode && FixMissingffbs))
                         {
                             var programWithSeparatedCommentDetails = ProgramWithCommentSeparation.SeparateProgramAndComment(unityProProjectItem.OutputCodeSection);
 
@@ -237,7 +237,7 @@ namespace SOCConverter
                             unityProProjectItem.OutputCodeSection = builder.ToString();
                         }
 
-                        if (ConversionMode == ConversionMode.Convert || (ConversionMode == ConversionMode.Custom && SOCUtilityManager.GetSOCUtility().GetConverterSettingsManager().FixAdditionalDeviation))
+                        if (ConversionMode == ConversionMode.StraightMode || (ConversionMode == ConversionMode.DetailedMode && SOCUtilityManager.GetSOCUtility().GetConverterSettingsManager().FixAdditionalDeviation))
                         {
                             var programWithSeparatedCommentDetails = ProgramWithCommentSeparation.SeparateProgramAndComment(unityProProjectItem.OutputCodeSection);
 
@@ -506,7 +506,7 @@ namespace SOCConverter
 
         public override ProgramSectionType GetProgramSectionType()
         {
-            return ProgramSectionType.IlSection;
+            return ProgramSectionType.InstructionList;
         }
 
         private string CheckAdditionalDeviationForIL(string program)
@@ -772,27 +772,27 @@ namespace SOCConverter
                         {
                             if (CheckForMultiDimArrayStruct(variableInfo.ParentVariableDataType))
                             {
-                                var pushPull1 = EnumConstants.PullPush.pull;
+                                var pushPull1 = EnumConstants.PullPush.Pull;
 
                                 // ',' is a separator, so a two-index access "M[1,2]" reaches this
                                 // point as "M[1". It is a push if any push target starts with that
                                 // fragment, for example "M[1,2]".
                                 if (token.Contains("[") && !token.Contains("]"))
                                 {
-                                    pushPull1 = EnumConstants.PullPush.pull;
+                                    pushPull1 = EnumConstants.PullPush.Pull;
                                     foreach (var expr in pushVarNeeded.Where(pushVariable => pushVariable.StartsWith(token)))
                                     {
-                                        pushPull1 = EnumConstants.PullPush.push;
+                                        pushPull1 = EnumConstants.PullPush.Push;
                                     }
                                 }
                                 else
                                 {
                                     // A complete token is a push only if it exactly matches a push
                                     // target.
-                                    pushPull1 = pushVarNeeded.Contains(token) ? EnumConstants.PullPush.push : EnumConstants.PullPush.pull;
+                                    pushPull1 = pushVarNeeded.Contains(token) ? EnumConstants.PullPush.Push : EnumConstants.PullPush.Pull;
                                 }
                                 
-                                if (variableInfo.ParentVariableDataType == ParentDataType.DataStructure)
+                                if (variableInfo.ParentVariableDataType == ParentDataType.IsStruct)
                                 {
                                     GeneratePushPullCommandsForDataStructure(variableInfo, pushPull1, dfbDataInstances);
                                 }
@@ -810,19 +810,19 @@ namespace SOCConverter
                         {
                             if (CheckForOneDimArray(variableInfo.ParentVariableDataType))
                             {
-                                var pushPull2 = EnumConstants.PullPush.pull;
+                                var pushPull2 = EnumConstants.PullPush.Pull;
 
                                 if (token.Contains("[") && !token.Contains("]"))
                                 {
-                                    pushPull2 = EnumConstants.PullPush.pull;
+                                    pushPull2 = EnumConstants.PullPush.Pull;
                                     foreach (var expr in pushVarNeeded.Where(pushVariable => pushVariable.StartsWith(token)))
                                     {
-                                        pushPull2 = EnumConstants.PullPush.push;
+                                        pushPull2 = EnumConstants.PullPush.Push;
                                     }
                                 }
                                 else
                                 {
-                                    pushPull2 = pushVarNeeded.Contains(token) ? EnumConstants.PullPush.push : EnumConstants.PullPush.pull;
+                                    pushPull2 = pushVarNeeded.Contains(token) ? EnumConstants.PullPush.Push : EnumConstants.PullPush.Pull;
                                 }
                                 GeneratePushPullCommandsForOneDimensionArray(variableInfo, pushPull2, dfbDataInstances);
                                 // Array declarations keep their old type; other variables use the
@@ -850,7 +850,7 @@ namespace SOCConverter
                                 // conversion.
                                 if (PerformOnlyAnalysis) continue;
 
-                                var pullOrPush = pushPull2 == EnumConstants.PullPush.pull ? "Pull" : "Push";
+                                var pullOrPush = pushPull2 == EnumConstants.PullPush.Pull ? "Pull" : "Push";
 
                                 var dfbName = VariableManager.VariableDataTypePushPullGenFactory.GetVariableDataTypeHandler(variableInfo.Name, tokenDataType).GetDfbInstanceNameForDataType(pullOrPush);
                                 var typeName = VariableManager.VariableDataTypePushPullGenFactory.GetVariableDataTypeHandler(variableInfo.Name, tokenDataType).GetDfbTypeForDataType(pullOrPush);
@@ -1234,11 +1234,11 @@ namespace SOCConverter
             {
                 analyzeHelper.UpdateInvalidDescriptorStatisticsData(programTask, WriteDirectAddress);
             }
-            else if (ConversionMode == ConversionMode.Convert
-                     || (ConversionMode == ConversionMode.Custom && FixInvalidDirectDesc))
+            else if (ConversionMode == ConversionMode.StraightMode
+                     || (ConversionMode == ConversionMode.DetailedMode && FixInvalidDirectDesc))
             {
                 analyzeHelper.UpdateDetailedReportForInvalidDesc(programTask, programName,
-                                                         ProgramSectionType.IlSection,
+                                                         ProgramSectionType.InstructionList,
                                                          DetailedReportGenerator.GetDetailedConversionReport());
             }
         }
@@ -2479,7 +2479,7 @@ namespace SOCConverter
                         }
                         // Also runs for tokens that failed the test above; for those matchItem is
                         // still empty.
-                        var matchStatus = systemBitsHandler.GetMatchStatus(matchItem, (unitymodel.GetProjectFamily()));
+                        var matchStatus = (MatchStatus)systemBitsHandler.GetMatchStatus(matchItem, (unitymodel.GetProjectFamily()));
                         if (matchStatus == SOCUtility.SystembitsHandling.MatchStatus.NotSupported)
                         {
                             isValidSystemWordation = true;
@@ -2489,7 +2489,7 @@ namespace SOCConverter
                         // The undocumented flag needs a non-empty address. The not-supported flag
                         // above has no such check.
                         if (!string.IsNullOrEmpty(matchItem) 
-                            && matchStatus == SOCUtility.SystembitsHandling.MatchStatus.NotDocumentedSo)
+                            && matchStatus == SOCUtility.SystembitsHandling.MatchStatus.NotSupported)
                         {
                             isValidSystemBit = true;
                         }
@@ -2564,13 +2564,13 @@ namespace SOCConverter
                 if (SystemBitListInIL.Count > 0)
                 {
                     analyzeHelper.UpdateDetailedReportForSystemBits(programTask, programName,
-                                                                     ProgramSectionType.IlSection, SystemBitListInIL);
+                                                                     ProgramSectionType.InstructionList, SystemBitListInIL);
                 }
 
                 if (SystemWordListInIL.Count > 0)
                 {
                     analyzeHelper.UpdateDetailedReportForSystemBits(programTask, programName,
-                                                                     ProgramSectionType.IlSection, SystemWordListInIL);
+                                                                     ProgramSectionType.InstructionList, SystemWordListInIL);
                 }
 
             }

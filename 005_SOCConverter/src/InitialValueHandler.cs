@@ -1,5 +1,5 @@
 using SOCConverterInterfaces;
-using SOCResources;
+using Resources = SOCResources.Resources;
 using SOCUtility;
 using SOCUtility.Interfaces;
 using SOCUtility.Statistics;
@@ -217,81 +217,81 @@ namespace SOCConverter
         /// <returns>ENUM tag for the analysis report.</returns>
         private InitialValueDataTypes RetrieveEnumType(int isAnOddVariable, string addressPrefix, ParentDataType parentVariableDataType)
         {
-            InitialValueDataTypes ret = InitialValueDataTypes.NotApplicable;
+            InitialValueDataTypes ret = InitialValueDataTypes.NotSupported;
             try
             {
                 // Any element of a single data structure is reported under the odd categories,
                 // whatever its own address.
-                if (isAnOddVariable == 1 || parentVariableDataType == ParentDataType.SingleDataStructure)
+                if (isAnOddVariable == 1 || parentVariableDataType == ParentDataType.IsStruct)
                 {
                     // The %MW and %KW comparisons ignore case, but the even branch below compares
                     // %KD and %KF exactly, so a lower-case even prefix stays NotApplicable.
                     if (addressPrefix.Equals("%MW", StringComparison.CurrentCultureIgnoreCase))
                     {
-                        if (parentVariableDataType == ParentDataType.SingleDataStructure)
+                        if (parentVariableDataType == ParentDataType.IsStruct)
                         {
-                            ret = InitialValueDataTypes.OddDataStructureMW;
+                            ret = InitialValueDataTypes.VariableDataStruct;
                         }
 
-                        if (parentVariableDataType == ParentDataType.SingleElementary)
+                        if (parentVariableDataType == ParentDataType.IsBasicType)
                         {
-                            ret = InitialValueDataTypes.OddSingleVariableMW;
+                            ret = InitialValueDataTypes.SingleVariable;
                         }
 
                         // Array parent types share one odd-array category per prefix, whether the
                         // array has one or two dimensions.
-                        if (parentVariableDataType == ParentDataType.TwoDimensionStringArray ||
-                        parentVariableDataType == ParentDataType.TwoDimensionByteArray ||
-                        parentVariableDataType == ParentDataType.TwoDimensionOthers ||
-                        parentVariableDataType == ParentDataType.OneDimensionByteArray ||
-                        parentVariableDataType == ParentDataType.OneDimensionOthers)
+                        if (parentVariableDataType == ParentDataType.Is2DNamedArray ||
+                        parentVariableDataType == ParentDataType.Is2DArray ||
+                        parentVariableDataType == ParentDataType.Is2DNamed ||
+                        parentVariableDataType == ParentDataType.IsExplicitArray ||
+                        parentVariableDataType == ParentDataType.IsNamedType)
                         {
-                            ret = InitialValueDataTypes.OddArrayMW;
+                            ret = InitialValueDataTypes.VariableArray;
                         }
                     }
 
                     if (addressPrefix.Equals("%KW", StringComparison.CurrentCultureIgnoreCase))
                     {
-                        if (parentVariableDataType == ParentDataType.SingleDataStructure)
+                        if (parentVariableDataType == ParentDataType.IsStruct)
                         {
-                            ret = InitialValueDataTypes.OddDataStructureKW;
+                            ret = InitialValueDataTypes.ConstantDataStruct;
                         }
 
-                        if (parentVariableDataType == ParentDataType.SingleElementary)
+                        if (parentVariableDataType == ParentDataType.IsBasicType)
                         {
-                            ret = InitialValueDataTypes.OddSingleVariableKW;
+                            ret = InitialValueDataTypes.SingleConstant;
                         }
 
-                        if (parentVariableDataType == ParentDataType.TwoDimensionStringArray ||
-                        parentVariableDataType == ParentDataType.TwoDimensionByteArray ||
-                        parentVariableDataType == ParentDataType.TwoDimensionOthers ||
-                        parentVariableDataType == ParentDataType.OneDimensionByteArray ||
-                        parentVariableDataType == ParentDataType.OneDimensionOthers)
+                        if (parentVariableDataType == ParentDataType.Is2DNamedArray ||
+                        parentVariableDataType == ParentDataType.Is2DArray ||
+                        parentVariableDataType == ParentDataType.Is2DNamed ||
+                        parentVariableDataType == ParentDataType.IsExplicitArray ||
+                        parentVariableDataType == ParentDataType.IsNamedType)
                         {
-                            ret = InitialValueDataTypes.OddArrayKW;
+                            ret = InitialValueDataTypes.ConstantArray;
                         }
                     }
 
                     if (addressPrefix.Equals("%KD", StringComparison.CurrentCultureIgnoreCase))
                     {
-                        ret = InitialValueDataTypes.OddKD;
+                        ret = InitialValueDataTypes.KDOddAddress;
                     }
 
                     if (addressPrefix.Equals("%KF", StringComparison.CurrentCultureIgnoreCase))
                     {
-                        ret = InitialValueDataTypes.OddKF;
+                        ret = InitialValueDataTypes.KFOddAddress;
                     }
                 }
                 else
                 {
                     if (addressPrefix.Equals("%KD"))
                     {
-                        ret = InitialValueDataTypes.EvenKD;
+                        ret = InitialValueDataTypes.KDEvenAddress;
                     }
 
                     if (addressPrefix.Equals("%KF"))
                     {
-                        ret = InitialValueDataTypes.EvenKF;
+                        ret = InitialValueDataTypes.KFEvenAddress;
                     }
                 }
             }
@@ -377,20 +377,20 @@ namespace SOCConverter
                 {
                     ParentDataType parenttype = elementVariable.ParentVariableDataType;
 
-                    if (parenttype == ParentDataType.SingleElementary)
+                    if (parenttype == ParentDataType.IsBasicType)
                     {
                         UpdateInitialValueDataForSingleVariable(elementVariable);
                     }
 
-                    if (parenttype == ParentDataType.OneDimensionByteArray || parenttype == ParentDataType.OneDimensionOthers)
+                    if (parenttype == ParentDataType.IsExplicitArray || parenttype == ParentDataType.IsNamedType)
                     {
                         UpdateInitialValueDataForArrayVariable(elementVariable);
                     }
-                    if (parenttype == ParentDataType.TwoDimensionStringArray || parenttype == ParentDataType.TwoDimensionByteArray || parenttype == ParentDataType.TwoDimensionOthers)
+                    if (parenttype == ParentDataType.Is2DNamedArray || parenttype == ParentDataType.Is2DArray || parenttype == ParentDataType.Is2DNamed)
                     {
                         UpdateInitialValueDataFor2DArray(elementVariable);
                     }
-                    if (parenttype == ParentDataType.SingleDataStructure)
+                    if (parenttype == ParentDataType.IsStruct)
                     {
                         UpdateInitialValueDataForStruct(elementVariable);
                     }
@@ -451,19 +451,19 @@ namespace SOCConverter
             {
                 // Odd KD or KF values list two generated words with their values; even ones list
                 // the first entry only.
-                if (type == InitialValueDataTypes.OddKD || type == InitialValueDataTypes.OddKF)
+                if (type == InitialValueDataTypes.KDOddAddress || type == InitialValueDataTypes.KFOddAddress)
                 {
                     GenerateAnalysisDataStringsForSingleOddVariables(parentVariable, formatingString, replacementString);
                 }
-                else if (type == InitialValueDataTypes.EvenKD || type == InitialValueDataTypes.EvenKF)
+                else if (type == InitialValueDataTypes.KDEvenAddress || type == InitialValueDataTypes.KFEvenAddress)
                 {
                     GenerateAnalysisDataStringsForSingleEvenVariables(parentVariable, formatingString, replacementString);
                 }
-                else if (type == InitialValueDataTypes.OddSingleVariableKW || type == InitialValueDataTypes.OddSingleVariableMW)
+                else if (type == InitialValueDataTypes.SingleConstant || type == InitialValueDataTypes.SingleVariable)
                 {
                     GenerateAnalysisDataForSingleVariables(parentVariable, formatingString, replacementString);
                 }
-                else if (type == InitialValueDataTypes.OddArrayMW || type == InitialValueDataTypes.OddArrayKW)
+                else if (type == InitialValueDataTypes.VariableArray || type == InitialValueDataTypes.ConstantArray)
                 {
                     GenerateAnalysisDataStringsForArray(parentVariable, formatingString, replacementString);
                 }
@@ -486,25 +486,25 @@ namespace SOCConverter
         {
             string formatingString = string.Empty;
 
-            if (type == InitialValueDataTypes.EvenKD || type == InitialValueDataTypes.EvenKF)
+            if (type == InitialValueDataTypes.KDEvenAddress || type == InitialValueDataTypes.KFEvenAddress)
             {
                 formatingString = Resources.ResourceLoader.GetResource("EvenAddressReplacementString") as string;
             }
-            if (type == InitialValueDataTypes.OddKD || type == InitialValueDataTypes.OddKF)
+            if (type == InitialValueDataTypes.KDOddAddress || type == InitialValueDataTypes.KFOddAddress)
             {
                 formatingString = Resources.ResourceLoader.GetResource("OddAddressReplacementString") as string;
             }
 
-            if (type == InitialValueDataTypes.OddArrayMW || type == InitialValueDataTypes.OddArrayKW)
+            if (type == InitialValueDataTypes.VariableArray || type == InitialValueDataTypes.ConstantArray)
             {
                 formatingString = Resources.ResourceLoader.GetResource("ArrayConstantVariableReplacementString") as string;
             }
 
-            if (type == InitialValueDataTypes.OddSingleVariableKW || type == InitialValueDataTypes.OddSingleVariableMW)
+            if (type == InitialValueDataTypes.SingleConstant || type == InitialValueDataTypes.SingleVariable)
             {
                 formatingString = Resources.ResourceLoader.GetResource("SingleConstantVariableReplacementString") as string;
             }
-            if (type == InitialValueDataTypes.OddDataStructureMW || type == InitialValueDataTypes.OddDataStructureKW)
+            if (type == InitialValueDataTypes.VariableDataStruct || type == InitialValueDataTypes.ConstantDataStruct)
             {
                 formatingString = Resources.ResourceLoader.GetResource("DataStructureConstantVariableReplacementString") as string;
             }

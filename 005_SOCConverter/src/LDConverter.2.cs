@@ -81,9 +81,9 @@ namespace SOCConverter
             {
                 // Since && binds tighter than ||, the condition means FullConversion, or
                 // ConversionWithFix together with FixInvalidDirectDesc.
-                if (ConversionMode == Constants.ConversionMode.FullConversion || ConversionMode == Constants.ConversionMode.ConversionWithFix && FixInvalidDirectDesc)
+                if (ConversionMode == SOCUtility.Constants.ConversionMode.StraightMode || ConversionMode == SOCUtility.Constants.ConversionMode.DetailedMode && FixInvalidDirectDesc)
                 {
-                    analysisHelper.UpdateDetailedReportForInvalidDesc(programTask, programName, ProgramSectionType.LdProgram, DetailedReportGenerator.GetDetailedConversionReport());
+                    analysisHelper.UpdateDetailedReportForInvalidDesc(programTask, programName, ProgramSectionType.LadderDiagram, DetailedReportGenerator.GetDetailedConversionReport());
                 }
             }
         }
@@ -811,12 +811,12 @@ namespace SOCConverter
                     }
                     // A Match status sets the flag the caller reads to add the "meaning has
                     // changed" note. The caller resets the flag once the note is written.
-                    if (systemBitsHandler.GetMatchStatus(matchAdress, unityModel.GetProjectFamily()) == MatchStatus.Match)
+                    if ((MatchStatus)systemBitsHandler.GetMatchStatus(matchAdress, unityModel.GetProjectFamily()) == MatchStatus.NotEqual)
                     {
                         _convError = true;
                         _unityModel.SystemBitWordHasBeenProvided = true;
                     }
-                    if ((!string.IsNullOrEmpty(matchAdress)) && systemBitsHandler.GetMatchStatus(matchAdress, unityModel.GetProjectFamily()) == MatchStatus.NotSupported)
+                    if ((!string.IsNullOrEmpty(matchAdress)) && (MatchStatus)systemBitsHandler.GetMatchStatus(matchAdress, unityModel.GetProjectFamily()) == MatchStatus.NotSupported)
                     {
                         _convErrorNotSupportedSystemBit = true;
                     }

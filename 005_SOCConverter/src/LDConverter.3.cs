@@ -91,7 +91,7 @@ namespace SOCConverter
                 // here. Unsupported is handled by the sibling method.
                 if (tagValue.StartsWith("%S", StringComparison.CurrentCultureIgnoreCase))
                 {
-                    MatchStatus matchStatus = systemBitListHandler.GetMatchStatus(tagValue, SOCConstants.CCSupportedPlatFormEnums.Premium.ToString());
+                    MatchStatus matchStatus = (MatchStatus)systemBitListHandler.GetMatchStatus(tagValue, EnumConstants.ProjectFamily.Premium.ToString());
                     if (matchStatus == MatchStatus.NotSupported)
                     {
                         status = true;
@@ -121,12 +121,12 @@ namespace SOCConverter
                 {
                     tagValue = generatedAddress;
                 }               
-                MatchStatus matchStatus = systemBitListHandler.GetMatchStatus(tagValue, SOCConstants.CCSupportedPlatFormEnums.Premium.ToString());
+                MatchStatus matchStatus = (MatchStatus)systemBitListHandler.GetMatchStatus(tagValue, EnumConstants.ProjectFamily.Premium.ToString());
                 // GetMatchStatus is called before this prefix check, so it runs even for tags that
                 // are not system bits. Only an Unsupported status on a %S address returns true.
                 if (tagValue.StartsWith("%S", StringComparison.CurrentCultureIgnoreCase) && !String.IsNullOrEmpty(tagValue))
                 {                  
-                    if (matchStatus == MatchStatus.Unsupported)
+                    if (matchStatus == MatchStatus.NotSupported)
                     {
                         status = true;
                     }

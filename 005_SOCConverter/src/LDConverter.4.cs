@@ -84,7 +84,7 @@ namespace SOCConverter
                             // index; such a token defaults to a read (PULL).
                             if (token.Contains("[") && !token.Contains("]"))
                             {
-                                inputOutputVariableNeedsPushPull = EnumConstants.PullPush.PULL;
+                                inputOutputVariableNeedsPushPull = EnumConstants.PullPush.Pull;
 
                                 // To handle some cases, array of struct will be used without index
                                 foreach (var pushVariable in listNeedPush.Where(pushVariable => pushVariable.StartsWith(token)))
@@ -93,17 +93,17 @@ namespace SOCConverter
                                     // variable is written somewhere in this expression, so it is
                                     // switched to PUSH. All matches set the same value, so the
                                     // loop only needs one.
-                                    inputOutputVariableNeedsPushPull = EnumConstants.PullPush.PUSH;
+                                    inputOutputVariableNeedsPushPull = EnumConstants.PullPush.Push;
                                 }
                             }
                             else
                             {
                                 // A complete token is a write only when it appears exactly as
                                 // recorded in the push list; otherwise it is treated as a read.
-                                inputOutputVariableNeedsPushPull = listNeedPush.Contains(token) ? EnumConstants.PullPush.PUSH : EnumConstants.PullPush.PULL;
+                                inputOutputVariableNeedsPushPull = listNeedPush.Contains(token) ? EnumConstants.PullPush.Push : EnumConstants.PullPush.Pull;
                             }
 
-                            if (variable.ParentVariableDataType == ParentDataType.structure)
+                            if (variable.ParentVariableDataType == ParentDataType.IsStruct)
                             {
                                 GeneratePushPullCommandsForDataStructure(variable, inputOutputVariableNeedsPushPull, DfbDataInstances, out dfbStatementToAdd);
                             }
@@ -114,11 +114,11 @@ namespace SOCConverter
                             // Push and pull statements go to separate flip-flop sections of the
                             // current section type, so the direction decides where the generated
                             // DFB statement is placed.
-                            if (inputOutputVariableNeedsPushPull == EnumConstants.PullPush.PUSH)
+                            if (inputOutputVariableNeedsPushPull == EnumConstants.PullPush.Push)
                             {
                                 this._unityModel.UpdateFlipFLopSections(this.CurrentProjectItem.SectionType, "push", dfbStatementToAdd);
                             }
-                            if (inputOutputVariableNeedsPushPull == EnumConstants.PullPush.PULL)
+                            if (inputOutputVariableNeedsPushPull == EnumConstants.PullPush.Pull)
                             {
                                 this._unityModel.UpdateFlipFLopSections(this.CurrentProjectItem.SectionType, "pull", dfbStatementToAdd);
                             }
@@ -137,17 +137,17 @@ namespace SOCConverter
                             string dfbStatementToAdd = string.Empty;
                             if (token.Contains("[") && !token.Contains("]"))
                             {
-                                inputOutputVariableNeedsPushPull = EnumConstants.PullPush.PULL;
+                                inputOutputVariableNeedsPushPull = EnumConstants.PullPush.Pull;
 
                                 // To handle some cases, array of struct will be used without index
                                 foreach (var pushVariable in listNeedPush.Where(pushVariable => pushVariable.StartsWith(token)))
                                 {
-                                    inputOutputVariableNeedsPushPull = EnumConstants.PullPush.PUSH;
+                                    inputOutputVariableNeedsPushPull = EnumConstants.PullPush.Push;
                                 }
                             }
                             else
                             {
-                                inputOutputVariableNeedsPushPull = listNeedPush.Contains(token) ? EnumConstants.PullPush.PUSH : EnumConstants.PullPush.PULL;
+                                inputOutputVariableNeedsPushPull = listNeedPush.Contains(token) ? EnumConstants.PullPush.Push : EnumConstants.PullPush.Pull;
                             }
 
                             GeneratePushPullCommandsForOneDimensionArray(variable, inputOutputVariableNeedsPushPull, DfbDataInstances, out dfbStatementToAdd);
@@ -176,7 +176,7 @@ namespace SOCConverter
 
                             // The capitalised "Pull"/"Push" strings select the DFB instance name
                             // and type for the data type.
-                            var functionType = inputOutputVariableNeedsPushPull == EnumConstants.PullPush.PULL ? "Pull" : "Push";
+                            var functionType = inputOutputVariableNeedsPushPull == EnumConstants.PullPush.Pull ? "Pull" : "Push";
 
                             var dfbInstanceNameForDataType = VariableManager.VariableDataTypePushPullGenFactory.GetVariableDataTypeHandler(variable.Name, parentDataType).GetDfbInstanceNameForDataType(functionType);
                             var dfbTypeForDataType = VariableManager.VariableDataTypePushPullGenFactory.GetVariableDataTypeHandler(variable.Name, parentDataType).GetDfbTypeForDataType(functionType);
@@ -185,11 +185,11 @@ namespace SOCConverter
                             _unityModel.GetVariableInstancesData().UpdateVariablelist(dfbInstanceNameForDataType, dfbInstanceNameForDataType, dfbTypeForDataType, dfbTypeForDataType, string.Empty);
 
                             // Update Flip-Flop statements
-                            if (inputOutputVariableNeedsPushPull == EnumConstants.PullPush.PUSH)
+                            if (inputOutputVariableNeedsPushPull == EnumConstants.PullPush.Push)
                             {
                                 this._unityModel.UpdateFlipFLopSections(this.CurrentProjectItem.SectionType, "push", dfbStatementToAdd);
                             }
-                            if (inputOutputVariableNeedsPushPull == EnumConstants.PullPush.PULL)
+                            if (inputOutputVariableNeedsPushPull == EnumConstants.PullPush.Pull)
                             {
                                 this._unityModel.UpdateFlipFLopSections(this.CurrentProjectItem.SectionType, "pull", dfbStatementToAdd);
                             }
@@ -763,8 +763,8 @@ namespace SOCConverter
                         EnumConstants.PullPush inputOutputVariableNeedsPushPull;
                         var dfbStatementToAdd = string.Empty;
 
-                        inputOutputVariableNeedsPushPull = pushPullFlag.Equals("IN", StringComparison.OrdinalIgnoreCase) ? EnumConstants.PullPush.PULL : EnumConstants.PullPush.PUSH;
-                        if (variable.ParentVariableDataType == ParentDataType.structure)
+                        inputOutputVariableNeedsPushPull = pushPullFlag.Equals("IN", StringComparison.OrdinalIgnoreCase) ? EnumConstants.PullPush.Pull : EnumConstants.PullPush.Push;
+                        if (variable.ParentVariableDataType == ParentDataType.IsStruct)
                         {
                             GeneratePushPullCommandsForDataStructure(variable, inputOutputVariableNeedsPushPull, DfbDataInstances, out dfbStatementToAdd);
                         }
@@ -772,11 +772,11 @@ namespace SOCConverter
                         {
                             GeneratePushPullCommandsForMultiDimensionArray(variable, inputOutputVariableNeedsPushPull, DfbDataInstances, out dfbStatementToAdd);
                         }
-                        if (inputOutputVariableNeedsPushPull == EnumConstants.PullPush.PUSH)
+                        if (inputOutputVariableNeedsPushPull == EnumConstants.PullPush.Push)
                         {
                             this._unityModel.UpdateFlipFLopSections(this.CurrentProjectItem.SectionType, "push", dfbStatementToAdd);
                         }
-                        if (inputOutputVariableNeedsPushPull == EnumConstants.PullPush.PULL)
+                        if (inputOutputVariableNeedsPushPull == EnumConstants.PullPush.Pull)
                         {
                             this._unityModel.UpdateFlipFLopSections(this.CurrentProjectItem.SectionType, "pull", dfbStatementToAdd);
                         }
@@ -793,7 +793,7 @@ namespace SOCConverter
                         EnumConstants.PullPush dataTypeFbVariableNeedsPushPull;
                         var dfbStatementToAdd = string.Empty;
 
-                        dataTypeFbVariableNeedsPushPull = pushPullFlag.Equals("IN", StringComparison.OrdinalIgnoreCase) ? EnumConstants.PullPush.PULL : EnumConstants.PullPush.PUSH;
+                        dataTypeFbVariableNeedsPushPull = pushPullFlag.Equals("IN", StringComparison.OrdinalIgnoreCase) ? EnumConstants.PullPush.Pull : EnumConstants.PullPush.Push;
 
                         GeneratePushPullCommandsForOneDimensionArray(variable, dataTypeFbVariableNeedsPushPull, DfbDataInstances, out dfbStatementToAdd);
 
@@ -815,7 +815,7 @@ namespace SOCConverter
                         // updated only outside analysis-only mode, and the method then returns.
                         if (!PerformOnlyAnalysis)
                         {
-                            var functionType = dataTypeFbVariableNeedsPushPull == EnumConstants.PullPush.PULL ? "Pull" : "Push";
+                            var functionType = dataTypeFbVariableNeedsPushPull == EnumConstants.PullPush.Pull ? "Pull" : "Push";
 
                             var dfbInstanceNameForDataType = VariableManager.VariableDataTypePushPullGenFactory.GetVariableDataTypeHandler(variable.Name, parentDataType).GetDfbInstanceNameForDataType(functionType);
                             var dfbTypeForDataType = VariableManager.VariableDataTypePushPullGenFactory.GetVariableDataTypeHandler(variable.Name, parentDataType).GetDfbTypeForDataType(functionType);
@@ -824,11 +824,11 @@ namespace SOCConverter
                             _unityModel.GetVariableInstancesData().UpdateVariablelist(dfbInstanceNameForDataType, dfbInstanceNameForDataType, dfbTypeForDataType, dfbTypeForDataType, string.Empty);
 
                             // Update Flip-Flop statements
-                            if (dataTypeFbVariableNeedsPushPull == EnumConstants.PullPush.PUSH)
+                            if (dataTypeFbVariableNeedsPushPull == EnumConstants.PullPush.Push)
                             {
                                 this._unityModel.UpdateFlipFLopSections(this.CurrentProjectItem.SectionType, "push", dfbStatementToAdd);
                             }
-                            if (dataTypeFbVariableNeedsPushPull == EnumConstants.PullPush.PULL)
+                            if (dataTypeFbVariableNeedsPushPull == EnumConstants.PullPush.Pull)
                             {
                                 this._unityModel.UpdateFlipFLopSections(this.CurrentProjectItem.SectionType, "pull", dfbStatementToAdd);
                             }

@@ -486,7 +486,7 @@ namespace SOCConverter
                 {
                     analyzeHelper?.UpdateDetailedReportForSystemBits(programTask,
                                                                           programName,
-                                                                          ProgramSectionType.LogicalDiagram,
+                                                                          ProgramSectionType.LadderDiagram,
                                                                           SytemBitListInLd);
                 }
 
@@ -494,7 +494,7 @@ namespace SOCConverter
                 {
                     analyzeHelper?.UpdateDetailedReportForSystemBits(programTask,
                                                                           programName,
-                                                                          ProgramSectionType.LogicalDiagram,
+                                                                          ProgramSectionType.LadderDiagram,
                                                                           SytemWordListInLd);
                 }
             }

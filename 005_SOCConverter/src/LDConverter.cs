@@ -400,11 +400,11 @@ namespace SOCConverter
 
                         // In Auto mode the missing block check always runs. In Manual mode it runs
                         // only when FixMissingffbs is set, and it runs during analysis too.
-                        if (ConversionMode == SOCUtility.Constants.ConversionMode.Auto || (ConversionMode == SOCUtility.Constants.ConversionMode.Manual && FixMissingffbs))
+                        if (ConversionMode == SOCUtility.Constants.ConversionMode.StraightMode || (ConversionMode == SOCUtility.Constants.ConversionMode.DetailedMode && FixMissingffbs))
                         {
                             unityProProjectItem.OutputCodeSection = CheckMissingDFBsForLD(unityProProjectItem.OutputCodeSection);
                         }
-                        if (ConversionMode == SOCUtility.Constants.ConversionMode.Auto || (ConversionMode == SOCUtility.Constants.ConversionMode.Manual && SOCUtilityManager.GetSOCUtility().GetConverterSettingsManager().FixAdditionalDeviation))
+                        if (ConversionMode == SOCUtility.Constants.ConversionMode.StraightMode || (ConversionMode == SOCUtility.Constants.ConversionMode.DetailedMode && SOCUtilityManager.GetSOCUtility().GetConverterSettingsManager().FixAdditionalDeviation))
                         {
                             unityProProjectItem.OutputCodeSection = CheckAdditionalDeviationForLD(unityProProjectItem.OutputCodeSection);
                         }
@@ -846,7 +846,7 @@ namespace SOCConverter
         private bool CheckIsAdaptationRequiredForAlignmentConstraint(string programUnderConversion)
         {
             var alignmentAdaptationNeeded = false;
-            if (ConversionMode == SOCUtility.Constants.ConversionMode.Auto || (ConversionMode == SOCUtility.Constants.ConversionMode.Manual && FixAlignmentConstraint))
+            if (ConversionMode == SOCUtility.Constants.ConversionMode.StraightMode || (ConversionMode == SOCUtility.Constants.ConversionMode.DetailedMode && FixAlignmentConstraint))
             {
                 // This reads _unityModel, so it must be set first, as Convert does before calling
                 // it. The correction list is also stored as a side effect.
@@ -865,7 +865,7 @@ namespace SOCConverter
             var invalidDesAdaptationNeeded = false;
             // In Auto mode the check always runs. In Manual mode it runs only when
             // FixInvalidDirectDesc is set.
-            if (ConversionMode == SOCUtility.Constants.ConversionMode.Auto || (ConversionMode == SOCUtility.Constants.ConversionMode.Manual && FixInvalidDirectDesc))
+            if (ConversionMode == SOCUtility.Constants.ConversionMode.StraightMode || (ConversionMode == SOCUtility.Constants.ConversionMode.DetailedMode && FixInvalidDirectDesc))
             {
                 if (InvalidDescriptorTreatmentRequired(programUnderConversion))
                 {

@@ -8,7 +8,7 @@ using System.Text.RegularExpressions;
 using System.Xml;
 using SOCConverter.Constants;
 using SOCConverterInterfaces;
-using SOCResources;
+using Resources = SOCResources.Resources;
 using SOCUtility;
 using SOCUtility.Common;
 using SOCUtility.Constants;
@@ -246,12 +246,12 @@ namespace SOCConverter
                             }
                         }
 
-                        if ((ConversionMode == ConversionMode.Automatic) || ((ConversionMode == ConversionMode.Interactive)&& FixMissingffbs))
+                        if ((ConversionMode == ConversionMode.StraightMode) || ((ConversionMode == ConversionMode.DetailedMode)&& FixMissingffbs))
                         {
                             unityProProjectItem.OutputCodeSection = CheckMissingDFBsForLD(unityProProjectItem.OutputCodeSection);
                         }
 
-                        if ((ConversionMode == ConversionMode.Automatic) || ((ConversionMode == ConversionMode.Interactive) && SOCUtilityManager.GetSOCUtility().GetConverterSettingsManager().FixAdditionalDeviation))
+                        if ((ConversionMode == ConversionMode.StraightMode) || ((ConversionMode == ConversionMode.DetailedMode) && SOCUtilityManager.GetSOCUtility().GetConverterSettingsManager().FixAdditionalDeviation))
                         {
                             unityProProjectItem.OutputCodeSection = CheckAdditionalDeviationForLD(unityProProjectItem.OutputCodeSection);
                         }
@@ -849,9 +849,9 @@ namespace SOCConverter
             }
             else
             {
-                if ((ConversionMode == ConversionMode.Automatic) || (ConversionMode == ConversionMode.Interactive && FixInvalidDirectDesc))
+                if ((ConversionMode == ConversionMode.StraightMode) || (ConversionMode == ConversionMode.DetailedMode && FixInvalidDirectDesc))
                 {
-                    analyzeHelper.UpdateDetailedReportForInvalidDesc(programTask, programName, ProgramSectionType.LdSection, DetailedReportGenerator.GetDetailedConversionReport());
+                    analyzeHelper.UpdateDetailedReportForInvalidDesc(programTask, programName, ProgramSectionType.LadderDiagram, DetailedReportGenerator.GetDetailedConversionReport());
                 }
             }
         }
@@ -1939,7 +1939,7 @@ namespace SOCConverter
                                         operation = listNeedPush.Contains(token) ? PullPush.Push : PullPush.Pull;
                                     }
 
-                                    if (variable.ParentVariableDataType == ParentDataType.StructureDataType)
+                                    if (variable.ParentVariableDataType == ParentDataType.IsStruct)
                                     {
                                         GeneratePushPullCommandsForDataStructure(variable, operation,
                                             DfbDataInstances, out pushpullCommand);
@@ -2547,7 +2547,7 @@ namespace SOCConverter
                         // An 'IN' pin is read by the block, so it needs a Pull. Any other flag
                         // means the block writes the pin, so it needs a Push.
                         PullPush operation = pushPullFlag.Equals("IN", StringComparison.OrdinalIgnoreCase) ? PullPush.Pull : PullPush.Push;
-                        if (variable.ParentVariableDataType == ParentDataType.StructureDataType)
+                        if (variable.ParentVariableDataType == ParentDataType.IsStruct)
                         {
                             GeneratePushPullCommandsForDataStructure(variable, operation, DfbDataInstances, out pushpullCommand);
                         }
@@ -5126,11 +5126,11 @@ namespace SOCConverter
                             {
                                 // Match status Match queues the 'meaning changed' block; Valid
                                 // queues the 'unsupported' one.
-                                if (systemBitHandler.GetMatchStatus(statement, "Quantum") == MatchStatus.Match && !PerformOnlyAnalysis)
+                                if ((MatchStatus)systemBitHandler.GetMatchStatus(statement, "Quantum") == MatchStatus.NotEqual && !PerformOnlyAnalysis)
                                 {
                                     SystemBitHandlingNodeGeneratorForConvErrorBlock(posx, posy, statement);
                                 }
-                                else if (systemBitHandler.GetMatchStatus(statement, "Quantum") == MatchStatus.Valid && !PerformOnlyAnalysis)
+                                else if ((MatchStatus)systemBitHandler.GetMatchStatus(statement, "Quantum") == MatchStatus.NotSupported && !PerformOnlyAnalysis)
                                 {
                                     SystemBitHandlingNodeGeneratorForUnsupportedConvErrorBlock(posx, posy, statement);
                                 }
@@ -5334,13 +5334,13 @@ namespace SOCConverter
                     // Match sets _convError, which leads to the 'meaning has changed' annotation.
                     // Valid sets _convErrorUnsupportedBits, which leads to the 'non documented'
                     // annotation.
-                    if (systemBitHandler.GetMatchStatus(matchAddress, unityModel.GetProjectFamily()) == MatchStatus.Match)
+                    if ((MatchStatus)systemBitHandler.GetMatchStatus(matchAddress, unityModel.GetProjectFamily()) == MatchStatus.NotEqual)
                     {
                         _convError = true;
                         _unityModel.SystemBitWordHasBeenProvided = true;
                     }
 
-                    if (matchAddress.StartsWith("%S", StringComparison.CurrentCultureIgnoreCase) && !String.IsNullOrEmpty(matchAddress) && (systemBitHandler.GetMatchStatus(matchAddress, unityModel.GetProjectFamily()) == MatchStatus.Valid))
+                    if (matchAddress.StartsWith("%S", StringComparison.CurrentCultureIgnoreCase) && !String.IsNullOrEmpty(matchAddress) && ((MatchStatus)systemBitHandler.GetMatchStatus(matchAddress, unityModel.GetProjectFamily()) == MatchStatus.NotSupported))
                     {
                         _convErrorUnsupportedBits = true;
                     }
@@ -5387,12 +5387,12 @@ namespace SOCConverter
 
                 if (SytemBitListInLdInQuantum.Count > 0)
                 {
-                    analyzeHelper?.UpdateDetailedReportForSystemBits(programTask, programName, ProgramSectionType.LdSection, SytemBitListInLdInQuantum);
+                    analyzeHelper?.UpdateDetailedReportForSystemBits(programTask, programName, ProgramSectionType.LadderDiagram, SytemBitListInLdInQuantum);
                 }
 
                 if(SytemWordListInLdInQuantum.Count>0)
                 {
-                    analyzeHelper?.UpdateDetailedReportForSystemBits(programTask, programName, ProgramSectionType.LdSection, SytemWordListInLdInQuantum);
+                    analyzeHelper?.UpdateDetailedReportForSystemBits(programTask, programName, ProgramSectionType.LadderDiagram, SytemWordListInLdInQuantum);
                 }
             }
             catch (Exception ex)

@@ -262,12 +262,12 @@ namespace SOCConverter
                     // Addresses matching neither the Quantum nor the Premium topological pattern
                     // are left as they are.
                     if (!Helper.IsTopoAddressMatchingWithQuantumTopoAddr(topoAddress, _unityModel) && 
-                        !HwIoModulesConverter.TopologicalAddressHandling.Helper.IsTopoAddressMatchingWithPremiumTopoAddr(topoAddress, _unityModel))
+                        !Helper.IsTopoAddressMatchingWithPremiumTopoAddr(topoAddress, _unityModel))
                         continue;
 
                     // The address is trimmed before lookup while the match test above uses the raw
                     // text.
-                    TopoogicalAddrHandling.TopoAddrVarInfo lstTopoAddrVarInfos =
+                    SOCUtility.TopoogicalAddrHandling.TopoAddrVarInfo lstTopoAddrVarInfos =
                         topologicalAddrHandler.GetVarInfoForDirectTopoAddr(topoAddress.Trim());
                     if (lstTopoAddrVarInfos == null)
                         continue;
@@ -329,20 +329,20 @@ namespace SOCConverter
             {
                 //Updating the dictionary object for system words if any detected.
 
-                var statisticsObjToStartReporting = new Statistics.AnalyzeHelper();
+                var statisticsObjToStartReporting = new SOCUtility.Statistics.AnalyzeHelper();
                 // Both dictionaries accumulate across every Convert call on this instance, so
                 // counts from earlier sections are reported again.
                 if (SystemBitListInSfc.Count > 0)
                 {
                     statisticsObjToStartReporting.UpdateDetailedReportForSystemBits
-                        (programTask, programName, ProgramSectionType.SfcSubSection, SystemBitListInSfc);
+                        (programTask, programName, ProgramSectionType.SequentialFunctionChart, SystemBitListInSfc);
                 }
                 if (SystemWordListInSfc.Count > 0)
                 {
                     // System words go through the same report method as bits, only with a
                     // different dictionary.
                     statisticsObjToStartReporting.UpdateDetailedReportForSystemBits
-                        (programTask, programName, ProgramSectionType.SfcSubSection, SystemWordListInSfc);
+                        (programTask, programName, ProgramSectionType.SequentialFunctionChart, SystemWordListInSfc);
                 }
             }
             catch (Exception ex)
@@ -421,7 +421,7 @@ namespace SOCConverter
         {
             try
             {
-                var systembitHandler = SystembitsHandling.SystemBitsHandler.GetInstanceOfSystemBitHandler();
+                var systembitHandler = SOCUtility.SystembitsHandling.SystemBitsHandler.GetInstanceOfSystemBitHandler();
                 Dictionary<string, Dictionary<string, int>> systemBitList = _unityModel.GetVariableInstancesData().SystemBitList;
                 Dictionary<string, Dictionary<string, int>> systemWordList = _unityModel.GetVariableInstancesData().SystemWordList;
 

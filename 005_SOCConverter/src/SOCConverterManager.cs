@@ -109,12 +109,12 @@ namespace SOCConverter
             // A null family falls back to Quantum scanning with the fixed BMEP581020 rack, and the
             // given main rack part number is ignored.
             if (family == null)
-                return new QuantumIoScanningConversion(family, nameof(HardwareReplacementConstants.X80Rack.BMEP581020));
+                return new QuantumIoScanningConversion(family, "BMEP581020");
 
             // The comparison is case-sensitive, and every family other than exactly "Premium" gets
             // Quantum conversion.
             return family.Equals("Premium") ? new PremiumIoScanningConversion(family, mainRackPartNumber)
-                                                                                                                 : new QuantumIoScanningConversion(family, nameof(HardwareReplacementConstants.X80Rack.BMEP581020));
+                                                                                                                 : new QuantumIoScanningConversion(family, "BMEP581020");
         }
         #endregion
     }

@@ -336,7 +336,7 @@ namespace SOCConverter
                                 //QTP40x05 end
                             }
 
-                            if (ConversionMode == ConversionMode.Both || (ConversionMode == ConversionMode.Convert && FixMissingffbs) )
+                            if (ConversionMode == ConversionMode.StraightMode || (ConversionMode == ConversionMode.DetailedMode && FixMissingffbs) )
                             {
                                 // Only segments whose key is true go through
                                 // CheckMissingDFBsForST; the rest are copied unchanged.
@@ -362,7 +362,7 @@ namespace SOCConverter
                                 }
                                 unityProProjectItem.OutputCodeSection = builder.ToString();
                             }
-                            if (ConversionMode == ConversionMode.Both || (ConversionMode == ConversionMode.Convert && SOCUtilityManager.GetSOCUtility().GetConverterSettingsManager().FixAdditionalDeviation))
+                            if (ConversionMode == ConversionMode.StraightMode || (ConversionMode == ConversionMode.DetailedMode && SOCUtilityManager.GetSOCUtility().GetConverterSettingsManager().FixAdditionalDeviation))
                             {
                                 // Uses the same split and rebuild as the missing FFB step, with
                                 // CheckAdditionalDeviationForST applied to the segments whose key
@@ -651,14 +651,14 @@ namespace SOCConverter
                         {
                             refering = Regex.Match(refering, @"%SW(\d+)").Value.ToUpper();
                         }
-                        if (bitWordGenerator.GetMatchStatus(refering, unityModel.GetProjectFamily()) == MatchStatus.MatchedAndMeaningChanged)
+                        if ((MatchStatus)bitWordGenerator.GetMatchStatus(refering, unityModel.GetProjectFamily()) == MatchStatus.NotEqual)
                         {
                             sysBitWord = true;
                             _unityModel.SystemBitWordHasBeenProvided = true;
                         }
                         if(!string.IsNullOrEmpty(refering))
                         {
-                            if (bitWordGenerator.GetMatchStatus(refering, unityModel.GetProjectFamily()) == MatchStatus.MatchedButNotDocumented)
+                            if ((MatchStatus)bitWordGenerator.GetMatchStatus(refering, unityModel.GetProjectFamily()) == MatchStatus.NotSupported)
                             {
                                 notDocSysBitWord = true;
                             }
@@ -770,11 +770,11 @@ namespace SOCConverter
 
                 if (SystemBitListInSt.Count > 0)
                 {
-                    obj.UpdateDetailedReportForSystemBits(programTask, programName, ProgramSectionType.STSection, SystemBitListInSt);
+                    obj.UpdateDetailedReportForSystemBits(programTask, programName, ProgramSectionType.StructuredText, SystemBitListInSt);
                 }
                 if (SystemWordListInSt.Count > 0 && SystemWordListInSt != null && SystemWordListInSt.Count > 0)
                 {
-                    obj.UpdateDetailedReportForSystemBits(programTask, programName, ProgramSectionType.STSection, SystemWordListInSt);
+                    obj.UpdateDetailedReportForSystemBits(programTask, programName, ProgramSectionType.StructuredText, SystemWordListInSt);
                 }
             }
             catch (Exception ex)
@@ -793,9 +793,9 @@ namespace SOCConverter
             }
             else
             {
-                if (ConversionMode == ConversionMode.Both || (ConversionMode == ConversionMode.Convert && FixInvalidDirectDesc))
+                if (ConversionMode == ConversionMode.StraightMode || (ConversionMode == ConversionMode.DetailedMode && FixInvalidDirectDesc))
                 {
-                    obj.UpdateDetailedReportForInvalidDesc(programTask, programName, ProgramSectionType.STSection, DetailedReportGenerator.GetDetailedConversionReport());
+                    obj.UpdateDetailedReportForInvalidDesc(programTask, programName, ProgramSectionType.StructuredText, DetailedReportGenerator.GetDetailedConversionReport());
                 }
             }
         }
@@ -2116,7 +2116,7 @@ namespace SOCConverter
                                         pullOrPush = stringsWhichNeedPush.Contains(token) ? PullPush.Push : PullPush.Pull;
                                     }
 
-                                    if (variable.ParentVariableDataType == ParentDataType.ListDataStruct)
+                                    if (variable.ParentVariableDataType == ParentDataType.IsStruct)
                                     {
                                         GeneratePushPullCommandsForDataStructure(variable, pullOrPush, dfbDataInstances);
                                         continue;
@@ -2431,7 +2431,7 @@ namespace SOCConverter
                     // instance variable.
                     if (str_ReplaceWithInstance != null)
                     {
-                        var instanceLabel = VariableTagGenerator.VarGenForMissingFB.GetInstance().CreateInstanceVariable(dfbName, PerformOnlyAnalysis);
+                        var instanceLabel = SOCUtility.VariableManager.VariableTagGenerator.VarGenForMissingFB.GetInstance().CreateInstanceVariable(dfbName, PerformOnlyAnalysis);
                         var currentDestExp = destExp.Replace(str_ReplaceWithInstance, instanceLabel);
                         if (!PerformOnlyAnalysis)
                         {

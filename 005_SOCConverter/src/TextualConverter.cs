@@ -342,7 +342,7 @@ namespace SOCConverter
         /// <returns>Type of the program section</returns>
         public virtual ProgramSectionType GetProgramSectionType()
         {
-            return ProgramSectionType.Variables;
+            return ProgramSectionType.StructuredText;
         }
 
         protected void UpdateAnalysisDataForAlignmentConstraint(string programTask, string programName)
@@ -380,8 +380,8 @@ namespace SOCConverter
         {
             // Only the multidimensional kinds count here. One-dimensional arrays are checked
             // separately by CheckForOneDimArray.
-            if (type == ParentDataType.Multi || type == ParentDataType.TriangularMulti ||
-                type == ParentDataType.CompactIniMulti || type == ParentDataType.StandardIniMulti)
+            if (type == ParentDataType.IsMultiDimensionArray || type == ParentDataType.Is2DArray ||
+                type == ParentDataType.Is2DNamedArray || type == ParentDataType.Is2DNamed)
                 return true;
             return false;
         }
@@ -391,7 +391,7 @@ namespace SOCConverter
         /// </summary>
         public bool CheckForOneDimArray(ParentDataType type)
         {
-            if (type == ParentDataType.OneDim || type == ParentDataType.OneDimInitializationList)
+            if (type == ParentDataType.IsExplicitArray || type == ParentDataType.IsNamedType)
                 return true;
             return false;
         }
@@ -426,16 +426,16 @@ namespace SOCConverter
                 // category for Premium-input applications, and of the x80 category otherwise.
                 if (_unityModel.IsM580ApplicationAsInputOnlyPremium)
                 {
-                    premiumDropSelected = _unityModel?.Plc?.BusesInPlc[UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.Premium][0]?.DropsInBus[0];
+                    premiumDropSelected = _unityModel?.Plc?.BusesInPlc[UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.XBusM580][0]?.DropsInBus[0];
                 }
                 else
                 {
-                    premiumDropSelected = _unityModel?.Plc?.BusesInPlc?[UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.x80][0]?.DropsInBus[0];
+                    premiumDropSelected = _unityModel?.Plc?.BusesInPlc?[UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.XBus][0]?.DropsInBus[0];
                 }
                 DirectTopoAddressProgramGenerator.GenerateStLinkingCodeForTopoAddrWithArrayAndWithError(token, varInfo, _unityModel, premiumDropSelected, TopologicalAddrHandler.GetSourceModule(token));
             }
 
-            if(_unityModel != null && Helper.IsTopoAddressMatchingWithPremiumTopoAddrArray(token, _unityModel))
+            if(_unityModel != null && SOCUtility.Helper.IsTopoAddressMatchingWithPremiumTopoAddrArray(token, _unityModel))
             {
                 // The helper INT variable "i" is declared only when the address matches the
                 // Premium topological array pattern.
@@ -444,7 +444,7 @@ namespace SOCConverter
 
             if (_unityModel !=null)
             {
-                if(Helper.IsTopoAddressMatchingWithPremiumTopoAddrArray(token, _unityModel) || Helper.IsTopoAddressMatchingWithPremiumModErr(token, _unityModel) || Helper.IsTopoAddressMatchingWithPremiumChannelErr(token, _unityModel))
+                if(SOCUtility.Helper.IsTopoAddressMatchingWithPremiumTopoAddrArray(token, _unityModel) || SOCUtility.Helper.IsTopoAddressMatchingWithPremiumModErr(token, _unityModel) || SOCUtility.Helper.IsTopoAddressMatchingWithPremiumChannelErr(token, _unityModel))
                 {
                     string conversionRecord = Resources.ResourceLoader.GetResource("FbMappingReplacement") as string;
                     // The topological conversion entry is recorded only when the resource string

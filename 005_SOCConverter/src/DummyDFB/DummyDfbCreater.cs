@@ -31,7 +31,7 @@ namespace SOCConverter.DummyDFB
             // A fresh document is loaded on every call, so each dummy DFB has its own node tree
             // and does not share nodes with earlier ones.
             XmlDocument fbSourceDocument = new XmlDocument();
-            fbSourceDocument?.Load(Constants.FbSourceTemplatePath);
+            fbSourceDocument?.Load(SOCUtility.Constants.Constants.FbSourceTemplatePath);
 
             var fbSourceNode = fbSourceDocument?.SelectSingleNode("FBSource");
 

@@ -41,7 +41,7 @@ namespace SOCConverter.DummyDFB
             unSupportedBlocksLib = new UnSupportedBlocksLibrary(unityModel != null && unityModel.GetProjectFamily().Equals("Premium",
                 System.StringComparison.InvariantCultureIgnoreCase)
                 ? EnumConstants.ProjectFamily.Premium
-                : EnumConstants.ProjectFamily.Modicon);
+                : EnumConstants.ProjectFamily.Quantum);
 
             DummyEfbBlocks = new List<XmlNode>();
             DummyEfBlocks = new List<XmlNode>();

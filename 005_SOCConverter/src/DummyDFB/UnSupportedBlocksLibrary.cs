@@ -23,7 +23,7 @@ namespace SOCConverter.DummyDFB
             XmlDocument libraryDoc = new XmlDocument();
             // Load throws if the mapping file is missing, so construction fails rather than
             // producing an empty library.
-            libraryDoc?.Load(Constants.FMMappingFilePath);
+            libraryDoc?.Load(SOCUtility.Constants.Constants.FMMappingFilePath);
 
             if (libraryDoc != null)
             {

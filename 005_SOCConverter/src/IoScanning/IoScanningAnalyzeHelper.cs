@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using System.Collections.Generic;
 using SOCConverter.Constants;
 using SOCUtility;
-using SOCResources;
+using Resources = SOCResources.Resources;
 
 namespace SOCConverter.IoScanning
 {
@@ -41,8 +41,8 @@ namespace SOCConverter.IoScanning
             // ID is swapped together with it, so the error message matches the limit applied.
             int maxScanlineSupported = 128;
             string resourceID = "AnalyzeFailedForMaxIoScanlinesCheck";
-            if (selectedProjectType == SOCUtility.Constants.EnumConstants.SupportedLegacyProjectTypes.M340
-                || selectedProjectType == SOCUtility.Constants.EnumConstants.SupportedLegacyProjectTypes.M340_Ready_To_Run)
+            if (selectedProjectType == SOCUtility.Constants.EnumConstants.SupportedLegacyProjectTypes.PremiumToM340Unity
+                || selectedProjectType == SOCUtility.Constants.EnumConstants.SupportedLegacyProjectTypes.QuantumToM340Unity)
             {
                 maxScanlineSupported = 64;
                 resourceID = "MaxIoScanlinesCheckForM340";
@@ -69,8 +69,8 @@ namespace SOCConverter.IoScanning
                     //Check scanning service enabled for M340 .
                     if(hasCPU2634 && scanlineCount >= 1)
                     {
-                        if (selectedProjectType == SOCUtility.Constants.EnumConstants.SupportedLegacyProjectTypes.M340
-                        || selectedProjectType == SOCUtility.Constants.EnumConstants.SupportedLegacyProjectTypes.M340_Ready_To_Run)
+                        if (selectedProjectType == SOCUtility.Constants.EnumConstants.SupportedLegacyProjectTypes.PremiumToM340Unity
+                        || selectedProjectType == SOCUtility.Constants.EnumConstants.SupportedLegacyProjectTypes.QuantumToM340Unity)
                         {
                                
                                 throw new SOCConveterException(Resources.ResourceLoader.GetResource("M340ProcessorErrorIOScanning") as string);
@@ -83,8 +83,8 @@ namespace SOCConverter.IoScanning
                         // 100 addresses passes. This call also sets the duplicate-address flag.
                         if (scanlineCount > maxScanlineSupported)
                     {
-                        if (selectedProjectType == SOCUtility.Constants.EnumConstants.SupportedLegacyProjectTypes.M340
-                        || selectedProjectType == SOCUtility.Constants.EnumConstants.SupportedLegacyProjectTypes.M340_Ready_To_Run)
+                        if (selectedProjectType == SOCUtility.Constants.EnumConstants.SupportedLegacyProjectTypes.PremiumToM340Unity
+                        || selectedProjectType == SOCUtility.Constants.EnumConstants.SupportedLegacyProjectTypes.QuantumToM340Unity)
                         {
                             throw new SOCConveterException(Resources.ResourceLoader.GetResource(resourceID) as string);
                         }

@@ -78,7 +78,7 @@ namespace SOCConverter.IoScanning
                     // An unknown part number yields an empty string, and the module is then
                     // handled by whatever type GetPremiumType maps that to.
                     EnumPremiumType premiumType = GetPremiumType(GetPartNumber(topologyAddress, sourceApplication));
-                    if (premiumType is EnumPremiumType.PremiumEtyCtrlPulse or EnumPremiumType.PremiumUnityEth)
+                    if (premiumType is EnumPremiumType.PremiumEty or EnumPremiumType.PremiumEtcEtyVariant)
                     {
                         XmlNodeList childNodes = module.SelectNodes("./configModule/channelATS");
 
@@ -256,7 +256,7 @@ namespace SOCConverter.IoScanning
                         IoScanningConfiguredSize configuredSize = GetConfiguredReadWriteSize(topologyAddress, sourceApplication, ProjectFamily);
 
                         // Scanners of the PremiumAenet type get no entry in the map at all.
-                        if (premiumType != EnumPremiumType.PremiumAenet)
+                        if (premiumType != EnumPremiumType.NotSupported)
                         {
                             // Do not go for BME increase count for premium coprocessor but increase size for digital and analog points.
                             if (IsPremiumCoproWithScanlinesWithinLimit(premiumType, configScanLines, numberOfScanlinesBasedOnCpu) && IsConfiguredSizeWithinMaxCpuConfiguration(configuredSize))
@@ -309,11 +309,11 @@ namespace SOCConverter.IoScanning
         protected override bool CheckIsSelectedEthernetModuleCompatible(XmlDocument sourceApplication, string topoAddress)
         {
             EnumPremiumType premType = GetPremiumType(GetPartNumber(topoAddress, sourceApplication));
-            if (premType != EnumPremiumType.PremiumAenet && premType != EnumPremiumType.PremiumUnityEth)
+            if (premType != EnumPremiumType.NotSupported && premType != EnumPremiumType.PremiumEtcEtyVariant)
             {
                 return true;
             }
-            else if (premType == EnumPremiumType.PremiumUnityEth)
+            else if (premType == EnumPremiumType.PremiumEtcEtyVariant)
             {
                 if (NocPartNumber is "BMX NOC 0401.2" or "BMX NOC 0401")
                 {

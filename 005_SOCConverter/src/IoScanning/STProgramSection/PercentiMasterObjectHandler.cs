@@ -30,7 +30,7 @@ namespace SOCConverter.IoScanning.STProgramSection
         public override string GetInputSection(Int32 startOffset, string deviceName, bool mulScanlinesMappedToSameIp)
         {
             // Convert Quantum Project to M580
-            if (SOCUtility.SOCUtilityManager.GetSOCUtility().SelectedConversionType == EnumConstants.SupportedLegacyProjectTypes.QUANTUM)
+            if (SOCUtility.SOCUtilityManager.GetSOCUtility().SelectedConversionType == EnumConstants.SupportedLegacyProjectTypes.QuantumUnityToM580Unity)
             {
                 // Quantum projects take the per-word bit-reversing path instead of the array copy
                 // below.
@@ -136,7 +136,7 @@ namespace SOCConverter.IoScanning.STProgramSection
         public override string GetOutputSection(Int32 startOffset, string deviceName, bool mulScanlinesMappedToSameIp)
         {
             // Convert Quantum Project to M580
-            if (SOCUtility.SOCUtilityManager.GetSOCUtility().SelectedConversionType == EnumConstants.SupportedLegacyProjectTypes.QUANTUM)
+            if (SOCUtility.SOCUtilityManager.GetSOCUtility().SelectedConversionType == EnumConstants.SupportedLegacyProjectTypes.QuantumUnityToM580Unity)
             {
                 // Quantum projects take the per-word bit-reversing path instead of a single array
                 // copy.
@@ -229,7 +229,7 @@ namespace SOCConverter.IoScanning.STProgramSection
         /// </summary>
         protected override void AddNewVariableToVariableSection(string variableName, string type)
         {
-            bool isQuantumConversion = SOCUtility.SOCUtilityManager.GetSOCUtility().SelectedConversionType == EnumConstants.SupportedLegacyProjectTypes.QUANTUM;
+            bool isQuantumConversion = SOCUtility.SOCUtilityManager.GetSOCUtility().SelectedConversionType == EnumConstants.SupportedLegacyProjectTypes.QuantumUnityToM580Unity;
 
             if (type != null && type.Equals("input"))
             {
@@ -286,7 +286,7 @@ namespace SOCConverter.IoScanning.STProgramSection
         public override string GetAlteredByOneReadWriteMasterObject(string readWriteMasterObject)
         {
             //Premium project
-            if (UnityModel.GetProjectFamily().Equals("Premium") || SOCUtility.SOCUtilityManager.GetSOCUtility().SelectedConversionType == EnumConstants.SupportedLegacyProjectTypes.M580)
+            if (UnityModel.GetProjectFamily().Equals("Premium") || SOCUtility.SOCUtilityManager.GetSOCUtility().SelectedConversionType == EnumConstants.SupportedLegacyProjectTypes.M580UnityToM580Unity)
             {
                 return readWriteMasterObject;
             }

@@ -17,7 +17,7 @@ namespace SOCConverter.IoScanning.STProgramSection
         public override string GetInputSection(Int32 startOffset, string deviceName, bool mulScanlinesMappedToSameIp)
         {
             // Convert Quantum Project to M580
-            if (SOCUtility.SOCUtilityManager.GetSOCUtility().SelectedConversionType == EnumConstants.SupportedLegacyProjectTypes.QUANTUM)
+            if (SOCUtility.SOCUtilityManager.GetSOCUtility().SelectedConversionType == EnumConstants.SupportedLegacyProjectTypes.QuantumUnityToM580Unity)
             {
                 return GetInputSectionForQuantumToM580(startOffset, deviceName, mulScanlinesMappedToSameIp);
             }
@@ -94,7 +94,7 @@ namespace SOCConverter.IoScanning.STProgramSection
         public override string GetOutputSection(Int32 startOffset, string deviceName, bool mulScanlinesMappedToSameIp)
         {
             // Convert Quantum Project to M580
-            if (SOCUtility.SOCUtilityManager.GetSOCUtility().SelectedConversionType == EnumConstants.SupportedLegacyProjectTypes.QUANTUM)
+            if (SOCUtility.SOCUtilityManager.GetSOCUtility().SelectedConversionType == EnumConstants.SupportedLegacyProjectTypes.QuantumUnityToM580Unity)
             {
                 return GetOutputSectionForQuantumToM580(startOffset, deviceName, mulScanlinesMappedToSameIp);
             }
@@ -184,7 +184,7 @@ namespace SOCConverter.IoScanning.STProgramSection
         protected override void AddNewVariableToVariableSection(string variableName, string type)
         {
             // Convert Quantum Project to M580
-            if (SOCUtility.SOCUtilityManager.GetSOCUtility().SelectedConversionType != EnumConstants.SupportedLegacyProjectTypes.QUANTUM)
+            if (SOCUtility.SOCUtilityManager.GetSOCUtility().SelectedConversionType != EnumConstants.SupportedLegacyProjectTypes.QuantumUnityToM580Unity)
             {
                 base.AddNewVariableToVariableSection(variableName, type);
                 return;
@@ -227,7 +227,7 @@ namespace SOCConverter.IoScanning.STProgramSection
         public override string GetAlteredByOneReadWriteMasterObject(string readWriteMasterObject)
         {
             //Premium project
-            if (UnityModel.GetProjectFamily().Equals("Premium") || SOCUtility.SOCUtilityManager.GetSOCUtility().SelectedConversionType == EnumConstants.SupportedLegacyProjectTypes.M580)
+            if (UnityModel.GetProjectFamily().Equals("Premium") || SOCUtility.SOCUtilityManager.GetSOCUtility().SelectedConversionType == EnumConstants.SupportedLegacyProjectTypes.M580UnityToM580Unity)
             {
                 return readWriteMasterObject;
             }

@@ -95,7 +95,7 @@ namespace SOCConverter.IoScanning.STProgramSection
         public override string GetAlteredByOneReadWriteMasterObject(string readWriteMasterObject)
         {
             //Premium project
-            if (UnityModel.GetProjectFamily().Equals("Premium") || SOCUtility.SOCUtilityManager.GetSOCUtility().SelectedConversionType == EnumConstants.SupportedLegacyProjectTypes.M580)
+            if (UnityModel.GetProjectFamily().Equals("Premium") || SOCUtility.SOCUtilityManager.GetSOCUtility().SelectedConversionType == EnumConstants.SupportedLegacyProjectTypes.M580UnityToM580Unity)
             {
                 return readWriteMasterObject;
             }
