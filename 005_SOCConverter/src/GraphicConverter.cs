@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using SOCUtility.Common;
 using SOCUtility.Interfaces;
 using SOCUtility.MultiDimArrayAndDataStruct;
 using SOCUtility.MultiDimArrayAndDataStruct.DFBHandler;

@@ -2479,7 +2479,7 @@ namespace SOCConverter
                         }
                         // Also runs for tokens that failed the test above; for those matchItem is
                         // still empty.
-                        var matchStatus = (MatchStatus)systemBitsHandler.GetMatchStatus(matchItem, (unitymodel.GetProjectFamily()));
+                        var matchStatus = (SOCUtility.SystembitsHandling.MatchStatus)systemBitsHandler.GetMatchStatus(matchItem, (unitymodel.GetProjectFamily()));
                         if (matchStatus == SOCUtility.SystembitsHandling.MatchStatus.NotSupported)
                         {
                             isValidSystemWordation = true;
