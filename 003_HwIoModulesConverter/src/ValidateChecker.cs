@@ -465,7 +465,7 @@ namespace HwIoModulesConverter
             }
             else if (dropType == DropType.PremiumDropforlocalM580)
             {
-                return HwIOModuleDataConstants.BusCategory.DIObus;
+                return HwIOModuleDataConstants.BusCategory.XBusM580;
             }
             else if (dropType == DropType.PremiumDropforlocal)
             {
@@ -796,7 +796,7 @@ namespace HwIoModulesConverter
 
             switch (replacementType)
             {
-                case ReplacementType.No_Replacement:
+                case ReplacementType.Rio:
                     // This choice has no capacity check and sets the main rack right away.
                     this.UnityModel.SetMainRack(HardwareReplacementConstants.X80Rack.BMXXBP0800.ToString());
                     break;
@@ -830,7 +830,7 @@ namespace HwIoModulesConverter
         [ExcludeFromCodeCoverage]
         private bool CheckIsRetentionRackPositionAvailable(ushort busNumber, ushort rackNumber)
         {
-            IBus bus = this.GetBusFromBusNumber(busNumber, HwIOModuleDataConstants.BusCategory.DIObus);
+            IBus bus = this.GetBusFromBusNumber(busNumber, HwIOModuleDataConstants.BusCategory.XBusM580);
 
             if (bus == null)
             {
@@ -862,7 +862,7 @@ namespace HwIoModulesConverter
         /// <returns>Returns true if selection is changed, else false.</returns>
         private bool CheckDoesComboSelectionChanged(ushort busNumber, ushort rackNumber, ReplacementType selectedReplacement)
         {
-            IBus bus = this.GetBusFromBusNumber(busNumber, HwIOModuleDataConstants.BusCategory.DIObus);
+            IBus bus = this.GetBusFromBusNumber(busNumber, HwIOModuleDataConstants.BusCategory.XBusM580);
             if (bus == null)
             {
                 bus = this.GetBusFromBusNumber(busNumber, HwIOModuleDataConstants.BusCategory.XBus);
@@ -871,7 +871,7 @@ namespace HwIoModulesConverter
             if (bus != null)
             {
                 // A position with no rack counts as holding X80HSBY_V2.
-                ReplacementType oldReplacementType = ReplacementType.No_Replacement;
+                ReplacementType oldReplacementType = ReplacementType.Rio;
                 IRack selectedRack = bus.DropsInBus[0].RacksInDrop.Where(r => r.Position == rackNumber).FirstOrDefault();
                 if (selectedRack != null)
                 {
@@ -920,7 +920,7 @@ namespace HwIoModulesConverter
         {
             string validationFailureStr = string.Empty;
 
-            IBus bus = this.GetBusFromBusNumber(busNumber, HwIOModuleDataConstants.BusCategory.DIObus);
+            IBus bus = this.GetBusFromBusNumber(busNumber, HwIOModuleDataConstants.BusCategory.XBusM580);
 
             if (bus == null)
             {
@@ -929,7 +929,7 @@ namespace HwIoModulesConverter
 
             if (bus != null)
             {
-                ReplacementType oldReplacementType = ReplacementType.No_Replacement;
+                ReplacementType oldReplacementType = ReplacementType.Rio;
                 IRack selectedRack = bus.DropsInBus[0].RacksInDrop.Where(r => r.Position == dropOrRackNumber).FirstOrDefault();
                 if (selectedRack != null)
                 {
@@ -1365,7 +1365,7 @@ namespace HwIoModulesConverter
 
             string reservedRackNos = string.Empty;
 
-            IBus bus = this.GetBusFromBusNumber(busNumber, HwIOModuleDataConstants.BusCategory.DIObus);
+            IBus bus = this.GetBusFromBusNumber(busNumber, HwIOModuleDataConstants.BusCategory.XBusM580);
 
             if (bus == null)
             {

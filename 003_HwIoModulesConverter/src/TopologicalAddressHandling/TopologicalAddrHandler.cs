@@ -376,7 +376,7 @@ namespace HwIoModulesConverter.TopologicalAddressHandling
             if (bus != null && bus.DropsInBus.ContainsKey(topoAddressValues.DropNum))
             {
                 // Premium replacement is decided per rack, and other families per drop. A missing
-                // bus, drop or rack gives NotConfigured, which neither branch in the callers
+                // bus, drop or rack gives No_Replacement, which neither branch in the callers
                 // handles.
                 if (UnityModel.GetProjectFamily() == "Premium" || UnityModel.IsM580ApplicationAsInputOnlyPremium)
                 {
