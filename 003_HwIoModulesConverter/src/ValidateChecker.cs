@@ -176,7 +176,7 @@ namespace HwIoModulesConverter
 
             if (!isBusDetected)
             {
-                isBusDetected = this.UnityModel.Plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.RIOMx80bus, out busList);
+                isBusDetected = this.UnityModel.Plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.BusRIODIO, out busList);
             }
 
             if (isBusDetected && busList.Count > 0)
@@ -433,9 +433,9 @@ namespace HwIoModulesConverter
         /// <returns>returns bus type</returns>
         public HwIOModuleDataConstants.BusCategory GetBusCategoryFromDropType(DropType dropType)
         {
-            if (dropType == DropType.QuantumDropM580S908RIO)
+            if (dropType == DropType.QuantumDropforDIO)
             {
-                return HwIOModuleDataConstants.BusCategory.RIObus;
+                return HwIOModuleDataConstants.BusCategory.DIObus;
             }
 
             if (dropType == DropType.QuantumDropforRIO)
@@ -456,10 +456,10 @@ namespace HwIoModulesConverter
 
             if (dropType == DropType.QuantumDropforM580ERIO)
             {
-                return HwIOModuleDataConstants.BusCategory.RIOMx80bus;
+                return HwIOModuleDataConstants.BusCategory.BusRIODIO;
             }
 
-            if (dropType == DropType._800IODropM580 || dropType == DropType.QuantumDropforDIO)
+            if (dropType == DropType._800IODropM580 || dropType == DropType.QuantumDropM580S908RIO)
             {
                 return HwIOModuleDataConstants.BusCategory.RIObus;
             }
@@ -487,7 +487,7 @@ namespace HwIoModulesConverter
         {
             if ((dropType == DropType.QuantumDropforERIO && replacementType == ReplacementType.EioX80) ||
               (dropType == DropType.QuantumDropforM580ERIO && replacementType == ReplacementType.EioX80) ||
-              (dropType == DropType.QuantumDropforDIO && replacementType == ReplacementType.EioX80) ||
+              (dropType == DropType.QuantumDropM580S908RIO && replacementType == ReplacementType.EioX80) ||
               (dropType == DropType._800IODrop && replacementType == ReplacementType.EioX80) ||
               (dropType == DropType.SymaxDrop && replacementType == ReplacementType.EioX80) ||
               (dropType == DropType.QuantumDropforRIO && replacementType == ReplacementType.EioX80) ||
