@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using HwIoModulesConverter.TopologicalAddressHandling;
 using Moq;
+using SOCUtility.TopoogicalAddrHandling;
 using UnityDataModelInterfaces;
 using UnityDataModelInterfaces.HardwareReplacementToX80;
 using Xunit;
@@ -89,7 +90,7 @@ namespace ConverterTests.HwIoModulesConverter
         [Fact]
         public void AnalogAliasPointsTheChannelValueAtTheVariable()
         {
-            var alias = new SOCUtility.TopoogicalAddrHandling.AliasObjectData(HardwareReplacementConstants.Category.Input, 2,
+            var alias = new AliasObjectData(HardwareReplacementConstants.Category.Input, 2,
                 "IW_1_2_0_3_2", @"%IW\1.2\0.3.2", HardwareReplacementConstants.ModuleFamily.Analog, false);
 
             string xml = new TopologicalAddrHandler(Model("Quantum")).GetXmlStringForAliasInstance(alias, HardwareReplacementConstants.ModuleFamily.Analog);
