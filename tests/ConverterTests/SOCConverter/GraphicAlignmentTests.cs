@@ -1,0 +1,37 @@
+using System.Xml;
+using SOCConverter;
+using Xunit;
+
+namespace ConverterTests.SOCConverter
+{
+    /// <summary>
+    /// LD alignment helpers of the LD converter handed out by SOCConverterManager: cell widths of
+    /// the rung elements and the element that ends at a column.
+    /// </summary>
+    public class GraphicAlignmentTests
+    {
+        private const string TypeLine =
+            "<typeLine><contact/><HLink nbCells=\"3\"/><FFBBlock/><operateBlock width=\"4\"/>" +
+            "<shortCircuit><HLink nbCells=\"2\"/><contact/></shortCircuit><VLink/><coil/></typeLine>";
+
+        [Theory]
+        [InlineData(1, "contact")]
+        [InlineData(4, "HLink")]
+        [InlineData(6, "FFBBlock")]
+        [InlineData(10, "operateBlock")]
+        [InlineData(13, "shortCircuit")]
+        [InlineData(14, "VLink")]
+        [InlineData(5, null)]
+        public void ElementEndingAtAColumnIsFoundFromTheCellWidths(int column, string expectedElement)
+        {
+            SOCConverterFixture.PrepareConfiguration();
+            var ldConverter = (LDConverter)((SOCConverterManager)SOCConverterManager.GetSOCConverterManager()).GetLDConverter();
+            var doc = new XmlDocument();
+            doc.LoadXml(TypeLine);
+
+            XmlNode node = ldConverter.LdVerticalAlignment.GetNodeAtPostion(column, doc.DocumentElement);
+
+            Assert.Equal(expectedElement, node?.Name);
+        }
+    }
+}
