@@ -52,6 +52,21 @@ namespace ConverterTests.SOCConverter
             Assert.Equal(nocRequired, conversion.IsNocRequiredForCoproModule(PremiumScanner(nbLine, ("10.0.0.1", 10, 10)), null, cpuScanlines));
         }
 
+        [Theory]
+        [InlineData(100, 64, true)]
+        [InlineData(100, 128, false)]
+        public void QuantumCoprocessorPortIsFoundWithoutItsPortSuffix(int nbLine, int cpuScanlines, bool nocRequired)
+        {
+            SOCConverterFixture.PrepareConfiguration();
+            var source = new XmlDocument();
+            source.LoadXml("<FEFExchangeFile><IOConf><PLC><moduleQuantum><partItem partNumber=\"140CPU65160\"/><equipInfo topoAddress=\"\\0.0\\0.1\"/></moduleQuantum></PLC></IOConf>" +
+                           "<comm><network><ethernet topoAddress=\"\\0.0\\0.1:1\"><quantum><CPU>" +
+                           $"<IOScanning nbLine=\"{nbLine}\"><IOSLine RDCount=\"10\" WRCount=\"10\"><IPAddress IP0=\"10\" IP1=\"0\" IP2=\"0\" IP3=\"1\"/></IOSLine></IOScanning>" +
+                           "</CPU></quantum></ethernet></network></comm></FEFExchangeFile>");
+            var conversion = SOCConverterManager.GetSOCConverterManager().GetIoScanningConversionManager("Quantum", "BMEP581020");
+            Assert.Equal(nocRequired, conversion.IsNocRequiredForCoproModule(source, null, cpuScanlines));
+        }
+
         [Fact]
         public void CoprocessorNeedsANocWhenItsDataExceedTheCpuScanner()
         {
