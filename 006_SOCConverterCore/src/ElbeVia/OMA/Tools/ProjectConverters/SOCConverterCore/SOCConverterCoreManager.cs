@@ -18,6 +18,7 @@ using UnityDataModelInterfaces.HardwareReplacementToX80;
 using SOCUtility.Statistics;
 using UnityDataModelInterfaces.Constants;
 using SOCInterfaces;
+using SOCUtility.ContextConversion;
 
 namespace SOCConverterCore
 {
@@ -678,7 +679,7 @@ namespace SOCConverterCore
                         string additionalTopoAddress = string.Empty;
                         // Premium-style addresses get the address itself in brackets as an extra
                         // topological address. Other addresses get an empty string.
-                        if (Helper.IsTopoAddressMatchingWithPremiumTopoAddr(item.Key, _unityModel))
+                        if (SOCUtility.Helper.IsTopoAddressMatchingWithPremiumTopoAddrArray(item.Key, _unityModel))
                         {
                             additionalTopoAddress = "[" + item.Key + "]";
                         }
