@@ -1,8 +1,7 @@
 namespace SOCUtility.Statistics
 {
-    using SOCInterfaces.Enums;
     using SOCUtility.Constants;
-    using SOCUtility.Constants.EnumConstants;
+    using static SOCUtility.Constants.EnumConstants;
     using SOCUtility.Interfaces;
     using System;
     using System.Collections.Generic;
@@ -388,37 +387,37 @@ namespace SOCUtility.Statistics
             UnityTask selectedTaskData = Analyzer.GetInstance().AnalysisData[task];
             // Values are added, so calling this twice for the same task counts everything twice.
             selectedTaskData.AlignmentConstraintStatisticForMultiDimArrayStruct.DintArrayRead +=
-                data.MultiDimArrVarTypeReadOcuurances[Constants.EnumConstants.DataType.DINT];
+                data.MultiDimArrVarTypeReadOcuurances[EnumConstants.DataType.DINT];
             selectedTaskData.AlignmentConstraintStatisticForMultiDimArrayStruct.DintArrayWrite +=
-                data.MultiDimArrVarTypeWriteOcuurances[Constants.EnumConstants.DataType.DINT];
+                data.MultiDimArrVarTypeWriteOcuurances[EnumConstants.DataType.DINT];
             selectedTaskData.AlignmentConstraintStatisticForMultiDimArrayStruct.UdintArrayRead +=
-                data.MultiDimArrVarTypeReadOcuurances[Constants.EnumConstants.DataType.UDINT];
+                data.MultiDimArrVarTypeReadOcuurances[EnumConstants.DataType.UDINT];
             selectedTaskData.AlignmentConstraintStatisticForMultiDimArrayStruct.UdintArrayWrite +=
-                data.MultiDimArrVarTypeWriteOcuurances[Constants.EnumConstants.DataType.UDINT];
+                data.MultiDimArrVarTypeWriteOcuurances[EnumConstants.DataType.UDINT];
             selectedTaskData.AlignmentConstraintStatisticForMultiDimArrayStruct.DwordArrayRead +=
-                data.MultiDimArrVarTypeReadOcuurances[Constants.EnumConstants.DataType.DWORD];
+                data.MultiDimArrVarTypeReadOcuurances[EnumConstants.DataType.DWORD];
             selectedTaskData.AlignmentConstraintStatisticForMultiDimArrayStruct.DwordArrayWrite +=
-                data.MultiDimArrVarTypeWriteOcuurances[Constants.EnumConstants.DataType.DWORD];
+                data.MultiDimArrVarTypeWriteOcuurances[EnumConstants.DataType.DWORD];
             selectedTaskData.AlignmentConstraintStatisticForMultiDimArrayStruct.RealArrayRead +=
-                data.MultiDimArrVarTypeReadOcuurances[Constants.EnumConstants.DataType.REAL];
+                data.MultiDimArrVarTypeReadOcuurances[EnumConstants.DataType.REAL];
             selectedTaskData.AlignmentConstraintStatisticForMultiDimArrayStruct.RealArrayWrite +=
-                data.MultiDimArrVarTypeWriteOcuurances[Constants.EnumConstants.DataType.REAL];
+                data.MultiDimArrVarTypeWriteOcuurances[EnumConstants.DataType.REAL];
             selectedTaskData.AlignmentConstraintStatisticForMultiDimArrayStruct.DateArrayRead +=
-                data.MultiDimArrVarTypeReadOcuurances[Constants.EnumConstants.DataType.DATE];
+                data.MultiDimArrVarTypeReadOcuurances[EnumConstants.DataType.DATE];
             selectedTaskData.AlignmentConstraintStatisticForMultiDimArrayStruct.DateArrayWrite +=
-                data.MultiDimArrVarTypeWriteOcuurances[Constants.EnumConstants.DataType.DATE];
+                data.MultiDimArrVarTypeWriteOcuurances[EnumConstants.DataType.DATE];
             selectedTaskData.AlignmentConstraintStatisticForMultiDimArrayStruct.TimeArrayRead +=
-                data.MultiDimArrVarTypeReadOcuurances[Constants.EnumConstants.DataType.TIME];
+                data.MultiDimArrVarTypeReadOcuurances[EnumConstants.DataType.TIME];
             selectedTaskData.AlignmentConstraintStatisticForMultiDimArrayStruct.TimeArrayWrite +=
-                data.MultiDimArrVarTypeWriteOcuurances[Constants.EnumConstants.DataType.TIME];
+                data.MultiDimArrVarTypeWriteOcuurances[EnumConstants.DataType.TIME];
             selectedTaskData.AlignmentConstraintStatisticForMultiDimArrayStruct.TodArrayRead +=
-                data.MultiDimArrVarTypeReadOcuurances[Constants.EnumConstants.DataType.TOD];
+                data.MultiDimArrVarTypeReadOcuurances[EnumConstants.DataType.TOD];
             selectedTaskData.AlignmentConstraintStatisticForMultiDimArrayStruct.TodArrayWrite +=
-                data.MultiDimArrVarTypeWriteOcuurances[Constants.EnumConstants.DataType.TOD];
+                data.MultiDimArrVarTypeWriteOcuurances[EnumConstants.DataType.TOD];
             selectedTaskData.AlignmentConstraintStatisticForMultiDimArrayStruct.DtArrayRead +=
-                data.MultiDimArrVarTypeReadOcuurances[Constants.EnumConstants.DataType.DT];
+                data.MultiDimArrVarTypeReadOcuurances[EnumConstants.DataType.DT];
             selectedTaskData.AlignmentConstraintStatisticForMultiDimArrayStruct.DtArrayWrite +=
-                data.MultiDimArrVarTypeWriteOcuurances[Constants.EnumConstants.DataType.DT];
+                data.MultiDimArrVarTypeWriteOcuurances[EnumConstants.DataType.DT];
             selectedTaskData.AlignmentConstraintStatisticForMultiDimArrayStruct.StructRead +=
                 data.StructReadCount;
             selectedTaskData.AlignmentConstraintStatisticForMultiDimArrayStruct.StructWrite +=

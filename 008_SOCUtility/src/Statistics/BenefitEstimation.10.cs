@@ -6,10 +6,9 @@ using System.Globalization;
 using System.Linq;
 using System.Security;
 using System.Text;
-using SOCResources;
+using Resources = SOCResources.Resources;
 using UnityDataModelInterfaces;
 using UnityDataModelInterfaces.Constants;
-using UnityDataModelInterfaces.EnumConstants;
 
 namespace SOCUtility.Statistics
 {
