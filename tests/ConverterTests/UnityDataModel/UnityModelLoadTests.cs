@@ -5,6 +5,7 @@ using OfficeOpenXml;
 using UnityDataModel;
 using UnityDataModelInterfaces.Constants;
 using UnityDataModelInterfaces.HardwareReplacementToX80;
+using ConverterTests.ShippedFiles;
 using Xunit;
 using static SOCInterfaces.SharedConstants;
 
@@ -13,7 +14,8 @@ namespace ConverterTests.UnityDataModel
     /// <summary>
     /// Loads one tiny exported application through UnityModel.BuildModelFromXML, as the converter
     /// does. The model reads its module lists from BaseDirectory + "\Configuration\..."; the
-    /// fixture writes small lists at exactly that path.
+    /// fixture copies the shipped mapping workbook and writes a small unsupported list at exactly
+    /// that path.
     /// </summary>
     public sealed class UnityModelFixture : IDisposable
     {
@@ -60,14 +62,8 @@ namespace ConverterTests.UnityDataModel
         {
             string configFolder = AppDomain.CurrentDomain.BaseDirectory + "\\Configuration\\SupportedHwModules\\";
             Directory.CreateDirectory(Path.GetDirectoryName(configFolder + "x"));
-            using (var package = new ExcelPackage())
-            {
-                var sheet = package.Workbook.Worksheets.Add("Mapping");
-                sheet.Cells[1, 1].Value = "Legacy module";
-                sheet.Cells[2, 1].Value = "140DDI35300";
-                sheet.Cells[3, 1].Value = "140DDO35300";
-                package.SaveAs(new FileInfo(configFolder + "LegacyToX80ModuleMapping.xlsx"));
-            }
+            File.Copy(EstimationWorkbookTests.ShippedFile("Configuration", "SupportedHwModules", "LegacyToX80ModuleMapping.xlsx"),
+                configFolder + "LegacyToX80ModuleMapping.xlsx", true);
             File.WriteAllText(configFolder + "UnSupportedHwModules.xml", "<Modules><Module name=\"140XTS00200\"/></Modules>");
 
             _xefPath = Path.GetTempFileName();
