@@ -14,6 +14,7 @@ namespace ConverterTests.SOCConverter
     /// The I/O scanning conversion as SOCConverterManager hands it out, on small Premium exports:
     /// one Ethernet coprocessor port (TSXP574634M, channel 3) scanning devices.
     /// </summary>
+    [Collection(ModelBuildingCollection.Name)]
     public class IoScanningConversionTests
     {
         private static XmlDocument PremiumScanner(int nbLine, params (string ip, int read, int write)[] lines)

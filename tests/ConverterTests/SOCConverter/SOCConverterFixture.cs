@@ -2,13 +2,24 @@ using System;
 using System.IO;
 using OfficeOpenXml;
 using UnityDataModel;
+using Xunit;
 
 namespace ConverterTests.SOCConverter
 {
     /// <summary>
-    /// Puts the configuration files that the converters and the model read at
-    /// BaseDirectory + "\Configuration\..." (the shipped DFB package, small hardware lists) and
-    /// builds models from small exported applications.
+    /// Tests that build a model read the hardware lists that other fixtures rewrite at the same
+    /// path, so they run on their own, after the parallel tests.
+    /// </summary>
+    [CollectionDefinition(Name, DisableParallelization = true)]
+    public class ModelBuildingCollection
+    {
+        public const string Name = "SOCConverter model building";
+    }
+
+    /// <summary>
+    /// Puts the configuration files that the converters read at BaseDirectory +
+    /// "\Configuration\..." (the shipped DFB package) and builds models from small exported
+    /// applications (with small hardware lists, where no other fixture wrote them).
     /// </summary>
     public static class SOCConverterFixture
     {
@@ -37,20 +48,6 @@ namespace ConverterTests.SOCConverter
                     File.Copy(Path.Combine(dfbPackage, file), baseDirectory + "\\Configuration\\DFB Package\\" + file, true);
                 }
 
-                string hwModules = baseDirectory + "\\Configuration\\SupportedHwModules\\";
-                if (!File.Exists(hwModules + "LegacyToX80ModuleMapping.xlsx"))
-                {
-                    using (var package = new ExcelPackage())
-                    {
-                        package.Workbook.Worksheets.Add("Mapping").Cells[1, 1].Value = "Legacy module";
-                        package.SaveAs(new FileInfo(hwModules + "LegacyToX80ModuleMapping.xlsx"));
-                    }
-                }
-                if (!File.Exists(hwModules + "UnSupportedHwModules.xml"))
-                {
-                    File.WriteAllText(hwModules + "UnSupportedHwModules.xml", "<Modules/>");
-                }
-
                 _prepared = true;
             }
         }
@@ -58,6 +55,21 @@ namespace ConverterTests.SOCConverter
         public static UnityModel BuildModel(string xef)
         {
             PrepareConfiguration();
+            string baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            string hwModules = baseDirectory + "\\Configuration\\SupportedHwModules\\";
+            if (!File.Exists(hwModules + "LegacyToX80ModuleMapping.xlsx"))
+            {
+                using (var package = new ExcelPackage())
+                {
+                    package.Workbook.Worksheets.Add("Mapping").Cells[1, 1].Value = "Legacy module";
+                    package.SaveAs(new FileInfo(hwModules + "LegacyToX80ModuleMapping.xlsx"));
+                }
+            }
+            if (!File.Exists(hwModules + "UnSupportedHwModules.xml"))
+            {
+                File.WriteAllText(hwModules + "UnSupportedHwModules.xml", "<Modules/>");
+            }
+
             string path = Path.GetTempFileName();
             File.WriteAllText(path, xef);
             var model = new UnityModel(14.0);
