@@ -6,35 +6,26 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml;
-using HWIO.Converters;
 using SOCConverter.Constants;
-using SOCResources;
+using SOCConverterInterfaces;
+using Resources = SOCResources.Resources;
 using SOCUtility;
 using SOCUtility.Common;
 using SOCUtility.Constants;
-using SOCUtility.FBReplacement.Helper;
 using SOCUtility.Interfaces;
 using SOCUtility.Statistics;
 using SOCUtility.SystembitsHandling;
 using SOCUtility.TopoogicalAddrHandling;
-using SOCUtility.VariableManager.MultidimArrStructHandling;
 using SOCUtility.VariableManager.VariableAddrGenerator;
-using SOCUtility.VariableManager.VariableDataTypePushPullGenerator;
-using SOCUtility.VariableManager.VariablePushPullGenerator;
 using SOCUtility.VariableManager.VariableTagGenerator;
 using SOCUtility.VariableManager.VariableTypeGenerator;
-using SOCUtility.VariableManager.VariableTypeGenFactory;
 using SOCUtility.VariableManager;
 using UnityDataModelInterfaces;
 using UnityDataModelInterfaces.Constants;
 using static SOCConverter.Constants.ConverterConstants;
-using static SOCResources.Resources;
+using SOCResources.Resources;
 using static SOCUtility.Common.StringUtility;
 using static SOCUtility.Constants.EnumConstants;
-using static SOCUtility.Constants.CommonConstants;
-using static SOCUtility.FBReplacement.Constants.FBConstants;
-using static SOCUtility.FBReplacement.FBReferenceHandler;
-using static SOCUtility.VariableManager.MultidimArrStructHandling.MultidimArrStructHandler;
 using static SOCUtility.VariableManager.VariableManager;
 
 namespace SOCConverter
@@ -255,12 +246,12 @@ namespace SOCConverter
                             }
                         }
 
-                        if ((ConversionMode == ConversionMode.Automatic) || ((ConversionMode == ConversionMode.Interactive)&& FixMissingffbs))
+                        if ((ConversionMode == ConversionMode.StraightMode) || ((ConversionMode == ConversionMode.DetailedMode)&& FixMissingffbs))
                         {
                             unityProProjectItem.OutputCodeSection = CheckMissingDFBsForLD(unityProProjectItem.OutputCodeSection);
                         }
 
-                        if ((ConversionMode == ConversionMode.Automatic) || ((ConversionMode == ConversionMode.Interactive) && SOCUtilityManager.GetSOCUtility().GetConverterSettingsManager().FixAdditionalDeviation))
+                        if ((ConversionMode == ConversionMode.StraightMode) || ((ConversionMode == ConversionMode.DetailedMode) && SOCUtilityManager.GetSOCUtility().GetConverterSettingsManager().FixAdditionalDeviation))
                         {
                             unityProProjectItem.OutputCodeSection = CheckAdditionalDeviationForLD(unityProProjectItem.OutputCodeSection);
                         }
@@ -858,9 +849,9 @@ namespace SOCConverter
             }
             else
             {
-                if ((ConversionMode == ConversionMode.Automatic) || (ConversionMode == ConversionMode.Interactive && FixInvalidDirectDesc))
+                if ((ConversionMode == ConversionMode.StraightMode) || (ConversionMode == ConversionMode.DetailedMode && FixInvalidDirectDesc))
                 {
-                    analyzeHelper.UpdateDetailedReportForInvalidDesc(programTask, programName, ProgramSectionType.LdSection, DetailedReportGenerator.GetDetailedConversionReport());
+                    analyzeHelper.UpdateDetailedReportForInvalidDesc(programTask, programName, ProgramSectionType.LadderDiagram, DetailedReportGenerator.GetDetailedConversionReport());
                 }
             }
         }
@@ -1948,7 +1939,7 @@ namespace SOCConverter
                                         operation = listNeedPush.Contains(token) ? PullPush.Push : PullPush.Pull;
                                     }
 
-                                    if (variable.ParentVariableDataType == ParentDataType.StructureDataType)
+                                    if (variable.ParentVariableDataType == ParentDataType.IsStruct)
                                     {
                                         GeneratePushPullCommandsForDataStructure(variable, operation,
                                             DfbDataInstances, out pushpullCommand);
@@ -2556,7 +2547,7 @@ namespace SOCConverter
                         // An 'IN' pin is read by the block, so it needs a Pull. Any other flag
                         // means the block writes the pin, so it needs a Push.
                         PullPush operation = pushPullFlag.Equals("IN", StringComparison.OrdinalIgnoreCase) ? PullPush.Pull : PullPush.Push;
-                        if (variable.ParentVariableDataType == ParentDataType.StructureDataType)
+                        if (variable.ParentVariableDataType == ParentDataType.IsStruct)
                         {
                             GeneratePushPullCommandsForDataStructure(variable, operation, DfbDataInstances, out pushpullCommand);
                         }
@@ -5135,11 +5126,11 @@ namespace SOCConverter
                             {
                                 // Match status Match queues the 'meaning changed' block; Valid
                                 // queues the 'unsupported' one.
-                                if (systemBitHandler.GetMatchStatus(statement, "Quantum") == MatchStatus.Match && !PerformOnlyAnalysis)
+                                if ((MatchStatus)systemBitHandler.GetMatchStatus(statement, "Quantum") == MatchStatus.NotEqual && !PerformOnlyAnalysis)
                                 {
                                     SystemBitHandlingNodeGeneratorForConvErrorBlock(posx, posy, statement);
                                 }
-                                else if (systemBitHandler.GetMatchStatus(statement, "Quantum") == MatchStatus.Valid && !PerformOnlyAnalysis)
+                                else if ((MatchStatus)systemBitHandler.GetMatchStatus(statement, "Quantum") == MatchStatus.NotSupported && !PerformOnlyAnalysis)
                                 {
                                     SystemBitHandlingNodeGeneratorForUnsupportedConvErrorBlock(posx, posy, statement);
                                 }
@@ -5343,13 +5334,13 @@ namespace SOCConverter
                     // Match sets _convError, which leads to the 'meaning has changed' annotation.
                     // Valid sets _convErrorUnsupportedBits, which leads to the 'non documented'
                     // annotation.
-                    if (systemBitHandler.GetMatchStatus(matchAddress, unityModel.GetProjectFamily()) == MatchStatus.Match)
+                    if ((MatchStatus)systemBitHandler.GetMatchStatus(matchAddress, unityModel.GetProjectFamily()) == MatchStatus.NotEqual)
                     {
                         _convError = true;
                         _unityModel.SystemBitWordHasBeenProvided = true;
                     }
 
-                    if (matchAddress.StartsWith("%S", StringComparison.CurrentCultureIgnoreCase) && !String.IsNullOrEmpty(matchAddress) && (systemBitHandler.GetMatchStatus(matchAddress, unityModel.GetProjectFamily()) == MatchStatus.Valid))
+                    if (matchAddress.StartsWith("%S", StringComparison.CurrentCultureIgnoreCase) && !String.IsNullOrEmpty(matchAddress) && ((MatchStatus)systemBitHandler.GetMatchStatus(matchAddress, unityModel.GetProjectFamily()) == MatchStatus.NotSupported))
                     {
                         _convErrorUnsupportedBits = true;
                     }
@@ -5396,12 +5387,12 @@ namespace SOCConverter
 
                 if (SytemBitListInLdInQuantum.Count > 0)
                 {
-                    analyzeHelper?.UpdateDetailedReportForSystemBits(programTask, programName, ProgramSectionType.LdSection, SytemBitListInLdInQuantum);
+                    analyzeHelper?.UpdateDetailedReportForSystemBits(programTask, programName, ProgramSectionType.LadderDiagram, SytemBitListInLdInQuantum);
                 }
 
                 if(SytemWordListInLdInQuantum.Count>0)
                 {
-                    analyzeHelper?.UpdateDetailedReportForSystemBits(programTask, programName, ProgramSectionType.LdSection, SytemWordListInLdInQuantum);
+                    analyzeHelper?.UpdateDetailedReportForSystemBits(programTask, programName, ProgramSectionType.LadderDiagram, SytemWordListInLdInQuantum);
                 }
             }
             catch (Exception ex)

@@ -89,6 +89,44 @@ namespace SOCUtility
         }
 
         /// <summary>
+        /// function to check if token is a topological address of a Quantum I/O channel,
+        /// e.g. %I\1.1\2.3.4 (bus.drop\rack.slot.channel) or, on the local drop, %IW2.3.4
+        /// </summary>
+        /// <param name="token">variable name passed for checking</param>
+        /// <param name="unityModel">unity model</param>
+        /// <returns>true is matching to the pattern else false</returns>
+        public static bool IsTopoAddressMatchingWithQuantumTopoAddr(string token, IUnityModel unityModel)
+        {
+            // Never matches for Premium projects or M580 applications flagged as input-only
+            // Premium; a null model always gives false.
+            if (unityModel != null && token != null &&
+                unityModel.GetProjectFamily() != "Premium" &&
+                !unityModel.IsM580ApplicationAsInputOnlyPremium)
+            {
+                return Regex.IsMatch(token.Trim(), @"^%(IW|QW|I|Q)(\\\d+\.\d+\\)?\d+\.\d+\.\d+(\.0)?$", RegexOptions.IgnoreCase);
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// function to check if token is a topological address of a Premium I/O channel,
+        /// e.g. %I1.2.3 or %QW1.2.3
+        /// </summary>
+        /// <param name="token">variable name passed for checking</param>
+        /// <param name="unityModel">unity model</param>
+        /// <returns>true is matching to the pattern else false</returns>
+        public static bool IsTopoAddressMatchingWithPremiumTopoAddr(string token, IUnityModel unityModel)
+        {
+            if (unityModel != null && token != null &&
+                (unityModel.GetProjectFamily() == "Premium" ||
+                 unityModel.IsM580ApplicationAsInputOnlyPremium))
+            {
+                return Regex.IsMatch(token.Trim(), @"^%(IW|QW|I|Q)\d+\.\d+\.\d+(\.0)?$", RegexOptions.IgnoreCase);
+            }
+            return false;
+        }
+
+        /// <summary>
         /// function to check if token is a channel module error topological address
         /// specific to premium Ethernet I/O
         /// </summary>
