@@ -679,7 +679,7 @@ namespace SOCConverterCore
                         string additionalTopoAddress = string.Empty;
                         // Premium-style addresses get the address itself in brackets as an extra
                         // topological address. Other addresses get an empty string.
-                        if (SOCUtility.Helper.IsTopoAddressMatchingWithPremiumTopoAddrArray(item.Key, _unityModel))
+                        if (SOCUtility.Helper.IsTopoAddressMatchingWithPremiumTopoAddr(item.Key, _unityModel))
                         {
                             additionalTopoAddress = "[" + item.Key + "]";
                         }
