@@ -239,7 +239,9 @@ namespace SOCConverterCore
 
             // The setter hands the empty selection on to QuantumHardwareConfiguration.
             SelectedRioDropsToBeMappedToEio = new ObservableCollection<string>();
-            RioDropsConfiguredInSource.Clear();
+            // A new collection, not a cleared one: the UI's view of the last analysis stays on the
+            // old collection until it reloads, so the analysis thread never changes a bound one.
+            RioDropsConfiguredInSource = new ObservableCollection<string>();
             TotalAvailableFreeEioDrops = 0;
             _isQuantumRioRacksPresent = false;
             Aux0Or1OrTimerOrEventPresent = false;
