@@ -8,7 +8,6 @@ using System.Reflection;
 using System.Xml;
 using HwIoModulesConverter.TopologicalAddressHandling;
 using SOCInterfaces;
-using SOCResources.Resources;
 using SOCUtility;
 using SOCUtility.TopoogicalAddrHandling;
 using UnityDataModelInterfaces.HardwareReplacementToX80;
@@ -86,19 +85,15 @@ namespace SOCConverterCore
         }
 
         /// <summary>
-        /// Sets Aux0Or1OrTimerOrEventPresent from the source tasks, and
-        /// QuantumHardwareConfiguration.HsbyAux0Or1OrTimerOrEventPresent when the CPU is a hot
-        /// standby one; the hot standby case also notes the special tasks in the conversion errors.
+        /// Sets Aux0Or1OrTimerOrEventPresent from the source tasks (the CPU choice leaves out the
+        /// M580 hot standby CPUs then), and QuantumHardwareConfiguration.HsbyAux0Or1OrTimerOrEventPresent
+        /// when the CPU is a hot standby one (the evaluation report notes it).
         /// </summary>
         private void VerifyHsbyQuatumCpuWithSpecialTasks()
         {
             Aux0Or1OrTimerOrEventPresent = IsAux0Or1OrTimerOrEventTaskConfigured();
             QuantumHardwareConfiguration.HsbyAux0Or1OrTimerOrEventPresent = QuantumHardwareConfiguration.IsHsbyQuatumCpu && Aux0Or1OrTimerOrEventPresent;
-
-            if (QuantumHardwareConfiguration.HsbyAux0Or1OrTimerOrEventPresent)
-            {
-                _unsupportedQuantumModuleListAnalysisData.Add("\n{convError('" + ResourceLoader.GetResource("QuantumHsbyWithSpecialTaskNote") + "');}");
-            }
+            LogManager.WriteMessage("Aux0/Aux1/timer/event task present: " + Aux0Or1OrTimerOrEventPresent);
         }
 
         /// <summary>
