@@ -414,13 +414,7 @@ namespace SOCConverterCore
                         XmlNode channelNode = dddtInstance.SelectSingleNode("./instanceElementDesc[@name=\"" + channelTypeName + "\"]")
                                               ?? dddtInstance.AppendChild(ImportXmlFragment(topologicalAddrHandler.GetXmlStringForDiscreteChanel(alias.Category, alias.Family)));
 
-                        XmlNode oldAlias = channelNode.SelectSingleNode("./instanceElementDesc[@name=\"[" + alias.BitPosition + "]\"]");
-                        if (oldAlias != null)
-                        {
-                            channelNode.RemoveChild(oldAlias);
-                        }
-
-                        channelNode.AppendChild(ImportXmlFragment(aliasXml));
+                        MergeInstanceElementDesc(channelNode, ImportXmlFragment(aliasXml));
                     }
                 }
             }
@@ -634,6 +628,36 @@ namespace SOCConverterCore
 
             return dataBlock.ChildNodes.Cast<XmlNode>()
                 .FirstOrDefault(node => node.Name == "variables" && node.Attributes?["name"]?.Value == variableName);
+        }
+
+        /// <summary>
+        /// Adds an element under the parent; an instanceElementDesc the parent already holds under
+        /// the same name gets the new element's children merged into it, so what it held before
+        /// (e.g. an initial value) is kept.
+        /// </summary>
+        private static void MergeInstanceElementDesc(XmlNode parent, XmlNode element)
+        {
+            string name = element.Attributes?["name"]?.Value?.Trim();
+            XmlNode existing = parent.ChildNodes.Cast<XmlNode>()
+                .FirstOrDefault(node => node.Name == element.Name && node.Attributes?["name"]?.Value?.Trim() == name);
+
+            if (existing == null)
+            {
+                parent.AppendChild(element);
+                return;
+            }
+
+            if (element.Name != "instanceElementDesc")
+            {
+                // A leaf of the same name (e.g. the Alias attribute) is replaced by the new one.
+                parent.ReplaceChild(element, existing);
+                return;
+            }
+
+            foreach (XmlNode child in element.ChildNodes.Cast<XmlNode>().ToList())
+            {
+                MergeInstanceElementDesc(existing, child);
+            }
         }
 
         /// <summary>
