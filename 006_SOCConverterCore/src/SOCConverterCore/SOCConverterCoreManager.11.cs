@@ -8,7 +8,6 @@ using System.Reflection;
 using System.Xml;
 using HwIoModulesConverter.TopologicalAddressHandling;
 using SOCInterfaces;
-using SOCResources.Resources;
 using SOCUtility;
 using SOCUtility.TopoogicalAddrHandling;
 using UnityDataModelInterfaces.HardwareReplacementToX80;
@@ -86,19 +85,15 @@ namespace SOCConverterCore
         }
 
         /// <summary>
-        /// Sets Aux0Or1OrTimerOrEventPresent from the source tasks, and
-        /// QuantumHardwareConfiguration.HsbyAux0Or1OrTimerOrEventPresent when the CPU is a hot
-        /// standby one; the hot standby case also notes the special tasks in the conversion errors.
+        /// Sets Aux0Or1OrTimerOrEventPresent from the source tasks (the CPU choice leaves out the
+        /// M580 hot standby CPUs then), and QuantumHardwareConfiguration.HsbyAux0Or1OrTimerOrEventPresent
+        /// when the CPU is a hot standby one (the evaluation report notes it).
         /// </summary>
         private void VerifyHsbyQuatumCpuWithSpecialTasks()
         {
             Aux0Or1OrTimerOrEventPresent = IsAux0Or1OrTimerOrEventTaskConfigured();
             QuantumHardwareConfiguration.HsbyAux0Or1OrTimerOrEventPresent = QuantumHardwareConfiguration.IsHsbyQuatumCpu && Aux0Or1OrTimerOrEventPresent;
-
-            if (QuantumHardwareConfiguration.HsbyAux0Or1OrTimerOrEventPresent)
-            {
-                _unsupportedQuantumModuleListAnalysisData.Add("\n{convError('" + ResourceLoader.GetResource("QuantumHsbyWithSpecialTaskNote") + "');}");
-            }
+            LogManager.WriteMessage("Aux0/Aux1/timer/event task present: " + Aux0Or1OrTimerOrEventPresent);
         }
 
         /// <summary>
@@ -239,7 +234,9 @@ namespace SOCConverterCore
 
             // The setter hands the empty selection on to QuantumHardwareConfiguration.
             SelectedRioDropsToBeMappedToEio = new ObservableCollection<string>();
-            RioDropsConfiguredInSource.Clear();
+            // A new collection, not a cleared one: the UI's view of the last analysis stays on the
+            // old collection until it reloads, so the analysis thread never changes a bound one.
+            RioDropsConfiguredInSource = new ObservableCollection<string>();
             TotalAvailableFreeEioDrops = 0;
             _isQuantumRioRacksPresent = false;
             Aux0Or1OrTimerOrEventPresent = false;
@@ -417,13 +414,7 @@ namespace SOCConverterCore
                         XmlNode channelNode = dddtInstance.SelectSingleNode("./instanceElementDesc[@name=\"" + channelTypeName + "\"]")
                                               ?? dddtInstance.AppendChild(ImportXmlFragment(topologicalAddrHandler.GetXmlStringForDiscreteChanel(alias.Category, alias.Family)));
 
-                        XmlNode oldAlias = channelNode.SelectSingleNode("./instanceElementDesc[@name=\"[" + alias.BitPosition + "]\"]");
-                        if (oldAlias != null)
-                        {
-                            channelNode.RemoveChild(oldAlias);
-                        }
-
-                        channelNode.AppendChild(ImportXmlFragment(aliasXml));
+                        MergeInstanceElementDesc(channelNode, ImportXmlFragment(aliasXml));
                     }
                 }
             }
@@ -637,6 +628,36 @@ namespace SOCConverterCore
 
             return dataBlock.ChildNodes.Cast<XmlNode>()
                 .FirstOrDefault(node => node.Name == "variables" && node.Attributes?["name"]?.Value == variableName);
+        }
+
+        /// <summary>
+        /// Adds an element under the parent; an instanceElementDesc the parent already holds under
+        /// the same name gets the new element's children merged into it, so what it held before
+        /// (e.g. an initial value) is kept.
+        /// </summary>
+        private static void MergeInstanceElementDesc(XmlNode parent, XmlNode element)
+        {
+            string name = element.Attributes?["name"]?.Value?.Trim();
+            XmlNode existing = parent.ChildNodes.Cast<XmlNode>()
+                .FirstOrDefault(node => node.Name == element.Name && node.Attributes?["name"]?.Value?.Trim() == name);
+
+            if (existing == null)
+            {
+                parent.AppendChild(element);
+                return;
+            }
+
+            if (element.Name != "instanceElementDesc")
+            {
+                // A leaf of the same name (e.g. the Alias attribute) is replaced by the new one.
+                parent.ReplaceChild(element, existing);
+                return;
+            }
+
+            foreach (XmlNode child in element.ChildNodes.Cast<XmlNode>().ToList())
+            {
+                MergeInstanceElementDesc(existing, child);
+            }
         }
 
         /// <summary>
