@@ -125,7 +125,7 @@ namespace SOCUtility.Common
         /// Number of bits (bit areas) or words (word areas) a variable of the given type occupies;
         /// ARRAY[a..b] OF T counts (b - a + 1) elements. Unknown types count as one unit.
         /// </summary>
-        private static int GetUnitCount(string typeName, bool isBitArea, string area)
+        internal static int GetUnitCount(string typeName, bool isBitArea, string area)
         {
             if (isBitArea)
             {

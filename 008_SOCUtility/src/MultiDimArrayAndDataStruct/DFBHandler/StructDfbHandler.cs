@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Text.RegularExpressions;
 using System.Xml;
+using SOCUtility.Common;
 using SOCUtility.Constants;
 using SOCUtility.MultiDimArrayAndDataStruct.DFBHandler;
 using UnityDataModelInterfaces;
@@ -118,30 +118,7 @@ namespace SOCUtility.MultiDimensionArrayAndDataStruct.DFBHandler
                 return sum;
             }
 
-            var type = variable.OldVariableDataType ?? variable.NewVariableDataType ?? string.Empty;
-            var elementCount = 1;
-            var array = Regex.Match(type, @"^\s*ARRAY\s*\[\s*(\d+)\s*\.\.\s*(\d+)\s*\]\s*OF\s*(\w+)\s*$", RegexOptions.IgnoreCase);
-            if (array.Success)
-            {
-                elementCount = int.Parse(array.Groups[2].Value) - int.Parse(array.Groups[1].Value) + 1;
-                type = array.Groups[3].Value;
-            }
-
-            switch (type.Trim().ToUpperInvariant())
-            {
-                case "DINT":
-                case "UDINT":
-                case "DWORD":
-                case "REAL":
-                case "TIME":
-                case "DATE":
-                case "TOD":
-                    return elementCount * 2;
-                case "DT":
-                    return elementCount * 4;
-                default:
-                    return elementCount;
-            }
+            return VariableSizingInfo.GetUnitCount(variable.OldVariableDataType ?? variable.NewVariableDataType, false, string.Empty);
         }
     }
 }
