@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Windows;
+using GalaSoft.MvvmLight.Messaging;
 using SOCResources.Resources;
 using SOCUserInterface.License;
 using SOCUserInterface.Services;
@@ -9,6 +10,7 @@ using SOCUserInterface.Services.Contracts;
 using SOCUserInterface.Utilities;
 using SOCUserInterface.View;
 using SOCUserInterface.ViewModel;
+using SOCUserInterface.ViewModel.Common;
 using SOCUtility;
 using SOCUtility.Constants;
 using VelriVia;
@@ -49,6 +51,10 @@ namespace SOCUserInterface
             }
 
             MainViewModel mainViewModel = locator.Main;
+            // The convert page enables its conversion options for the licence it is told of: none
+            // while the licence is invalid.
+            ConverterHostViewModel converterHost = locator.Converter;
+            Messenger.Default.Send(CurrentLanguage.IsInValidLicense ? EnumConstants.ConverterToolType.None : EnumConstants.ConverterToolType.Standard, "UpdateLicense");
             MainWindow mainWindow = new MainWindow();
             mainWindow.DataContext = mainViewModel;
             MainWindow = mainWindow;
