@@ -503,14 +503,14 @@ namespace HwIoModulesConverter
             }
 
             List<IBus> remoteBusList;
-            if (hwPlcConfiguration.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.RIObus, out remoteBusList))
+            if (hwPlcConfiguration.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.RIOMx80bus, out remoteBusList))
             {
                 if (remoteBusList.Count > 0)
                 {
                     //Assume only remote bus is available.
                     IBus remoteBus = remoteBusList[0];
         
-                    RioQuantumToEioQtm_X80.ReplaceLegacyDropsToX80(remoteBus, HwIOModuleDataConstants.BusCategory.RIObus);
+                    RioQuantumToEioQtm_X80.ReplaceLegacyDropsToX80(remoteBus, HwIOModuleDataConstants.BusCategory.RIOMx80bus);
 
                     LegacyToX80ConversionDetails.CreateRioDetails(remoteBus.OutputX80DropsNodelist, RioQuantumToEioQtm_X80.DropsReplacedToX80, RioQuantumToEioQtm_X80.DropsMovedToEioQuantum);
                 }
