@@ -54,7 +54,8 @@ namespace SOCUserInterface.Services
 
             LogManager.WriteMessage("LicenseService --> InitializeLicensing " + (string.IsNullOrEmpty(activationId) ? "without" : "with") + " activation ID");
             Dispose();
-            _licensing = await Task.Run(() => LicensingFactory.GetLicensing(identityData, storagePath, hostId));
+            // Not resumed on the caller's context: the start blocks its UI thread on this call.
+            _licensing = await Task.Run(() => LicensingFactory.GetLicensing(identityData, storagePath, hostId)).ConfigureAwait(false);
             return _licensing != null;
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using System.Threading.Tasks;
 using SOCUserInterface.Services;
 using SOCUserInterface.Utilities;
@@ -12,15 +13,35 @@ namespace ConverterTests.SOCUserInterface
     {
         private static string NewStoragePath() => Path.Combine(Path.GetTempPath(), "ts-" + Guid.NewGuid().ToString("N"));
 
-        // The start-up check: the licensing client refuses the identity, so no licence is found.
+        // The start's UI thread, blocked on the licence check: what is posted to it never runs.
+        private sealed class BlockedUiThreadContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state) { }
+        }
+
+        // The start-up check, run as App runs it: blocked on a UI thread. The licensing client
+        // refuses the identity, so the check returns with no licence.
         [Fact]
-        public async Task RefusedIdentityLeavesNoLicence()
+        public void RefusedIdentityLeavesNoLicence()
         {
             var service = new LicenseService();
+            Exception refusal = null;
+            var uiThread = new Thread(() =>
+            {
+                SynchronizationContext.SetSynchronizationContext(new BlockedUiThreadContext());
+                try
+                {
+                    service.InitializeLicensing(GSEIdentityData.prodIdentityData, NewStoragePath(), ConstantData.GetHostId(), string.Empty).GetAwaiter().GetResult();
+                }
+                catch (Exception exc)
+                {
+                    refusal = exc;
+                }
+            }) { IsBackground = true };
+            uiThread.Start();
 
-            var refusal = await Assert.ThrowsAsync<PublicLicensingException>(
-                () => service.InitializeLicensing(GSEIdentityData.prodIdentityData, NewStoragePath(), ConstantData.GetHostId(), string.Empty));
-            var (message, exception) = service.HandleLicensingException(refusal);
+            Assert.True(uiThread.Join(TimeSpan.FromSeconds(10)), "the licence check hangs the UI thread");
+            var (message, exception) = service.HandleLicensingException(Assert.IsType<PublicLicensingException>(refusal));
 
             Assert.Equal("Vendor keys are invalid.", message);
             Assert.Same(refusal, exception);
