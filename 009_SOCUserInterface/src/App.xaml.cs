@@ -1,8 +1,14 @@
 using System;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Windows;
 using GalaSoft.MvvmLight.Messaging;
+using Microsoft.Win32;
+using SOCConverterCore;
 using SOCResources.Resources;
 using SOCUserInterface.License;
 using SOCUserInterface.Services;
@@ -18,8 +24,9 @@ using VelriVia;
 namespace SOCUserInterface
 {
     /// <summary>
-    /// The converter program: merges the language texts, creates the view model locator, selects
-    /// the licensing environment, checks the licence and shows the main window. The application
+    /// The converter program: merges the language texts of the saved language, creates the view
+    /// model locator, selects the licensing environment, checks the licence, tells the core the
+    /// installed engineering software's version and shows the main window. The application
     /// ends through MainWindow, which calls Shutdown itself.
     /// </summary>
     public partial class App : Application
@@ -28,7 +35,9 @@ namespace SOCUserInterface
         {
             base.OnStartup(e);
 
-            // The texts come first: every dialog view model reads "Ok" and "Cancel" when it is built.
+            // The texts come first, in the language last chosen: every dialog view model reads "Ok"
+            // and "Cancel" when it is built.
+            LoadSavedLanguage();
             Resources.MergedDictionaries.Add(ResourceLoader.Dictionary);
             ViewModelLocator locator = new ViewModelLocator();
             Resources["Locator"] = locator;
@@ -50,6 +59,7 @@ namespace SOCUserInterface
                 }
             }
 
+            SetInstalledUnityVersion();
             MainViewModel mainViewModel = locator.Main;
             // The convert page enables its conversion options for the licence it is told of: none
             // while the licence is invalid.
@@ -59,6 +69,71 @@ namespace SOCUserInterface
             mainWindow.DataContext = mainViewModel;
             MainWindow = mainWindow;
             mainWindow.Show();
+        }
+
+        /// <summary>
+        /// Selects the language whose LCID ResourceLoader saved when it was last chosen. No saved
+        /// value leaves English.
+        /// </summary>
+        private static void LoadSavedLanguage()
+        {
+            try
+            {
+                using (RegistryKey reg = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Zallanex Electric\Unity M580 Application Converter\03.50\Language\Preferred"))
+                {
+                    switch (reg?.GetValue("LCID") as int?)
+                    {
+                        case 1036:
+                            CurrentLanguage.Language = SupportedLanguage.French;
+                            break;
+                        case 1031:
+                            CurrentLanguage.Language = SupportedLanguage.German;
+                            break;
+                        case 1040:
+                            CurrentLanguage.Language = SupportedLanguage.Italian;
+                            break;
+                        case 1034:
+                            CurrentLanguage.Language = SupportedLanguage.Spanish;
+                            break;
+                        case 2052:
+                            CurrentLanguage.Language = SupportedLanguage.Chinese;
+                            break;
+                    }
+                }
+            }
+            catch (Exception exc)
+            {
+                LogManager.WriteErrorLog("App", "LoadSavedLanguage", exc);
+            }
+        }
+
+        /// <summary>
+        /// Tells the core the version of the engineering software installed on this computer: the
+        /// product version of its executable in its install folder, as the reports show it, and as
+        /// major.minor for the core's comparisons. Nothing installed: nothing is set.
+        /// </summary>
+        private static void SetInstalledUnityVersion()
+        {
+            try
+            {
+                string installationPath = AboutWindow.GetUnityInstallationPath();
+                string executable = string.IsNullOrWhiteSpace(installationPath) ? null :
+                    AboutWindow.UnityExecutableNames.Select(name => Path.Combine(installationPath, name + ".exe")).FirstOrDefault(File.Exists);
+                if (executable == null)
+                {
+                    LogManager.WriteMessage("App --> SetInstalledUnityVersion: no installed engineering software found");
+                    return;
+                }
+
+                FileVersionInfo version = FileVersionInfo.GetVersionInfo(executable);
+                ISOCConverterCoreManager core = SOCConverterServiceProvider.SOCConverterService;
+                core.SetUnityVersion(version.ProductVersion);
+                core.SetUnityVersionNumber(double.Parse(version.ProductMajorPart + "." + version.ProductMinorPart, CultureInfo.InvariantCulture));
+            }
+            catch (Exception exc)
+            {
+                LogManager.WriteErrorLog("App", "SetInstalledUnityVersion", exc);
+            }
         }
 
         /// <summary>

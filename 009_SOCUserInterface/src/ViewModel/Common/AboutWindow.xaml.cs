@@ -23,6 +23,11 @@ namespace SOCUserInterface.ViewModel.Common
         /// passed to the installer.
         /// </summary>
         private const string EfbFamilyLibrary = @"Configuration\Library\get_3x_get_4x_put_4x_M580\family.dsc";
+        /// <summary>
+        /// The programming software's executables (process names), in the order of the products
+        /// GetUnityInstallationPath tries.
+        /// </summary>
+        internal static readonly string[] UnityExecutableNames = { "UnityXL", "UnityXLS", "ControlExpert" };
         private readonly string activeLicenseType;
         private readonly string eulaFile;
 
@@ -220,7 +225,7 @@ namespace SOCUserInterface.ViewModel.Common
         /// Product names are tried in a fixed order and the first non-empty path wins; returns an
         /// empty string when none is registered.
         /// </summary>
-        private static string GetUnityInstallationPath()
+        internal static string GetUnityInstallationPath()
         {
             string installedPath = GetUnityInstalledPath(productName: "Unity Pro XL");
 
@@ -281,16 +286,16 @@ namespace SOCUserInterface.ViewModel.Common
         /// </summary>
         private static bool IsUnityRunning()
         {
-            var checkUnityXlRunning = Process.GetProcessesByName("UnityXL");
+            var checkUnityXlRunning = Process.GetProcessesByName(UnityExecutableNames[0]);
 
             if (checkUnityXlRunning.Length == 0)
             {
-                checkUnityXlRunning = Process.GetProcessesByName("UnityXLS");
+                checkUnityXlRunning = Process.GetProcessesByName(UnityExecutableNames[1]);
             }
 
             if (checkUnityXlRunning.Length == 0)
             {
-                checkUnityXlRunning = Process.GetProcessesByName("ControlExpert");
+                checkUnityXlRunning = Process.GetProcessesByName(UnityExecutableNames[2]);
             }
 
             return checkUnityXlRunning.Length > 0;
