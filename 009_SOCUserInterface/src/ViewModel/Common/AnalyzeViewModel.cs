@@ -265,9 +265,9 @@ namespace SOCUserInterface.ViewModel.Common
         /// </summary>
         private void PdfPainPointEvaluationCommandToStart()
         {
-            // Process.Start with a file path opens it in its associated application. This button
-            // is enabled only after a successful analysis.
-            System.Diagnostics.Process.Start(SOCUtility.SOCUtilityManager.GetSOCUtility().AppSetting.EvolutionReportPdfPath);
+            // The shell opens the file in its associated application. This button is enabled only
+            // after a successful analysis.
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(SOCUtility.SOCUtilityManager.GetSOCUtility().AppSetting.EvolutionReportPdfPath) { UseShellExecute = true });
         }
 
         /// <summary>
@@ -304,7 +304,7 @@ namespace SOCUserInterface.ViewModel.Common
         {
             // The HTML report is opened in the same way as the PDF, with the associated
             // application.
-            System.Diagnostics.Process.Start(SOCUtility.SOCUtilityManager.GetSOCUtility().AppSetting.EvolutionReportHtmlPath);
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(SOCUtility.SOCUtilityManager.GetSOCUtility().AppSetting.EvolutionReportHtmlPath) { UseShellExecute = true });
         }
 
         /// <summary>
@@ -340,7 +340,7 @@ namespace SOCUserInterface.ViewModel.Common
         private void BenifitEstimationButtonCommandToStart()
         {
             // The estimate file opens in whatever application is associated with its extension.
-            System.Diagnostics.Process.Start(SOCUtility.SOCUtilityManager.GetSOCUtility().AppSetting.BenefitEstimationFilePathPath);
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(SOCUtility.SOCUtilityManager.GetSOCUtility().AppSetting.BenefitEstimationFilePathPath) { UseShellExecute = true });
         }
 
 

@@ -1365,9 +1365,8 @@ namespace SOCUserInterface.ViewModel.Common
         }
         private void PdfConversionReportButtonCommandToStart()
         {
-            // Process.Start on a file path opens the file in the application associated with its
-            // extension.
-            Process.Start(SOCUtilityManager.GetSOCUtility().AppSetting.ConversionReportPdfPath);
+            // The shell opens the file in the application associated with its extension.
+            Process.Start(new ProcessStartInfo(SOCUtilityManager.GetSOCUtility().AppSetting.ConversionReportPdfPath) { UseShellExecute = true });
         }
 
         public ICommand TextConversionReportButtonCommand
@@ -1388,7 +1387,7 @@ namespace SOCUserInterface.ViewModel.Common
         }
         private void TextConversionReportButtonCommandToStart()
         {
-            System.Diagnostics.Process.Start(SOCUtilityManager.GetSOCUtility().AppSetting.ConversionReportHtmlPath);
+            System.Diagnostics.Process.Start(new ProcessStartInfo(SOCUtilityManager.GetSOCUtility().AppSetting.ConversionReportHtmlPath) { UseShellExecute = true });
         }
 
         public ICommand SaveAsButtonCommand
