@@ -22,6 +22,11 @@ namespace iTextSharp.tool.xml
         private static readonly Regex styleElement =
             new Regex(@"<style\b[^>]*>.*?</style\s*>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 
+        /// <summary>
+        /// A row with no cell: XMLWorker skips it, while HtmlWorker refuses its table (no columns).
+        /// </summary>
+        private static readonly Regex emptyRow = new Regex(@"<tr\b[^>]*>\s*</tr\s*>", RegexOptions.IgnoreCase);
+
         private XMLWorkerHelper()
         {
         }
@@ -35,11 +40,12 @@ namespace iTextSharp.tool.xml
         /// <summary>
         /// Parses the HTML read from <paramref name="inp"/> and adds its elements to
         /// <paramref name="doc"/>, which <paramref name="writer"/> writes. Style sheets are left out,
-        /// not printed (the port's parser applies inline styles and attributes only).
+        /// not printed (the port's parser applies inline styles and attributes only), and so are
+        /// rows with no cell.
         /// </summary>
         public void ParseXHtml(PdfWriter writer, Document doc, TextReader inp)
         {
-            string html = styleElement.Replace(inp.ReadToEnd(), string.Empty);
+            string html = emptyRow.Replace(styleElement.Replace(inp.ReadToEnd(), string.Empty), string.Empty);
             new itextport::iTextSharp.text.html.simpleparser.HtmlWorker(doc.Port).Parse(new StringReader(html));
         }
     }
