@@ -363,9 +363,9 @@ namespace SOCUserInterface.ViewModel.Common
 
         private void BmxNocChangedCommandHandler(TargetBmxNocType selectedNoeNoc)
         {
-            // The I/O scanner notice depends on the card only for this project type. For
-            // Premium2M340, UpdatePushPullFlipFlopOptions shows it unconditionally.
-            if(ProjectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.QuantumToM340Unity)
+            // The I/O scanner notice depends on the card only for Premium to M340. For Quantum to
+            // M340, UpdatePushPullFlipFlopOptions shows it unconditionally.
+            if(ProjectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.PremiumToM340Unity)
             {
                 QuantumPremium2M340IoscannerMsgVisible = (selectedNoeNoc == TargetBmxNocType.BMXNOC0401_2) ? 
                                                                     Visibility.Visible: Visibility.Collapsed;
@@ -448,13 +448,13 @@ namespace SOCUserInterface.ViewModel.Common
         private void UpdateHwConfigurationButtonVisibility()
         {
             // Exactly one of the two hardware configuration buttons is visible at a time. Premium
-            // is shown for Unity, Premium, M580 input with only Premium, and
-            // QuantumAndPremium2M340M580. Quantum is shown for every other type.
+            // is shown for Unity, Premium, M580 input with only Premium, and Premium to M340.
+            // Quantum is shown for every other type.
             if (ProjectSelectionType.SelectedLegacyProjectTypes ==
                 SupportedLegacyProjectTypes.PremiumUnityToM580Unity||
                 ProjectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.PremiumPL7ToM580Unity ||
                 _socConverterCoreManager._isM580AsInputWithOnlyPremium ||
-                ProjectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.QuantumToM340Unity)
+                ProjectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.PremiumToM340Unity)
             {
                 OpenQuantumHwConfigurationVisible = Visibility.Collapsed;
                 OpenQuantumHwConfigurationEnabled = false;
@@ -745,14 +745,14 @@ namespace SOCUserInterface.ViewModel.Common
 
 
            // M340 targets use the BMX card combo; all others use one of the BME combos. For
-           // QuantumAndPremium2M340M580, the I/O scanner notice waits for the card choice in
+           // Premium to M340, the I/O scanner notice waits for the card choice in
            // BmxNocChangedCommandHandler.
            if(projectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.QuantumToM340Unity ||
                 projectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.PremiumToM340Unity)
             {
                 BmxNocSelectionComboVisible = Visibility.Visible;
                 QuantumPremium2M340IoscannerMsgVisible =
-                    projectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.PremiumToM340Unity ?
+                    projectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.QuantumToM340Unity ?
                         Visibility.Visible : Visibility.Collapsed;
                 BmeNocSelectionComboVisible = Visibility.Collapsed;
                 BmeNocSelectionComboNewVisible = Visibility.Collapsed;
@@ -827,10 +827,11 @@ namespace SOCUserInterface.ViewModel.Common
                 MoveDropsToEioPanelVisibility = Visibility.Visible;
             }
 
-            // HW configuration is not applicable to Unity and Premium projects and M340 only project.
+            // The Quantum HW configuration is not applicable to Unity and Premium projects and to
+            // Premium to M340.
             if(_projectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.PremiumUnityToM580Unity ||
                 _projectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.PremiumPL7ToM580Unity ||
-                    _projectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.QuantumToM340Unity )
+                    _projectSelectionType.SelectedLegacyProjectTypes == SupportedLegacyProjectTypes.PremiumToM340Unity )
             {
                 OpenQuantumHwConfigurationEnabled = false;
             }
