@@ -16,12 +16,12 @@ namespace App.Resources
         /// </summary>
         public DescriptionAttribute(string description)
         {
-            Description = description;
+            this.description = description;
         }
 
         /// <summary>
         /// The description text.
         /// </summary>
-        public string Description { get; }
+        readonly string description;
     }
 }

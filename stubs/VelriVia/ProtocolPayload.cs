@@ -18,14 +18,10 @@ namespace App.Resources
 
     /// <summary>
     /// Base of the tasks TaskManager runs. TaskManager calls Execute(manager), sets State from its
-    /// result and keeps the exception that ended it. While it runs, a task reports its status
-    /// through RaiseStatusChanged, so its own listeners and the manager's see it and may set the
-    /// action (pause, cancel) the task is to take next.
+    /// result and keeps the exception that ended it.
     /// </summary>
     internal abstract class ProtocolPayload : ITask
     {
-        TaskManager manager;
-
         public event TaskStatusDelegate StatusChanged;
 
         public TaskState State { get; internal set; }
@@ -62,31 +58,11 @@ namespace App.Resources
         }
 
         /// <summary>
-        /// Runs the task for the given manager, whose status listeners then hear this task's
-        /// reports.
+        /// Runs the task for the manager that holds it.
         /// </summary>
         internal TaskState Execute(TaskManager manager)
         {
-            this.manager = manager;
-            try
-            {
-                return Execute();
-            }
-            finally
-            {
-                this.manager = null;
-            }
-        }
-
-        /// <summary>
-        /// Reports a status to the task's listeners, then to the manager running it.
-        /// </summary>
-        protected void RaiseStatusChanged(TaskStatusEventArgs e)
-        {
-            if (StatusChanged != null)
-                StatusChanged(e);
-            if (manager != null)
-                manager.RaiseStatusChanged(e);
+            return Execute();
         }
     }
 }

@@ -35,14 +35,14 @@ namespace VelriVia
         /// <summary>
         /// The action the task is asked to take; CONTINUE unless a handler set another.
         /// </summary>
-        public TaskAction Action { get; private set; }
+        TaskAction action;
 
         /// <summary>
         /// Sets the action the task is asked to take.
         /// </summary>
         public void SetAction(TaskAction action)
         {
-            Action = action;
+            this.action = action;
         }
     }
 }

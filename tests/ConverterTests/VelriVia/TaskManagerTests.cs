@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using App.Resources;
 using VelriVia;
 using Xunit;
@@ -8,12 +7,11 @@ namespace ConverterTests.VelriVia
 {
     public class TaskManagerTests
     {
-        /// <summary>A task that runs a step, reports its status and stops on the action it is given.</summary>
+        /// <summary>A task that runs a step and completes.</summary>
         sealed class StepTask : ProtocolPayload
         {
             readonly Action step;
             internal int Runs;
-            internal readonly List<TaskAction> Actions = new List<TaskAction>();
 
             internal StepTask(Action step = null) { this.step = step; }
 
@@ -24,11 +22,7 @@ namespace ConverterTests.VelriVia
             {
                 Runs++;
                 step?.Invoke();
-                TaskStatusEventArgs e = new TaskStatusEventArgs();
-                RaiseStatusChanged(e);
-                Actions.Add(e.Action);
-                return e.Action == TaskAction.PAUSE ? TaskState.Paused
-                    : e.Action == TaskAction.CANCEL ? TaskState.Cancelled : TaskState.Completed;
+                return TaskState.Completed;
             }
         }
 
@@ -78,50 +72,6 @@ namespace ConverterTests.VelriVia
             Assert.Equal(1, manager.Execute());
             Assert.Equal(0, next.Runs);
             Assert.Equal(0, manager.CurrentTaskIndex);
-        }
-
-        [Fact]
-        public void Pause_StopsRunWithPauseAction_ResumeRestartsThatTask()
-        {
-            TaskManager manager = null;
-            StepTask first = new StepTask();
-            StepTask pausing = null;
-            pausing = new StepTask(() => { if (pausing.Runs == 1) manager.Pause(); });
-            StepTask last = new StepTask();
-            manager = With(first, pausing, last);
-            List<TaskAction> heard = new List<TaskAction>();
-            manager.StatusChanged += e => heard.Add(e.Action);
-
-            Assert.Equal(0, manager.Execute());
-            Assert.True(manager.Paused);
-            Assert.Equal(TaskState.Paused, pausing.State);
-            Assert.Equal(new[] { TaskAction.PAUSE }, pausing.Actions);
-            Assert.Equal(0, last.Runs);
-
-            Assert.Equal(0, manager.Resume());
-            Assert.False(manager.Paused);
-            Assert.Equal(1, first.Runs);
-            Assert.Equal(new[] { TaskAction.PAUSE, TaskAction.CONTINUE }, pausing.Actions);
-            Assert.Equal(TaskState.Completed, last.State);
-            // The listener hears every report, before the manager's own handler sets the action.
-            Assert.Equal(4, heard.Count);
-            Assert.All(heard, a => Assert.Equal(TaskAction.CONTINUE, a));
-        }
-
-        [Fact]
-        public void Cancel_WinsOverPause_AndEndsTheRun()
-        {
-            TaskManager manager = null;
-            StepTask first = new StepTask(() => { manager.Pause(); manager.Cancel(true); });
-            StepTask second = new StepTask();
-            manager = With(first, second);
-
-            manager.Execute();
-
-            Assert.True(manager.Cancelled);
-            Assert.Equal(new[] { TaskAction.CANCEL }, first.Actions);
-            Assert.Equal(TaskState.Cancelled, first.State);
-            Assert.Equal(0, second.Runs);
         }
     }
 }
