@@ -42,16 +42,10 @@ namespace SOCUserInterface.Services
 
         #region ILicenseService
         /// <summary>
-        /// Creates the licensing object; a refusal of the client is thrown to the caller. Missing
-        /// identity data or storage path gives false.
+        /// Creates the licensing object; a refusal of the client is thrown to the caller.
         /// </summary>
         public async Task<bool> InitializeLicensing(byte[] identityData, string storagePath, string hostId, string activationId)
         {
-            if (identityData == null || string.IsNullOrEmpty(storagePath))
-            {
-                return false;
-            }
-
             LogManager.WriteMessage("LicenseService --> InitializeLicensing " + (string.IsNullOrEmpty(activationId) ? "without" : "with") + " activation ID");
             Dispose();
             _licensing = await Task.Run(() => LicensingFactory.GetLicensing(identityData, storagePath, hostId));

@@ -30,15 +30,6 @@ namespace ConverterTests.SOCUserInterface
             Assert.False(service.AcquireAndReturnLicense(ConstantData.GetFeatureName(), "1.0").IsSuccess);
         }
 
-        [Fact]
-        public async Task MissingIdentityOrStorageIsNotInitialized()
-        {
-            var service = new LicenseService();
-
-            Assert.False(await service.InitializeLicensing(null, NewStoragePath(), string.Empty, string.Empty));
-            Assert.False(await service.InitializeLicensing(new byte[1], string.Empty, string.Empty, string.Empty));
-        }
-
         // Requests need an initialized licensing object; the windows then show their generic error.
         [Fact]
         public async Task RequestsWithoutLicensingAreRefused()
