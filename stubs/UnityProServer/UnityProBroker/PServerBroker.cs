@@ -17,18 +17,9 @@ namespace UnityProBroker
     public class PServerBrokerClass : PServerBroker
     {
         /// <summary>
-        /// An in-memory broker has no security database unless it is given one.
+        /// An in-memory broker has no security database.
         /// </summary>
-        public PServerBrokerClass() : this(string.Empty)
-        {
-        }
-
-        public PServerBrokerClass(string securityDatabasePath)
-        {
-            SecurityDatabasePath = securityDatabasePath;
-        }
-
-        public string SecurityDatabasePath { get; }
+        public string SecurityDatabasePath { get; } = string.Empty;
 
         public Application NewApplication()
         {

@@ -1,6 +1,7 @@
 // Stand-in for the engineering server's type library (UnityProServer): the co-class interfaces
 // that 004's files name. Each carries the IID of its default interface, as the interop assembly
-// does, and names its in-memory stand-in class (InMemory.cs) as its co-class.
+// does, and names its in-memory stand-in class (InMemory.cs) as its co-class; PServerDtm has none,
+// as the in-memory project holds no DTMs.
 using System.Runtime.InteropServices;
 
 namespace UnityProServer
@@ -70,7 +71,6 @@ namespace UnityProServer
 
     [ComImport]
     [Guid("90B58E1F-4E87-4180-BE3B-D90DCCAF2752")]
-    [CoClass(typeof(PServerDtmClass))]
     public interface PServerDtm : IPServerDtm
     {
     }

@@ -1,8 +1,8 @@
 // Stand-in for the engineering server (UnityProServer): a plain in-memory implementation of the
 // objects the server hands out. A project holds its configuration (buses, drops, racks, modules and
-// the request files sent to it) and the DTMs of its devices. Export writes the project it holds as
-// XML, and ImportProject reads that form back (a server export, .zef, is not read). The server
-// itself is reached only over COM, on Windows; nothing here talks to it.
+// the request files sent to it). Export writes the project it holds as XML, and ImportProject reads
+// that form back (a server export, .zef, is not read). The server itself is reached only over COM,
+// on Windows; nothing here talks to it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,7 +10,6 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using PSRConfigurationLib;
-using PSRDtmLib;
 
 namespace UnityProServer
 {
@@ -42,7 +41,7 @@ namespace UnityProServer
         }
     }
 
-    public class ProjectClass : Project, IProject3
+    public class ProjectClass : Project
     {
         /// <summary>
         /// Main rack of a new project: the BME 12-slot rack that PServerProjectProxy expects to find
@@ -52,7 +51,6 @@ namespace UnityProServer
         private const string NewProjectMainRackVersion = "01.00";
 
         private readonly ConfigurationClass _configuration = new ConfigurationClass();
-        private readonly DTMRootClass _dtmRoot = new DTMRootClass();
 
         public string Name { get; private set; }
 
@@ -63,8 +61,6 @@ namespace UnityProServer
         public string ProjectSettingsTemplate { get; private set; }
 
         public Configuration Configuration => _configuration;
-
-        public object DTMRoot => _dtmRoot;
 
         /// <summary>
         /// A new project: local bus 0, drop 0, the main rack at 0.0 and the CPU in its slot 0.
@@ -79,7 +75,7 @@ namespace UnityProServer
 
         public void Export(string FileNameToExport, int ExportOption = 0)
         {
-            new XDocument(new XElement("Project", new XAttribute("Name", Name ?? string.Empty), new XAttribute("CpuPartNumber", CpuPartNumber ?? string.Empty), new XAttribute("CpuVersion", CpuVersion ?? string.Empty), new XAttribute("ProjectSettingsTemplate", ProjectSettingsTemplate ?? string.Empty), _configuration.ToXml(), _dtmRoot.ToXml())).Save(FileNameToExport);
+            new XDocument(new XElement("Project", new XAttribute("Name", Name ?? string.Empty), new XAttribute("CpuPartNumber", CpuPartNumber ?? string.Empty), new XAttribute("CpuVersion", CpuVersion ?? string.Empty), new XAttribute("ProjectSettingsTemplate", ProjectSettingsTemplate ?? string.Empty), _configuration.ToXml())).Save(FileNameToExport);
         }
 
         /// <summary>
@@ -90,7 +86,6 @@ namespace UnityProServer
             XElement root = XDocument.Load(fileName).Root;
             ProjectClass project = new ProjectClass { Name = (string)root.Attribute("Name"), CpuPartNumber = (string)root.Attribute("CpuPartNumber"), CpuVersion = (string)root.Attribute("CpuVersion"), ProjectSettingsTemplate = projectSettingsTemplate ?? (string)root.Attribute("ProjectSettingsTemplate") };
             project._configuration.Read(root.Element("Configuration"));
-            project._dtmRoot.Read(root.Element("Dtms"));
             return project;
         }
     }
