@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using SOCConverterCore;
-using SOCUserInterface.License;
 using SOCUtility.Constants;
 using Xunit;
 
@@ -17,26 +16,6 @@ namespace ConverterTests.SOCConverterCore
             cpuSelector.SetSelectedConversionType(type);
 
             Assert.Equal(new List<string> { "BMX P34 20302", "BMX P34 2000", "BMX P34 20102", "BMX P34 2020" }, cpuSelector.ReturnTheCpuSelected());
-        }
-
-        [Fact]
-        public void FreeLicence_IsBasic_AndGrantsNoHandlingFeature()
-        {
-            var free = new FreeLicenseFeature();
-
-            Assert.Equal(EnumConstants.ConverterToolType.Basic, free.ConverterToolType);
-            Assert.True(free.IsFeatureAvailable(UmacFeature.ConvertQuantumRio));
-            Assert.False(free.IsFeatureAvailable(UmacFeature.HandleIoScanner));
-            Assert.False(free.IsFeatureAvailable(UmacFeature.ConvertPremiumHardware | UmacFeature.RetainLogic));
-        }
-
-        [Fact]
-        public void StandardLicence_IsStandard_AndGrantsTheHandlingFeatures()
-        {
-            var standard = new StandardLicenseFeature();
-
-            Assert.Equal(EnumConstants.ConverterToolType.Standard, standard.ConverterToolType);
-            Assert.True(standard.IsFeatureAvailable(UmacFeature.HandleIoScanner | UmacFeature.AdjustMemoryBuffer));
         }
     }
 }

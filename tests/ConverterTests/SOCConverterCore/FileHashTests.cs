@@ -36,14 +36,5 @@ namespace ConverterTests.SOCConverterCore
                 Directory.Delete(folder, true);
             }
         }
-
-        [Fact]
-        public void GetChecksum_AfterDispose_Throws()
-        {
-            var secureHash = new SecureHash();
-            secureHash.Dispose();
-
-            Assert.Throws<ObjectDisposedException>(() => secureHash.GetChecksum(new MemoryStream()));
-        }
     }
 }

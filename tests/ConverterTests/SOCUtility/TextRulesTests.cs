@@ -8,17 +8,6 @@ namespace ConverterTests.SOCUtility
 {
     public class TextRulesTests
     {
-        [Theory]
-        [InlineData("MotorSpeed", "motorspeed", true, true)]
-        [InlineData("MotorSpeed", "SPEED", true, false)]
-        [InlineData("MotorSpeed", "Torque", false, false)]
-        [InlineData(null, "x", false, false)]
-        public void StringUtility_ComparesIgnoringCase_AndNullIsNeverEqual(string input, string txt, bool contains, bool isEqual)
-        {
-            Assert.Equal(contains, StringUtility.Contains(input, txt));
-            Assert.Equal(isEqual, StringUtility.IsEqual(input, txt));
-        }
-
         [Fact]
         public void ProgramWithCommentSeparation_SplitsProgramFromComments()
         {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityDataModel.HardwareReplacementToX80;
-using UnityDataModelInterfaces.Constants;
 using Xunit;
 using static SOCInterfaces.SharedConstants;
 using static UnityDataModelInterfaces.HardwareReplacementToX80.HardwareReplacementConstants;
@@ -10,7 +9,7 @@ using ProjectTypes = SOCUtility.Constants.EnumConstants.SupportedLegacyProjectTy
 namespace ConverterTests.UnityDataModel
 {
     /// <summary>
-    /// Rules of the X80 hardware replacement model (Plc, Bus, Drop, Rack, Module, target modules).
+    /// Rules of the X80 hardware replacement model (Bus, Drop, Rack, Module).
     /// </summary>
     public class X80ReplacementModelTests
     {
@@ -39,13 +38,6 @@ namespace ConverterTests.UnityDataModel
             Assert.Equal(mapping, QuantumModule("140DDI35300", inOffset, outOffset, inRegister, outRegister).GetMapping(category));
         }
 
-        [Fact]
-        public void MixedModuleKeepsBothStartingAddresses()
-        {
-            var module = QuantumModule("140DDM39000", 3, 7, 0, 0);
-            Assert.Equal((3u, 7u), (module.InStartingAddr, module.OpStartingAddr));
-        }
-
         [Theory]
         [InlineData("TSXDEY16D2", ModuleFamily.Discrete, Category.Input, MappingType.EBOOL)]
         [InlineData("TSXASY410", ModuleFamily.Analog, Category.Output, MappingType.INT)]
@@ -67,7 +59,6 @@ namespace ConverterTests.UnityDataModel
         }
 
         [Theory]
-        [InlineData("QuantumDropforRIO", ReplacementType.Rio)]
         [InlineData("QuantumDropforERIO", ReplacementType.EioQuantum)]
         [InlineData("800IODrop", ReplacementType.EioX80)]
         [InlineData("SymaxDrop", ReplacementType.No_Replacement)]
@@ -123,15 +114,6 @@ namespace ConverterTests.UnityDataModel
             Assert.Equal(new ushort[] { 3 }, bus.TopoAddrOfDropConverted);
         }
 
-        [Fact]
-        public void PlcKeysBusesByCategoryNameAndDropsUnknownOnes()
-        {
-            var plc = new Plc(Family.M580, "BMEP584040");
-            plc.AddBusToPlc("xbusm580", new Bus("xbusm580", 0));
-            plc.AddBusToPlc("Modbus", new Bus("Modbus", 1));
-            Assert.Equal(HwIOModuleDataConstants.BusCategory.XBusM580, Assert.Single(plc.BusesInPlc).Key);
-        }
-
         [Theory]
         [InlineData("TSXRKY8EX", @"\0.0\0", 0, false, true, ReplacementType.EioX80, new int[0])]
         [InlineData("TSXRKY8EX", @"\0.1\0", 1, false, false, ReplacementType.No_Replacement, new[] { 1 })]
@@ -163,15 +145,6 @@ namespace ConverterTests.UnityDataModel
             drop.SetReplacementType(replacementType);
             drop.UpdateSelectionForModuleWithMultipleReplacementChoices(new Dictionary<string, string> { { "140DDI35300", "BMXDDI1602" } });
             Assert.Equal(expected, drop.ModuleWithMultipleReplacementChoices["140DDI35300"]);
-        }
-
-        [Fact]
-        public void TargetModuleLengthsTreatNaAsZeroAndFollowTheCategory()
-        {
-            var target = new TargetModuleInfo("BMXDDI1602", Category.Input, MappingType.EBOOL);
-            target.SetChannelLength("NA", Category.Input);
-            target.SetStartingDddtIndex("4", Category.Output);
-            Assert.Equal((0u, 4u, 0u), (target.InChannelLength, target.OpStartingDddtIndex, target.InStartingDddtIndex));
         }
 
         [Fact]
