@@ -299,7 +299,7 @@ namespace SOCConverterCore
 
 		private void ValidateSlotEmptyForPremiumIoReplacingWith2X80()
 		{
-			// Premium_M340 only: each of these modules has its replacement occupying two X80
+			// PremiumToM340Unity only: each of these modules has its replacement occupying two X80
 			// slots, so the slot to its right must be free and it may not sit in the rack's last
 			// slot.
 			var replacementModules = new List<string> { "TSXAEY1600", "TSXDEY16A5", "TSXAEY1614" };

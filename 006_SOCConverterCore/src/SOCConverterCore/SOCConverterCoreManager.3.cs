@@ -778,8 +778,8 @@ namespace SOCConverterCore
                 {
                     lstBus = plc?.BusesInPlc[BusCategory.XBusM580];
                 }
-                // When both M580 and Premium buses exist, the Premium list overwrites the M580
-                // one, so only the Premium buses are scanned.
+                // When both XBusM580 and XBus buses exist, the XBus list overwrites the XBusM580
+                // one, so only the XBus buses are scanned.
                 if (plc.BusesInPlc.ContainsKey(BusCategory.XBus))
                 {
                     lstBus = plc?.BusesInPlc[BusCategory.XBus];
@@ -789,7 +789,7 @@ namespace SOCConverterCore
                     foreach (var bus in lstBus)
                     {
                         // Only bus 0 is scanned, and only its first drop; racks that are replaced
-                        // (ReplacementType other than None) contribute no reserved positions.
+                        // (ReplacementType other than LocalX80) contribute no reserved positions.
                         if (bus.BusNumber == 0)
                         {
                             foreach (var rack in bus.DropsInBus[0].RacksInDrop)

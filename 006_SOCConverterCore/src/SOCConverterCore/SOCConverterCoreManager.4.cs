@@ -460,8 +460,8 @@ namespace SOCConverterCore
 
         private void CopyConfigurationFromLegacyToX80ForLocalBusModules()
         {
-            // The first bus category found wins, checked in the order LocalBus, then Modicon, then
-            // Premium. Only the first bus and its first drop are processed.
+            // The first bus category found wins, checked in the order LocalQuantumBus, then
+            // XBusM580, then XBus. Only the first bus and its first drop are processed.
             if (_unityModel.Plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.LocalQuantumBus, out List<IBus> buses) || _unityModel.Plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.XBusM580, out buses) || _unityModel.Plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.XBus, out buses))
             {
                 if (buses.Count <= 0)
@@ -509,7 +509,7 @@ namespace SOCConverterCore
         /// </summary>
         private void CopyConfigurationToTarget(IModule module, IList<ITargetModuleInfo> targetModules)
         {
-            // The category counter starts at 1 for Modicon modules and at 3 for Premium modules.
+            // The category counter starts at 3 for Analog modules and at 1 for any other family.
             // It is passed by ref together with the bit-field and auto-mode channel state, so all
             // target modules of one source module share the same running values.
             byte initialCategoryValue = 1;
@@ -528,7 +528,7 @@ namespace SOCConverterCore
                 {
                     continue;
                 }
-                // Discrete input and output modules of the Modicon family use either the Premium
+                // Input and output modules of the Discrete family use either the Premium
                 // mapping or the general mapping, depending on the source project. Only the
                 // general mapping threads the shared counters through.
                 if (module.Family == HardwareReplacementConstants.ModuleFamily.Discrete && (module.Category == HardwareReplacementConstants.Category.Input || module.Category == HardwareReplacementConstants.Category.Output))

@@ -35,7 +35,7 @@ namespace SOCConverterCore
     {
         /// <summary>
         /// Runs only when the Modbus TCP I/O scanner translation setting is on and the license is
-        /// not QUANTUM. It adds the Ethernet comm nodes (Premium and Quantum sources only), then
+        /// not Basic. It adds the Ethernet comm nodes (Premium and Quantum sources only), then
         /// the generated ST programs, then their MAST task sections, in that order.
         /// </summary>
         private void UpdateIoScannerAdaptationsInTarget(IIoScanningConversionManager ioScanningConversionManager)
@@ -172,8 +172,8 @@ namespace SOCConverterCore
                 return;
             }
 
-            // Only the first matching category is used, checked in this order: ETHERNET_RIO,
-            // LOCALRACKS, ERIO_REMOTE_DROP. Programs are taken only from the first drop of that
+            // Only the first matching category is used, checked in this order: LocalQuantumBus,
+            // XBus, XBusM580. Programs are taken only from the first drop of that
             // category's first bus.
             if (this._unityModel.Plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.LocalQuantumBus, out List<IBus> busList)
                 || this._unityModel.Plc.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.XBus, out busList)
@@ -310,7 +310,7 @@ namespace SOCConverterCore
             }
 
             // Uses the same guards as the caller, so it can also be called on its own without
-            // adding programs for QUANTUM licenses or a null manager.
+            // adding programs for Basic licenses or a null manager.
             if (ioScanningConversionManager == null || this._SOCUtilityMgr.LicenseType == EnumConstants.ConverterToolType.Basic)
             {
                 return;
@@ -327,7 +327,7 @@ namespace SOCConverterCore
                 return;
             }
 
-            // Only the NIN_X and PREMIUM_X license types perform I/O scanning migration. All other
+            // Only the Standard and Premium license types perform I/O scanning migration. All other
             // licenses return here.
             if (this._SOCUtilityMgr.LicenseType != EnumConstants.ConverterToolType.Standard && this._SOCUtilityMgr.LicenseType != EnumConstants.ConverterToolType.Premium)
             {
@@ -458,7 +458,7 @@ namespace SOCConverterCore
 
                 if (_unityModel.GetProjectFamily() == "Premium")
                 {
-                    // The indexers throw if LOCALRACKS is absent or the bus list is empty. Such an
+                    // The indexers throw if XBus is absent or the bus list is empty. Such an
                     // error is reported through the catch below.
                     IDrop mainDrop = this._unityModel?.Plc?.BusesInPlc?[HwIOModuleDataConstants.BusCategory.XBus][0]?.DropsInBus[0];
                     if (mainDrop != null)

@@ -590,7 +590,7 @@ namespace SOCConverterCore
 
             foreach (var dfbData in dfbInstancesData)
             {
-                // Entries with an Unknown parent data type are ignored. The first entry with a
+                // Entries with an IsNotDefined parent data type are ignored. The first entry with a
                 // matching name wins, and its source text is parsed fresh and returned as the
                 // first node of that parsed document.
                 if (dfbData.ParentDataType == UnityDataModelInterfaces.Constants.ParentDataType.IsNotDefined || !dfbData.DfbName.Equals(dfbName)) 

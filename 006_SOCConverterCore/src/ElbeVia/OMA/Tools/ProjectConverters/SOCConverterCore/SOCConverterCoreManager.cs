@@ -823,7 +823,7 @@ namespace SOCConverterCore
         {
             UpdateProgressEvent(currentPerc, "ConversionHeader", "ConversionHeaderStarted");
 
-            // Program conversion runs only for Developer and Demo licenses. Other licenses still
+            // Program conversion runs only for Standard and Premium licenses. Other licenses still
             // get both progress events.
             if (_SOCUtilityMgr.LicenseType == EnumConstants.ConverterToolType.Standard ||
                 _SOCUtilityMgr.LicenseType == EnumConstants.ConverterToolType.Premium)
@@ -968,7 +968,7 @@ namespace SOCConverterCore
 
         private void GeneratelinkingCodeFromM340StateRamToM580Topologic(XmlNode moduleAtsNode)
         {
-            // Advisor licenses only copy modules and generate no linking code.
+            // The None license type only copies modules and generates no linking code.
             if (_SOCUtilityMgr.LicenseType == EnumConstants.ConverterToolType.None)
             {
                 return;
