@@ -333,7 +333,7 @@ namespace SOCUserInterface.License
 
         private void ShowMessageDialog(string message, string messageType, LicenseStatusType licenseStatusType)
         {
-            // Error and Expired both use the error style, and every other status is shown as info.
+            // Error and Warning both use the error style, and every other status is shown as info.
             // Message and title are resource keys, not display text.
             switch (licenseStatusType)
             {

@@ -115,7 +115,7 @@ namespace SOCUserInterface.ViewModel.Common
         /// </summary>
         private string selectedCpuData = "BME P58 6040";
         /// <summary>
-        /// Stays Evaluation until an "UpdateLicense" message arrives. Demo is the only type that
+        /// Stays Basic until an "UpdateLicense" message arrives. None is the only type that
         /// disables the conversion options.
         /// </summary>
         private ConverterToolType currentLicenseType = ConverterToolType.Basic;
@@ -412,7 +412,7 @@ namespace SOCUserInterface.ViewModel.Common
         private void UpdatePremiumHardwareConfigurationButtonStatus()
         {
             // Drops are counted across all buses. Buses holding 2 and 3 drops give 5, which is
-            // enough to enable the button for any license except Demo. A null map leaves the
+            // enough to enable the button for any license except None. A null map leaves the
             // enabled state as it was.
             var dropBusMap = _socConverterCoreManager.GetConfiguredDropsOfBuses();
             var countDropsConfiguredOnSlot = 0;
@@ -503,7 +503,7 @@ namespace SOCUserInterface.ViewModel.Common
         /// </summary>
         private void UpdateConvertUiForM580AsInput() {
             // The options stay enabled only when the input is neither M580 nor M340 and the
-            // license is not Demo. Each option is set enabled and checked to the same value, so an
+            // license is not None. Each option is set enabled and checked to the same value, so an
             // enabled state also re-selects every fix.
             bool enable = false;
             if (!(_socConverterCoreManager._isM580AsInput || _socConverterCoreManager._isM340AsInput)) {
@@ -545,7 +545,7 @@ namespace SOCUserInterface.ViewModel.Common
             }
             
             CpuSelectionComboEnable = enable;
-            // An M340 input on a license other than Demo keeps the CPU combo and the MBIO scanner
+            // An M340 input on a license other than None keeps the CPU combo and the MBIO scanner
             // option enabled and checked. All other options stay off.
             if (!currentLicenseType.Equals(ConverterToolType.None) 
                 && _socConverterCoreManager._isM340AsInput)
@@ -711,7 +711,7 @@ namespace SOCUserInterface.ViewModel.Common
         private void UpdateLicenseState(ConverterToolType licenseType)
         {
             currentLicenseType = licenseType;
-            // Demo disables and unchecks every conversion option; all other license types enable
+            // None disables and unchecks every conversion option; all other license types enable
             // and check them.
             EnableConverterFeaturesBasedOnLicense(!licenseType.Equals(ConverterToolType.None));
             
@@ -817,7 +817,7 @@ namespace SOCUserInterface.ViewModel.Common
             AdjustButtonIsEnabled = enable;
 
             // The move-drops panel follows the inverse of the license state: it is hidden when the
-            // options are enabled and shown for Demo.
+            // options are enabled and shown for None.
             if (enable)
             {
                 MoveDropsToEioPanelVisibility = Visibility.Collapsed;

@@ -160,8 +160,8 @@ namespace SOCUserInterface.ViewModel.Premium
                     if (!CancelClicked)
                     {
                         // The bus category passed to the dialog follows the same flag that picks
-                        // Premium or RemoteIO as the drop type in validation. The two must stay
-                        // paired.
+                        // PremiumDropforlocalM580 or PremiumDropforlocal as the drop type in
+                        // validation. The two must stay paired.
                         if (_socConverterCoreManager._isM580AsInputWithOnlyPremium)
                         {
                             ShowMultiSelectionX80DeviceListWindow(busNumber, dropNumber, HwIOModuleDataConstants.BusCategory.XBusM580);

@@ -173,7 +173,7 @@ namespace SOCUserInterface.ViewModel.Premium
 
             if (plcInfo.BusesInPlc.ContainsKey(UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.XBus))
                 buses = plcInfo.BusesInPlc[UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.XBus];
-            // When both categories exist, the Modbus buses replace the IO buses.
+            // When both categories exist, the XBusM580 buses replace the XBus buses.
             if (plcInfo.BusesInPlc.ContainsKey(UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.XBusM580))
                 buses = plcInfo.BusesInPlc[UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.XBusM580];
 
@@ -282,8 +282,8 @@ namespace SOCUserInterface.ViewModel.Premium
         }
         private void UpdatePremiumHwConfigLocalBusAfterLangChange(KeyValuePair<SharedConstants.DropType, Dictionary<int, IList<int>>> data)
         {
-            // Only M580 and Modbus drop types produce rows. Buses with an empty drop list are
-            // skipped.
+            // Only PremiumDropforlocalM580 and PremiumDropforlocal drop types produce rows. Buses
+            // with an empty drop list are skipped.
             if (data.Key == SharedConstants.DropType.PremiumDropforlocalM580 || data.Key == SharedConstants.DropType.PremiumDropforlocal)
             {
                 foreach (KeyValuePair<int, IList<int>> item in data.Value)
@@ -419,7 +419,7 @@ namespace SOCUserInterface.ViewModel.Premium
                         {
                             if (dropnum == 0)
                             {
-                                // The default option 1 for drop 0 is paired with the AsRemoteM580
+                                // The default option 1 for drop 0 is paired with the LocalX80
                                 // reserved-slot text, matching what FindSlotNumberLocalBus returns
                                 // for that type.
                                 string reservedSlot = "Local - " + _socConverterCoreManager.GetM580ReservedRackNumbers(0, dropnum, SharedConstants.ReplacementType.LocalX80);
@@ -442,7 +442,7 @@ namespace SOCUserInterface.ViewModel.Premium
                             }
                             else
                             {
-                                // The default option 3 corresponds to AsLocalM580 in
+                                // The default option 3 corresponds to LocalPremium in
                                 // FindSelectedItemLocalBus, so the reserved slot shown here is the
                                 // drop number itself.
                                 LocalDropSelectionPremium.Add(new ComboDropSelection
@@ -467,8 +467,8 @@ namespace SOCUserInterface.ViewModel.Premium
                         }
                     }
                 }
-                // This runs after the rows of each M580 or Modbus entry are added. With M580 as
-                // input, the X80 option is always hidden.
+                // This runs after the rows of each PremiumDropforlocalM580 or PremiumDropforlocal
+                // entry are added. With M580 as input, the X80 option is always hidden.
                 if (!_socConverterCoreManager._isM580AsInput)
                     CheckIsX80ReplacementOptionVisible();
                 else

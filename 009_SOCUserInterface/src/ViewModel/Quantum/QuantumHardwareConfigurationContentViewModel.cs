@@ -235,7 +235,7 @@ namespace SOCUserInterface.ViewModel.Quantum
             // 0..65535. For example, -1 looks up drop 0.
             ushort.TryParse(dropNum.ToString(), out localDrop);
 
-            // busCat is not used here; the Local category is always read.
+            // busCat is not used here; the LocalQuantumBus category is always read.
             var busesInPlc = _socConverterCoreManager.GetUnityModel().Plc.BusesInPlc[HwIOModuleDataConstants.BusCategory.LocalQuantumBus];
             foreach (var unityBus in busesInPlc)
             {
@@ -247,7 +247,7 @@ namespace SOCUserInterface.ViewModel.Quantum
                         item = Application.Current.Resources["LocalBusComboBoxOption2"] as String;
                     if (isReplacementType == ReplacementType.EioQuantum)
                         item = Application.Current.Resources["LocalBusComboBoxOption1"] as String;
-                    // M340 reuses the EioBusComboBoxOption2 resource for its label.
+                    // EioX80 reuses the EioBusComboBoxOption2 resource for its label.
                     if (isReplacementType == ReplacementType.EioX80)
                         item = Application.Current.Resources["EioBusComboBoxOption2"] as String;
                     if (isReplacementType == ReplacementType.No_Replacement)
@@ -263,7 +263,7 @@ namespace SOCUserInterface.ViewModel.Quantum
             ushort localDrop = 0;
             ushort.TryParse(dropNum.ToString(), out localDrop);
 
-            // Callers pass EioSlaveBus or EioBus, depending on _isM580AsInput.
+            // Callers pass BusRIODIO or ERIObus, depending on _isM580AsInput.
             var busesInPlc = _socConverterCoreManager.GetUnityModel().Plc.BusesInPlc[busCat];
             foreach (var unityBus in busesInPlc)
             {
@@ -441,8 +441,8 @@ namespace SOCUserInterface.ViewModel.Quantum
                     {
                         foreach (var i in item.Value)
                         {
-                            // With _isM580AsInput set, the current choice is read from EioSlaveBus
-                            // instead of EioBus.
+                            // With _isM580AsInput set, the current choice is read from BusRIODIO
+                            // instead of ERIObus.
                             var SelectedItem = FindSelectedItemEioBus(item.Key, i, _socConverterCoreManager._isM580AsInput ? HwIOModuleDataConstants.BusCategory.BusRIODIO : HwIOModuleDataConstants.BusCategory.ERIObus);
                             EioDropSelection.Add(new ComboDropSelection
                             {
