@@ -262,8 +262,8 @@ namespace SOCConverter
 
                         #region FixMissingFFBs
 
-                        // && binds tighter than ||. ANALYSISCONVERSION always runs this step,
-                        // ANALYZE runs it only when FixMissingffbs is set, and any other mode
+                        // && binds tighter than ||. StraightMode always runs this step,
+                        // DetailedMode runs it only when FixMissingffbs is set, and any other mode
                         // skips it.
                         if ((ConversionMode == SOCUtility.Constants.ConversionMode.StraightMode
                              || ConversionMode == SOCUtility.Constants.ConversionMode.DetailedMode && FixMissingffbs))
@@ -276,8 +276,8 @@ namespace SOCConverter
 
                         #region AdditionalDeviation
 
-                        // Same precedence as above. ANALYSISCONVERSION always runs the deviation
-                        // step, and ANALYZE runs it only with FixAdditionalDeviation set.
+                        // Same precedence as above. StraightMode always runs the deviation
+                        // step, and DetailedMode runs it only with FixAdditionalDeviation set.
                         if ((ConversionMode == SOCUtility.Constants.ConversionMode.StraightMode
                              || ConversionMode == SOCUtility.Constants.ConversionMode.DetailedMode
                              && SOCUtilityManager.GetSOCUtility().GetConverterSettingsManager()
@@ -861,7 +861,7 @@ namespace SOCConverter
         }
 
         /// <summary>
-        /// Returns true when the handler reports the tag as NotIdentified for the project family.
+        /// Returns true when the handler reports the tag as NotEqual for the project family.
         /// It then also sets SystemBitWordHasBeenProvided on the model. Callers evaluate this check
         /// before testing PerformOnlyAnalysis, so the flag is set in analysis as well.
         /// </summary>
@@ -898,7 +898,7 @@ namespace SOCConverter
         }
 
         /// <summary>
-        /// Returns true only for %S tags that the handler reports as UnSupported. It is consulted
+        /// Returns true only for %S tags that the handler reports as NotSupported. It is consulted
         /// only when the not-identified check fails, so one tag gets at most one conv error block.
         /// </summary>
         private bool CheckifTagisPresentInUnSupportedSystemBitList(string tagValue)
@@ -1070,8 +1070,8 @@ namespace SOCConverter
 
         /// <summary>
         /// In analysis, statistics come from WriteAddressData, which holds the values written by
-        /// output pins. In conversion the detailed report is updated only for ANALYSISCONVERSION,
-        /// or for ANALYZE with FixInvalidDirectDesc set.
+        /// output pins. In conversion the detailed report is updated only for StraightMode,
+        /// or for DetailedMode with FixInvalidDirectDesc set.
         /// </summary>
         private void UpdateAnalysisDataForInvalidDescriptors(string programTask, string programName)
         {

@@ -1229,7 +1229,7 @@ namespace SOCConverter
         {
             var analyzeHelper = new SOCUtility.Statistics.AnalyzeHelper();
             // Analysis reports from WriteDirectAddress; conversion writes the detailed report only
-            // in Convert mode, or in Custom mode with the descriptor setting.
+            // in StraightMode, or in DetailedMode with the descriptor setting.
             if (PerformOnlyAnalysis)
             {
                 analyzeHelper.UpdateInvalidDescriptorStatisticsData(programTask, WriteDirectAddress);

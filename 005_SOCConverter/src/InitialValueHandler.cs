@@ -225,7 +225,7 @@ namespace SOCConverter
                 if (isAnOddVariable == 1 || parentVariableDataType == ParentDataType.IsStruct)
                 {
                     // The %MW and %KW comparisons ignore case, but the even branch below compares
-                    // %KD and %KF exactly, so a lower-case even prefix stays NotApplicable.
+                    // %KD and %KF exactly, so a lower-case even prefix stays NotSupported.
                     if (addressPrefix.Equals("%MW", StringComparison.CurrentCultureIgnoreCase))
                     {
                         if (parentVariableDataType == ParentDataType.IsStruct)

@@ -79,8 +79,8 @@ namespace SOCConverter
             }
             else
             {
-                // Since && binds tighter than ||, the condition means FullConversion, or
-                // ConversionWithFix together with FixInvalidDirectDesc.
+                // Since && binds tighter than ||, the condition means StraightMode, or
+                // DetailedMode together with FixInvalidDirectDesc.
                 if (ConversionMode == SOCUtility.Constants.ConversionMode.StraightMode || ConversionMode == SOCUtility.Constants.ConversionMode.DetailedMode && FixInvalidDirectDesc)
                 {
                     analysisHelper.UpdateDetailedReportForInvalidDesc(programTask, programName, ProgramSectionType.LadderDiagram, DetailedReportGenerator.GetDetailedConversionReport());
@@ -809,7 +809,7 @@ namespace SOCConverter
                     {
                         matchAdress = Regex.Match(matchAdress, "%SW(\\d+)").Value;
                     }
-                    // A Match status sets the flag the caller reads to add the "meaning has
+                    // A NotEqual status sets the flag the caller reads to add the "meaning has
                     // changed" note. The caller resets the flag once the note is written.
                     if ((MatchStatus)systemBitsHandler.GetMatchStatus(matchAdress, unityModel.GetProjectFamily()) == MatchStatus.NotEqual)
                     {

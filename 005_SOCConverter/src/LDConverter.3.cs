@@ -88,7 +88,7 @@ namespace SOCConverter
                     tagValue = generatedAddress;
                 }
                 // Only %S system addresses can be flagged, and only a NotSupported status counts
-                // here. Unsupported is handled by the sibling method.
+                // here, as in the sibling method.
                 if (tagValue.StartsWith("%S", StringComparison.CurrentCultureIgnoreCase))
                 {
                     MatchStatus matchStatus = (MatchStatus)systemBitListHandler.GetMatchStatus(tagValue, EnumConstants.ProjectFamily.Premium.ToString());
@@ -123,7 +123,7 @@ namespace SOCConverter
                 }               
                 MatchStatus matchStatus = (MatchStatus)systemBitListHandler.GetMatchStatus(tagValue, EnumConstants.ProjectFamily.Premium.ToString());
                 // GetMatchStatus is called before this prefix check, so it runs even for tags that
-                // are not system bits. Only an Unsupported status on a %S address returns true.
+                // are not system bits. Only a NotSupported status on a %S address returns true.
                 if (tagValue.StartsWith("%S", StringComparison.CurrentCultureIgnoreCase) && !String.IsNullOrEmpty(tagValue))
                 {                  
                     if (matchStatus == MatchStatus.NotSupported)

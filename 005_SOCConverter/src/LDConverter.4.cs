@@ -81,7 +81,7 @@ namespace SOCConverter
                             var dfbStatementToAdd = string.Empty;
 
                             // A token with "[" but no "]" was cut off by the split inside an
-                            // index; such a token defaults to a read (PULL).
+                            // index; such a token defaults to a read (Pull).
                             if (token.Contains("[") && !token.Contains("]"))
                             {
                                 inputOutputVariableNeedsPushPull = EnumConstants.PullPush.Pull;
@@ -91,7 +91,7 @@ namespace SOCConverter
                                 {
                                     // If any push entry begins with the truncated token, the
                                     // variable is written somewhere in this expression, so it is
-                                    // switched to PUSH. All matches set the same value, so the
+                                    // switched to Push. All matches set the same value, so the
                                     // loop only needs one.
                                     inputOutputVariableNeedsPushPull = EnumConstants.PullPush.Push;
                                 }

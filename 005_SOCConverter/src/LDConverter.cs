@@ -398,7 +398,7 @@ namespace SOCConverter
                         }
 
 
-                        // In Auto mode the missing block check always runs. In Manual mode it runs
+                        // In StraightMode the missing block check always runs. In DetailedMode it runs
                         // only when FixMissingffbs is set, and it runs during analysis too.
                         if (ConversionMode == SOCUtility.Constants.ConversionMode.StraightMode || (ConversionMode == SOCUtility.Constants.ConversionMode.DetailedMode && FixMissingffbs))
                         {
@@ -863,7 +863,7 @@ namespace SOCConverter
         private bool CheckIsAdaptationRequiredForInvalidDesc(string programUnderConversion)
         {
             var invalidDesAdaptationNeeded = false;
-            // In Auto mode the check always runs. In Manual mode it runs only when
+            // In StraightMode the check always runs. In DetailedMode it runs only when
             // FixInvalidDirectDesc is set.
             if (ConversionMode == SOCUtility.Constants.ConversionMode.StraightMode || (ConversionMode == SOCUtility.Constants.ConversionMode.DetailedMode && FixInvalidDirectDesc))
             {

@@ -837,7 +837,7 @@ namespace SOCConverter
 
         /// <summary>
         /// Analysis mode reports the written addresses gathered in WriteAddressData. Conversion
-        /// adds the detailed report in Automatic mode, or in Interactive mode when
+        /// adds the detailed report in StraightMode, or in DetailedMode when
         /// FixInvalidDirectDesc is set.
         /// </summary>
         private void UpdateAnalysisDataForInvalidDescriptors(string programTask, string programName)
@@ -5124,7 +5124,7 @@ namespace SOCConverter
                         {
                             if (statement != string.Empty)
                             {
-                                // Match status Match queues the 'meaning changed' block; Valid
+                                // Match status NotEqual queues the 'meaning changed' block; NotSupported
                                 // queues the 'unsupported' one.
                                 if ((MatchStatus)systemBitHandler.GetMatchStatus(statement, "Quantum") == MatchStatus.NotEqual && !PerformOnlyAnalysis)
                                 {
@@ -5331,8 +5331,8 @@ namespace SOCConverter
                     }
 
 
-                    // Match sets _convError, which leads to the 'meaning has changed' annotation.
-                    // Valid sets _convErrorUnsupportedBits, which leads to the 'non documented'
+                    // NotEqual sets _convError, which leads to the 'meaning has changed' annotation.
+                    // NotSupported sets _convErrorUnsupportedBits, which leads to the 'non documented'
                     // annotation.
                     if ((MatchStatus)systemBitHandler.GetMatchStatus(matchAddress, unityModel.GetProjectFamily()) == MatchStatus.NotEqual)
                     {

@@ -422,8 +422,8 @@ namespace SOCConverter
             if (_unityModel != null)
             {
                 IDrop premiumDropSelected;
-                // The drop used as the source is the first drop on the first bus of the Premium
-                // category for Premium-input applications, and of the x80 category otherwise.
+                // The drop used as the source is the first drop on the first bus of the XBusM580
+                // category for Premium-input applications, and of the XBus category otherwise.
                 if (_unityModel.IsM580ApplicationAsInputOnlyPremium)
                 {
                     premiumDropSelected = _unityModel?.Plc?.BusesInPlc[UnityDataModelInterfaces.Constants.HwIOModuleDataConstants.BusCategory.XBusM580][0]?.DropsInBus[0];

@@ -36,7 +36,7 @@ namespace SOCConverter.DummyDFB
         {
             _unityModel = unityModel;
             dummyDfbCreater = new DummyDfbCreater();
-            // Any family other than Premium, including a null model, loads the Modicon list of
+            // Any family other than Premium, including a null model, loads the Quantum list of
             // unsupported blocks.
             unSupportedBlocksLib = new UnSupportedBlocksLibrary(unityModel != null && unityModel.GetProjectFamily().Equals("Premium",
                 System.StringComparison.InvariantCultureIgnoreCase)

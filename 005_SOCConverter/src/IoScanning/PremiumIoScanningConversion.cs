@@ -255,7 +255,7 @@ namespace SOCConverter.IoScanning
                         var total = GetUniqueIpAddressScanlinesCountOfTopoAddress(topologyAddress, sourceApplication);
                         IoScanningConfiguredSize configuredSize = GetConfiguredReadWriteSize(topologyAddress, sourceApplication, ProjectFamily);
 
-                        // Scanners of the PremiumAenet type get no entry in the map at all.
+                        // Scanners of the NotSupported type get no entry in the map at all.
                         if (premiumType != EnumPremiumType.NotSupported)
                         {
                             // Do not go for BME increase count for premium coprocessor but increase size for digital and analog points.
@@ -303,7 +303,7 @@ namespace SOCConverter.IoScanning
         }
         
         /// <summary>
-        /// PremiumAenet is never compatible, and PremiumUnityEth is compatible only with the two
+        /// NotSupported is never compatible, and PremiumEtcEtyVariant is compatible only with the two
         /// listed module part numbers; every other type is compatible.
         /// </summary>
         protected override bool CheckIsSelectedEthernetModuleCompatible(XmlDocument sourceApplication, string topoAddress)
