@@ -148,8 +148,8 @@ namespace HwIoModulesConverter
         }
 
         /// <summary>
-        /// Returns bus number mapped to drop numbers, or to rack positions for LocalBus and
-        /// RemoteIO. Buses with nothing to list are left out. It returns an empty dictionary when
+        /// Returns bus number mapped to drop numbers, or to rack positions for XBus and
+        /// XBusM580. Buses with nothing to list are left out. It returns an empty dictionary when
         /// the category has no buses.
         /// </summary>
         private Dictionary<int, IList<int>> GetDropsForBus(HwIOModuleDataConstants.BusCategory busCategory, DropType dropType)
@@ -158,7 +158,7 @@ namespace HwIoModulesConverter
             Dictionary<int, IList<int>> dropNumberList = new Dictionary<int, IList<int>>();
             var dropTypeStr = dropType.ToString();
             // Part numbers for these two drop types carry no underscores. For example,
-            // "IOScan_CRA_X80" is compared as "IOScanCRAX80".
+            // "_800IODrop" is compared as "800IODrop".
             if ((dropType == DropType._800IODrop) || (dropType == DropType._800IODropM580))
             {
                 dropTypeStr = dropType.ToString().Replace("_", string.Empty);
@@ -256,7 +256,7 @@ namespace HwIoModulesConverter
             }
             if (UnityModel.GetProjectFamily() == "M580")
             {
-                // M580 also lists racks on the RemoteIO bus. The remaining categories below apply
+                // M580 also lists racks on the XBusM580 bus. The remaining categories below apply
                 // to every non-Premium family.
                 var dropNumberList = GetDropsForBus(HwIOModuleDataConstants.BusCategory.XBusM580, DropType.PremiumDropforlocalM580);
                 DropNumbersOfBuses.Add(DropType.PremiumDropforlocalM580, dropNumberList);
@@ -328,7 +328,7 @@ namespace HwIoModulesConverter
         {
             UInt16 rackNumber = dropOrRackNumber;
 
-            // The LocalBus category is tried first, then RemoteIO, for the same bus number.
+            // The XBus category is tried first, then XBusM580, for the same bus number.
             IBus busFromBusNumber = this.ValidateChecker.GetBusFromBusNumber(busNumber, HwIOModuleDataConstants.BusCategory.XBus);
             
             if (busFromBusNumber == null)
@@ -658,8 +658,8 @@ namespace HwIoModulesConverter
         {
             HwIOModuleDataConstants.BusCategory busType = HwIOModuleDataConstants.BusCategory.Unknown;
             List<IBus> eioBusList;
-            // For M580 projects that take Premium input, the RemoteIO bus is used. Otherwise the
-            // EIO, LocalBus and scanner aux-rack buses are tried in that order.
+            // For M580 projects that take Premium input, the XBusM580 bus is used. Otherwise the
+            // ERIObus, XBus and BusRIODIO buses are tried in that order.
             if(UnityModel.IsM580ApplicationAsInputOnlyPremium == true)
             {
                 if (hwPlcConfiguration.BusesInPlc.TryGetValue(HwIOModuleDataConstants.BusCategory.XBusM580, out eioBusList))
@@ -766,7 +766,7 @@ namespace HwIoModulesConverter
         }
 
         /// <summary>
-        /// Rebuilds the rack list from the first drop of the first M580ToM340 bus. The indexer
+        /// Rebuilds the rack list from the first drop of the first XBusMicro bus. The indexer
         /// throws if that category is absent from BusesInPlc.
         /// </summary>
         public void ParseM340LocalRacksData()

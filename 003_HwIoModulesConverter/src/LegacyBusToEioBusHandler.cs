@@ -75,8 +75,8 @@ namespace HwIoModulesConverter
         #region Public Methods
 
         /// <summary>
-        /// Converts every drop of the bus that is marked Replace, and every drop when the family is
-        /// Premium or the project is an M580 application fed by Premium input. Drops marked MoveTo
+        /// Converts every drop of the bus that is marked EioX80, and every drop when the family is
+        /// Premium or the project is an M580 application fed by Premium input. Drops marked EioQuantum
         /// are only recorded, and DIO drops are also checked for a power supply. The result is
         /// false only when bus is null. The lists and error dictionaries are cleared first, so they
         /// reflect only the last call.
@@ -192,7 +192,7 @@ namespace HwIoModulesConverter
 
         private void UpdateStProgramsToDrop(IDrop drop, HwIOModuleDataConstants.BusCategory busCategory, ushort busNumber)
         {
-            // Example: Dio, bus 2, drop 3 gives "Dio2_Drop3_Prog_IN" and "Dio2_Drop3_Prog_OUT".
+            // Example: DIObus, bus 2, drop 3 gives "DIObus2_Drop3_Prog_IN" and "DIObus2_Drop3_Prog_OUT".
             var stProgramName = busCategory.ToString()+ busNumber.ToString() + "_Drop" + drop.DropNumber.ToString() + "_Prog_";
             drop.SetStProgram(HardwareReplacementConstants.Category.Input, stProgramName + "IN",
                 inputStProgramOfDrop);
@@ -234,7 +234,7 @@ namespace HwIoModulesConverter
 
                         // Slot numbering is reset for every rack so that module slots start over
                         // in each new drop. Premium-style sources keep their own replacement type;
-                        // Quantum sources are always numbered as Replace.
+                        // Quantum sources are always numbered as EioX80.
                         if (UnityModel.GetProjectFamily() == "Premium" || UnityModel.IsM580ApplicationAsInputOnlyPremium)
                         {
                             this.topoAddressHandler.InitializeM580SlotNumbersWrtRackForPremium(currentRack,
@@ -333,8 +333,8 @@ namespace HwIoModulesConverter
                         this.ReplaceLegacyIoModulesWithX80InEio(currentRack, newDropNode, dropNumberForEio, drop, x80RackPartnumber.ToString());
 
                         // Resetting to -1 makes every following rack, auxiliary racks included,
-                        // take its own free drop number. This is true even on an Eio or
-                        // M580LocalEio bus, where only the first rack keeps the source drop
+                        // take its own free drop number. This is true even on an ERIObus or
+                        // BusRIODIO bus, where only the first rack keeps the source drop
                         // number. Example: source drop 5 with one auxiliary rack gives target
                         // drops 5 and the first free number.
                         dropNumberForEio = -1;

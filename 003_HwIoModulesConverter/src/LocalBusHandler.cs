@@ -463,7 +463,7 @@ namespace HwIoModulesConverter
         {
             bool isPremiumRetentionRack = false;
 
-            // Both branches require ReplaceAllModulesRetainRack and differ only in family, so only
+            // Both branches require LocalPremium and differ only in family, so only
             // "Premium" or "M580" projects can have retention racks.
             if ((this.UnityModel.GetProjectFamily() == "Premium" && rack.ReplacementType == HardwareReplacementType.LocalPremium) ||
                 (this.UnityModel.GetProjectFamily() == "M580" && rack.ReplacementType == HardwareReplacementType.LocalPremium))

@@ -472,7 +472,7 @@ namespace HwIoModulesConverter
                 return HwIOModuleDataConstants.BusCategory.XBus;
             }
 
-            // Drop types not listed here map to Unsupported, and no bus is found under that
+            // Drop types not listed here map to Unknown, and no bus is found under that
             // category.
             return HwIOModuleDataConstants.BusCategory.Unknown;
         }
@@ -870,7 +870,7 @@ namespace HwIoModulesConverter
 
             if (bus != null)
             {
-                // A position with no rack counts as holding X80HSBY_V2.
+                // A position with no rack counts as holding Rio.
                 ReplacementType oldReplacementType = ReplacementType.Rio;
                 IRack selectedRack = bus.DropsInBus[0].RacksInDrop.Where(r => r.Position == rackNumber).FirstOrDefault();
                 if (selectedRack != null)
@@ -1091,7 +1091,7 @@ namespace HwIoModulesConverter
                 ushort rackNumber = dropOrRackNumber;
                 IRack selectedRack = bus.DropsInBus[0].RacksInDrop.Where(r => r.Position == rackNumber).FirstOrDefault();
                 // The walk covers the selected rack and then its chain of auxiliary racks. Only
-                // X80RACKS and LOCAL_X80RACKS validate a rack; any other type advances along the
+                // EioX80 and LocalX80 validate a rack; any other type advances along the
                 // chain without checking, so the loop always ends when the chain runs out.
                 while (selectedRack != null)
                 {
@@ -1223,14 +1223,15 @@ namespace HwIoModulesConverter
                 else
                 {
                     // The main primary rack gives up two slots here and only one for the two
-                    // PREMIUM_MODICON_M340 conversion types. An X80RACKS replacement takes one
-                    // more slot below. For example, a 12-slot rack becomes 9 for an X80RACKS
-                    // replacement of the main rack in a project of another conversion type.
+                    // PremiumToM340Unity and QuantumToM340Unity conversion types. An EioX80
+                    // replacement takes one more slot below. For example, a 12-slot rack becomes 9
+                    // for an EioX80 replacement of the main rack in a project of another conversion
+                    // type.
                     x80RackTotalSlotCount -= 2;
                 }
             }
 
-            // This extra slot is taken for every rack in an X80RACKS replacement, whether it is a
+            // This extra slot is taken for every rack in an EioX80 replacement, whether it is a
             // main or an auxiliary rack.
             if (replacementType == ReplacementType.EioX80)
             {
