@@ -50,13 +50,13 @@ namespace SOCUtility.MultiDimArrayAndDataStruct
                 // Example: 3 rows x 4 columns x 2 words = 24 words, written as "address:24".
                 var count = (rowCount * colCount) * multiplier;
                 var intVar = multiDimArrStructDfbParameters.VarInformation.OldVariableAddress + ":" + count;
-                // Anything other than PULL is treated as push: the array goes IN and the integer
+                // Anything other than Pull is treated as push: the array goes IN and the integer
                 // range comes OUT.
                 if (multiDimArrStructDfbParameters.PullPushType != EnumConstants.PullPush.Pull)
                 {
                     return string.Format("{0}(IN := {1}, OUT => {2});", dfbName, multiDimArrStructDfbParameters.VarInformation.Name, intVar);
                 }
-                // PULL reverses the direction: the integer range goes IN and the array comes OUT.
+                // Pull reverses the direction: the integer range goes IN and the array comes OUT.
                 return string.Format("{0}(IN := {1}, OUT => {2});", dfbName, intVar, multiDimArrStructDfbParameters.VarInformation.Name);
             }
             return null;

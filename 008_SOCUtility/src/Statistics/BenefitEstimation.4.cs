@@ -20,9 +20,9 @@ namespace SOCUtility.Statistics
     public partial class BenefitEstimation
     {
         /// <summary>
-        /// Collects rows only for EVENT sections or the DFBSECTION task. UpdateMatchAndNotMatchList
-        /// takes every other combination, so between them each task and section pair is handled
-        /// exactly once.
+        /// Collects rows only for DerivedFunctionBlock sections or the DFBSECTION task.
+        /// UpdateMatchAndNotMatchList takes every other combination, so between them each task and
+        /// section pair is handled exactly once.
         /// </summary>
         private static void UpdateMatchandNotMatchListForDfbSection(List<List<string>> matchList,
             List<List<string>> notmatchList, List<List<string>> notSupportedList, Dictionary<Task, UnityTask> reportData, IUnityModel unityModel)
@@ -563,8 +563,8 @@ namespace SOCUtility.Statistics
         }
 
         /// <summary>
-        /// Covers every task and section pair except EVENT sections and the DFBSECTION task, which
-        /// UpdateMatchandNotMatchListForDfbSection handles.
+        /// Covers every task and section pair except DerivedFunctionBlock sections and the DFBSECTION
+        /// task, which UpdateMatchandNotMatchListForDfbSection handles.
         /// </summary>
         private static void UpdateMatchAndNotMatchList(List<List<string>> matchList,
             List<List<string>> notMatchList, List<List<string>> notSupportedList, Dictionary<Task, UnityTask> reportData, IUnityModel unityModel)

@@ -95,7 +95,7 @@ namespace SOCUtility.Statistics
                                "</th></tr>";
             }
 
-            // The Event and IoEvent entries must exist in reportData because
+            // The Timer and Evt entries must exist in reportData because
             // FindDfBsInTimerOrIOTasks indexes it directly.
             if (FindDfBsInTimerOrIOTasks(reportData, (int)Task.Timer)) //This is check if Time task contains BS,FF
             {
@@ -293,7 +293,8 @@ namespace SOCUtility.Statistics
         {
             var infoPresent = 0;
 
-            //Code to get statistics count for Section Dri,Dro,Di,Do & Data and Update
+            //Code to get statistics count for Section StructuredText, LadderDiagram, FunctionBlockDiagram,
+            //InstructionList & SequentialFunctionChart and Update
             infoPresent = infoPresent + reportData[(Task)taskValue].MissingFfBsStatistics[ProgramSectionType.StructuredText].MissingFfBsStatisticReport.Count
                               + reportData[(Task)taskValue].MissingFfBsStatistics[ProgramSectionType.LadderDiagram].MissingFfBsStatisticReport.Count
                               + reportData[(Task)taskValue].MissingFfBsStatistics[ProgramSectionType.FunctionBlockDiagram].MissingFfBsStatisticReport.Count

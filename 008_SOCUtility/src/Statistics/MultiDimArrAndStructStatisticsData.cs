@@ -75,7 +75,7 @@ namespace SOCUtility.Statistics
         [ExcludeFromCodeCoverage]
         public void UpdateMultiDimArrAnalysisCount(EnumConstants.DataType dataType, EnumConstants.PullPush operation)
         {
-            // Anything other than PULL counts as a write. A data type outside the eight keys set
+            // Anything other than Pull counts as a write. A data type outside the eight keys set
             // in Initialize makes the indexer throw KeyNotFoundException.
             if (operation == EnumConstants.PullPush.Pull)
                 MultiDimArrVarTypeReadOcuurances[dataType]++;
@@ -96,7 +96,7 @@ namespace SOCUtility.Statistics
         [ExcludeFromCodeCoverage]
         public void UpdateStructAnalysisCount(EnumConstants.PullPush operation)
         {
-            // Anything other than PULL counts as a write. Counters wrap past uint.MaxValue unless
+            // Anything other than Pull counts as a write. Counters wrap past uint.MaxValue unless
             // checked arithmetic is on.
             if (operation == EnumConstants.PullPush.Pull) StructReadCount++;
             else StrctWriteCount++;

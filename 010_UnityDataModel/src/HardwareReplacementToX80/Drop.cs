@@ -103,7 +103,7 @@ namespace UnityDataModel.HardwareReplacementToX80
             var stProgramOfHwMapping = new StProgramOfHwMapping(stProgramKey, stProgramData);
             // Dictionary.Add throws if the category already holds a program, so this must run once
             // per category between calls to ClearAllOutputDataForFreshConversion. Categories other
-            // than INPUT and OUTPUT are ignored.
+            // than Input and Output are ignored.
             if (category == Category.Input)
             {
                 StProgramsOfDrop.Add(Category.Input,stProgramOfHwMapping);
@@ -152,7 +152,7 @@ namespace UnityDataModel.HardwareReplacementToX80
         {
             var linkInformation = new StateRamToTopoAddressLink(directTopoAddr,varName,category,stateRamAddress);
             // Duplicate detection relies on StateRamToTopoAddressLink equality; a category other
-            // than INPUT or OUTPUT throws KeyNotFoundException, since only those two lists are
+            // than Input or Output throws KeyNotFoundException, since only those two lists are
             // created in the constructor.
             if (!StateRamToTopologicalAddressLinkData[category].Contains(linkInformation))
             {

@@ -196,7 +196,7 @@ namespace UnityDataModel.HardwareReplacementToX80
                 SetMappingTypeForPremium();
                 return;
             }
-            // A register flag of 1 gives BOOL mapping, any other value WORD. For INPUT_OUTPUT only
+            // A register flag of 1 gives EBOOL mapping, any other value INT. For InOut only
             // the input flag is considered.
             if (Category == Category.Input )
             {
@@ -229,7 +229,7 @@ namespace UnityDataModel.HardwareReplacementToX80
             if (category == Category.Input)
             {
                 // Outputs map to memory bits or words (%M or %MW), not %Q. Any category other than
-                // INPUT or OUTPUT returns an empty string.
+                // Input or Output returns an empty string.
                 return (MappingType == MappingType.EBOOL ) ? "%I" : "%IW";
             }
             else if (category == Category.Output)
@@ -259,7 +259,7 @@ namespace UnityDataModel.HardwareReplacementToX80
         public void SetRegisterType(string conversionModeIn,string conversionModeOp)
         {
             // Both modes must be present even when the category needs only one; otherwise
-            // RegisterType stays NONE. Non-numeric text makes Convert.ToUInt16 throw.
+            // RegisterType stays None. Non-numeric text makes Convert.ToUInt16 throw.
             if(string.IsNullOrEmpty(conversionModeIn) || string.IsNullOrEmpty(conversionModeOp))
             {
                 return;
@@ -288,7 +288,7 @@ namespace UnityDataModel.HardwareReplacementToX80
             }
             if (Category == Category.InOut)
             {
-                // A mixed module becomes WORD if either direction is in mode 1.
+                // A mixed module becomes Bcd if either direction is in mode 1.
                 if (System.Convert.ToUInt16(conversionModeIn) == 1 || System.Convert.ToUInt16(conversionModeOp) == 1)
                 {
                     RegisterType = RegisterType.Bcd;

@@ -76,7 +76,7 @@ namespace UnityDataModel.HardwareReplacementToX80
         {
             // Matching compares against the enum member names ignoring case, so "xbusm580" and
             // "XBUSM580" both resolve to XBusM580; a null part number matches nothing and falls
-            // through to MaxBusCategory.
+            // through to Unknown.
             if (string.Equals(busPartNum, HwIOModuleDataConstants.BusCategory.LocalQuantumBus.ToString(),
                 StringComparison.InvariantCultureIgnoreCase))
             {
