@@ -291,11 +291,11 @@ namespace HwIoModulesConverter
                 DropNumbersOfBuses.Add(DropType.QuantumDropforM580ERIO, dropNumberList);
             }
             {
-                var dropNumberList = GetDropsForBus(HwIOModuleDataConstants.BusCategory.RIObus, DropType.QuantumDropM580S908RIO);
+                var dropNumberList = GetDropsForBus(HwIOModuleDataConstants.BusCategory.RIOMx80bus, DropType.QuantumDropM580S908RIO);
                 DropNumbersOfBuses.Add(DropType.QuantumDropM580S908RIO, dropNumberList);
             }
             {
-                var dropNumberList = GetDropsForBus(HwIOModuleDataConstants.BusCategory.RIObus, DropType._800IODropM580);
+                var dropNumberList = GetDropsForBus(HwIOModuleDataConstants.BusCategory.RIOMx80bus, DropType._800IODropM580);
                 DropNumbersOfBuses.Add(DropType._800IODropM580, dropNumberList);
             }
         }

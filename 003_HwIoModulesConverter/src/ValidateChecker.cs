@@ -461,7 +461,7 @@ namespace HwIoModulesConverter
 
             if (dropType == DropType._800IODropM580 || dropType == DropType.QuantumDropM580S908RIO)
             {
-                return HwIOModuleDataConstants.BusCategory.RIObus;
+                return HwIOModuleDataConstants.BusCategory.RIOMx80bus;
             }
             else if (dropType == DropType.PremiumDropforlocalM580)
             {

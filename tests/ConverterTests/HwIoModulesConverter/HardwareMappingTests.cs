@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using ConverterTests.SOCConverter;
+using ConverterTests.UnityDataModel;
 using HwIoModulesConverter;
 using Moq;
 using UnityDataModelInterfaces;
@@ -150,6 +152,47 @@ namespace ConverterTests.HwIoModulesConverter
             Assert.Equal(2, handler.GetFreeErioDropNumber());
             handler.SetAvailableEioDrops(new List<int>());
             Assert.Equal(-1, handler.GetFreeErioDropNumber());
+        }
+    }
+
+    /// <summary>
+    /// The hardware mapping of a loaded M580 application, as the hardware configuration page
+    /// lists and stores its drops.
+    /// </summary>
+    [Collection(ModelBuildingCollection.Name)]
+    public class M580HardwareMappingTests
+    {
+        private const string Xef = @"<?xml version=""1.0"" encoding=""UTF-8""?>
+<FEFExchangeFile>
+  <IOConf>
+    <PLC>
+      <partItem family=""M580"" partNumber=""BMEP586040"" vendorName=""v"" version=""2.0""/>
+      <busQuantum busType=""RIOMx80 bus"" busNumber=""2"">
+        <partItem partNumber=""RIOMx80bus""/>
+        <dropQuantum dropNumber=""2"">
+          <partItem partNumber=""QuantumDropM580S908RIO""/>
+          <equipInfo topoAddress=""\2.2""/>
+          <rackQuantum><partItem partNumber=""140XBP01000""/><equipInfo topoAddress=""\2.2\1"" position=""1""/>
+            <moduleQuantum><partItem partNumber=""140DDI35300"" family=""Discrete""/><equipInfo topoAddress=""\2.2\1.2"" position=""2""/>
+              <moduleInfo inputRefOffset=""1"" outputRefOffset=""0"" inputIsRegister=""1"" outputIsRegister=""0""/></moduleQuantum>
+          </rackQuantum>
+        </dropQuantum>
+      </busQuantum>
+    </PLC>
+  </IOConf>
+</FEFExchangeFile>";
+
+        [Fact]
+        public void S908RioDropIsListedAndStoredOnItsOwnBus()
+        {
+            UnityModelFixture.PutHardwareListsInPlace();
+            var model = SOCConverterFixture.BuildModel(Xef);
+            var manager = new HwIoModulesMappingManager(model, 15.0, SupportedLegacyProjectTypes.M580UnityToM580Unity);
+            manager.Initialize();
+
+            Assert.Equal(new[] { 2 }, manager.GetBusAndItsDropNumbers()[DropType.QuantumDropM580S908RIO][2]);
+            Assert.Equal(string.Empty, manager.ValidateHwModulesConversion(DropType.QuantumDropM580S908RIO, 2, 2, ReplacementType.EioQuantum, new Dictionary<string, string>()));
+            Assert.Equal(ReplacementType.EioQuantum, model.Plc.BusesInPlc[BusCategory.RIOMx80bus][0].DropsInBus[2].ReplacementType);
         }
     }
 }

@@ -60,16 +60,26 @@ namespace ConverterTests.UnityDataModel
 
         public UnityModelFixture()
         {
-            string configFolder = AppDomain.CurrentDomain.BaseDirectory + "\\Configuration\\SupportedHwModules\\";
-            Directory.CreateDirectory(Path.GetDirectoryName(configFolder + "x"));
-            File.Copy(EstimationWorkbookTests.ShippedFile("Configuration", "SupportedHwModules", "LegacyToX80ModuleMapping.xlsx"),
-                configFolder + "LegacyToX80ModuleMapping.xlsx", true);
-            File.WriteAllText(configFolder + "UnSupportedHwModules.xml", "<Modules><Module name=\"140XTS00200\"/></Modules>");
-
+            PutHardwareListsInPlace();
             _xefPath = Path.GetTempFileName();
             File.WriteAllText(_xefPath, Xef);
             Model = new UnityModel(14.0);
             Model.BuildModelFromXML(_xefPath);
+        }
+
+        /// <summary>
+        /// Puts the shipped mapping workbooks (read by the model and by the hardware mapping's
+        /// checker) and a small unsupported list where the code reads them.
+        /// </summary>
+        public static void PutHardwareListsInPlace()
+        {
+            string configFolder = AppDomain.CurrentDomain.BaseDirectory + "\\Configuration\\SupportedHwModules\\";
+            Directory.CreateDirectory(Path.GetDirectoryName(configFolder + "x"));
+            foreach (string workbook in new[] { "LegacyToX80ModuleMapping.xlsx", "X80ModuleInfo.xlsx" })
+            {
+                File.Copy(EstimationWorkbookTests.ShippedFile("Configuration", "SupportedHwModules", workbook), configFolder + workbook, true);
+            }
+            File.WriteAllText(configFolder + "UnSupportedHwModules.xml", "<Modules><Module name=\"140XTS00200\"/></Modules>");
         }
 
         public void Dispose()

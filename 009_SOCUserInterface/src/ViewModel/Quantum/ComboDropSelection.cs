@@ -504,7 +504,7 @@ namespace SOCUserInterface.ViewModel.Quantum
                     {
                         if (!CancelClicked)
                         {
-                            ShowMultiSelectionX80DeviceListWindow(bnum, dnum, HwIOModuleDataConstants.BusCategory.RIObus);
+                            ShowMultiSelectionX80DeviceListWindow(bnum, dnum, HwIOModuleDataConstants.BusCategory.RIOMx80bus);
                         }
                         else
                         {
@@ -529,7 +529,7 @@ namespace SOCUserInterface.ViewModel.Quantum
                     {
                         if (!CancelClicked)
                         {
-                            ShowMultiSelectionB800X80DeviceListWindow(bnum, dnum, HwIOModuleDataConstants.BusCategory.RIObus);
+                            ShowMultiSelectionB800X80DeviceListWindow(bnum, dnum, HwIOModuleDataConstants.BusCategory.RIOMx80bus);
                         }
                         else
                         {

@@ -395,7 +395,7 @@ namespace SOCUserInterface.ViewModel.Quantum
                                 DropNumber = i,
                                 DropName = Application.Current.Resources["QuantumHardwareConfigurationUiComboInfo3"]?.ToString() + " " + i.ToString(),
                                 Selection = new ObservableCollection<string> { Application.Current.Resources["RioBusComboBoxOption1"] as String, Application.Current.Resources["RioBusComboBoxOption3"] as String },
-                                SelectedItemRioBus = FindSelectedItemRioBus(item.Key, i, _socConverterCoreManager._isM580AsInput ? HwIOModuleDataConstants.BusCategory.RIObus : HwIOModuleDataConstants.BusCategory.RIObus),
+                                SelectedItemRioBus = FindSelectedItemRioBus(item.Key, i, _socConverterCoreManager._isM580AsInput ? HwIOModuleDataConstants.BusCategory.RIOMx80bus : HwIOModuleDataConstants.BusCategory.RIObus),
                                 StatusFlagImage = new Uri(ValidFlag),
                                 StatusToolTipText = Application.Current.Resources["QuantumHardwareValidConfiguration"] as String
                             });
@@ -421,7 +421,7 @@ namespace SOCUserInterface.ViewModel.Quantum
                                 DropNumber = i,
                                 DropName = Application.Current.Resources["QuantumHardwareConfigurationUiComboInfo1"]?.ToString() + " " + i.ToString(),
                                 Selection = new ObservableCollection<string> { Application.Current.Resources["RioBusComboBoxOption1"] as String, Application.Current.Resources["RioBusComboBoxOption2"] as String, Application.Current.Resources["RioBusComboBoxOption3"] as String },
-                                SelectedItemRioBus = FindSelectedItemRioBus(item.Key, i, _socConverterCoreManager._isM580AsInput ? HwIOModuleDataConstants.BusCategory.RIObus : HwIOModuleDataConstants.BusCategory.RIObus),
+                                SelectedItemRioBus = FindSelectedItemRioBus(item.Key, i, _socConverterCoreManager._isM580AsInput ? HwIOModuleDataConstants.BusCategory.RIOMx80bus : HwIOModuleDataConstants.BusCategory.RIObus),
                                 StatusFlagImage = new Uri(ValidFlag),
                                 StatusToolTipText = Application.Current.Resources["QuantumHardwareValidConfiguration"] as String
                             });
