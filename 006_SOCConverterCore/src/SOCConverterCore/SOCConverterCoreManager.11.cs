@@ -39,11 +39,13 @@ namespace SOCConverterCore
         private const string M580RioBusXPath = "//busQuantum[@busType='RIOMx80 bus']";
 
         /// <summary>
-        /// Drop part numbers of the Quantum RIO bus.
+        /// Drop part numbers of the Quantum RIO bus, and of the S908 RIO bus of an M580 source.
         /// </summary>
         private const string QuantumRioDropPartNumber = "QuantumDropforRIO";
         private const string S800RioDropPartNumber = "800IODrop";
         private const string SymaxRioDropPartNumber = "SymaxDrop";
+        private const string M580QuantumRioDropPartNumber = "QuantumDropM580S908RIO";
+        private const string M580S800RioDropPartNumber = "800IODropM580";
 
         /// <summary>
         /// Part number stems of the hot standby CPUs and of the Concept hot standby module.
@@ -468,8 +470,8 @@ namespace SOCConverterCore
         }
 
         /// <summary>
-        /// Reads the RIO bus number and its drops; the Quantum RIO drops are the ones offered for
-        /// the move to EIO.
+        /// Reads the RIO bus number and its drops (a Quantum source's RIO bus, an M580 source's S908
+        /// RIO bus); the drops of Quantum racks are the ones offered for the move to EIO.
         /// </summary>
         private void ReadRioDrops(XmlNode rioBusNode)
         {
@@ -492,7 +494,7 @@ namespace SOCConverterCore
 
                 string dropPartNumber = dropNode.SelectSingleNode("./partItem/@partNumber")?.Value;
                 int racksInDrop = dropNode.SelectNodes("./rackQuantum").Count;
-                if (dropPartNumber == S800RioDropPartNumber)
+                if (dropPartNumber == S800RioDropPartNumber || dropPartNumber == M580S800RioDropPartNumber)
                 {
                     QuantumHardwareConfiguration.S800EioRacks += racksInDrop;
                 }
@@ -500,7 +502,7 @@ namespace SOCConverterCore
                 {
                     QuantumHardwareConfiguration.SyMaxEioRacks += racksInDrop;
                 }
-                else if (dropPartNumber == QuantumRioDropPartNumber)
+                else if (dropPartNumber == QuantumRioDropPartNumber || dropPartNumber == M580QuantumRioDropPartNumber)
                 {
                     QuantumHardwareConfiguration.QuantumRioRacks += racksInDrop;
                     RioDropsConfiguredInSource.Add(dropNumber);
