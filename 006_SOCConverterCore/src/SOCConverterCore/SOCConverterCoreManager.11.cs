@@ -431,13 +431,15 @@ namespace SOCConverterCore
         #region Private helpers
 
         /// <summary>
-        /// True when the source holds an AUX0 or AUX1 task, or a timer or event task or section.
+        /// True when the source holds an AUX0 or AUX1 task, or a timer or event task or section
+        /// (a timer or event section carries its kind in identProgram/@type: "Timer", "Evt").
         /// </summary>
         private bool IsAux0Or1OrTimerOrEventTaskConfigured()
         {
             XmlDocument sourceDocument = _unityModel.UnityXmlDoc;
             IEnumerable<string> taskNames = sourceDocument.SelectNodes("//taskDesc/@task").Cast<XmlNode>()
                 .Concat(sourceDocument.SelectNodes("//program/identProgram/@task").Cast<XmlNode>())
+                .Concat(sourceDocument.SelectNodes("//program/identProgram/@type").Cast<XmlNode>())
                 .Select(task => task.Value.Trim().ToUpperInvariant());
 
             return taskNames.Any(task => Aux0Or1Tasks.Contains(task) || TimerOrEventTaskPrefixes.Any(task.StartsWith));
