@@ -184,8 +184,9 @@ namespace SOCConverterCore
 
         /// <summary>
         /// Clears the hardware data read at analysis (QuantumHardwareConfiguration,
-        /// PremiumHardwareConfiguration and this manager's drop lists and flags), so that a new
-        /// analysis starts from an empty configuration.
+        /// PremiumHardwareConfiguration and this manager's drop lists, flags, unsupported Quantum
+        /// module lists and DDDT messages), so that a new analysis starts from an empty
+        /// configuration.
         /// </summary>
         private void ResetQuantumHardwareConfigParameters()
         {
@@ -247,6 +248,9 @@ namespace SOCConverterCore
             _isDioBusPresent = false;
             _unsupportedQuantumModuleList.Clear();
             _unsupportedQuantumModuleListAnalysisData.Clear();
+            _unsupportedQuantumModuleListDetail.Clear();
+            _unsupportedQuantumModuleTuples.Clear();
+            _dddtInstanceDetails.Clear();
         }
 
         #endregion Analysis preparation
