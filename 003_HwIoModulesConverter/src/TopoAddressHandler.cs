@@ -1,7 +1,7 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using SOCUtility;
+using UnityDataModel.HardwareReplacementToX80;
 using UnityDataModelInterfaces.HardwareReplacementToX80;
 using static SOCInterfaces.SharedConstants;
 using static SOCUtility.Constants.EnumConstants;
@@ -90,7 +90,8 @@ namespace HwIoModulesConverter
         #region Rack initialisation
 
         /// <summary>
-        /// Prepares the slot numbers of the X80 rack replacing a Quantum rack. A local replacement
+        /// Prepares the slot numbers of the X80 rack replacing a Quantum rack, the one Rack's rule
+        /// gives (the rack the capacity check and the drop template take). A local replacement
         /// fills the local bus pool (the main rack, at position 1, keeps the CPU slots and the BME
         /// NOC slots); any other replacement fills the pools of an EIO drop.
         /// </summary>
@@ -102,7 +103,8 @@ namespace HwIoModulesConverter
         public void InitializeM580SlotNumbersWrtRackForQuantum(string rackPartNumber, int rackPosition,
             List<int> slotNumbersOfBmeNoc, ReplacementType replacementType, bool localX80)
         {
-            HardwareReplacementConstants.X80Rack x80Rack = GetX80RackForQuantumRack(rackPartNumber, localX80);
+            // A Quantum rack is not a main primary Premium rack: only its part number counts.
+            HardwareReplacementConstants.X80Rack x80Rack = Rack.GetX80RackForLegacyRack(rackPartNumber, localX80, false, false);
             this.InitializeSlotNumbers(GetX80RackSlotCount(x80Rack), slotNumbersOfBmeNoc, replacementType,
                 rackPosition == QuantumMainRackPosition);
         }
@@ -229,35 +231,6 @@ namespace HwIoModulesConverter
                 default:
                     return HwIoModulesConverterConstants.SlotCount12;
             }
-        }
-
-        /// <summary>
-        /// X80 rack replacing a Quantum rack: 2 to 6 slots give a 4-slot local or 6-slot remote
-        /// rack, 10 slots an 8-slot rack, 16 slots and unknown racks a 12-slot rack, and 800-series
-        /// racks an 8-slot rack.
-        /// </summary>
-        private static HardwareReplacementConstants.X80Rack GetX80RackForQuantumRack(string rackPartNumber, bool localX80)
-        {
-            string enumName = (rackPartNumber ?? string.Empty).Replace('-', '_');
-            if (Enum.TryParse("_" + enumName, out HwIoModulesConverterConstants.QuantumRack quantumRack))
-            {
-                switch (quantumRack)
-                {
-                    case HwIoModulesConverterConstants.QuantumRack._140XBP01000:
-                        return localX80 ? HardwareReplacementConstants.X80Rack.BMXXBP0800 : HardwareReplacementConstants.X80Rack.BMEXBP0800;
-                    case HwIoModulesConverterConstants.QuantumRack._140XBP01600:
-                        return localX80 ? HardwareReplacementConstants.X80Rack.BMXXBP1200 : HardwareReplacementConstants.X80Rack.BMEXBP1200;
-                    default:
-                        return localX80 ? HardwareReplacementConstants.X80Rack.BMXXBP0400 : HardwareReplacementConstants.X80Rack.BMXXBP0600;
-                }
-            }
-
-            if (Enum.TryParse(enumName, out HwIoModulesConverterConstants._800Rack _))
-            {
-                return HardwareReplacementConstants.X80Rack.BMEXBP0800;
-            }
-
-            return localX80 ? HardwareReplacementConstants.X80Rack.BMXXBP1200 : HardwareReplacementConstants.X80Rack.BMEXBP1200;
         }
 
         #endregion Rack capacity
