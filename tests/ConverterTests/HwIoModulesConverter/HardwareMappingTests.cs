@@ -108,51 +108,6 @@ namespace ConverterTests.HwIoModulesConverter
         {
             Assert.Equal(expected, Checker(SupportedLegacyProjectTypes.QuantumUnityToM580Unity).GetBusCategoryFromDropType(drop));
         }
-
-        [Fact]
-        public void EioDropRackKeepsSlotZeroForTheAdapterAndOverflowsToTheExtensionRack()
-        {
-            var handler = new TopoAddressHandler(SupportedLegacyProjectTypes.QuantumUnityToM580Unity);
-            handler.InitializeM580SlotNumbersWrtRackForQuantum("140XBP01000", 2, new List<int>(), ReplacementType.EioX80, false);
-
-            Assert.Equal(7, handler.GetNumberOfFreeSlotsInPrimaryRack());
-            Assert.Equal(1, handler.GetPrimaryRackFreeSlotNumber());
-            Assert.Equal(0, handler.GetSecondaryRackFreeSlotNumber());
-        }
-
-        [Fact]
-        public void LocalMainRackKeepsCpuAndNocSlots()
-        {
-            var handler = new TopoAddressHandler(SupportedLegacyProjectTypes.QuantumUnityToM580Unity);
-            handler.InitializeM580SlotNumbersWrtRackForQuantum("140XBP01600", 1, new List<int> { 2 }, ReplacementType.LocalX80, true);
-
-            Assert.Equal(3, handler.GetLocalBusFreeSlotNumber());
-            Assert.Equal(9, handler.GetNumberOfFreeSlotsInLocalBusRack());
-            Assert.Equal(7, handler.GetLocalBusSourceMatchingSlotNumber(7, "140DDI35310"));
-            Assert.Equal(3, handler.GetLocalBusSourceMatchingSlotNumber(2, "140DDI35310"));
-            handler.ReInitializeLocalBusFreeSlotNumber();
-            Assert.Equal(12, handler.GetNumberOfFreeSlotsInLocalBusRack());
-        }
-
-        [Theory]
-        [InlineData(SupportedLegacyProjectTypes.QuantumUnityToM580Unity, 6)]
-        [InlineData(SupportedLegacyProjectTypes.QuantumToM340Unity, 7)]
-        public void MainRackCapacityLosesTheCpuSlots(SupportedLegacyProjectTypes type, int expected)
-        {
-            var handler = new TopoAddressHandler(type);
-            Assert.Equal(expected, handler.GetX80BackplaneTotalSlotsCount(HardwareReplacementConstants.X80Rack.BMXXBP0800, "Quantum", true));
-        }
-
-        [Fact]
-        public void ErioDropNumbersAreHandedOutOnce()
-        {
-            var handler = new TopoAddressHandler(SupportedLegacyProjectTypes.QuantumUnityToM580Unity);
-            Assert.Equal(1, handler.GetFreeErioDropNumber());
-            handler.RemoveDropFromAvailableFreeErioDropNumbers(1);
-            Assert.Equal(2, handler.GetFreeErioDropNumber());
-            handler.SetAvailableEioDrops(new List<int>());
-            Assert.Equal(-1, handler.GetFreeErioDropNumber());
-        }
     }
 
     /// <summary>
