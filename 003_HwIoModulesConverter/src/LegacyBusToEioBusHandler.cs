@@ -243,7 +243,7 @@ namespace HwIoModulesConverter
                         else
                         {
                             this.topoAddressHandler.InitializeM580SlotNumbersWrtRackForQuantum(
-                                currentRack.PartNumber, currentRack.Position, new List<int>(),
+                                currentRack, new List<int>(),
                                 SharedConstants.ReplacementType.EioX80, false);
                         }
                         // A rack with no modules produces no drop. It also takes no drop number,

@@ -235,7 +235,7 @@ namespace HwIoModulesConverter
                                 }
                                 else
                                 {
-                                    this.TopoAddressHandler.InitializeM580SlotNumbersWrtRackForQuantum(currentRack.PartNumber, currentRack.Position, slotNumbersOfBmeNoc, HardwareReplacementType.LocalX80, modifyRackTopoAddress);
+                                    this.TopoAddressHandler.InitializeM580SlotNumbersWrtRackForQuantum(currentRack, slotNumbersOfBmeNoc, HardwareReplacementType.LocalX80, modifyRackTopoAddress);
                                 }
                             }
                             else

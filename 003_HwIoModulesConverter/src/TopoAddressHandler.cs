@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using SOCUtility;
-using UnityDataModel.HardwareReplacementToX80;
 using UnityDataModelInterfaces.HardwareReplacementToX80;
 using static SOCInterfaces.SharedConstants;
 using static SOCUtility.Constants.EnumConstants;
@@ -90,23 +89,21 @@ namespace HwIoModulesConverter
         #region Rack initialisation
 
         /// <summary>
-        /// Prepares the slot numbers of the X80 rack replacing a Quantum rack, the one Rack's rule
-        /// gives (the rack the capacity check and the drop template take). A local replacement
-        /// fills the local bus pool (the main rack, at position 1, keeps the CPU slots and the BME
-        /// NOC slots); any other replacement fills the pools of an EIO drop.
+        /// Prepares the slot numbers of the X80 rack replacing a Quantum rack, sized by the rack's
+        /// own X80 choice (the rack the capacity check takes). A local replacement fills the local
+        /// bus pool (the main rack, at position 1, keeps the CPU slots and the BME NOC slots); any
+        /// other replacement fills the pools of an EIO drop.
         /// </summary>
-        /// <param name="rackPartNumber">Part number of the Quantum rack.</param>
-        /// <param name="rackPosition">Position of the Quantum rack in its drop.</param>
+        /// <param name="rack">The Quantum rack.</param>
         /// <param name="slotNumbersOfBmeNoc">Slots of the main rack taken by BME NOC modules.</param>
         /// <param name="replacementType">LocalX80 for a local rack, else the rack becomes an EIO drop.</param>
         /// <param name="localX80">True to size the rack as a local X80 rack.</param>
-        public void InitializeM580SlotNumbersWrtRackForQuantum(string rackPartNumber, int rackPosition,
+        public void InitializeM580SlotNumbersWrtRackForQuantum(IRack rack,
             List<int> slotNumbersOfBmeNoc, ReplacementType replacementType, bool localX80)
         {
-            // A Quantum rack is not a main primary Premium rack: only its part number counts.
-            HardwareReplacementConstants.X80Rack x80Rack = Rack.GetX80RackForLegacyRack(rackPartNumber, localX80, false, false);
+            HardwareReplacementConstants.X80Rack x80Rack = rack.GetX80RackForLegacyRack(rack.PartNumber, localX80);
             this.InitializeSlotNumbers(GetX80RackSlotCount(x80Rack), slotNumbersOfBmeNoc, replacementType,
-                rackPosition == QuantumMainRackPosition);
+                rack.Position == QuantumMainRackPosition);
         }
 
         /// <summary>

@@ -98,21 +98,6 @@ namespace UnityDataModel.HardwareReplacementToX80
         /// <returns></returns>
         public HardwareReplacementConstants.X80Rack GetX80RackForLegacyRack(string partNumber, bool bLocalX80)
         {
-            return GetX80RackForLegacyRack(partNumber, bLocalX80, MainPrimaryRack, CommunicationModulePresent);
-        }
-
-        /// <summary>
-        /// X80 Rack to be used for a Legacy Rack of the given part number. Only a Premium TSXRKY
-        /// rack's choice depends on the rack itself: whether it is the main primary rack and holds
-        /// a communication module.
-        /// </summary>
-        /// <param name="partNumber"></param>
-        /// <param name="bLocalX80"></param>
-        /// <param name="mainPrimaryRack"></param>
-        /// <param name="communicationModulePresent"></param>
-        /// <returns></returns>
-        public static HardwareReplacementConstants.X80Rack GetX80RackForLegacyRack(string partNumber, bool bLocalX80, bool mainPrimaryRack, bool communicationModulePresent)
-        {
             // The global setting is read on every call, so a change to it affects the next rack
             // chosen without rebuilding racks.
             bool replaceRackWithBme = SOCUtilityManager.GetSOCUtility().GetConverterSettingsManager().ReplaceAllRacksWithBME;
@@ -147,20 +132,20 @@ namespace UnityDataModel.HardwareReplacementToX80
                     // The main primary rack gets a BMX rack only when a communication module was
                     // flagged, so SetCommunicationModulePresent must be called before this method
                     // to take effect.
-                    rackPartNum = mainPrimaryRack ?
-                        (communicationModulePresent ? HardwareReplacementConstants.X80Rack.BMXXBP0800 : HardwareReplacementConstants.X80Rack.BMEXBP0602) :
+                    rackPartNum = MainPrimaryRack ?
+                        (CommunicationModulePresent ? HardwareReplacementConstants.X80Rack.BMXXBP0800 : HardwareReplacementConstants.X80Rack.BMEXBP0602) :
                         HardwareReplacementConstants.X80Rack.BMEXBP0602;
                     break;
                 case "TSXRKY8EX": case "TSXRKY8":
                 case "TSXRKY8E":
-                    rackPartNum = mainPrimaryRack ?
+                    rackPartNum = MainPrimaryRack ?
                         (HardwareReplacementConstants.X80Rack.BMXXBP0800) :
                         HardwareReplacementConstants.X80Rack.BMEXBP0800;
                     break;
                 case "TSXRKY12E":
                 case "TSXRKY12":
                 case "TSXRKY12EX":
-                    rackPartNum = mainPrimaryRack ?
+                    rackPartNum = MainPrimaryRack ?
                         (HardwareReplacementConstants.X80Rack.BMXXBP1200) :
                         HardwareReplacementConstants.X80Rack.BMEXBP1200;
                     break;
