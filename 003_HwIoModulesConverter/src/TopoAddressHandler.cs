@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using SOCUtility;
@@ -90,21 +89,21 @@ namespace HwIoModulesConverter
         #region Rack initialisation
 
         /// <summary>
-        /// Prepares the slot numbers of the X80 rack replacing a Quantum rack. A local replacement
-        /// fills the local bus pool (the main rack, at position 1, keeps the CPU slots and the BME
-        /// NOC slots); any other replacement fills the pools of an EIO drop.
+        /// Prepares the slot numbers of the X80 rack replacing a Quantum rack, sized by the rack's
+        /// own X80 choice (the rack the capacity check takes). A local replacement fills the local
+        /// bus pool (the main rack, at position 1, keeps the CPU slots and the BME NOC slots); any
+        /// other replacement fills the pools of an EIO drop.
         /// </summary>
-        /// <param name="rackPartNumber">Part number of the Quantum rack.</param>
-        /// <param name="rackPosition">Position of the Quantum rack in its drop.</param>
+        /// <param name="rack">The Quantum rack.</param>
         /// <param name="slotNumbersOfBmeNoc">Slots of the main rack taken by BME NOC modules.</param>
         /// <param name="replacementType">LocalX80 for a local rack, else the rack becomes an EIO drop.</param>
         /// <param name="localX80">True to size the rack as a local X80 rack.</param>
-        public void InitializeM580SlotNumbersWrtRackForQuantum(string rackPartNumber, int rackPosition,
+        public void InitializeM580SlotNumbersWrtRackForQuantum(IRack rack,
             List<int> slotNumbersOfBmeNoc, ReplacementType replacementType, bool localX80)
         {
-            HardwareReplacementConstants.X80Rack x80Rack = GetX80RackForQuantumRack(rackPartNumber, localX80);
+            HardwareReplacementConstants.X80Rack x80Rack = rack.GetX80RackForLegacyRack(rack.PartNumber, localX80);
             this.InitializeSlotNumbers(GetX80RackSlotCount(x80Rack), slotNumbersOfBmeNoc, replacementType,
-                rackPosition == QuantumMainRackPosition);
+                rack.Position == QuantumMainRackPosition);
         }
 
         /// <summary>
@@ -229,35 +228,6 @@ namespace HwIoModulesConverter
                 default:
                     return HwIoModulesConverterConstants.SlotCount12;
             }
-        }
-
-        /// <summary>
-        /// X80 rack replacing a Quantum rack: 2 to 6 slots give a 4-slot local or 6-slot remote
-        /// rack, 10 slots an 8-slot rack, 16 slots and unknown racks a 12-slot rack, and 800-series
-        /// racks an 8-slot rack.
-        /// </summary>
-        private static HardwareReplacementConstants.X80Rack GetX80RackForQuantumRack(string rackPartNumber, bool localX80)
-        {
-            string enumName = (rackPartNumber ?? string.Empty).Replace('-', '_');
-            if (Enum.TryParse("_" + enumName, out HwIoModulesConverterConstants.QuantumRack quantumRack))
-            {
-                switch (quantumRack)
-                {
-                    case HwIoModulesConverterConstants.QuantumRack._140XBP01000:
-                        return localX80 ? HardwareReplacementConstants.X80Rack.BMXXBP0800 : HardwareReplacementConstants.X80Rack.BMEXBP0800;
-                    case HwIoModulesConverterConstants.QuantumRack._140XBP01600:
-                        return localX80 ? HardwareReplacementConstants.X80Rack.BMXXBP1200 : HardwareReplacementConstants.X80Rack.BMEXBP1200;
-                    default:
-                        return localX80 ? HardwareReplacementConstants.X80Rack.BMXXBP0400 : HardwareReplacementConstants.X80Rack.BMXXBP0600;
-                }
-            }
-
-            if (Enum.TryParse(enumName, out HwIoModulesConverterConstants._800Rack _))
-            {
-                return HardwareReplacementConstants.X80Rack.BMEXBP0800;
-            }
-
-            return localX80 ? HardwareReplacementConstants.X80Rack.BMXXBP1200 : HardwareReplacementConstants.X80Rack.BMEXBP1200;
         }
 
         #endregion Rack capacity

@@ -39,11 +39,13 @@ namespace SOCConverterCore
         private const string M580RioBusXPath = "//busQuantum[@busType='RIOMx80 bus']";
 
         /// <summary>
-        /// Drop part numbers of the Quantum RIO bus.
+        /// Drop part numbers of the Quantum RIO bus, and of the S908 RIO bus of an M580 source.
         /// </summary>
         private const string QuantumRioDropPartNumber = "QuantumDropforRIO";
         private const string S800RioDropPartNumber = "800IODrop";
         private const string SymaxRioDropPartNumber = "SymaxDrop";
+        private const string M580QuantumRioDropPartNumber = "QuantumDropM580S908RIO";
+        private const string M580S800RioDropPartNumber = "800IODropM580";
 
         /// <summary>
         /// Part number stems of the hot standby CPUs and of the Concept hot standby module.
@@ -182,8 +184,9 @@ namespace SOCConverterCore
 
         /// <summary>
         /// Clears the hardware data read at analysis (QuantumHardwareConfiguration,
-        /// PremiumHardwareConfiguration and this manager's drop lists and flags), so that a new
-        /// analysis starts from an empty configuration.
+        /// PremiumHardwareConfiguration and this manager's drop lists, flags, unsupported Quantum
+        /// module lists and DDDT messages), so that a new analysis starts from an empty
+        /// configuration.
         /// </summary>
         private void ResetQuantumHardwareConfigParameters()
         {
@@ -245,6 +248,9 @@ namespace SOCConverterCore
             _isDioBusPresent = false;
             _unsupportedQuantumModuleList.Clear();
             _unsupportedQuantumModuleListAnalysisData.Clear();
+            _unsupportedQuantumModuleListDetail.Clear();
+            _unsupportedQuantumModuleTuples.Clear();
+            _dddtInstanceDetails.Clear();
         }
 
         #endregion Analysis preparation
@@ -429,13 +435,15 @@ namespace SOCConverterCore
         #region Private helpers
 
         /// <summary>
-        /// True when the source holds an AUX0 or AUX1 task, or a timer or event task or section.
+        /// True when the source holds an AUX0 or AUX1 task, or a timer or event task or section
+        /// (a timer or event section carries its kind in identProgram/@type: "Timer", "Evt").
         /// </summary>
         private bool IsAux0Or1OrTimerOrEventTaskConfigured()
         {
             XmlDocument sourceDocument = _unityModel.UnityXmlDoc;
             IEnumerable<string> taskNames = sourceDocument.SelectNodes("//taskDesc/@task").Cast<XmlNode>()
                 .Concat(sourceDocument.SelectNodes("//program/identProgram/@task").Cast<XmlNode>())
+                .Concat(sourceDocument.SelectNodes("//program/identProgram/@type").Cast<XmlNode>())
                 .Select(task => task.Value.Trim().ToUpperInvariant());
 
             return taskNames.Any(task => Aux0Or1Tasks.Contains(task) || TimerOrEventTaskPrefixes.Any(task.StartsWith));
@@ -468,8 +476,8 @@ namespace SOCConverterCore
         }
 
         /// <summary>
-        /// Reads the RIO bus number and its drops; the Quantum RIO drops are the ones offered for
-        /// the move to EIO.
+        /// Reads the RIO bus number and its drops (a Quantum source's RIO bus, an M580 source's S908
+        /// RIO bus); the drops of Quantum racks are the ones offered for the move to EIO.
         /// </summary>
         private void ReadRioDrops(XmlNode rioBusNode)
         {
@@ -492,7 +500,7 @@ namespace SOCConverterCore
 
                 string dropPartNumber = dropNode.SelectSingleNode("./partItem/@partNumber")?.Value;
                 int racksInDrop = dropNode.SelectNodes("./rackQuantum").Count;
-                if (dropPartNumber == S800RioDropPartNumber)
+                if (dropPartNumber == S800RioDropPartNumber || dropPartNumber == M580S800RioDropPartNumber)
                 {
                     QuantumHardwareConfiguration.S800EioRacks += racksInDrop;
                 }
@@ -500,7 +508,7 @@ namespace SOCConverterCore
                 {
                     QuantumHardwareConfiguration.SyMaxEioRacks += racksInDrop;
                 }
-                else if (dropPartNumber == QuantumRioDropPartNumber)
+                else if (dropPartNumber == QuantumRioDropPartNumber || dropPartNumber == M580QuantumRioDropPartNumber)
                 {
                     QuantumHardwareConfiguration.QuantumRioRacks += racksInDrop;
                     RioDropsConfiguredInSource.Add(dropNumber);
