@@ -101,8 +101,7 @@ namespace HwIoModulesConverter
         public void InitializeM580SlotNumbersWrtRackForQuantum(IRack rack,
             List<int> slotNumbersOfBmeNoc, ReplacementType replacementType, bool localX80)
         {
-            HardwareReplacementConstants.X80Rack x80Rack = rack.GetX80RackForLegacyRack(rack.PartNumber, localX80);
-            this.InitializeSlotNumbers(GetX80RackSlotCount(x80Rack), slotNumbersOfBmeNoc, replacementType,
+            this.InitializeM580SlotNumbersWrtRackForPremium(rack, slotNumbersOfBmeNoc, replacementType, localX80,
                 rack.Position == QuantumMainRackPosition);
         }
 
