@@ -737,8 +737,8 @@ namespace UnityDataModel
 
                 plc.AddBusToPlc(busPartNumber, bus);
 
-                // Only Ethernet and X-Way X-bus buses record how many dropATS nodes they contain.
-                if (bus.PartNumber == BusCategory.ERIObus.ToString() || bus.PartNumber == BusCategory.RIOMx80bus.ToString())
+                // Only the EIO buses (ERIObus, BusRIODIO) record how many dropATS nodes they contain.
+                if (bus.PartNumber == BusCategory.ERIObus.ToString() || bus.PartNumber == BusCategory.BusRIODIO.ToString())
                 {
                     ParseAndUpdateX80DropsCountOfEioBus(bus, busNode);
                 }

@@ -149,5 +149,31 @@ namespace ConverterTests.HwIoModulesConverter
             Assert.Equal(string.Empty, manager.ValidateHwModulesConversion(DropType.QuantumDropM580S908RIO, 2, 2, ReplacementType.EioQuantum, new Dictionary<string, string>()));
             Assert.Equal(ReplacementType.EioQuantum, model.Plc.BusesInPlc[BusCategory.RIOMx80bus][0].DropsInBus[2].ReplacementType);
         }
+
+        [Fact]
+        public void X80DropsOnTheM580EioBusCountAgainstFreeEioDrops()
+        {
+            const string eioXef = @"<?xml version=""1.0"" encoding=""UTF-8""?>
+<FEFExchangeFile><IOConf><PLC>
+  <partItem family=""M580"" partNumber=""BMEP586040"" vendorName=""v"" version=""2.0""/>
+  <busATS name=""BusRIODIO"" busNumber=""3"">
+    <dropATS><partItem partNumber=""BMEXBP0400""/><equipInfo topoAddress=""\3.5""/></dropATS>
+    <dropQuantum dropNumber=""7""><partItem partNumber=""QuantumDropforM580ERIO""/><equipInfo topoAddress=""\3.7""/></dropQuantum>
+  </busATS>
+  <busQuantum busType=""RIOMx80 bus"" busNumber=""2""><partItem partNumber=""RIOMx80bus""/></busQuantum>
+</PLC></IOConf></FEFExchangeFile>";
+            UnityModelFixture.PutHardwareListsInPlace();
+            var model = SOCConverterFixture.BuildModel(eioXef);
+            const SupportedLegacyProjectTypes type = SupportedLegacyProjectTypes.M580UnityToM580Unity;
+            var backplane = new BackplaneTopoAddressHandler(model, type);
+            backplane.Initialize();
+            var checker = new ValidateChecker(model, new X80ModuleSelector(15.0), 15.0, backplane);
+            checker.SetProjectConversionType(type);
+            checker.Initialize();
+
+            checker.SetHsbyInfoOfCpu(false);
+
+            Assert.Equal(31 - 2, checker.AvailableEioDrops);
+        }
     }
 }
