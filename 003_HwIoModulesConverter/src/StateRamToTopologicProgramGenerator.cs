@@ -140,6 +140,10 @@ namespace HwIoModulesConverter
             int startOutputWords = Convert.ToInt32(moduleChannelInfo.StartOutputWords);
             int moduleNumberOfOutputChannels = Convert.ToInt32(x80ModuleInfo.OutChannelLength);
             string topoAddress = moduleChannelInfo.ModuleTopoAddress.Substring(moduleChannelInfo.ModuleTopoAddress.LastIndexOf('\\') + 1);
+            if (x80ModuleInfo.Type == "InOut")
+            {
+                channelNumber = Convert.ToInt32(x80ModuleInfo.OutChannelIndex);
+            }
             if (startOutputWords >= 1 && nbOfOutputWords >= 1)
             {
                 var generatedCode = $"(*Linking Code for Output {x80ModuleInfo.X80ModuleName}*)\n";

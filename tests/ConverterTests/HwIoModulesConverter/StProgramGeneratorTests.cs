@@ -44,13 +44,13 @@ namespace ConverterTests.HwIoModulesConverter
         public void AnalogChannelsTakeOneStateRamWordEach()
         {
             var channels = new ModuleChannelInfo { ModuleTopoAddress = @"\0.0\0.5", StartInputWords = "100", NbInputWords = "2", StartOutputWords = "200", NbOutputWords = "2" };
-            var module = new X80IoModuleData("BMXAMM0600", 1, inChannelLength: "2", outChannelLength: "2", family: "Analog", type: "InOut");
+            var module = new X80IoModuleData("BMXAMM0600", 1, inChannelLength: "2", outChannelLength: "2", family: "Analog", type: "InOut", outChannelIndex: "2");
 
             var generator = new StateRamToTopologicProgramGenerator();
             generator.GenerateLinkingCodeFromStateRamToTopologic(channels, module);
 
             Assert.Contains("%IW100 := WRITE_INPUT_INT(INP := %IW0.5.0);\n%IW101 := WRITE_INPUT_INT(INP := %IW0.5.1);\n", generator.AnalogModule_LinkingCode_Input.ToString());
-            Assert.Contains("%QW0.5.0 := %MW200;\n%QW0.5.1 := %MW201;\n", generator.AnalogModule_LinkingCode_Output.ToString());
+            Assert.Contains("%QW0.5.2 := %MW200;\n%QW0.5.3 := %MW201;\n", generator.AnalogModule_LinkingCode_Output.ToString());
         }
 
         [Fact]
