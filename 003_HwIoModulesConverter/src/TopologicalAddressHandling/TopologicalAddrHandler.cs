@@ -411,87 +411,94 @@ namespace HwIoModulesConverter.TopologicalAddressHandling
 
                 foreach (var eachLocatedVarAndAddr in UnityModel.GetVariableInstancesData().LocatedvariablesOfTopoAddress)
                 {
-                    bool isAddressedBeforeInDirectTopo = false;
-                    string topoAddress = eachLocatedVarAndAddr.Key;
-                    string variableName = eachLocatedVarAndAddr.Value;
-
-                    // An empty name means the located variable has no name. It is resolved through
-                    // GetVarInfoForDirectTopoAddr, which already captures aliases, so the aliasing
-                    // below is skipped for it.
-                    if (variableName == string.Empty) //Complex topo scenario; there may be located variables created with name (%M47)
+                    try
                     {
-                        TopoAddrVarInfo topoAddrInfo = GetVarInfoForDirectTopoAddr(topoAddress);
-                        if (topoAddrInfo != null)
+                        bool isAddressedBeforeInDirectTopo = false;
+                        string topoAddress = eachLocatedVarAndAddr.Key;
+                        string variableName = eachLocatedVarAndAddr.Value;
+
+                        // An empty name means the located variable has no name. It is resolved through
+                        // GetVarInfoForDirectTopoAddr, which already captures aliases, so the aliasing
+                        // below is skipped for it.
+                        if (variableName == string.Empty) //Complex topo scenario; there may be located variables created with name (%M47)
                         {
-                            variableName = topoAddrInfo.VarName;
-                        }
-                        isAddressedBeforeInDirectTopo = true;
-                    }
-
-                    TopoAddressValues topoAddressValues = GetTopoAddressValues(topoAddress);
-
-                    if (topoAddressValues != null
-                        && variableName != string.Empty
-                        && checkIsDropReplacedToX80(GetReplacementType(topoAddressValues)))
-                    {
-                        IModule module = GetModule(topoAddress, topoAddressValues);
-
-                        if (module != null)
-                        {
-                            ITargetModuleInfo targetX80Module = GetTargetModule(module, topoAddressValues);
-                            if (targetX80Module != null)
+                            TopoAddrVarInfo topoAddrInfo = GetVarInfoForDirectTopoAddr(topoAddress);
+                            if (topoAddrInfo != null)
                             {
-                                #region LocalizedWarning
-                                if (UnityModel.GetProjectFamily() == "Premium" || UnityModel.IsM580ApplicationAsInputOnlyPremium)
+                                variableName = topoAddrInfo.VarName;
+                            }
+                            isAddressedBeforeInDirectTopo = true;
+                        }
+
+                        TopoAddressValues topoAddressValues = GetTopoAddressValues(topoAddress);
+
+                        if (topoAddressValues != null
+                            && variableName != string.Empty
+                            && checkIsDropReplacedToX80(GetReplacementType(topoAddressValues)))
+                        {
+                            IModule module = GetModule(topoAddress, topoAddressValues);
+
+                            if (module != null)
+                            {
+                                ITargetModuleInfo targetX80Module = GetTargetModule(module, topoAddressValues);
+                                if (targetX80Module != null)
                                 {
-                                    // The root drop is the first drop of the first bus in the
-                                    // category. The indexer throws if that category is missing,
-                                    // and the outer catch then stops the rest of the loop.
-                                    IDrop rootDrop = (UnityModel.IsM580ApplicationAsInputOnlyPremium) ? UnityModel?.Plc?.BusesInPlc[BusCategory.XBusM580][0]?.DropsInBus[0]
-                                        : UnityModel.Plc?.BusesInPlc[BusCategory.XBus][0]?.DropsInBus[0];
+                                    #region LocalizedWarning
+                                    if (UnityModel.GetProjectFamily() == "Premium" || UnityModel.IsM580ApplicationAsInputOnlyPremium)
+                                    {
+                                        // The root drop is the first drop of the first bus in the
+                                        // category. The indexer throws if that category is missing,
+                                        // and the catch then skips only this located variable.
+                                        IDrop rootDrop = (UnityModel.IsM580ApplicationAsInputOnlyPremium) ? UnityModel?.Plc?.BusesInPlc[BusCategory.XBusM580][0]?.DropsInBus[0]
+                                            : UnityModel.Plc?.BusesInPlc[BusCategory.XBus][0]?.DropsInBus[0];
 
-                                    TopoAddrVarInfo topoAddrVarInfo = new TopoAddrVarInfo(variableName,
-                                                        targetX80Module.TargetModuleDeviceDDT, boolType,
-                                                        topoAddressValues.ChannelNumber, module.Category, module.Family);
+                                        TopoAddrVarInfo topoAddrVarInfo = new TopoAddrVarInfo(variableName,
+                                                            targetX80Module.TargetModuleDeviceDDT, boolType,
+                                                            topoAddressValues.ChannelNumber, module.Category, module.Family);
 
-                                    DirectTopoAddressProgramGenerator.GenerateStLinkingCodeForTopoAddrWithArrayAndWithError(topoAddress, topoAddrVarInfo, UnityModel, rootDrop, GetSourceModule(topoAddress));
+                                        DirectTopoAddressProgramGenerator.GenerateStLinkingCodeForTopoAddrWithArrayAndWithError(topoAddress, topoAddrVarInfo, UnityModel, rootDrop, GetSourceModule(topoAddress));
                                     
-                                    if (SOCUtility.Helper.IsTopoAddressMatchingWithPremiumTopoAddrArray(topoAddress, UnityModel))
-                                    {
-                                        // The helper INT variable "i" is used by the generated ST
-                                        // code that walks array addresses.
-                                        UnityModel.AddHelperVariables(helperVariableName, intType); //Helper for calculation
-                                    }
+                                        if (SOCUtility.Helper.IsTopoAddressMatchingWithPremiumTopoAddrArray(topoAddress, UnityModel))
+                                        {
+                                            // The helper INT variable "i" is used by the generated ST
+                                            // code that walks array addresses.
+                                            UnityModel.AddHelperVariables(helperVariableName, intType); //Helper for calculation
+                                        }
 
-                                    if (SOCUtilityManager.GetSOCUtility().SelectedConversionType == SupportedLegacyProjectTypes.Momentum)
-                                    {
-                                        topoAddrVarInfo.SetTargetModuleTopologicNumberWithChannel(
-                                            GetChannelTopologicAddress(targetX80Module, topoAddressValues, topoAddress));
+                                        if (SOCUtilityManager.GetSOCUtility().SelectedConversionType == SupportedLegacyProjectTypes.Momentum)
+                                        {
+                                            topoAddrVarInfo.SetTargetModuleTopologicNumberWithChannel(
+                                                GetChannelTopologicAddress(targetX80Module, topoAddressValues, topoAddress));
 
-                                        // Add throws if this address was already registered by
-                                        // GetVarInfoForDirectTopoAddr. That exception aborts all
-                                        // remaining located variables.
-                                        SourceTopoToTargetTopoMapping.Add(topoAddress, topoAddrVarInfo);
+                                            // Add throws if this address was already registered by
+                                            // GetVarInfoForDirectTopoAddr. That exception skips only
+                                            // this located variable.
+                                            SourceTopoToTargetTopoMapping.Add(topoAddress, topoAddrVarInfo);
+                                        }
                                     }
-                                }
-                                #endregion LocalizedWarning
-                                //Alias does not require in Premium error and Premium complete topo address array messages
-                                if (CheckIsAliasingRequired(topoAddress, UnityModel) && !isAddressedBeforeInDirectTopo)
-                                {
-                                    if (module.Family != HardwareReplacementConstants.ModuleFamily.Discrete
-                                        || module.MappingType != HardwareReplacementConstants.MappingType.INT)
+                                    #endregion LocalizedWarning
+                                    //Alias does not require in Premium error and Premium complete topo address array messages
+                                    if (CheckIsAliasingRequired(topoAddress, UnityModel) && !isAddressedBeforeInDirectTopo)
                                     {
-                                        CaptureAliasObjectsOfDddt(variableName, topoAddress, targetX80Module,
-                                            topoAddressValues, module.Family, true);
-                                    }
-                                    else
-                                    {
-                                        CopyStateRamAddressDataToTopoRefVariable(topoAddress, variableName,
-                                            topoAddressValues, module);
+                                        if (module.Family != HardwareReplacementConstants.ModuleFamily.Discrete
+                                            || module.MappingType != HardwareReplacementConstants.MappingType.INT)
+                                        {
+                                            CaptureAliasObjectsOfDddt(variableName, topoAddress, targetX80Module,
+                                                topoAddressValues, module.Family, true);
+                                        }
+                                        else
+                                        {
+                                            CopyStateRamAddressDataToTopoRefVariable(topoAddress, variableName,
+                                                topoAddressValues, module);
+                                        }
                                     }
                                 }
                             }
                         }
+                    }
+                    catch (Exception ex)
+                    {
+                        LogManager.WriteErrorLog(nameof(TopologicalAddrHandler), nameof(HandleLocatedTopologicalAddrRefference), ex);
                     }
                 }
             }
