@@ -150,7 +150,7 @@ namespace HwIoModulesConverter
 
             // A non-empty local Quantum EIO bus reserves one more drop. A ushort that is already 0
             // would wrap around to 65535 when decremented.
-            if (this.CheckIfQsaRequired())
+            if (this.CheckIfQsaRequired() && this.AvailableEioDrops > 0)
             {
                 this.DecrementAvailableEioDropsByCount(1);
             }
@@ -510,7 +510,7 @@ namespace HwIoModulesConverter
             // The cache lookup ignores case, but the stored key keeps its original case.
             if (this.CheckIsItAlreadyCreated(moduleName))
             {
-                return this.SrcIoModuleToX80ModuleData[moduleName];
+                return this.SrcIoModuleToX80ModuleData.First(module => module.Key.Equals(moduleName, StringComparison.InvariantCultureIgnoreCase)).Value;
             }
 
             // This placeholder "NA" entry with a count of 0 is returned when the module or any

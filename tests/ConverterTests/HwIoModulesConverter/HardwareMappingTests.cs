@@ -88,6 +88,38 @@ namespace ConverterTests.HwIoModulesConverter
             Assert.Equal(expected, checker.AvailableEioDrops);
         }
 
+        [Fact]
+        public void FullEioBusWithLocalModulesLeavesNoFreeEioDrop()
+        {
+            var drops = new Dictionary<ushort, IDrop>();
+            for (ushort number = 1; number <= 31; number++)
+            {
+                drops.Add(number, new Mock<IDrop>().Object);
+            }
+            var eioBus = new Mock<IBus>();
+            eioBus.Setup(b => b.DropsInBus).Returns(drops);
+            var localRack = new Mock<IRack>();
+            localRack.Setup(r => r.ModulesInRack).Returns(new List<IModule> { new Mock<IModule>().Object });
+            var localDrop = new Mock<IDrop>();
+            localDrop.Setup(d => d.RacksInDrop).Returns(new List<IRack> { localRack.Object });
+            var localBus = new Mock<IBus>();
+            localBus.Setup(b => b.DropsInBus).Returns(new Dictionary<ushort, IDrop> { { 0, localDrop.Object } });
+            var plc = new Mock<IPlc>();
+            plc.Setup(p => p.BusesInPlc).Returns(new Dictionary<BusCategory, List<IBus>>
+            {
+                { BusCategory.ERIObus, new List<IBus> { eioBus.Object } },
+                { BusCategory.LocalQuantumBus, new List<IBus> { localBus.Object } },
+            });
+            var model = new Mock<IUnityModel>();
+            model.Setup(m => m.Plc).Returns(plc.Object);
+            var checker = new ValidateChecker(model.Object, new X80ModuleSelector(15), 15,
+                new BackplaneTopoAddressHandler(EmptyModel(), SupportedLegacyProjectTypes.QuantumUnityToM580Unity));
+
+            checker.SetHsbyInfoOfCpu(false);
+
+            Assert.Equal(0, checker.AvailableEioDrops);
+        }
+
         [Theory]
         [InlineData(DropType.QuantumDropforERIO, ReplacementType.EioX80, true)]
         [InlineData(DropType.QuantumDropforERIO, ReplacementType.EioQuantum, false)]
