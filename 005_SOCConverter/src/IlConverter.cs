@@ -305,9 +305,10 @@ namespace SOCConverter
             {
                 var ILexpression = new List<string>();
                 ILexpression.AddRange(iLSourceNode.Split(new[] {"\r\n"}, StringSplitOptions.None));
-                // The last split part is dropped, which is the empty remainder after a final CRLF.
+                // The last split part is dropped when it is the empty remainder after a final CRLF.
                 // Each kept line is written back with a line break.
-                ILexpression.RemoveAt(ILexpression.Count - 1);
+                if (ILexpression[ILexpression.Count - 1] == string.Empty)
+                    ILexpression.RemoveAt(ILexpression.Count - 1);
                 foreach (var ilLine in ILexpression)
                 {
                     string str = ilLine;
@@ -438,10 +439,10 @@ namespace SOCConverter
                         if (!_expressionMapping.ContainsKey(token) && typeVarAddr != string.Empty)
                         {
                             #region Insert the token in the validToken List in Descending order of length
-                            // maxtokenLength and startIndex are reset to 0 on every call, so every
-                            // token is inserted at the front. _validTokens therefore ends up in
-                            // reverse order of first appearance.
-                            if (token.Length >= maxtokenLength)
+                            // The token goes before the first shorter one, so a shorter token that is
+                            // a prefix of a longer one is replaced after it.
+                            startIndex = _validTokens.FindIndex(t => t.Length < token.Length);
+                            if (startIndex >= 0)
                             {
                                 maxtokenLength = token.Length;
                                 _validTokens.Insert(startIndex, token);
@@ -492,7 +493,7 @@ namespace SOCConverter
 
             foreach (string unSupportedEfBlock in unSupportedEfBlocks)
             {
-                string pattern = string.Format(@"({0}\s*\()", unSupportedEfBlock);
+                string pattern = string.Format(@"(\b{0}\s*\()", unSupportedEfBlock);
                 if (unityProProjectItemOutProgram.Contains(unSupportedEfBlock))
                 {
                     // "NAME (" becomes "CAL NAME (", with any spaces before '(' kept. The block
@@ -551,8 +552,9 @@ namespace SOCConverter
                 //Split the lines and stored in ST block list
                 var ILexpression = new List<string>();
                 ILexpression.AddRange(unityProProjectItem.OutputCodeSection.Split(new[] { "\r\n" }, StringSplitOptions.None));
-                // The last split part is dropped, which is the empty remainder after a final CRLF.
-                ILexpression.RemoveAt(ILexpression.Count - 1);
+                // The last split part is dropped when it is the empty remainder after a final CRLF.
+                if (ILexpression[ILexpression.Count - 1] == string.Empty)
+                    ILexpression.RemoveAt(ILexpression.Count - 1);
                 var sTOrCALBlocks = new List<string>();
                 var stoastCalBlockExpression = new StringBuilder();
                 bool iscal = false;
@@ -576,11 +578,11 @@ namespace SOCConverter
                             stoastCalBlockExpression.Clear();
                         }
                     }
-                    else if (ilLine.ToUpper().Contains("ST ") || ilLine.ToUpper().Contains("ST%") || ilLine.ToUpper().Contains("ST"))
+                    else if (Regex.IsMatch(ilLine, @"^\s*(\(\*.*?\*\)\s*)?(\w+\s*:\s*)?STN?\b", RegexOptions.IgnoreCase))
                     {
-                        // Any line containing "ST" in any case ends the current block, including
-                        // operands that contain those letters. Each block therefore ends with its
-                        // store.
+                        // A line whose instruction is ST or STN, in any case and after an optional
+                        // comment or label, ends the current block. Each block therefore ends with
+                        // its store.
                         stoastCalBlockExpression.Append(ilLine + Environment.NewLine);
                         sTOrCALBlocks.Add(stoastCalBlockExpression.ToString());
                         stoastCalBlockExpression.Clear();
@@ -903,8 +905,8 @@ namespace SOCConverter
                 {
                     variableTagExlucingIndex = Regex.Match(token, @"[\s*a-zA-Z0-9_]{1,}(?=\[\s*%?\w*\d*_*\s*\])", RegexOptions.IgnoreCase).ToString();
                 }
-                // This match is exact and case-sensitive.
-                var varInfo = _unityModel.GetVariableInstancesData().UnityElmentaryVariables.FirstOrDefault(v => v.Name != null && v.Name == variableTagExlucingIndex);
+                // The comparison ignores case, as the caller's lookup does.
+                var varInfo = _unityModel.GetVariableInstancesData().UnityElmentaryVariables.FirstOrDefault(v => v.Name != null && string.Equals(v.Name, variableTagExlucingIndex, StringComparison.InvariantCultureIgnoreCase));
                 if (varInfo == null)
                 {
                     return false;
@@ -1180,9 +1182,9 @@ namespace SOCConverter
             {
                 if (variable.Name != null)
                 {
-                    // Only the first case-insensitive occurrence of each name is examined.
+                    // Each case-insensitive occurrence of each name is examined in turn.
                     var indexOfVariableTag = inputStProgram.IndexOf(variable.Name, StringComparison.OrdinalIgnoreCase);
-                    if (indexOfVariableTag >= 0)
+                    while (indexOfVariableTag >= 0 && !hasOddAddressVariable)
                     {
                         var charBeforeVarTag = string.Empty;
                         var charAfterVarTag = string.Empty;
@@ -1206,6 +1208,7 @@ namespace SOCConverter
                         {
                             hasOddAddressVariable = true;
                         }
+                        indexOfVariableTag = indexOfVariableTag < inputStProgram.Length ? inputStProgram.IndexOf(variable.Name, indexOfVariableTag + 1, StringComparison.OrdinalIgnoreCase) : -1;
                     }
                 }
             }
@@ -1252,9 +1255,10 @@ namespace SOCConverter
                             
                 var ILexpression = new List<string>();
                 ILexpression.AddRange(iLSourceNode.Split(new[] { "\r\n" }, StringSplitOptions.None));
-                // The text is split on CRLF and the last part is dropped, which is the empty
-                // remainder when the text ends with CRLF. Empty input gives no lines.
-                ILexpression.RemoveAt(ILexpression.Count - 1);
+                // The text is split on CRLF and the last part is dropped when it is the empty
+                // remainder after a final CRLF. Empty input gives no lines.
+                if (ILexpression[ILexpression.Count - 1] == string.Empty)
+                    ILexpression.RemoveAt(ILexpression.Count - 1);
                 var sTOrCALBlocks = new List<string>();
                 var stoastCalBlockExpression = new StringBuilder();
 
@@ -1278,10 +1282,10 @@ namespace SOCConverter
                             stoastCalBlockExpression.Clear();
                         }
                     }
-                    else if (ilLine.ToUpper().Contains("ST ") || ilLine.ToUpper().Contains("ST%"))
+                    else if (Regex.IsMatch(ilLine, @"^\s*(\(\*.*?\*\)\s*)?(\w+\s*:\s*)?STN?\b", RegexOptions.IgnoreCase))
                     {
-                        // Unlike the alignment split, a bare "ST" without a following space or '%'
-                        // does not end a block here.
+                        // As in the alignment split, only a line whose instruction is ST or STN
+                        // ends a block here.
                         stoastCalBlockExpression.Append(ilLine + Environment.NewLine);
                         sTOrCALBlocks.Add(stoastCalBlockExpression.ToString());
                         stoastCalBlockExpression.Clear();
@@ -2280,6 +2284,7 @@ namespace SOCConverter
                 string containsInstanceKeyword = RepalceWithInstance(destExp);
                 MatchCollection matchColl = regex.Matches(expression);
                 int i = matchColl.Count;
+                int shift = 0;
                 var analyzeHelper = new SOCUtility.Statistics.AnalyzeHelper();
                 // The count recorded is the matches before any replacement.
                 analyzeHelper.UpdateMissingFFBsStatisticsDataForAnalysis(CurrentProjectItem.SectionType,CurrentProjectItem.ProgramType, dfbName, i);
@@ -2298,9 +2303,10 @@ namespace SOCConverter
                             analyzeHelper.UpdateMissingFFBsStatisticsDataForConversion(CurrentProjectItem.SectionType, CurrentProjectItem.ProgramType, CurrentProjectItem.SectionName, completeMessage);
                         }
 
-                        // Replaces only the first remaining match each time, so matches are taken
-                        // in order as the text changes.
-                        expression = regex.Replace(expression, replacingExpWithInstance, 1);
+                        // Replaces the next original match, searching from its position shifted by
+                        // earlier replacements, so matches are taken in order as the text changes.
+                        expression = regex.Replace(expression, replacingExpWithInstance, 1, matchColl[j].Index + shift);
+                        shift += matchColl[j].Result(replacingExpWithInstance).Length - matchColl[j].Length;
                     }
                     else
                     {
@@ -2322,7 +2328,8 @@ namespace SOCConverter
                             analyzeHelper.UpdateMissingFFBsStatisticsDataForConversion(CurrentProjectItem.SectionType, CurrentProjectItem.ProgramType, CurrentProjectItem.SectionName, completeMessage);
                         }
 
-                        expression = regex.Replace(expression, destExp, 1);
+                        expression = regex.Replace(expression, destExp, 1, matchColl[j].Index + shift);
+                        shift += matchColl[j].Result(destExp).Length - matchColl[j].Length;
                     }
                 }
 
@@ -2379,8 +2386,9 @@ namespace SOCConverter
             {
                 var ILexpression = new List<string>();
                 ILexpression.AddRange(iLSourceNode.Split(new[] { "\r\n" }, StringSplitOptions.None));
-                // The last split part is dropped; an empty section yields an empty result.
-                ILexpression.RemoveAt(ILexpression.Count - 1);
+                // The last split part is dropped when empty; an empty section yields an empty result.
+                if (ILexpression[ILexpression.Count - 1] == string.Empty)
+                    ILexpression.RemoveAt(ILexpression.Count - 1);
 
                 // Lookups and the project family here come from the utility manager's model, while
                 // the provided-flag is set on _unityModel.
@@ -2530,7 +2538,12 @@ namespace SOCConverter
             var validSystemBit = true;
             // Reads only the first run of digits, so "%SW12.3" is checked as word 12. The address
             // has already passed the "%s" prefix test or has been built by GenerateAdress.
-            var actualAddress = int.Parse(Regex.Match(matchAddress, @"\d+").Value, CultureInfo.InvariantCulture);
+            var addressDigits = Regex.Match(matchAddress, @"\d+");
+            if (!addressDigits.Success)
+            {
+                return false;
+            }
+            var actualAddress = int.Parse(addressDigits.Value, CultureInfo.InvariantCulture);
             // For a system word, with an optional one-digit bit suffix, valid numbers are 0 to 763
             // except 110 to 115. So "%SW109" and "%SW116" pass and "%SW112" fails.
             if( Regex.IsMatch(matchAddress, @"%SW(\d+)(\.\d)?$", RegexOptions.IgnoreCase))
