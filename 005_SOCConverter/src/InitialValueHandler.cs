@@ -318,7 +318,6 @@ namespace SOCConverter
                     // alignment list.
                     if (item.Name == null && !string.IsNullOrEmpty(item.OldVariableAddress) && Regex.IsMatch(item.OldVariableAddress, @"%K[D|F]\d+") && !string.IsNullOrEmpty(item.Value))
                     {
-                        InitialValueCount++;
                         UpdateInitialValueDataForSingleVariable(item);
                         if (_localList.Count > 0)
                         {
@@ -920,7 +919,7 @@ namespace SOCConverter
                 }
 
                 // A new variable is added only when no tag exists at this address and the run
-                // converts; otherwise the value goes to the existing variable.
+                // converts; otherwise, when the run converts, the value goes to the existing variable.
                 if (!_unityModel.GetVariableInstancesData().TagPresentInList(variablePrefix, referenceAddress) && PerformOnlyAnalysis == false)
                 {
                     _unityModel.GetVariableInstancesData().UpdateIListNewInitialValueVariables(referenceAddress, variablePrefix,
@@ -932,7 +931,7 @@ namespace SOCConverter
                     }
 
                 }
-                else if (localVariable.Value != String.Empty || localVariable.Value != null)
+                else if (PerformOnlyAnalysis == false && !string.IsNullOrEmpty(localVariable.Value))
                 {
                     _unityModel.GetVariableInstancesData().UpdateVariableWithInitialValue(referenceAddress, localInitialValue, type);
                 }
