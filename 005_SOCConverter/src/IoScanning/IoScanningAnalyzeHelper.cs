@@ -130,7 +130,7 @@ namespace SOCConverter.IoScanning
                             // is left out. A non-numeric value makes TryParse write 0, so the slot
                             // is kept with zero lines.
                             int nbScanLines = InvalidNumber;
-                            if (scanLines != string.Empty)
+                            if (!string.IsNullOrEmpty(scanLines))
                             {
                                 int.TryParse(scanLines, out nbScanLines);
                             }

@@ -98,6 +98,15 @@ namespace ConverterTests.SOCConverter
             Assert.True(IoScanningAnalyzeHelper.DuplicateIPConfigured);
         }
 
+        [Fact]
+        public void EthernetModuleWithoutAScannerIsNotAConfiguredSlot()
+        {
+            var source = new XmlDocument();
+            source.LoadXml("<FEFExchangeFile><comm><network><ethernet topoAddress=\"\\0.0\\0.2.0\"><premium><ETY/></premium></ethernet></network></comm></FEFExchangeFile>");
+
+            Assert.Empty(IoScanningAnalyzeHelper.GetIoScanningConfiguredSlots(source, "Premium"));
+        }
+
         [Theory]
         [InlineData(false, 0, "Scan_line2_1_input := Device_A.Inputs.Free;")]
         [InlineData(true, 8, "Scan_Line_In_Offset := 8;")]
