@@ -236,7 +236,8 @@ namespace SOCConverter.LDConversion
                     // two children, its first child holds a direct FFBBlock with enEnO "false",
                     // and its second child has exactly one child whose first attribute is "1". All
                     // other chunks pass through unchanged.
-                    if (templdProgramAsValidTypeLineChunks[i].ChildNodes.Count == 2 &&
+                    if (i + 1 < templdProgramAsValidTypeLineChunks.Count &&
+                        templdProgramAsValidTypeLineChunks[i].ChildNodes.Count == 2 &&
                         templdProgramAsValidTypeLineChunks[i].ChildNodes[1].ChildNodes.Count == 1)
                     {
                         XmlNode ffbBlock = templdProgramAsValidTypeLineChunks[i].ChildNodes[0].SelectSingleNode("./FFBBlock");
