@@ -372,9 +372,9 @@ namespace SOCConverter.LDConversion
                     {
                         if (child.PreviousSibling.Name.Equals("HLink") || child.PreviousSibling.Name.Equals("emptyCell"))
                         {
-                            // The width update is applied to the shortCircuit node itself, not to
-                            // the preceding link.
-                            _ldConverter.LdHorizontalAlignment.UpdateHlinkEmptyCellWidth(graphicChunckInfo, child, padding, rowNumber);
+                            // The width update is applied to the preceding link, not to the
+                            // shortCircuit node itself.
+                            _ldConverter.LdHorizontalAlignment.UpdateHlinkEmptyCellWidth(graphicChunckInfo, child.PreviousSibling, padding, rowNumber);
                             return;
                         }
                     }
@@ -713,9 +713,9 @@ namespace SOCConverter.LDConversion
         /// <param name="rowNumber">The row number.</param>
         private void UpdateAdjacentShortCircuitPadding(Dictionary<int, List<int>> adjacentPaddinglist, GraphicChunckInfo graphicChunckInfo, int rowNumber)
         {
-            bool paddingApplied = false;
             foreach (KeyValuePair<int, List<int>> paddingInfo in adjacentPaddinglist)
             {
+                bool paddingApplied = false;
                 int colPosition = paddingInfo.Key;
                 int curPadding = paddingInfo.Value[0];
                 int vlinklastPosition = paddingInfo.Value[1];

@@ -1,5 +1,6 @@
 using System.Xml;
 using SOCConverter;
+using SOCConverter.LDConversion;
 using Xunit;
 
 namespace ConverterTests.SOCConverter
@@ -32,6 +33,26 @@ namespace ConverterTests.SOCConverter
             XmlNode node = ldConverter.LdVerticalAlignment.GetNodeAtPostion(column, doc.DocumentElement);
 
             Assert.Equal(expectedElement, node?.Name);
+        }
+
+        private sealed class PaddingProbe : LdVerticalAlignment
+        {
+            public PaddingProbe(LDConverter ldConverter) : base(ldConverter) { }
+
+            public void Pad(XmlNode child, int padding) => UpdateNodeWidth(child, null, 0, padding, false);
+        }
+
+        [Fact]
+        public void PaddingForAShortCircuitWidensTheLinkBeforeIt()
+        {
+            SOCConverterFixture.PrepareConfiguration();
+            var ldConverter = (LDConverter)((SOCConverterManager)SOCConverterManager.GetSOCConverterManager()).GetLDConverter();
+            var doc = new XmlDocument();
+            doc.LoadXml("<typeLine><contact/><HLink nbCells=\"2\"/><shortCircuit><contact/></shortCircuit><coil/></typeLine>");
+
+            new PaddingProbe(ldConverter).Pad(doc.DocumentElement.SelectSingleNode("shortCircuit"), 3);
+
+            Assert.Equal("5", doc.DocumentElement.SelectSingleNode("HLink").Attributes["nbCells"].Value);
         }
     }
 }
