@@ -447,9 +447,8 @@ namespace SOCConverter
                         PullXmlNodeGenerationForCompareAndOperateBlock(outputNode, ffbPresent);
                         // Width falls as pull and push nodes are added, starting from the compare
                         // block's base of 2. Example: 1 pull and 0 push gives width 1, and 2 pull
-                        // and 1 push gives -1. The result exceeds 2 only when the lists are empty,
-                        // and then it becomes 1.
-                        int newWidth = 2 - (PullList.Count + PushList.Count) <= 2 ? 2 - (PullList.Count + PushList.Count) : 1;
+                        // and 1 push also gives 1. The result never falls below 1.
+                        int newWidth = 2 - (PullList.Count + PushList.Count) >= 1 ? 2 - (PullList.Count + PushList.Count) : 1;
                         // Width is changed only for chunks that have an FFB and only outside
                         // flip-flop mode. Otherwise the compare block keeps its own width.
                         if (ffbPresent && !FlipFlopMode && inputNode?.Attributes?.GetNamedItem("width") != null) inputNode.Attributes.GetNamedItem("width").Value = (newWidth).ToString(CultureInfo.InvariantCulture);
@@ -531,8 +530,8 @@ namespace SOCConverter
                         UpdateValidStatementsInOperateBlock(validBlockStatements, inputNode);
                         PullXmlNodeGenerationForCompareAndOperateBlock(outputNode, ffbPresent);
                         // Same rule as the compare block, but with a base width of 4. Example: 1
-                        // pull and 1 push gives width 2.
-                        int newWidth = 4 - (PullList.Count + PushList.Count) <= 4 ? 4 - (PullList.Count + PushList.Count) : 1;
+                        // pull and 1 push gives width 2; the result never falls below 1.
+                        int newWidth = 4 - (PullList.Count + PushList.Count) >= 1 ? 4 - (PullList.Count + PushList.Count) : 1;
                         if (ffbPresent && !FlipFlopMode && inputNode?.Attributes != null && inputNode.Attributes.GetNamedItem("width") != null) inputNode.Attributes.GetNamedItem("width").Value = (newWidth).ToString(CultureInfo.InvariantCulture);
                         if (outputNode.OwnerDocument != null) outputNode.AppendChild(outputNode.OwnerDocument.ImportNode(inputNode, true));
                         PushXmlNodeGenerationForCompareAndOperateBlock(outputNode, ffbPresent);
@@ -676,6 +675,8 @@ namespace SOCConverter
                         foreach (XmlNode ldChildNode in typeLineProgram.ChildNodes)
                         {
                             var parentNodeName = string.Empty;
+                            _convError = false;
+                            _convErrorNotSupportedSystemBit = false;
                             var childNodes = GetListofElementsfromNodeandUpdateConvErrorInformation(ldChildNode, out parentNodeName);
                             foreach (var element in childNodes)
                             {
@@ -737,8 +738,11 @@ namespace SOCConverter
                             ldProgram = tempDoc3.InnerXml;
                     }
                 }
-                // After a successful pass the output replaces the input, even when it is empty.
-                output = ldProgram;
+                // An empty result means nothing was produced, so the input is kept.
+                if (ldProgram != string.Empty)
+                {
+                    output = ldProgram;
+                }
             }
             catch (Exception ex)
             {
