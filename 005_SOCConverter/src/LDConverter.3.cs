@@ -387,9 +387,9 @@ namespace SOCConverter
 
                 foreach (string address in findListOfAddresses)
                 {
-                    // The check is a plain substring test on the network's XML, so "%MW1" also
-                    // matches "%MW10" or "%MW123" and can raise the overlap message.
-                    if (program.InnerXml.Contains(address))
+                    // The address must not be followed by another digit in the network's XML, so
+                    // "%MW1" does not match "%MW10" or "%MW123".
+                    if (Regex.IsMatch(program.InnerXml, Regex.Escape(address) + @"(?!\d)"))
                     {
                         _addressOverlappingStringsList.Add((ResourceLoader.GetResource("OverlappingMemoryUsage") as string) + " " + address);
                         int convErrorX = 0;
@@ -539,13 +539,12 @@ namespace SOCConverter
                     int end = int.Parse(Regex.Match(invaliddesc, @"(\d+)$", RegexOptions.IgnoreCase).ToString(), CultureInfo.InvariantCulture) * 2;
 
                     // Both bounds are doubled word offsets added to the base. For "%MD5[1]:4",
-                    // start = 2 and end = 8, so %MW7 through %MW12 are listed. The loop runs from
-                    // start to end, so when the length is not greater than the index nothing is
-                    // added.
+                    // start = 2 and end = 8, so %MW7 through %MW14 are listed. The loop runs from
+                    // start to start plus end, covering the whole length after the index.
                     int start = int.Parse(Regex.Match(invaliddesc, @"\[(\d+)\]", RegexOptions.IgnoreCase).ToString().Replace("[", string.Empty).Replace("]", string.Empty), CultureInfo.InvariantCulture) * 2;
 
                     int index = registerAddress;
-                    for (int i = start; i < end; i++)
+                    for (int i = start; i < start + end; i++)
                     {
                         listOfValidAddresses.Add("%MW" + (index + i).ToString());
                     }
