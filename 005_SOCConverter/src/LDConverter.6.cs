@@ -149,7 +149,7 @@ namespace SOCConverter
                         {
                             //Task 19182: SOC converter- FFB block population - Shifted rung issue
                             //Update the width of FFB block by subtracting 2 , else the compare block goes to other row
-                            int width = (2 - (PullList.Count + PushList.Count)) <= 2 ? (2 - (PullList.Count + PushList.Count)) : 1;
+                            int width = (2 - (PullList.Count + PushList.Count)) > 0 ? (2 - (PullList.Count + PushList.Count)) : 1;
                             if (inputNode != null
                                 && inputNode.Attributes != null
                                 && inputNode.Attributes.GetNamedItem("width") != null)
@@ -235,7 +235,7 @@ namespace SOCConverter
                         {
                             //Task 19182: SOC converter- FFB block population - Shifted rung issue
                             //Update the width of FFB block by subtracting 4 , else the operate block goes to other row
-                            int width = (4 - (PullList.Count + PushList.Count)) <= 4 ? (4 - (PullList.Count + PushList.Count)) : 1;
+                            int width = (4 - (PullList.Count + PushList.Count)) > 0 ? (4 - (PullList.Count + PushList.Count)) : 1;
                             if (inputNode != null
                                 && inputNode.Attributes != null
                                 && inputNode.Attributes.GetNamedItem("width") != null)
