@@ -77,24 +77,30 @@ namespace SOCConverter
                             newSt = newSt.Trim();
                             if (count > 1)
                             {
-                                // Only the first two statements survive the split; with "A;B;C;"
-                                // the text "C" is dropped. The first stays in the original block,
-                                // the second goes into a new block inserted before it.
+                                // The first statement stays in the original block; each further
+                                // statement goes into a new block inserted before it.
                                 splitSt = newSt.Split(';');
                                 stNode.InnerText = splitSt[0] + ";";
-                                XmlNode newBlk = NodeGeneratorForCompareAndOperateBlock(splitSt[1] + ";");
-                                if (newBlk?.Attributes != null)
+                                for (int k = 1; k < splitSt.Length; k++)
                                 {
-                                    // The first attribute of both the new and the original block
-                                    // is set to "2", so this relies on that attribute being at
-                                    // index 0 in the generated and source nodes.
-                                    newBlk.Attributes[0].Value = "2";
-                                }
-                                if (block.ParentNode != null && block.ParentNode.OwnerDocument != null)
-                                {
-                                    // The generated node belongs to another document and must be
-                                    // imported before it can be inserted here.
-                                    block.ParentNode.InsertBefore(block.ParentNode.OwnerDocument.ImportNode(newBlk, true), block);
+                                    if (string.IsNullOrWhiteSpace(splitSt[k]))
+                                    {
+                                        continue;
+                                    }
+                                    XmlNode newBlk = NodeGeneratorForCompareAndOperateBlock(splitSt[k] + ";");
+                                    if (newBlk?.Attributes != null)
+                                    {
+                                        // The first attribute of both the new and the original block
+                                        // is set to "2", so this relies on that attribute being at
+                                        // index 0 in the generated and source nodes.
+                                        newBlk.Attributes[0].Value = "2";
+                                    }
+                                    if (block.ParentNode != null && block.ParentNode.OwnerDocument != null)
+                                    {
+                                        // The generated node belongs to another document and must be
+                                        // imported before it can be inserted here.
+                                        block.ParentNode.InsertBefore(block.ParentNode.OwnerDocument.ImportNode(newBlk, true), block);
+                                    }
                                 }
                                 if (block.Attributes != null)
                                 {
@@ -103,10 +109,8 @@ namespace SOCConverter
                             }
                             else
                             {
-                                // The conversion runs a second time on the original text rather
-                                // than reusing newSt, so replacements, instance creation and
-                                // statistics are repeated for single-statement blocks.
-                                stNode.InnerText = CheckMissingDFBsForLDOperate(stNode.InnerText);
+                                // The already converted text is reused for single-statement blocks.
+                                stNode.InnerText = newSt;
                             }
                         }
                     }
@@ -379,9 +383,10 @@ namespace SOCConverter
                 string? instanceTag = RepalceWithInstance(fbReplaceName);
                 MatchCollection mc = matchExpression.Matches(currentReplacedSt);
                 // The match count is taken once before any replacement; each pass then replaces
-                // the first remaining match, so a replacement output that itself matches the
-                // pattern would be replaced again.
+                // the next original match, searching from its position shifted by earlier
+                // replacements.
                 int count = mc.Count;
+                int shift = 0;
 
                 var analyzeHelper = new AnalyzeHelper();
                 // Analysis statistics are recorded once per pattern, carrying the match count,
@@ -409,7 +414,8 @@ namespace SOCConverter
                             analyzeHelper = new AnalyzeHelper();
                             analyzeHelper.UpdateMissingFFBsStatisticsDataForConversion(CurrentProjectItem.SectionType, CurrentProjectItem.ProgramType, CurrentProjectItem.SectionName, stForAlert);
                         }
-                        currentReplacedSt = matchExpression.Replace(currentReplacedSt, fbReplacingName, 1);
+                        currentReplacedSt = matchExpression.Replace(currentReplacedSt, fbReplacingName, 1, mc[i].Index + shift);
+                        shift += mc[i].Result(fbReplacingName).Length - mc[i].Length;
                     }
                     else
                     {
@@ -431,7 +437,8 @@ namespace SOCConverter
                         {
                             fbReplaceName = "PUT_4X_P";
                         }
-                        currentReplacedSt = matchExpression.Replace(currentReplacedSt, fbReplaceName, 1);
+                        currentReplacedSt = matchExpression.Replace(currentReplacedSt, fbReplaceName, 1, mc[i].Index + shift);
+                        shift += mc[i].Result(fbReplaceName).Length - mc[i].Length;
                         if (!PerformOnlyAnalysis)
                         {
                             //In Alert log strikeOut the replaced FB and append the replacing FB
