@@ -730,19 +730,21 @@ namespace SOCConverter
                         var processedExp = _expressionMapping[validToken];
                         if (expression != null)
                         {
-                            var index = expression.IndexOf(validToken, StringComparison.Ordinal);
+                            var tokenPattern = "(?<![^\\s:;*+\\-()<>/,=&])" + Regex.Escape(validToken) + "(?![^\\s:;*+\\-()<>/,=&])";
+                            var tokenMatch = Regex.Match(expression, tokenPattern);
+                            var index = tokenMatch.Success ? tokenMatch.Index : -1;
                             if (index>0)
                             {
-                                // The token's first occurrence decides the spacing, but Replace
-                                // rewrites every occurrence. A space goes before the replacement
+                                // The token's first occurrence decides the spacing, but every
+                                // whole-token occurrence is rewritten. A space goes before the replacement
                                 // unless that first occurrence starts the expression or follows
                                 // whitespace. A token not found at all leaves the expression as it
                                 // is.
-                                expression = char.IsWhiteSpace(expression[index-1]) ? expression.Replace(validToken, processedExp[0]) : expression.Replace(validToken, " " + processedExp[0]);
+                                expression = char.IsWhiteSpace(expression[index-1]) ? Regex.Replace(expression, tokenPattern, m => processedExp[0]) : Regex.Replace(expression, tokenPattern, m => " " + processedExp[0]);
                             }
                             else if (index == 0)
                             {
-                                expression=expression.Replace(validToken, processedExp[0]);
+                                expression = Regex.Replace(expression, tokenPattern, m => processedExp[0]);
                             }
 
                         }
@@ -960,7 +962,7 @@ namespace SOCConverter
                                                 new AnalyzeHelper().UpdateMissingFFBsStatisticsDataForAnalysis(CurrentProjectItem.SectionType, CurrentProjectItem.ProgramType, fbMappingManager.TagIdentifiersForLD["ADDR"], 1);
                                                 if (!PerformOnlyAnalysis)
                                                 {
-                                                    value = value.Replace("ADDR", "ADDM");
+                                                    value = Regex.Replace(value, "\\bADDR(?=[(])", "ADDM");
                                                     parameterNode.Attributes.GetNamedItem("effectiveParameter").Value = value;
                                                     var message = string.Format(SOCResources.Resources.ResourceLoader.GetResource("FbMappingReplacement") as string, "ADDR", "ADDM");
                                                     new AnalyzeHelper().UpdateMissingFFBsStatisticsDataForConversion(CurrentProjectItem.SectionType, CurrentProjectItem.ProgramType,
