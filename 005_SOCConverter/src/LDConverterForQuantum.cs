@@ -539,16 +539,18 @@ namespace SOCConverter
                         List<string> generatedParameters = _expressionMapping[token];
                         if (expression != null)
                         {
-                            var index = expression.IndexOf(token, StringComparison.Ordinal);
+                            var tokenPattern = "(?<![^\\s:;*+\\-()<>/,=&])" + Regex.Escape(token) + "(?![^\\s:;*+\\-()<>/,=&])";
+                            var tokenMatch = Regex.Match(expression, tokenPattern);
+                            var index = tokenMatch.Success ? tokenMatch.Index : -1;
                             if (index > 0)
                             {
-                                // Replace rewrites every occurrence of the token. A space is
+                                // Every whole-token occurrence is rewritten. A space is
                                 // inserted when the token directly follows a non-space character.
-                                expression = !char.IsWhiteSpace(expression[index - 1]) ? expression.Replace(token, " " + generatedParameters[0]) : expression.Replace(token, generatedParameters[0]);
+                                expression = !char.IsWhiteSpace(expression[index - 1]) ? Regex.Replace(expression, tokenPattern, m => " " + generatedParameters[0]) : Regex.Replace(expression, tokenPattern, m => generatedParameters[0]);
                             }
                             else if (index == 0)
                             {
-                                expression = expression.Replace(token, generatedParameters[0]);
+                                expression = Regex.Replace(expression, tokenPattern, m => generatedParameters[0]);
                             }
                         }
                     }
@@ -675,7 +677,8 @@ namespace SOCConverter
                         variableName = topoAddrVarInfo.VarName;
                         if (!_expressionMapping.ContainsKey(token) && variableName != string.Empty)
                         {
-                            if (token.Length >= maxTokenLength)
+                            maxTokenIndex = _validTokens.FindIndex(t => t.Length < token.Length);
+                            if (maxTokenIndex >= 0)
                             {
                                 maxTokenLength = token.Length;
                                 _validTokens.Insert(maxTokenIndex, token);
@@ -963,7 +966,8 @@ namespace SOCConverter
                 var processedTypelineChunks = new List<XmlNode>();
                 for (int index = 0; index < ldProgramAsValidTypeLineChunks.Count; index++)
                 {
-                    if (ldProgramAsValidTypeLineChunks[index].ChildNodes.Count == 2 && ldProgramAsValidTypeLineChunks[index].ChildNodes[1].ChildNodes.Count==1)
+                    if (index + 1 < ldProgramAsValidTypeLineChunks.Count &&
+                        ldProgramAsValidTypeLineChunks[index].ChildNodes.Count == 2 && ldProgramAsValidTypeLineChunks[index].ChildNodes[1].ChildNodes.Count==1)
                     {
                         XmlNode typelineNodeWith1stChild = ldProgramAsValidTypeLineChunks[index].ChildNodes[0].SelectSingleNode("./FFBBlock");
 
@@ -1037,14 +1041,20 @@ namespace SOCConverter
             outputData = inputData;
             foreach (var variable in variableMappingForQuantum.Keys)
             {
-                if (Contains(outputData, variable))
+                var escapedVariable = EscapeXmlText(variable);
+                if (Contains(outputData, escapedVariable))
                 {
-                    outputData = outputData.Replace(variable, variableMappingForQuantum[variable]);
+                    outputData = outputData.Replace(escapedVariable, EscapeXmlText(variableMappingForQuantum[variable]));
                 }            
             }
 
         }
 
+
+        private static string EscapeXmlText(string text)
+        {
+            return text.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;");
+        }
 
         /// <summary>
         /// Shifts link endpoints by how far their blocks moved. The delta per instance is final
@@ -1139,6 +1149,7 @@ namespace SOCConverter
                     _allFfbBlockInitialPosYValueForTextBox.Clear();
                     allFfbBlockFinalPosYValue.Clear();
                    ProcessTextBoxNodeListNew(_textBoxListBeforeCurrentInstance, allFfbBlockDifferenceValue);
+                    _textBoxListBeforeCurrentInstance.Clear();
 
                     if (SortTextBoxNodeList.Count > 0)
                     {
@@ -1474,7 +1485,7 @@ namespace SOCConverter
                 {
                     foreach (var address in listOfAddresses)
                     {
-                        if (variable.Contains(address))
+                        if (Regex.IsMatch(variable, Regex.Escape(address) + @"(?!\d)"))
                         {
                             _addressOverlappingStringsList.Add(Resources.ResourceLoader.GetResource("OverlappingMemoryUsage") as string + " " + address);
                         }
@@ -1570,7 +1581,7 @@ namespace SOCConverter
                 }
 
                 // Example: for %MD5[2]:3 the base is 5, and i runs from 2 * 2 = 4 up to, but not
-                // including, 3 * 2 = 6. That gives %MW9 and %MW10.
+                // including, 4 + 3 * 2 = 10. That gives %MW9 to %MW14.
                 if (Regex.IsMatch(invalidDescriptor, @"^%(M[D|F])(\d+)\[\s*(\d+)\s*\]\s*:\s*(\d+)$", RegexOptions.IgnoreCase))
                 {
                     var startingAddress = int.Parse(Regex.Match(invalidDescriptor, @"(\d+)", RegexOptions.IgnoreCase).ToString(), CultureInfo.InvariantCulture);
@@ -1580,7 +1591,7 @@ namespace SOCConverter
                     var totalAddress = startingAddress;
 
 
-                    for (int i = additionalAddress; i < endingAddress; i++)
+                    for (int i = additionalAddress; i < additionalAddress + endingAddress; i++)
                     {
                         result.Add("%MW" + (totalAddress + i).ToString());
                     }
@@ -4795,8 +4806,9 @@ namespace SOCConverter
         }
 
         /// <summary>
-        /// The match count is taken once on the incoming text. Each loop step then replaces only
-        /// the first remaining match, so each occurrence gets its own instance name when the
+        /// The match count is taken once on the incoming text. Each loop step then replaces the
+        /// next original match, searching from its position shifted by earlier replacements, so
+        /// each occurrence gets its own instance name when the
         /// mapping asks for one. Example: two matches of a 'ReplaceWithInstance' mapping create two
         /// instances. Keys are regular expressions matched ignoring case.
         /// </summary>
@@ -4815,6 +4827,7 @@ namespace SOCConverter
 
                 var currentStMatches = regEx.Matches(processingSt);
                 int matches = currentStMatches.Count;
+                int shift = 0;
                 new AnalyzeHelper().UpdateMissingFFBsStatisticsDataForAnalysis(CurrentProjectItem.SectionType, CurrentProjectItem.ProgramType, dfbName, matches);
 
                 for (int i = 0; i < matches; i++)
@@ -4835,7 +4848,8 @@ namespace SOCConverter
 
                         }
 
-                        processingSt = regEx.Replace(processingSt, newMapData, 1);
+                        processingSt = regEx.Replace(processingSt, newMapData, 1, currentStMatches[i].Index + shift);
+                        shift += currentStMatches[i].Result(newMapData).Length - currentStMatches[i].Length;
                     }
                     else
                     {
@@ -4850,7 +4864,8 @@ namespace SOCConverter
                         {
                             mapData = "PUT_4X_P";
                         }
-                        processingSt = regEx.Replace(processingSt, mapData, 1);
+                        processingSt = regEx.Replace(processingSt, mapData, 1, currentStMatches[i].Index + shift);
+                        shift += currentStMatches[i].Result(mapData).Length - currentStMatches[i].Length;
 
                         if (!PerformOnlyAnalysis)
                         {
@@ -4920,6 +4935,8 @@ namespace SOCConverter
                         foreach (var typeLineNode in ldProgramAsValidTypeLineChunk.ChildNodes)
                         {
                             var typeline = (XmlNode)typeLineNode;
+                            _convError = false;
+                            _convErrorUnsupportedBits = false;
                             var listOfVariablesNeedToBeTreated =
                                 GetListofElementsfromNode(typeline, out var nodeName);
 
@@ -4999,7 +5016,10 @@ namespace SOCConverter
                     }
                 }
 
-                result = convErrorBlockOutputData;
+                if (convErrorBlockOutputData != string.Empty)
+                {
+                    result = convErrorBlockOutputData;
+                }
             }
             catch (Exception ex)
             {
