@@ -547,7 +547,8 @@ namespace SOCConverter
                         varName = topoAddrVarInfo.VarName;
                         if (!_expressionMapping.ContainsKey(token) && varName != string.Empty)
                         {
-                            if (token.Length >= maxindex)
+                            index = _validTokens.FindIndex(t => t.Length < token.Length);
+                            if (index >= 0)
                             {
                                 maxindex = token.Length;
                                 _validTokens.Insert(index, token);
@@ -848,6 +849,17 @@ namespace SOCConverter
                 elsifPresent = true;
             }
         }
+        private void ResetIfBlockState()
+        {
+            listOfIfEndifBlock.Clear();
+            pointerIf.Clear();
+            ifBlockStarted = false;
+            lastEndifPresent = false;
+            elsifPresent = false;
+            ifPresent = false;
+            endifPresent = false;
+        }
+
         private string GenerateInvalidDescriptorResolvedExpression(List<string> stProgramDatalist)
         {
             var textualprogramBody = new StringBuilder();
@@ -869,6 +881,7 @@ namespace SOCConverter
                     if (result == -1)
                     {
                         AddConvError();
+                        ResetIfBlockState();
                         return string.Empty;
                     }
 
@@ -892,6 +905,7 @@ namespace SOCConverter
                         if (noOfCharProcessed == -1)
                         {
                             AddConvError();
+                            ResetIfBlockState();
                             return string.Empty;
                         }
                         invalidDescResolvedExpression = GetSpaceOptimizedString(codeInvalidDescResolvedExpression);
@@ -1070,6 +1084,11 @@ namespace SOCConverter
             {
                 LogManager.WriteErrorLog("STConverter", "GenerateInvalidDescriptorResolvedExpression", e);
             }
+            foreach (var block in listOfIfEndifBlock)
+            {
+                textualprogramBody.Append(block);
+            }
+            ResetIfBlockState();
             return textualprogramBody.ToString();
         }
 
@@ -1379,7 +1398,7 @@ namespace SOCConverter
                             if (CountStringOccurrences(expression, token) > 1)
                             {
                                 //Matches starting and ending are set to avoid the inner match of word and op changes
-                                var regx = Regex.Escape(token) + @"\s*(?=:=)*\s*(?!:|\[|\w+)";
+                                var regx = Regex.Escape(token) + @"\s*(?=:=)*\s*(?!:(?!=)|\[|\w+)";
                                 var replacement = variableFields[0] + " ";
                                 expression = Regex.Replace(expression, regx, replacement);
                             }
@@ -1580,12 +1599,12 @@ namespace SOCConverter
                         //QT 71721 changes to cover case sensitive instances of variables
                         if (o.Name != null)
                         {
-                            // Only the first case-insensitive occurrence of each name is tested.
+                            // Each case-insensitive occurrence of each name is tested in turn.
                             // It counts only when the characters on both sides are not letters,
                             // digits or '_', so "Var1" inside "Var10" is not taken as a use of
                             // Var1.
                             int position = data.InstructionStatement.IndexOf(o.Name, StringComparison.OrdinalIgnoreCase);
-                            if (position >= 0)
+                            while (position >= 0 && !odddAddressUsage)
                             {
 
                                 string prefix = string.Empty;
@@ -1602,6 +1621,7 @@ namespace SOCConverter
                                 {
                                     odddAddressUsage = true;
                                 }
+                                position = position < data.InstructionStatement.Length ? data.InstructionStatement.IndexOf(o.Name, position + 1, StringComparison.OrdinalIgnoreCase) : -1;
                             }
                         }
                     }
@@ -1818,6 +1838,11 @@ namespace SOCConverter
 
 
 
+                foreach (var block in listOfIfEndifBlock)
+                {
+                    resultExpression.Append(block);
+                }
+                ResetIfBlockState();
                 return resultExpression.ToString();
             }
             catch (Exception e)
@@ -1890,8 +1915,8 @@ namespace SOCConverter
                     variableTagExlucingIndex = Regex.Match(token, @"[\s*a-zA-Z0-9_]{1,}(?=\[\s*%?\w*\d*_*\s*\])", RegexOptions.IgnoreCase).ToString();
                 }
                 // Only a variable whose name equals the text before the bracketed index proceeds.
-                // For "Arr[5]" that text is "Arr". The comparison is case-sensitive here.
-                var variable = _unityModel.GetVariableInstancesData().UnityElmentaryVariables.FirstOrDefault(v => v.Name != null && v.Name == variableTagExlucingIndex);
+                // For "Arr[5]" that text is "Arr". The comparison ignores case.
+                var variable = _unityModel.GetVariableInstancesData().UnityElmentaryVariables.FirstOrDefault(v => v.Name != null && string.Equals(v.Name, variableTagExlucingIndex, StringComparison.InvariantCultureIgnoreCase));
                 if (variable == null)
                 {
                     return false;
@@ -2423,6 +2448,7 @@ namespace SOCConverter
                 var str_ReplaceWithInstance = RepalceWithInstance(destExp);
                 var matches = regexObj.Matches(currentExp);
                 var occurances = matches.Count;
+                var shift = 0;
                 var statisticsHelper = new AnalyzeHelper();
                 statisticsHelper.UpdateMissingFFBsStatisticsDataForAnalysis(CurrentProjectItem.SectionType, CurrentProjectItem.ProgramType, dfbName, occurances);
                 for (var i = 0; i < occurances; i++)
@@ -2440,7 +2466,8 @@ namespace SOCConverter
                             var detailedSubstitutionExp = string.Format(ResourceLoader.GetResource("FbMappingInstantCompleteString") as string, dfbName, instanceLabel, srcExp);
                             statisticsHelper.UpdateMissingFFBsStatisticsDataForConversion(CurrentProjectItem.SectionType, CurrentProjectItem.ProgramType, CurrentProjectItem.SectionName, detailedSubstitutionExp);
                         }
-                        currentExp = regexObj.Replace(currentExp, currentDestExp, 1);
+                        currentExp = regexObj.Replace(currentExp, currentDestExp, 1, matches[i].Index + shift);
+                        shift += matches[i].Result(currentDestExp).Length - matches[i].Length;
                     }
                     else
                     {
@@ -2454,7 +2481,8 @@ namespace SOCConverter
                         if (destExp.Equals("PUT_4X_Q") && StringUtility.IsEqual(_unityModel.GetProjectFamily(), "premium"))
                             destExp = "PUT_4X_P";
                         srcExp = regexObj.Replace(srcExp, destExp, 1);
-                        currentExp = regexObj.Replace(currentExp, destExp, 1);
+                        currentExp = regexObj.Replace(currentExp, destExp, 1, matches[i].Index + shift);
+                        shift += matches[i].Result(destExp).Length - matches[i].Length;
                         if (!PerformOnlyAnalysis)
                         {
                             var detailedReplacedExp = string.Format(ResourceLoader.GetResource("FbMappingReplacement") as string, matches[i], srcExp);
