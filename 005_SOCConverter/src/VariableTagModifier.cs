@@ -20,6 +20,12 @@ namespace SOCConverter
         /// so numbering restarts for each new variable.
         /// </summary>
         private int _index = 1;  
+        /// <summary>
+        /// Shortened names handed out so far for the model being converted, by the long tag they
+        /// replace: a long tag keeps its shortened name, and no other long tag gets that name.
+        /// </summary>
+        private static readonly Dictionary<string, string> ShortenedTags = new Dictionary<string, string>();
+        private static IUnityModel _shortenedTagsModel;
 
         public VariableTagModifier()
         {
@@ -29,6 +35,10 @@ namespace SOCConverter
         {
             if (varTag != null && (varTag.Length > VariableTagModifier.MaxTagCharAllowed))
             {
+                if (GetShortenedTags().TryGetValue(varTag, out string shortenedTag))
+                {
+                    return shortenedTag;
+                }
                 int cummulatedCharToCutOff = varTag.Length - VariableTagModifier.MaxTagCharAllowed;
                 // Characters are cut immediately after the first "__". For example, a 35-character
                 // tag loses the 3 characters that follow that marker.
@@ -39,7 +49,7 @@ namespace SOCConverter
                 // The shortened name is checked against project variables. If it clashes, it
                 // receives a numeric suffix or reuses a name that was already added for the same
                 // address.
-                varTag = GetUniqueVariableName(varNameChanged, varNameChanged, string.Empty); //added for avoiding duplicate variable name
+                varTag = ShortenedTags[varTag] = GetUniqueVariableName(varNameChanged, varNameChanged, string.Empty); //added for avoiding duplicate variable name
 
                 return varTag;
             }
@@ -55,17 +65,32 @@ namespace SOCConverter
 
                 if (variableTagExlucingIndex != null)
                 {
+                    if (GetShortenedTags().TryGetValue(varTag, out string shortenedTag))
+                    {
+                        return shortenedTag;
+                    }
                     // The overflow is trimmed from the end of the non-index part and that part is
                     // replaced inside the tag, so the index part is kept intact.
                     string variableTagExlucingIndexTrimmed = variableTagExlucingIndex.Remove(variableTagExlucingIndex.Length - cummulatedCharToCutOff, cummulatedCharToCutOff);
                     string varNameChanged = varTag.Replace(variableTagExlucingIndex, variableTagExlucingIndexTrimmed);
 
-                    varTag = GetUniqueVariableName(varNameChanged, varNameChanged, variableTagExlucingIndex); //added for avoiding duplicate variable name
+                    varTag = ShortenedTags[varTag] = GetUniqueVariableName(varNameChanged, varNameChanged, variableTagExlucingIndexTrimmed); //added for avoiding duplicate variable name
                 }
 
                 return varTag;
             }
             return string.Empty;
+        }
+
+        private static Dictionary<string, string> GetShortenedTags()
+        {
+            IUnityModel unityModel = SOCUtility.SOCUtilityManager.GetSOCUtility().UnityModel;
+            if (!ReferenceEquals(unityModel, _shortenedTagsModel))
+            {
+                ShortenedTags.Clear();
+                _shortenedTagsModel = unityModel;
+            }
+            return ShortenedTags;
         }
 
         /// <summary>
@@ -76,9 +101,10 @@ namespace SOCConverter
             try
             {
                 IUnityModel unityModel = SOCUtility.SOCUtilityManager.GetSOCUtility().UnityModel;
-                // Work is done only when the name clashes with an existing elementary variable. A
-                // unique name is returned unchanged.
-                if (!unityModel.GetVariableInstancesData().UnityElmentaryVariables.All(unityElmentaryVariable => unityElmentaryVariable.Name == null || !unityElmentaryVariable.Name.Equals(varName)))
+                // Work is done only when the name clashes with an existing elementary variable or
+                // with a name already handed out for another long tag. A unique name is returned
+                // unchanged.
+                if (ShortenedTags.ContainsValue(varName) || !unityModel.GetVariableInstancesData().UnityElmentaryVariables.All(unityElmentaryVariable => unityElmentaryVariable.Name == null || !unityElmentaryVariable.Name.Equals(varName)))
                 {
                     Dictionary<string, IVariable> convertedVariableDictionary = unityModel.GetVariableInstancesData().ConverterAddedVariables;
                     // If the converter already added a variable for this address, its name is
@@ -95,9 +121,8 @@ namespace SOCConverter
 
                     if (bRecursive == true)
                     {
-                        // On a recursive call the previous "_n" suffix is dropped first. This
-                        // assumes the suffix is two characters long.
-                        varName = varName.Remove(varName.Length - 2);
+                        // On a recursive call the previous "_n" suffix is dropped first.
+                        varName = varName.Remove(varName.LastIndexOf('_'));
                     }
 
                     // For example, "ABC__X" becomes "ABC__X_1", and on the next clash the counter
@@ -124,6 +149,7 @@ namespace SOCConverter
                             return GetUniqueVariableName(directAddress, varName, variableTagExlucingIndexTrimmed, true);
                         }
                     }
+                    return GetUniqueVariableName(directAddress, varName, variableTagExlucingIndex, true);
                 }
             }
             catch (Exception ex)

@@ -1,6 +1,10 @@
+using System.Collections.Generic;
 using System.Xml;
+using Moq;
 using SOCConverter;
 using SOCConverter.LDConversion;
+using SOCUtility;
+using UnityDataModelInterfaces;
 using Xunit;
 
 namespace ConverterTests.SOCConverter
@@ -9,6 +13,7 @@ namespace ConverterTests.SOCConverter
     /// LD alignment helpers of the LD converter handed out by SOCConverterManager: cell widths of
     /// the rung elements and the element that ends at a column.
     /// </summary>
+    [Collection(ModelBuildingCollection.Name)]
     public class GraphicAlignmentTests
     {
         private const string TypeLine =
@@ -53,6 +58,28 @@ namespace ConverterTests.SOCConverter
             new PaddingProbe(ldConverter).Pad(doc.DocumentElement.SelectSingleNode("shortCircuit"), 3);
 
             Assert.Equal("5", doc.DocumentElement.SelectSingleNode("HLink").Attributes["nbCells"].Value);
+        }
+
+        [Fact]
+        public void LongTagsThatShortenToATakenNameGetDistinctNamesWithinTheLimit()
+        {
+            var variables = new Mock<IVariableInstancesData>();
+            variables.Setup(v => v.UnityElmentaryVariables).Returns(new List<IVariable> { Mock.Of<IVariable>(v => v.Name == "VeryLongBaseVariableNameNumb__I3") });
+            variables.Setup(v => v.ConverterAddedVariables).Returns(new Dictionary<string, IVariable>());
+            ISOCUtilityManager utility = SOCUtilityManager.GetSOCUtility();
+            IUnityModel previous = utility.UnityModel;
+            utility.UpdateUnityModel(Mock.Of<IUnityModel>(m => m.GetVariableInstancesData() == variables.Object));
+            try
+            {
+                var modifier = new VariableTagModifier();
+
+                Assert.Equal("VeryLongBaseVariableNameNu__I3_1", modifier.GetNewVariableNameIndexVar("VeryLongBaseVariableNameNumber1__I3", "VeryLongBaseVariableNameNumber1"));
+                Assert.Equal("VeryLongBaseVariableNameNu__I3_2", modifier.GetNewVariableNameIndexVar("VeryLongBaseVariableNameNumber2__I3", "VeryLongBaseVariableNameNumber2"));
+            }
+            finally
+            {
+                utility.UpdateUnityModel(previous);
+            }
         }
     }
 }
