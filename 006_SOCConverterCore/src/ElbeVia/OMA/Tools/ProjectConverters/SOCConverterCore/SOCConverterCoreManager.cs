@@ -125,7 +125,7 @@ namespace SOCConverterCore
                 return;
             }
             // Replacing the instance call as CAL in IL Code
-            string regExPattern = string.Format("({0}\\s*\\()", efBlock);
+            string regExPattern = string.Format("(\\b{0}\\s*\\()", efBlock);
 
             // Checking if the dummy block name is present inside the IL code
             if (ilPrgNode.InnerXml.Contains(efBlock))
@@ -400,7 +400,7 @@ namespace SOCConverterCore
             try
             {
                 // Getting the variable declarations for the DFB that are present in dataBlock section
-                XmlNode variable = XmlM580AppDocument.SelectSingleNode("//dataBlock")?.SelectSingleNode($"//variables[@name=\"{element}\"]");
+                XmlNode variable = XmlM580AppDocument.SelectSingleNode("//dataBlock")?.SelectSingleNode($"./variables[@name=\"{element}\"]");
 
                 // The declaration is cloned, so the original stays in the dataBlock. If no
                 // variable matched, the clone is null.
@@ -794,11 +794,11 @@ namespace SOCConverterCore
                         if (xmlDoc.DocumentElement != null)
                         {
                             // Every imported variable is inserted before the first LoopIndex
-                            // declaration. The lookup uses "//", so it is document-wide, and its
-                            // result is used as the reference node. If there is no LoopIndex,
-                            // InsertBefore receives null and appends at the end. If LoopIndex is
-                            // outside dataBlockNode, InsertBefore throws.
-                            XmlNode nextNodeElement = dataBlockNode.SelectSingleNode("//variables[@name=\"LoopIndex\"]");
+                            // declaration. The lookup uses "./", so only direct children of the
+                            // data block are searched, and its result is used as the reference
+                            // node. If there is no LoopIndex there, InsertBefore receives null and
+                            // appends at the end.
+                            XmlNode nextNodeElement = dataBlockNode.SelectSingleNode("./variables[@name=\"LoopIndex\"]");
                             XmlNode variableNode = XmlM580AppDocument.ImportNode(xmlDoc.DocumentElement, true);
 
                             dataBlockNode.InsertBefore(variableNode, nextNodeElement);
