@@ -101,7 +101,10 @@ namespace SOCConverterCore
                                     }
                                     // Mutates the source node in place, so callers see the module
                                     // moved to task 4 even though they only asked for a list.
-                                    moduleInfo.Attributes["quantumTask"].Value = "4";
+                                    if (moduleInfo.Attributes["quantumTask"] != null)
+                                    {
+                                        moduleInfo.Attributes["quantumTask"].Value = "4";
+                                    }
                                 }
                             }
                             // Modules with a part number are returned even when they lack
