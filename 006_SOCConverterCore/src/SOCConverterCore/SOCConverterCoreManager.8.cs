@@ -14,6 +14,7 @@ namespace SOCConverterCore
     using System.Globalization;
     using System.Linq;
     using System.Text;
+    using System.Text.RegularExpressions;
     using System.Xml;
     using UnityDataModel;
     using UnityDataModelInterfaces;
@@ -203,11 +204,10 @@ namespace SOCConverterCore
                                 if (name != null && convertedPrograms != null)
                                     foreach (XmlNode program in convertedPrograms)
                                     {
-                                        // The match is a plain substring search over the program's
-                                        // whole XML. Any program whose text contains the instance
-                                        // name counts as using it, including matches inside longer
-                                        // identifiers.
-                                        if (StringUtility.Contains(program.InnerXml, name))
+                                        // The match is a search over the program's whole XML. Any
+                                        // program whose text contains the instance name as a whole
+                                        // identifier counts as using it.
+                                        if (ContainsWholeName(program.InnerXml, name))
                                         {
                                             XmlNode identProgramNode = program.SelectSingleNode("identProgram");
                                             if (identProgramNode != null)
@@ -232,7 +232,7 @@ namespace SOCConverterCore
                                 if (convertedSfcPrograms != null)
                                     foreach (XmlNode sfcProgram in convertedSfcPrograms)
                                     {
-                                        if (name != null && StringUtility.Contains(sfcProgram.InnerXml, name))
+                                        if (name != null && ContainsWholeName(sfcProgram.InnerXml, name))
                                         {
                                             XmlNode identProgramNode = sfcProgram.SelectSingleNode("identProgram");
                                             if (identProgramNode?.Attributes != null)
@@ -494,6 +494,17 @@ namespace SOCConverterCore
                 LogManager.WriteErrorLog("SOCConverterCoreManager", "RemoveOddAddressOfUnityVariables", ex);
                 LogManager.WriteMessage("Failed to delete the odd address of Variable" + ss);
             }
+        }
+
+        /// <summary>
+        /// Determines whether the text contains the name as a whole identifier.
+        /// </summary>
+        /// <param name="text">The text.</param>
+        /// <param name="name">The name.</param>
+        /// <returns></returns>
+        private static bool ContainsWholeName(string text, string name)
+        {
+            return Regex.IsMatch(text, "(?<![A-Za-z0-9_])" + Regex.Escape(name) + "(?![A-Za-z0-9_])", RegexOptions.IgnoreCase);
         }
 
         /// <summary>
