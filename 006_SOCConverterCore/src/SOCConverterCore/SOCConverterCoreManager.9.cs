@@ -785,7 +785,7 @@ namespace SOCConverterCore
             string destinationFolderPath = _service.GetDirectoryPathFromFile(destPath);
             if (BSaveAsXEF)
             {
-                _xmlM580AppDocument.Save(destinationFolderPath);
+                _xmlM580AppDocument.Save(destPath);
             }
             else
             {
