@@ -769,10 +769,9 @@ namespace SOCUtility
                                     {
                                         continue;
                                     }
-                                    // The resource key names RIO even though this builder also
-                                    // runs for DIO drops, so DIO messages land in the RIO list
-                                    // here.
-                                    var unsupportedMessageOnEioMovedFromRio = ResourceLoader.GetResource("RioToEioDropSelWindowString5") as string;
+                                    // The resource key and the message list follow the bus
+                                    // category of the drop.
+                                    var unsupportedMessageOnEioMovedFromRio = ResourceLoader.GetResource(busCategory == BusCategory.DIObus ? "DioToEioDropSelWindowString5" : "RioToEioDropSelWindowString5") as string;
                                     if (unsupportedMessageOnEioMovedFromRio == null)
                                     {
                                         // A missing resource string skips the module without a
@@ -781,7 +780,7 @@ namespace SOCUtility
                                     }
                                     var message = string.Format(unsupportedMessageOnEioMovedFromRio, modPartNum, topoIdAndPos[0], topoIdAndPos[1], rackIdAndType[1]);
 
-                                    UnsupportedModuleOnEioMovedFromRio.Add(message);
+                                    (busCategory == BusCategory.DIObus ? UnsupportedModuleOnEioMovedFromDio : UnsupportedModuleOnEioMovedFromRio).Add(message);
                                     continue;
                                 }
                                 quantumRackNodesList1.Add(mNode);
@@ -817,14 +816,14 @@ namespace SOCUtility
                                 {
                                     continue;
                                 }
-                                var unsupportedMessageOnEioMoveFromRio = ResourceLoader.GetResource("RioToEioDropSelWindowString5") as string;
+                                var unsupportedMessageOnEioMoveFromRio = ResourceLoader.GetResource(busCategory == BusCategory.DIObus ? "DioToEioDropSelWindowString5" : "RioToEioDropSelWindowString5") as string;
                                 if (unsupportedMessageOnEioMoveFromRio == null)
                                 {
                                     continue;
                                 }
                                 var message = string.Format(unsupportedMessageOnEioMoveFromRio, modPartNum, topoIdAndPos[0], topoIdAndPos[1], rackIdAndType[1]);
 
-                                UnsupportedModuleOnEioMovedFromRio.Add(message);
+                                (busCategory == BusCategory.DIObus ? UnsupportedModuleOnEioMovedFromDio : UnsupportedModuleOnEioMovedFromRio).Add(message);
                                 continue;
                             }
                             quantumRackNodesList2.Add(mNode);
@@ -1919,12 +1918,11 @@ namespace SOCUtility
                         if (isM580Flag && !isRioBusPresent)
                         {
                             var DpNode = quantumNode.SelectSingleNode("./rackQuantum/moduleQuantum/partItem[@partNumber='140CRP93XM00']");
-                            // A drop with the CRP part and fewer than three modules ends the whole
-                            // method, not just this drop. Drops after it on the bus are not
-                            // queued.
+                            // A drop with the CRP part and fewer than three modules is skipped.
+                            // Drops after it on the bus are still processed.
                             if (quantumNode.SelectNodes("./rackQuantum/moduleQuantum")?.Count < 3 && DpNode != null )
                             {
-                                return;
+                                continue;
                             }
                         }
 
