@@ -116,9 +116,9 @@ namespace SOCUtility
         {
             if (type.Equals("INT", StringComparison.CurrentCultureIgnoreCase))
             {
-                // For a negative INT, X gives eight digits, e.g. -1 becomes 16#FFFFFFFF, since X4
-                // only sets a minimum width.
-                int number = int.Parse(value, CultureInfo.InvariantCulture);
+                // Parsed as a 16-bit value so that X gives at most four digits, e.g. -1 becomes
+                // 16#FFFF.
+                short number = short.Parse(value, CultureInfo.InvariantCulture);
                 int hexNum = int.Parse(number.ToString("X"), NumberStyles.HexNumber, CultureInfo.InvariantCulture);
                 MsbLsbList.Add("16#" + hexNum.ToString("X4").ToString());
             }
@@ -369,8 +369,8 @@ namespace SOCUtility
         }
 
         /// <summary>
-        /// Underscore separators are removed before parsing; the result is always emitted as two
-        /// words through UdintToHex.
+        /// Underscore separators are removed before parsing; the result is emitted as one word for
+        /// 16-bit types and as two words through UdintToHex otherwise.
         /// </summary>
         private void SplitHexadecimalInputToMsbLsb(string input)
         {
@@ -466,19 +466,29 @@ namespace SOCUtility
             // Values above uint range throw, and the exception is logged by the constructor's
             // handler.
             uint result = Convert.ToUInt32(input, 8);
+            AddBasedValue(result);
+        }
+
+        private void AddBasedValue(uint result)
+        {
+            if (type == "INT" || type == "BYTE" || type == "UINT" || type == "WORD")
+            {
+                MsbLsbList.Add("16#" + result.ToString("X4"));
+                return;
+            }
             UdintToHex(result.ToString());
         }
 
         private void HandleHexDataConversion(string input)
         {
             uint result = Convert.ToUInt32(input, 16);
-            UdintToHex(result.ToString());
+            AddBasedValue(result);
         }
 
         private void HandleBinaryDataConversion(string input)
         {
             uint result = Convert.ToUInt32(input, 2);
-            UdintToHex(result.ToString());
+            AddBasedValue(result);
         }
 
         // This Function is used to reset MSB and LSB.

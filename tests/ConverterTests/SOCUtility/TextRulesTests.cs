@@ -27,6 +27,8 @@ namespace ConverterTests.SOCUtility
         [InlineData("UDINT", "70000", false, "16#0001,16#1170")]
         [InlineData("REAL", "1.5", false, "16#3FC0,16#0000")]
         [InlineData("INT", "5", false, "16#0005")]
+        [InlineData("INT", "-1", false, "16#FFFF")]
+        [InlineData("WORD", "2#1010", false, "16#000A")]
         [InlineData("BOOL", "TRUE", false, "16#0001")]
         [InlineData("TIME", "T#1S", false, "16#0000,16#03e8")]
         [InlineData("DATE", "D#2021-03-04", false, "16#2021,16#0304")]
