@@ -65,6 +65,7 @@ namespace SOCUtility.Statistics
                         selectedTaskData.InvalidDescriptorStatistic.KdRead += readKd;
                         selectedTaskData.InvalidDescriptorStatistic.MfRead += readMf;
                         selectedTaskData.InvalidDescriptorStatistic.MfWrite += writeMf;
+                        selectedTaskData.InvalidDescriptorStatistic.KfRead += readKf;
                     }
                     else if (objectTpye.Equals("ArrayObject"))
                     {
@@ -86,7 +87,7 @@ namespace SOCUtility.Statistics
                         selectedTaskData.InvalidDescriptorStatistic.KdIndexSingleRead += readKd;
                         selectedTaskData.InvalidDescriptorStatistic.MfIndexSingleRead += readMf;
                         selectedTaskData.InvalidDescriptorStatistic.MfIndexSingleWrite += writeMf;
-                        selectedTaskData.InvalidDescriptorStatistic.KfArrayIndexSingleRead += readKf;
+                        selectedTaskData.InvalidDescriptorStatistic.KfIndexSingleRead += readKf;
                     }
                     else if (objectTpye.Equals("SliceObject"))
                     {
