@@ -47,8 +47,9 @@ namespace SOCUtility.Statistics
                          !variable.OldVariableDataType.ToUpper().Contains("ARRAY[")
                     ? variable.NewVariableDataType
                     : variable.OldVariableDataType;
+                var oldDataType = variable.OldVariableDataType ?? string.Empty;
                 // calculate total number of DINT variables     
-                if (Regex.IsMatch(variable.OldVariableDataType, @"^\s*" + @"DINT" + @"\s*$", RegexOptions.IgnoreCase))
+                if (Regex.IsMatch(oldDataType, @"^\s*" + @"DINT" + @"\s*$", RegexOptions.IgnoreCase))
                 {
                     dintCount++;
                 }
@@ -63,7 +64,7 @@ namespace SOCUtility.Statistics
                     arrDintCount++;
                 }
                 // calculate total number of UDINT variables      
-                if (Regex.IsMatch(variable.OldVariableDataType, @"^\s*" + @"UDINT" + @"\s*$", RegexOptions.IgnoreCase))
+                if (Regex.IsMatch(oldDataType, @"^\s*" + @"UDINT" + @"\s*$", RegexOptions.IgnoreCase))
                 {
                     udintCount++;
                 }
@@ -78,7 +79,7 @@ namespace SOCUtility.Statistics
                 }
 
                 // calculate total number of DWORD variables      
-                if (Regex.IsMatch(variable.OldVariableDataType, @"^\s*" + @"DWORD" + @"\s*$", RegexOptions.IgnoreCase))
+                if (Regex.IsMatch(oldDataType, @"^\s*" + @"DWORD" + @"\s*$", RegexOptions.IgnoreCase))
                 {
                     dwordCount++;
                 }
@@ -92,7 +93,7 @@ namespace SOCUtility.Statistics
                     arrDwordCount++;
                 }
                 // calculate total number of REAL variables      
-                if (Regex.IsMatch(variable.OldVariableDataType, @"^\s*" + @"REAL" + @"\s*$", RegexOptions.IgnoreCase))
+                if (Regex.IsMatch(oldDataType, @"^\s*" + @"REAL" + @"\s*$", RegexOptions.IgnoreCase))
                 {
                     realCount++;
                 }
@@ -107,7 +108,7 @@ namespace SOCUtility.Statistics
                 }
 
                 // calculate total number of Date variables      
-                if (Regex.IsMatch(variable.OldVariableDataType, @"^\s*" + @"DATE" + @"\s*$", RegexOptions.IgnoreCase))
+                if (Regex.IsMatch(oldDataType, @"^\s*" + @"DATE" + @"\s*$", RegexOptions.IgnoreCase))
                 {
                     dateCount++;
                 }
@@ -121,7 +122,7 @@ namespace SOCUtility.Statistics
                     arrDateCount++;
                 }
                 // calculate total number of Time variables      
-                if (Regex.IsMatch(variable.OldVariableDataType, @"^\s*" + @"TIME" + @"\s*$", RegexOptions.IgnoreCase))
+                if (Regex.IsMatch(oldDataType, @"^\s*" + @"TIME" + @"\s*$", RegexOptions.IgnoreCase))
                 {
                     timeCount++;
                 }
@@ -135,7 +136,7 @@ namespace SOCUtility.Statistics
                     arrTimeCount++;
                 }
                 // calculate total number of TOD variables      
-                if (Regex.IsMatch(variable.OldVariableDataType, @"^\s*" + @"TOD" + @"\s*$", RegexOptions.IgnoreCase))
+                if (Regex.IsMatch(oldDataType, @"^\s*" + @"TOD" + @"\s*$", RegexOptions.IgnoreCase))
                 {
                     todCount++;
                 }
@@ -149,7 +150,7 @@ namespace SOCUtility.Statistics
                     arrTodCount++;
                 }
                 // calculate total number of DT variables      
-                if (Regex.IsMatch(variable.OldVariableDataType, @"^\s*" + @"DT" + @"\s*$", RegexOptions.IgnoreCase))
+                if (Regex.IsMatch(oldDataType, @"^\s*" + @"DT" + @"\s*$", RegexOptions.IgnoreCase))
                 {
                     dtCount++;
                 }
