@@ -91,7 +91,7 @@ namespace SOCUtility.Statistics
                                     // are defined per word.
                                     if (Regex.IsMatch(addressofVariable, @"%SW(\d+)(\.\d+)", RegexOptions.IgnoreCase))
                                     { 
-                                        addressofVariable = Regex.Match(addressofVariable, @"%SW(\d+)")
+                                        addressofVariable = Regex.Match(addressofVariable, @"%SW(\d+)", RegexOptions.IgnoreCase)
                                             .Value;
                                     }
 
