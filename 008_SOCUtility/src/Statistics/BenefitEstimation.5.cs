@@ -521,7 +521,7 @@ namespace SOCUtility.Statistics
                 "Quantum EtherNet/IP and Modbus/TCP module with MBTCP I/O Scanner   - 4 x 10/100Base-T - RJ-45 ports",
                 "Quantum", "1"
             });
-            UnsupportedModulesDetailDictionary.Add("140NOC7800.2", new List<string>
+            UnsupportedModulesDetailDictionary.Add("140NOC78000.2", new List<string>
             {
                 "140 NOC 780 00.2", "Communication",
                 "Quantum EtherNet/IP and Modbus/TCP module with MBTCP I/O Scanner   - 4 x 10/100Base-T - RJ-45 ports",
