@@ -107,7 +107,7 @@ namespace SOCUtility.SystemBitsHandling
                                 {
                                     foreach (var obj in objects)
                                     {
-                                        string operatorScreenObjectName = ((XmlNode)obj)?.Attributes?["name"].Value;
+                                        string operatorScreenObjectName = ((XmlNode)obj)?.Attributes?["name"]?.Value;
                                         if (operatorScreenObjectName != null)
                                         {
                                             // An object's name is either a direct %S/%SW address
