@@ -115,10 +115,9 @@ namespace SOCUtility.SystemBitsHandling
 
                         if (!CheckIsAValidSystemBit(matchAddress))
                         {
-                            // An address that fails the range check ends the whole method at once.
-                            // Nothing has been appended to the caller's lists yet at this point,
-                            // and the word pass is skipped.
-                            return;
+                            // An address that fails the range check is skipped, and the remaining
+                            // entries are still processed.
+                            continue;
                         }
 
                         string occurances = variable.Value.ToString();
@@ -200,9 +199,9 @@ namespace SOCUtility.SystemBitsHandling
 
                     if (!CheckIsAValidSystemBit(matchAddress))
                     {
-                        // Returning here leaves the bit rows already appended to the caller's
-                        // lists and drops the word rows gathered so far.
-                        return;
+                        // An address that fails the range check is skipped, and the remaining
+                        // entries are still processed.
+                        continue;
                     }
 
                     string occurances = variable.Value.ToString();
