@@ -15,8 +15,8 @@ namespace SOCUtility.UmacPdfGenerator
 
         /// <summary>
         /// Writes two centred title lines, a blank spacer, the parsed HTML report, then
-        /// conversionCompany as a closing line. Exceptions are caught and not rethrown, so callers
-        /// get no failure signal.
+        /// conversionCompany as a closing line. Exceptions are passed on to the caller after the
+        /// streams are released.
         /// </summary>
         public void GenerateNewPdf(string evoHtmlReportFilePath,string pdfFileName, string text, string conversionCompany)
         {
@@ -79,6 +79,7 @@ namespace SOCUtility.UmacPdfGenerator
             catch (Exception ex)
             {
                 ex.ToString();
+                throw;
             }
             finally
             {
