@@ -99,6 +99,7 @@ namespace ConverterTests.SOCUtility
         [InlineData("D1", "DATE", "%MW10", "Push", "")]
         [InlineData("Days", "ARRAY[1..5] OF DATE", "%MW11", "Push", "Push_ArDATE (IN := Days, OUT => %MW11:10);")]
         [InlineData("Days", "ARRAY[1..5] OF DATE", "%MW11", "Pull", "Pull_ArDATE (IN := %MW11:10, OUT => Days);")]
+        [InlineData("Days", "ARRAY[1.. 5] OF DATE", "%MW11", "Push", "Push_ArDATE (IN := Days, OUT => %MW11:10);")]
         public void DatePushPull_SplitsDatesOverTwoWordsStartingOnAnOddWord(string tag, string type, string address, string operation, string expected)
         {
             IDataTypePushPullGenerator generator = type == "DATE"

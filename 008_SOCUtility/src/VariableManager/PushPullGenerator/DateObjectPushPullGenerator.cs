@@ -195,9 +195,9 @@ namespace SOCUtility.VariableManager.PushPullGenerator
                 // End bound: the digits just before "] OF DATE".
                 var arrayEnd = Regex.Match(stVariableToTokenMapping.VariableType, @"\d+\s*(?=\]\s*OF\s*DATE\s*$)",
                     RegexOptions.IgnoreCase);
-                // Start bound: the digits just before "..", which must have no spaces around it;
-                // otherwise the start stays 0.
-                var arrayStart = Regex.Match(stVariableToTokenMapping.VariableType, @"\d+\s*(?=\.\.\d+\]\s*OF\s*DATE\s*$)",
+                // Start bound: the digits just before "..", with optional spaces around it;
+                // if none are found the start stays 0.
+                var arrayStart = Regex.Match(stVariableToTokenMapping.VariableType, @"\d+\s*(?=\.\.\s*\d+\s*\]\s*OF\s*DATE\s*$)",
                     RegexOptions.IgnoreCase);
 
                 try
