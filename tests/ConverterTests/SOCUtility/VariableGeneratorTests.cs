@@ -85,6 +85,7 @@ namespace ConverterTests.SOCUtility
 
         [Theory]
         [InlineData("%MD10[i]:3", "PUSH", "Push_ArMD (IN := Tag, OUT => %MW10[i * 2]:6);")]
+        [InlineData("%MD10[ i ]:3", "PUSH", "Push_ArMD (IN := Tag, OUT => %MW10[i * 2]:6);")]
         [InlineData("%MF10[i]:3", "PULL", "Pull_ArMF (IN := %MW10[i * 2]:6, OUT => Tag);")]
         [InlineData("%KD4[j]:2", "PUSH", "Pull_ArKD (IN := %KW4[j * 2]:4, OUT => Tag);")]
         [InlineData("%MW4[j]:2", "PUSH", "")]

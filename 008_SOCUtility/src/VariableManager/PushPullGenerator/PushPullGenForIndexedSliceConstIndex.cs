@@ -79,9 +79,9 @@ namespace SOCUtility.VariableManager.PushPullGenerator
                 // Anchored at the end, so this picks the number after the colon, not the base
                 // number or digits in the index name.
                 Match numericPortion = Regex.Match(directAddress, @"(\d+)$", RegexOptions.IgnoreCase);
-                // The lookahead keeps only the bracketed index that directly precedes ":number" at
-                // the end.
-                string variablePortion = Regex.Match(directAddress, @"\[\w+\]\s*(?=:\s*(\d+)$)", RegexOptions.IgnoreCase).ToString();
+                // Group 1 is the index name inside the brackets that directly precede ":number" at
+                // the end; spaces inside the brackets are not part of it.
+                string variablePortion = Regex.Match(directAddress, @"\[\s*(\w+)\s*\]\s*(?=:\s*(\d+)$)", RegexOptions.IgnoreCase).Groups[1].Value;
 
                 variablePortion = variablePortion.Replace("[", string.Empty);
                 variablePortion = variablePortion.Replace("]", string.Empty);
@@ -132,7 +132,7 @@ namespace SOCUtility.VariableManager.PushPullGenerator
             {
                 Match firstPortion = Regex.Match(directAddress, @"(\d+)", RegexOptions.IgnoreCase);
                 Match numericPortion = Regex.Match(directAddress, @"(\d+)$", RegexOptions.IgnoreCase);
-                string variablePortion = Regex.Match(directAddress, @"\[\w+\]\s*(?=:\s*(\d+)$)", RegexOptions.IgnoreCase).ToString();
+                string variablePortion = Regex.Match(directAddress, @"\[\s*(\w+)\s*\]\s*(?=:\s*(\d+)$)", RegexOptions.IgnoreCase).Groups[1].Value;
 
                 variablePortion = variablePortion.Replace("[", string.Empty);
                 variablePortion = variablePortion.Replace("]", string.Empty);
