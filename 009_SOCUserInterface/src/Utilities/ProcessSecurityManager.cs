@@ -313,9 +313,9 @@ namespace SOCUserInterface.Utilities
                         if (!string.IsNullOrWhiteSpace(parentPath))
                         {
                             string parentName = Path.GetFileName(parentPath);
-                            // A parent whose name is in AllowedProcessNames is reported as
+                            // A parent whose name is not in AllowedProcessNames is reported as
                             // blocked. This is the same set that ValidateProcess accepts.
-                            if (AllowedProcessNames.Contains(parentName))
+                            if (!AllowedProcessNames.Contains(parentName))
                             {
                                 LogManager.WriteMessage($"Blocked parent process detected: {parentName} (PID {parentPid})");
                                 return true;
@@ -408,7 +408,7 @@ namespace SOCUserInterface.Utilities
             {
                 // Both sides are lower-cased so the prefix test ignores case. For example,
                 // "C:\Windows\System32\kernel32.dll" matches the lowered System folder
-                // "c:\windows\system32".
+                // "c:\windows\system32\".
                 string lowerPath = modulePath.ToLowerInvariant();
 
                 var trusted = new[]
@@ -420,7 +420,7 @@ namespace SOCUserInterface.Utilities
                     AppDomain.CurrentDomain.BaseDirectory.ToLowerInvariant()
                 };
 
-                return trusted.Any(trustedPrefix => lowerPath.StartsWith(trustedPrefix));
+                return trusted.Any(trustedPrefix => lowerPath.StartsWith(trustedPrefix.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar));
             }
             catch
             {
