@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
 
 namespace SOCUserInterface.Utilities
 {
@@ -159,13 +161,12 @@ namespace SOCUserInterface.Utilities
                 return string.Empty;
 
             // Remove or escape dangerous characters
-            var sanitized = argument
-                .Replace("\"", "\\\"")  // Escape quotes
+            var sanitized = Regex.Replace(argument, @"(\\*)""", "$1$1\\\"")  // Escape quotes and the backslashes before them
                 ;
 
-            // If argument contains spaces, wrap in quotes
-            if (sanitized.Contains(" "))
-                sanitized = $"\"{sanitized}\"";
+            // If argument contains spaces or shell metacharacters, wrap in quotes
+            if (sanitized.Contains(" ") || sanitized.IndexOfAny("&|;<>`$\n\r".ToCharArray()) >= 0)
+                sanitized = $"\"{Regex.Replace(sanitized, @"(\\+)\z", "$1$1")}\"";
 
             // Example: My "A" file becomes "My \"A\" file". Quotes are escaped first, then the
             // whole value is wrapped because it contains a space.
@@ -268,12 +269,28 @@ namespace SOCUserInterface.Utilities
                     uri.Host.StartsWith("172.16."))
                     return false;
 
+                if (IPAddress.TryParse(uri.Host.Trim('[', ']'), out var hostAddress) && IsInternalAddress(hostAddress))
+                    return false;
+
                 return true;
             }
             catch (Exception)
             {
                 return false;
             }
+        }
+
+        private static bool IsInternalAddress(IPAddress ip)
+        {
+            if (ip.IsIPv4MappedToIPv6)
+                ip = ip.MapToIPv4();
+            if (IPAddress.IsLoopback(ip) || ip.Equals(IPAddress.IPv6Any) || ip.IsIPv6LinkLocal)
+                return true;
+            if (ip.AddressFamily != System.Net.Sockets.AddressFamily.InterNetwork)
+                return false;
+            var b = ip.GetAddressBytes();
+            return b[0] == 0 || b[0] == 10 || (b[0] == 172 && b[1] >= 16 && b[1] <= 31) ||
+                (b[0] == 192 && b[1] == 168) || (b[0] == 169 && b[1] == 254);
         }
 
         /// <summary>
@@ -319,12 +336,12 @@ namespace SOCUserInterface.Utilities
             }
 
             // Check for script injection
-            if (input.Contains("<script") || input.Contains("javascript:") || 
-                input.Contains("onerror=") || input.Contains("onload="))
+            if (inputLower.Contains("<script") || inputLower.Contains("javascript:") || 
+                inputLower.Contains("onerror=") || inputLower.Contains("onload="))
                 return false;
 
             // Reaching here means no listed word appears in any casing. The script markers are
-            // matched case-sensitively, in the lower-case forms listed.
+            // matched in any casing as well.
             return true;
         }
     }
