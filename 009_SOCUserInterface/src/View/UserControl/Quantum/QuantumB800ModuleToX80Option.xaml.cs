@@ -803,7 +803,6 @@ namespace SOCUserInterface.View.UserControl.Quantum
             // OK therefore discards unconfirmed clicks and records the preselection or the last OK
             // state.
             UpdateUiAfterCancleOrClose();
-            Close();
         }
 
         /// <summary>
