@@ -506,7 +506,7 @@ namespace SOCUserInterface.ViewModel.Common
 
         /// <summary>
         /// Grows a word-area offset by the buffer percentage and rounds up to a multiple of 8. A
-        /// null input or an empty buffer yields an empty string. Example: offset 100 with buffer 25
+        /// null input or an empty or non-numeric buffer yields an empty string. Example: offset 100 with buffer 25
         /// gives 125, which rounds to 128.
         /// </summary>
         private string UpdateConfiguredVariableSize(String input, string buffer, string maxValue)
@@ -514,7 +514,9 @@ namespace SOCUserInterface.ViewModel.Common
             if ((buffer != "") && (input != null))
             {
                 double tmpInput = double.Parse(input, NumberStyles.Any, CultureInfo.InvariantCulture);
-                double tmpBuffer = double.Parse(buffer, NumberStyles.Any, CultureInfo.InvariantCulture);
+                double tmpBuffer;
+                if (!double.TryParse(buffer, NumberStyles.Any, CultureInfo.InvariantCulture, out tmpBuffer))
+                    return string.Empty;
                 // The cast truncates toward zero, so 100 with a 12.5 percent buffer gives 112, not
                 // 112.5.
                 int count = (int)(tmpInput + tmpInput * (tmpBuffer / 100));
@@ -541,7 +543,9 @@ namespace SOCUserInterface.ViewModel.Common
             if ((buffer != "") && (input != null))
             {
                 double tmpInput = double.Parse(input, NumberStyles.Any, CultureInfo.InvariantCulture);
-                double tmpBuffer = double.Parse(buffer, NumberStyles.Any, CultureInfo.InvariantCulture);
+                double tmpBuffer;
+                if (!double.TryParse(buffer, NumberStyles.Any, CultureInfo.InvariantCulture, out tmpBuffer))
+                    return string.Empty;
                 int count = (int)(tmpInput + tmpInput * (tmpBuffer / 100));
                 int modcount = count % 128;
                 count = count + 128 - modcount;
