@@ -49,7 +49,8 @@ namespace SOCUserInterface.ViewModel.Quantum
         /// </summary>
         List<string> InvalidStatusEntries = new List<string>();
         /// <summary>
-        /// Keyed by drop number, holding the display text accepted at the last load or OK.
+        /// Keyed by drop number (row position for the RIO and DIO lists), holding the display text
+        /// accepted at the last load or OK.
         /// </summary>
         private Dictionary<int, string> LocalDropSelectionHistory = new Dictionary<int, string>();
         private Dictionary<int, string> EioDropSelectionHistory = new Dictionary<int, string>();
@@ -532,8 +533,9 @@ namespace SOCUserInterface.ViewModel.Quantum
         }
 
         /// <summary>
-        /// History maps drop number to the last accepted display text for each category. The bus
-        /// number is not part of the key. A drop number seen for the first time is only recorded. A
+        /// History maps drop number (row position for RIO and DIO rows) to the last accepted display
+        /// text for each category. The bus number is not part of the key. A key seen for the first
+        /// time is only recorded. A
         /// known one is compared, flagged if changed, then overwritten.
         /// </summary>
         private void UpdateDropSelectionHistory()
@@ -546,21 +548,23 @@ namespace SOCUserInterface.ViewModel.Quantum
 
         private void UpdateDioDropSelectionHistory()
         {
+            var rowIndex = -1;
             foreach (var item in DioDropSelection)
             {
-                if (!DioDropSelectionHistory.ContainsKey(item.DropNumber))
+                rowIndex++;
+                if (!DioDropSelectionHistory.ContainsKey(rowIndex))
                 {
-                    DioDropSelectionHistory.Add(item.DropNumber, item.SelectedItemDioBus);
+                    DioDropSelectionHistory.Add(rowIndex, item.SelectedItemDioBus);
                 }
                 else
                 {
                     // ContainsKey has just succeeded, so this loop always stops on the matching
-                    // key and tempIndx ends equal to item.DropNumber.
+                    // key and tempIndx ends equal to rowIndex.
                     int tempIndx = 0;
                     foreach (var dictItem in DioDropSelectionHistory)
                     {
                         tempIndx = dictItem.Key;
-                        if (item.DropNumber == dictItem.Key)
+                        if (rowIndex == dictItem.Key)
                             break;
                     }
                     if (!string.Equals(DioDropSelectionHistory[tempIndx], item.SelectedItemDioBus))
@@ -577,11 +581,13 @@ namespace SOCUserInterface.ViewModel.Quantum
 
         private void UpdateRioDropSelectionHistory()
         {
+            var rowIndex = -1;
             foreach (var item in RioDropSelection)
             {
-                if (!RioDropSelectionHistory.ContainsKey(item.DropNumber))
+                rowIndex++;
+                if (!RioDropSelectionHistory.ContainsKey(rowIndex))
                 {
-                    RioDropSelectionHistory.Add(item.DropNumber, item.SelectedItemRioBus);
+                    RioDropSelectionHistory.Add(rowIndex, item.SelectedItemRioBus);
                 }
                 else
                 {
@@ -589,7 +595,7 @@ namespace SOCUserInterface.ViewModel.Quantum
                     foreach (var dictItem in RioDropSelectionHistory)
                     {
                         tempIndx = dictItem.Key;
-                        if (item.DropNumber == dictItem.Key)
+                        if (rowIndex == dictItem.Key)
                             break;
                     }
                     if (!string.Equals(RioDropSelectionHistory[tempIndx], item.SelectedItemRioBus))
@@ -872,14 +878,16 @@ namespace SOCUserInterface.ViewModel.Quantum
 
         private void UpdateDioDropOnCancleClick()
         {
-            // Rows whose drop number has no history entry keep their current choice.
+            // Rows whose position has no history entry keep their current choice.
             if (DioDropSelection.Count > 0)
             {
+                var rowIndex = -1;
                 foreach (var item in DioDropSelection)
                 {
+                    rowIndex++;
                     foreach (var dictItem in DioDropSelectionHistory)
                     {
-                        if (item.DropNumber == dictItem.Key)
+                        if (rowIndex == dictItem.Key)
                         {
                             if (!string.Equals(item.SelectedItemDioBus, dictItem.Value))
                             {
@@ -898,11 +906,13 @@ namespace SOCUserInterface.ViewModel.Quantum
         {
             if (RioDropSelection.Count > 0)
             {
+                var rowIndex = -1;
                 foreach (var item in RioDropSelection)
                 {
+                    rowIndex++;
                     foreach (var dictItem in RioDropSelectionHistory)
                     {
-                        if (item.DropNumber == dictItem.Key)
+                        if (rowIndex == dictItem.Key)
                         {
                             if (!string.Equals(item.SelectedItemRioBus, dictItem.Value))
                             {
