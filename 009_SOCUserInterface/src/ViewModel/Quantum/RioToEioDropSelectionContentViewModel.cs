@@ -219,8 +219,8 @@ namespace SOCUserInterface.ViewModel.Quantum
 
                 //SaveListForCancleOperation
                 RioDropsSelectedBeforeCancle = new List<string>();
-                // Snapshots are taken only after the converter has been given the choice. Cancel
-                // therefore returns to the lists as last confirmed with OK.
+                // Here the snapshots are taken after the converter has been given the choice.
+                // Cancel therefore returns to the lists as last confirmed with OK or as last loaded.
                 RioDropsSelectedBeforeCancle = RioDropsSelected.ToList();
 
                 RioDropsConfiguredInSourceBeforeCancle = new List<string>();
@@ -237,7 +237,7 @@ namespace SOCUserInterface.ViewModel.Quantum
                 RioDropsSelected.Clear();
                 RioDropsConfiguredInSource.Clear();
 
-                // Before the first OK there is no snapshot, so Cancel leaves both lists empty.
+                // The snapshots come from the last load or the last OK, whichever came later.
                 if(RioDropsSelectedBeforeCancle != null)
                 {
                     RioDropsSelectedBeforeCancle.ToList().ForEach(RioDropsSelected.Add);
@@ -281,6 +281,9 @@ namespace SOCUserInterface.ViewModel.Quantum
 
             // This is read before the button update below, because the Add limit depends on it.
             AvailableFreeEioDrops = _socConverterCoreManager.TotalAvailableFreeEioDrops;
+
+            RioDropsSelectedBeforeCancle = RioDropsSelected.ToList();
+            RioDropsConfiguredInSourceBeforeCancle = RioDropsConfiguredInSource?.ToList();
 
             EnableDisableAddRemoveButton();
         }
