@@ -196,7 +196,7 @@ namespace UnityDataModel
             }
             foreach (var node in nodes)
             {
-                var topologicalAddress = node.Attributes?.GetNamedItem("topologicalAddress")?.Value;
+                var topologicalAddress = node.Attributes?.GetNamedItem("topologicalAddress")?.Value?.Trim();
                 var nameItem = node.Attributes?.GetNamedItem("name");
                 var name = string.Empty;
 
@@ -204,7 +204,7 @@ namespace UnityDataModel
                     name = nameItem.Value;
 
                     // The first name recorded for an address wins, unless it was empty. Keys are
-                    // trimmed when added, but the existence check uses the raw value.
+                    // trimmed before they are checked and added.
                     if(!string.IsNullOrEmpty(topologicalAddress))
                     if (!LocatedvariablesOfTopoAddress.ContainsKey(topologicalAddress))
                     {

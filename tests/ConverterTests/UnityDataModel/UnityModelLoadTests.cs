@@ -29,6 +29,7 @@ namespace ConverterTests.UnityDataModel
     <variables name=""Counter"" typeName=""INT"" topologicalAddress=""%MW10""/>
     <variables name=""Table"" typeName=""ARRAY[0..9] OF INT"" topologicalAddress=""%MW20""/>
     <variables name=""Input1"" typeName=""EBOOL"" topologicalAddress=""%I\1.1\1.2.1""/>
+    <variables name=""Input2"" typeName=""EBOOL"" topologicalAddress="" %I\1.1\1.2.1 ""/>
   </dataBlock>
   <IOConf>
     <PLC>
@@ -153,6 +154,7 @@ namespace ConverterTests.UnityDataModel
         [Fact]
         public void LocatedTopologicalAddressesMapToTheirVariable()
         {
+            // Input2 repeats Input1's address with spaces around it: the first name is kept.
             var located = _model.GetVariableInstancesData().LocatedvariablesOfTopoAddress;
             Assert.Equal("Input1", Assert.Single(located).Value);
         }
