@@ -189,6 +189,11 @@ namespace UnityDataModel.HardwareReplacementToX80
                 case "BMEXBP0400":
                     availableSlots = 7;
                     break;
+                case "BMXXBP0600":
+                case "BMEXBP0600":
+                case "BMEXBP0602":
+                    availableSlots = 11;
+                    break;
                 case "BMXXBP0800":
                 case "BMEXBP0800":
                     availableSlots = 15;

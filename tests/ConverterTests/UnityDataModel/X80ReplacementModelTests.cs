@@ -127,6 +127,16 @@ namespace ConverterTests.UnityDataModel
         }
 
         [Theory]
+        [InlineData("BMXXBP0600")]
+        [InlineData("BMEXBP0600")]
+        [InlineData("BMEXBP0602")]
+        public void SixSlotX80RacksOfferElevenQuantumSlots(string x80Rack)
+        {
+            var rack = new Rack("140XBP00600", @"\1.1\1", 1, 15.0, ProjectTypes.QuantumUnityToM580Unity);
+            Assert.Equal(11, rack.GetAvailableSlotsOfX80RackForQuantumCOnfiguration(x80Rack));
+        }
+
+        [Theory]
         [InlineData(15.0, 1)]
         [InlineData(15.2, 2)]
         public void ReplacementChoicesDependOnTheUnityVersion(double version, int choices)
