@@ -416,13 +416,13 @@ namespace UnityDataModel
                         string sectionName = string.Empty;
                         if (programXmlNode?.Attributes != null)
                         {
-                            sectionName = programXmlNode?.Attributes["name"]?.Value;
+                            sectionName = programXmlNode?.Attributes["name"]?.Value ?? string.Empty;
 
                         }
 
                         // When several SFC programs share a name, the first chart is kept and
                         // later ones are ignored. A program without a name is keyed by an empty
-                        // string or null.
+                        // string.
                         if (sfcChartNode != null && !_sfcSectionList.ContainsKey(sectionName))
                         {
                             _sfcSectionList.Add(sectionName, sfcChartNode);
@@ -937,7 +937,7 @@ namespace UnityDataModel
                     PowerSupplyList.Add(moduleTopoAddress, modulePartNumber);
                     rack.UpdatePowerSupplyAvailability(true);
                 }
-                if (family != null && family.ToUpper() == @"COMMUNICATION")
+                if (family != null && family.ToUpper() == @"COMMUNICATION" && !string.IsNullOrEmpty(modulePartNumber))
                 {
                     //check whether RIOHEAD is available or not
 
@@ -977,7 +977,8 @@ namespace UnityDataModel
                 }
 
                 // An empty part number returns from the whole method, so the remaining modules on
-                // this rack are not examined. The checks above still run for the current module.
+                // this rack are not examined. The checks above, except the communication one, still
+                // run for the current module.
                 if (string.IsNullOrEmpty(modulePartNumber))
                     return;
 
