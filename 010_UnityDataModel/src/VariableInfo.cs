@@ -608,7 +608,7 @@ namespace UnityDataModel
                                         // If no outer index was parsed, childVariableInfo is the
                                         // detached copy, whose Children list is empty, so nothing
                                         // is updated.
-                                        foreach (var childItem in childVariableInfo.Children)
+                                        foreach (var childItem in childVariableInfo?.Children ?? new List<IVariable>())
                                         {
                                             if (childItem.Name.Equals(arrayIndex.ToString(), StringComparison.CurrentCultureIgnoreCase))
                                             {
