@@ -395,7 +395,6 @@ namespace SOCUserInterface.View.UserControl.Premium
       private void Window_Closed(object sender, EventArgs e)
       {
          UpdateUiAfterCancleOrClose();
-         Close();
       }
 
       /// <summary>

@@ -649,7 +649,6 @@ namespace SOCUserInterface.View.UserControl.Quantum
         private void Window_Closed(object sender, System.EventArgs e)
         {
             UpdateUiAfterCancleOrClose();            
-            Close();
         }
 
         /// <summary>
