@@ -1873,7 +1873,7 @@ namespace SOCConverter
             {
                 foreach (string invalidAddress in kdmdAddressList)
                 {
-                    if (initialFbdProgramChunk.InnerXml.Contains(invalidAddress))
+                    if (Regex.IsMatch(initialFbdProgramChunk.InnerXml, Regex.Escape(invalidAddress) + @"(?!\d)"))
                     {
                         _addressOverlappingStringsList.Add(ResourceLoader.GetResource("OverlappingMemoryUsage") as string + " " + invalidAddress);
                         var instanceName = string.Empty;
@@ -1967,15 +1967,15 @@ namespace SOCConverter
                     invalidVarData.Add("%MW" + (finaladdress + 1));
                 }
 
-                // The loop runs from twice the index to twice the length, both counted from the
-                // base. %MD10[2]:5 gives %MW14 to %MW19.
+                // The loop runs from twice the index for twice the length, counted from the base.
+                // %MD10[2]:5 gives %MW14 to %MW23.
                 if (Regex.IsMatch(invalidDescriptor, @"^%(M[D|F])(\d+)\[\s*(\d+)\s*\]\s*:\s*(\d+)$", RegexOptions.IgnoreCase))
                 {
                     var indexvalue = int.Parse(Regex.Match(invalidDescriptor, @"(\d+)", RegexOptions.IgnoreCase).ToString(), CultureInfo.InvariantCulture);
                     var arraylength = int.Parse(Regex.Match(invalidDescriptor, @"(\d+)$", RegexOptions.IgnoreCase).ToString(), CultureInfo.InvariantCulture) * 2;
                     var arrayIndextostart = int.Parse(Regex.Match(invalidDescriptor, @"\[(\d+)\]", RegexOptions.IgnoreCase).ToString().Replace("[", string.Empty).Replace("]", string.Empty), CultureInfo.InvariantCulture) * 2;
                     var finaladdress = indexvalue ;
-                    for (var sp = arrayIndextostart; sp < arraylength; sp++)
+                    for (var sp = arrayIndextostart; sp < arrayIndextostart + arraylength; sp++)
                     {
                         invalidVarData.Add("%MW" + (finaladdress + sp));
                     }
