@@ -543,10 +543,10 @@ namespace HwIoModulesConverter
             // List of X80 replacement modules for the legacy module.
             List<X80IoModuleData> x80ReplacementIoModuleData = new List<X80IoModuleData>();
 
-            string movienext = moduleName;
+            string nextRowModuleName = moduleName;
 
             // Iterate while all the modules are present
-            while (movienext == moduleName)
+            while (nextRowModuleName == moduleName)
             {
                 // Get all the X80 modules present in a row.
                 List<X80IoModuleData> listOfX80Modules = this.GetAllX80MappingModulesFromTemplate(rowNum, x80FieldColNum);
@@ -556,7 +556,7 @@ namespace HwIoModulesConverter
                 rowNum = rowNum + 1;
 
                 // Check whether next line belongs to the same legacy module?
-                movienext = this.hwIoModulesExcelManager.GetCellValue(rowNum, 1);
+                nextRowModuleName = this.hwIoModulesExcelManager.GetCellValue(rowNum, 1);
             }
 
             // Add x80IoModuleDataList to repository
