@@ -314,13 +314,13 @@ namespace SOCConverter
 
                     #endregion
 
-                    var str1 = "FBD Conversion Succeeded for ";
+                    var logMessagePrefix = "FBD Conversion Succeeded for ";
                     if (PerformOnlyAnalysis)
                     {
-                        str1 = "FBD Analysis Succeeded for ";
+                        logMessagePrefix = "FBD Analysis Succeeded for ";
                     }
 
-                    LogManager.WriteMessage(str1 + unityProProjectItem.SectionName);
+                    LogManager.WriteMessage(logMessagePrefix + unityProProjectItem.SectionName);
                 }
             }
             catch (Exception ex)
@@ -2109,11 +2109,11 @@ namespace SOCConverter
 
                     if (nodeToAdd != null)
                     {
-                        foreach (XmlNode lfb in nodeToAdd)
+                        foreach (XmlNode linkFbNode in nodeToAdd)
                         {
                             if (fbdOutPutSourceNode.OwnerDocument != null)
                             {
-                                var innernodeToAdd = fbdOutPutSourceNode.OwnerDocument.ImportNode(lfb, true);
+                                var innernodeToAdd = fbdOutPutSourceNode.OwnerDocument.ImportNode(linkFbNode, true);
                                 fbdOutPutSourceNode.AppendChild(innernodeToAdd);
                             }
                         }
@@ -3080,30 +3080,30 @@ namespace SOCConverter
                         {
                             nodesNeedUpdate.Value = inVarTag;
                         }
-                        var nodesNeedUpdate1 = ffbBlockNode.SelectSingleNode(
+                        var lLowParameter = ffbBlockNode.SelectSingleNode(
                             "./descriptionFFB/outputVariable[@formalParameter='LLOW']/@effectiveParameter");
-                        if (nodesNeedUpdate1 != null)
+                        if (lLowParameter != null)
                         {
-                            nodesNeedUpdate1.Value = lLowAddress;
+                            lLowParameter.Value = lLowAddress;
                         }
 
-                        var nodesNeedUpdate2 = ffbBlockNode.SelectSingleNode(
+                        var lowParameter = ffbBlockNode.SelectSingleNode(
                             "./descriptionFFB/outputVariable[@formalParameter='LOW']/@effectiveParameter");
-                        if (nodesNeedUpdate2 != null)
+                        if (lowParameter != null)
                         {
-                            nodesNeedUpdate2.Value = lowAddress;
+                            lowParameter.Value = lowAddress;
                         }
-                        var nodesNeedUpdate3 = ffbBlockNode.SelectSingleNode(
+                        var highParameter = ffbBlockNode.SelectSingleNode(
                             "./descriptionFFB/outputVariable[@formalParameter='HIGH']/@effectiveParameter");
-                        if (nodesNeedUpdate3 != null)
+                        if (highParameter != null)
                         {
-                            nodesNeedUpdate3.Value = highAddress;
+                            highParameter.Value = highAddress;
                         }
-                        var nodesNeedUpdate4 = ffbBlockNode.SelectSingleNode(
+                        var hHighParameter = ffbBlockNode.SelectSingleNode(
                            "./descriptionFFB/outputVariable[@formalParameter='HHIGH']/@effectiveParameter");
-                        if (nodesNeedUpdate4 != null)
+                        if (hHighParameter != null)
                         {
-                            nodesNeedUpdate4.Value = hHighAddress;
+                            hHighParameter.Value = hHighAddress;
                         }
                     }
                 }
@@ -3265,29 +3265,29 @@ namespace SOCConverter
                         {
                             nodesNeedUpdate.Value = outVarTag;
                         }
-                        var nodesNeedUpdate1 = ffbBlockNode.SelectSingleNode(
+                        var lLowParameter = ffbBlockNode.SelectSingleNode(
                             "./descriptionFFB/inputVariable[@formalParameter='LLOW']/@effectiveParameter");
-                        if (nodesNeedUpdate1 != null)
+                        if (lLowParameter != null)
                         {
-                            nodesNeedUpdate1.Value = lLowAddress;
+                            lLowParameter.Value = lLowAddress;
                         }
-                        var nodesNeedUpdate2 = ffbBlockNode.SelectSingleNode(
+                        var lowParameter = ffbBlockNode.SelectSingleNode(
                             "./descriptionFFB/inputVariable[@formalParameter='LOW']/@effectiveParameter");
-                        if (nodesNeedUpdate2 != null)
+                        if (lowParameter != null)
                         {
-                            nodesNeedUpdate2.Value = lowAddress;
+                            lowParameter.Value = lowAddress;
                         }
-                        var nodesNeedUpdate3 = ffbBlockNode.SelectSingleNode(
+                        var highParameter = ffbBlockNode.SelectSingleNode(
                             "./descriptionFFB/inputVariable[@formalParameter='HIGH']/@effectiveParameter");
-                        if (nodesNeedUpdate3 != null)
+                        if (highParameter != null)
                         {
-                            nodesNeedUpdate3.Value = highAddress;
+                            highParameter.Value = highAddress;
                         }
-                        var nodesNeedUpdate4 = ffbBlockNode.SelectSingleNode(
+                        var hHighParameter = ffbBlockNode.SelectSingleNode(
                            "./descriptionFFB/inputVariable[@formalParameter='HHIGH']/@effectiveParameter");
-                        if (nodesNeedUpdate4 != null)
+                        if (hHighParameter != null)
                         {
-                            nodesNeedUpdate4.Value = hHighAddress;
+                            hHighParameter.Value = hHighAddress;
                         }
                     }
                 }
@@ -3611,11 +3611,11 @@ namespace SOCConverter
                         {
                             nodesNeedUpdate.Value = inVar;
                         }
-                        var nodesNeedUpdate1 = ffbBlockNode.SelectSingleNode(
+                        var outParameter = ffbBlockNode.SelectSingleNode(
                             "./descriptionFFB/outputVariable[@formalParameter='OUT']/@effectiveParameter");
-                        if (nodesNeedUpdate1 != null)
+                        if (outParameter != null)
                         {
-                            nodesNeedUpdate1.Value = outVar;
+                            outParameter.Value = outVar;
                         }
                     }
                 }
@@ -3665,17 +3665,17 @@ namespace SOCConverter
                         {
                             nodesNeedUpdate.Value = inVarTag;
                         }
-                        var nodesNeedUpdate1 = ffbBlockNode.SelectSingleNode(
+                        var lowParameter = ffbBlockNode.SelectSingleNode(
                             "./descriptionFFB/outputVariable[@formalParameter='LOW']/@effectiveParameter");
-                        if (nodesNeedUpdate1 != null)
+                        if (lowParameter != null)
                         {
-                            nodesNeedUpdate1.Value = lowAddress;
+                            lowParameter.Value = lowAddress;
                         }
-                        var nodesNeedUpdate2 = ffbBlockNode.SelectSingleNode(
+                        var highParameter = ffbBlockNode.SelectSingleNode(
                             "./descriptionFFB/outputVariable[@formalParameter='HIGH']/@effectiveParameter");
-                        if (nodesNeedUpdate2 != null)
+                        if (highParameter != null)
                         {
-                            nodesNeedUpdate2.Value = highAddress;
+                            highParameter.Value = highAddress;
                         }
                     }
                 }
@@ -3725,11 +3725,11 @@ namespace SOCConverter
                         {
                             nodesNeedUpdate.Value = inVar;
                         }
-                        var nodesNeedUpdate1 = ffbBlockNode.SelectSingleNode(
+                        var outParameter = ffbBlockNode.SelectSingleNode(
                             "./descriptionFFB/outputVariable[@formalParameter='OUT']/@effectiveParameter");
-                        if (nodesNeedUpdate1 != null)
+                        if (outParameter != null)
                         {
-                            nodesNeedUpdate1.Value = outVar;
+                            outParameter.Value = outVar;
                         }
                     }
 
@@ -3779,17 +3779,17 @@ namespace SOCConverter
                         {
                             nodesNeedUpdate.Value = outVarTag;
                         }
-                        var nodesNeedUpdate1 = ffbBlockNode.SelectSingleNode(
+                        var lowParameter = ffbBlockNode.SelectSingleNode(
                             "./descriptionFFB/inputVariable[@formalParameter='LOW']/@effectiveParameter");
-                        if (nodesNeedUpdate1 != null)
+                        if (lowParameter != null)
                         {
-                            nodesNeedUpdate1.Value = lowAddress;
+                            lowParameter.Value = lowAddress;
                         }
-                        var nodesNeedUpdate2 = ffbBlockNode.SelectSingleNode(
+                        var highParameter = ffbBlockNode.SelectSingleNode(
                             "./descriptionFFB/inputVariable[@formalParameter='HIGH']/@effectiveParameter");
-                        if (nodesNeedUpdate2 != null)
+                        if (highParameter != null)
                         {
-                            nodesNeedUpdate2.Value = highAddress;
+                            highParameter.Value = highAddress;
                         }
 
                     }

@@ -557,7 +557,7 @@ namespace SOCConverter
                     ILexpression.RemoveAt(ILexpression.Count - 1);
                 var sTOrCALBlocks = new List<string>();
                 var stoastCalBlockExpression = new StringBuilder();
-                bool iscal = false;
+                bool inCalBlock = false;
                 //ST blocks are handled separately from the CAL statements
                 foreach (var ilLine in ILexpression)
                 {
@@ -566,14 +566,14 @@ namespace SOCConverter
                     if (ilLine.ToUpper().Contains("CAL "))
                     {
                         stoastCalBlockExpression.Append(ilLine + Environment.NewLine);
-                        iscal = true;
+                        inCalBlock = true;
                     }
-                    else if (iscal)
+                    else if (inCalBlock)
                     {
                         stoastCalBlockExpression.Append(ilLine + Environment.NewLine);
                         if (ilLine.EndsWith(")"))
                         {
-                            iscal = false;
+                            inCalBlock = false;
                             sTOrCALBlocks.Add(stoastCalBlockExpression.ToString());
                             stoastCalBlockExpression.Clear();
                         }
@@ -1137,19 +1137,19 @@ namespace SOCConverter
                     // Whitespace is collapsed first. "LD a\r\nST b\r\n" becomes "LD a ST b ", and
                     // the part after the first ST is "b". The "ST%" separators drop the '%' with
                     // the ST.
-                    var ma = str.Split(new[] { "ST ", "sT ", "St ", "st ", "ST%", "sT%", "St%", "st%" }, StringSplitOptions.None);
+                    var stParts = str.Split(new[] { "ST ", "sT ", "St ", "st ", "ST%", "sT%", "St%", "st%" }, StringSplitOptions.None);
                     // A block with no ST separator gives only one part. Reading index 1 then
                     // throws, which is logged and leaves the list empty.
-                    var variableTagExlucingIndex = ma[1].Trim();
-                    if (ma[1].Contains("[") || ma[1].Contains("."))
+                    var variableTagExlucingIndex = stParts[1].Trim();
+                    if (stParts[1].Contains("[") || stParts[1].Contains("."))
                     {
-                        variableTagExlucingIndex = Regex.Match(ma[1], @"[\s*a-zA-Z0-9_]{1,}(?=.?\w*\[?\s*%?\w*,?\w*\s*\]?\[?\s*%?\w*\s*\]?)").ToString();
+                        variableTagExlucingIndex = Regex.Match(stParts[1], @"[\s*a-zA-Z0-9_]{1,}(?=.?\w*\[?\s*%?\w*,?\w*\s*\]?\[?\s*%?\w*\s*\]?)").ToString();
                     }
                     if (UnityVariablesNeedAlignmentCorectionList.Any(variable => variable.Name != null && string.Equals(variable.Name,
                                                                                                                    variableTagExlucingIndex,
                                                                                                                    StringComparison.InvariantCultureIgnoreCase)))
                     {
-                        _listNeedPush.Add(ma[1].Trim().ToString(CultureInfo.InvariantCulture));
+                        _listNeedPush.Add(stParts[1].Trim().ToString(CultureInfo.InvariantCulture));
                     }
                 }
             }
@@ -1530,8 +1530,8 @@ namespace SOCConverter
                 }
                 else
                 {
-                    var ma = str.Split(new[] { "ST ", "sT ", "St ", "st ", "ST%", "sT%", "St%", "st%" }, StringSplitOptions.None);
-                    _listNeedPush.Add(ma[1].Trim().ToString(CultureInfo.InvariantCulture));
+                    var stParts = str.Split(new[] { "ST ", "sT ", "St ", "st ", "ST%", "sT%", "St%", "st%" }, StringSplitOptions.None);
+                    _listNeedPush.Add(stParts[1].Trim().ToString(CultureInfo.InvariantCulture));
                 }
                 WriteDirectAddress.AddRange(_listNeedPush);
             }

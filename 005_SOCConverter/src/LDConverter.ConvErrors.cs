@@ -342,20 +342,20 @@ namespace SOCConverter
         private void ProcessConvErrorNodeList(Dictionary<string, int> allFfbBlockPosYDifferenceValue)
         {
 
-            foreach (KeyValuePair<string, XmlNode> convErrornodeDen in _convErrorNodeListWithInstance)
+            foreach (KeyValuePair<string, XmlNode> convErrorEntry in _convErrorNodeListWithInstance)
             {
                 foreach (KeyValuePair<string, int> keyValuePair in allFfbBlockPosYDifferenceValue)
                 {
-                    if (convErrornodeDen.Key == keyValuePair.Key)
+                    if (convErrorEntry.Key == keyValuePair.Key)
                     {
-                        XmlNode convErrorPosition = convErrornodeDen.Value.SelectSingleNode("./objPosition");
+                        XmlNode convErrorPosition = convErrorEntry.Value.SelectSingleNode("./objPosition");
                         if (convErrorPosition != null && convErrorPosition.Attributes != null)
                         {
                             // This shifts the error block by the same amount its FFB block moved,
                             // so it stays in line with that block.
                             convErrorPosition.Attributes.GetNamedItem("posY").Value = (int.Parse(convErrorPosition.Attributes.GetNamedItem("posY").Value, CultureInfo.InvariantCulture) + keyValuePair.Value).ToString(CultureInfo.InvariantCulture);
                         }
-                        _updatedconvErrorNodeList.Add(convErrornodeDen.Value);
+                        _updatedconvErrorNodeList.Add(convErrorEntry.Value);
                     }
                 }
             }

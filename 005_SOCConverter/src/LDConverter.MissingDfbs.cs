@@ -559,7 +559,7 @@ namespace SOCConverter
         /// <returns>Get the first contact in row</returns>
         private string GetInvalidVariable(XmlNode ldNodeData, ConverterConstants.controlType controlType)
         {
-            string cnt = string.Empty;
+            string variableName = string.Empty;
             // The attribute read depends on the control type: coils use coilVariableName and
             // contacts use contactVariableName.
             string parameter = "coilVariableName";
@@ -573,14 +573,14 @@ namespace SOCConverter
                 // A missing node, attribute set or attribute yields an empty string.
                 if (ldNodeData?.Attributes?.GetNamedItem(parameter)?.Value is string data)
                 {
-                    cnt = data;
+                    variableName = data;
                 }
             }
             catch (Exception ex)
             {
                 LogManager.WriteErrorLog(nameof(LDConverter), "GetInvalidVariable", ex);
             }
-            return cnt;
+            return variableName;
         }
     }
 }

@@ -29,16 +29,16 @@ namespace SOCConverter
                 List<XmlNode> textBoxListBeforeCurrentInstance = new List<XmlNode>();
                 List<XmlNode> newTextBoxList = new List<XmlNode>();
 
-                var objPosition1 = inputNode.SelectSingleNode("./objPosition");
+                var objPosition = inputNode.SelectSingleNode("./objPosition");
 
                 // Check for null node and attributes
-                if ((objPosition1 == null) || (objPosition1.Attributes == null))
+                if ((objPosition == null) || (objPosition.Attributes == null))
                 {
                     return;
                 }
                 // When posY is missing, GetNamedItem returns null and reading Value throws. The
                 // catch below only logs, so the text box pool stays as it was.
-                var valpose1 = objPosition1.Attributes.GetNamedItem("posY").Value;
+                var posYText = objPosition.Attributes.GetNamedItem("posY").Value;
                 if (inputNode.Attributes != null)
                 {
                     instance = inputNode.Attributes.GetNamedItem("instanceName").Value;
@@ -46,7 +46,7 @@ namespace SOCConverter
 
                 // A posY that is not a number parses to 0, so no text box with a positive posY
                 // falls into the window for this node.
-                int.TryParse(valpose1, out int inputNodePosY);
+                int.TryParse(posYText, out int inputNodePosY);
 
                 // CurrentPosY only ever grows; it tracks the largest posY met so far.
                 if (inputNodePosY > CurrentPosY)

@@ -482,9 +482,9 @@ namespace SOCConverter
                     var validVarData = new List<string>();
                     foreach (string variable in listOfVariablesNeedToBeTreated)
                     {
-                        string re = ConvertExpressionForDirectTopologicalAddr(variable);
+                        string convertedVariable = ConvertExpressionForDirectTopologicalAddr(variable);
 
-                        validVarData.Add(re);
+                        validVarData.Add(convertedVariable);
                     }
 
                     UpdateValidStatementsInCompareBlock(validVarData, inputNode);
@@ -509,9 +509,9 @@ namespace SOCConverter
                     var validVarData = new List<string>();
                     foreach (var variable in listOfVariablesNeedToBeTreated)
                     {
-                        string re = ConvertExpressionForDirectTopologicalAddr(variable);
+                        string convertedVariable = ConvertExpressionForDirectTopologicalAddr(variable);
 
-                        validVarData.Add(re);
+                        validVarData.Add(convertedVariable);
                     }
 
                     UpdateValidStatementsInOperateBlock(validVarData, inputNode);
@@ -1270,7 +1270,7 @@ namespace SOCConverter
                                 regexMatchIndex++;
                             }
                         }
-                        var rev = ConvertExpressionForAlignmentConstraint(processedvariable);
+                        var convertedVariable = ConvertExpressionForAlignmentConstraint(processedvariable);
                         if (tempVariable.Count > 0)
                         {
                             foreach (var variableString in tempVariable)
@@ -1278,13 +1278,13 @@ namespace SOCConverter
                                 // The conversion may already have replaced the whole
                                 // 'Arr[umactempN]' token. In that case the placeholder is gone and
                                 // nothing is restored.
-                                if (rev.Contains(variableString.Key))
+                                if (convertedVariable.Contains(variableString.Key))
                                 {
-                                    rev = rev.Replace(variableString.Key, variableString.Value);
+                                    convertedVariable = convertedVariable.Replace(variableString.Key, variableString.Value);
                                 }
                             }
                         }
-                        validVarData.Add(rev);
+                        validVarData.Add(convertedVariable);
                     }
 
                     if (!PerformOnlyAnalysis)
@@ -1919,8 +1919,8 @@ namespace SOCConverter
                             //filtering the variable name exclude all type of index
                             variableTagExlucingIndex = (Regex.Match(token, @"[\s*a-zA-Z0-9_]{1,}(?=.?\w*\[?\s*%?\w*,?\w*\s*\]?\[?\s*%?\w*\s*\]?)", RegexOptions.IgnoreCase)).ToString();
                         }
-                        var uavar = _unityModel.GetVariableInstancesData().UnityElmentaryVariables;
-                        var variable = uavar.FirstOrDefault(v =>(v.Name!=null)&& string.Equals(v.Name, variableTagExlucingIndex, StringComparison.InvariantCultureIgnoreCase));
+                        var elementaryVariables = _unityModel.GetVariableInstancesData().UnityElmentaryVariables;
+                        var variable = elementaryVariables.FirstOrDefault(v =>(v.Name!=null)&& string.Equals(v.Name, variableTagExlucingIndex, StringComparison.InvariantCultureIgnoreCase));
                         
                         //Multidimensional array and structure variables are handled by dedicated push/pull commands
                         if (variable != null)
