@@ -1202,19 +1202,19 @@ namespace UnityDataModel
             string regExForValBetwBrackets = @"(?<=\w+\[\d\.\.\d+\]\s\w+\s+)\w*";
             string name = Regex.Match(type, regExForValBetwBrackets, RegexOptions.IgnoreCase).ToString();
 
-            var type1 = CheckIsADDTType(type);
+            var addtVariable = CheckIsADDTType(type);
             // This flag is reset here and set inside DDTContainsADDTType, which is called below.
             // It has to be reset before that call so the result reflects this type only.
             _isAddtTypeContaining2DArray = false;
             var data = type;
-            if (type1 != null)
+            if (addtVariable != null)
             {
-                data = type1.OldVariableDataType;
+                data = addtVariable.OldVariableDataType;
             }
 
             if (data.Equals("ARRAY"))
             {
-                data = type1?.Children[0].OldVariableDataType;
+                data = addtVariable?.Children[0].OldVariableDataType;
             }
 
             if (data != null)
@@ -1225,27 +1225,27 @@ namespace UnityDataModel
                 {
                     if (type.Contains("ARRAY"))
                     {
-                        type1 = null;
+                        addtVariable = null;
                         if (name != string.Empty)
                         {
-                            type1 = CheckIsADDTType(name);
+                            addtVariable = CheckIsADDTType(name);
                         }
-                        if (type1 != null)
+                        if (addtVariable != null)
                         {
-                            isATwoDimArray = Regex.Match(type1.Children[0].OldVariableDataType, @"(\w+\[\d\.\.\d+\,\d\.\.\d+]\s\w+\s+)\w*").ToString();
+                            isATwoDimArray = Regex.Match(addtVariable.Children[0].OldVariableDataType, @"(\w+\[\d\.\.\d+\,\d\.\.\d+]\s\w+\s+)\w*").ToString();
                         }
                         if (isATwoDimArray == string.Empty)
                         {
                             // This is an inline array of a DDT. A struct element gives a nested
                             // structure; an array or other DDT element gives Is2DNamed.
-                            returnValue = type1 != null && !type1.OldVariableDataType.Equals("struct", StringComparison.CurrentCultureIgnoreCase) ? ParentDataType.Is2DNamed : ParentDataType.IsNotDefined;
+                            returnValue = addtVariable != null && !addtVariable.OldVariableDataType.Equals("struct", StringComparison.CurrentCultureIgnoreCase) ? ParentDataType.Is2DNamed : ParentDataType.IsNotDefined;
                             var onedIM = Regex.Match(type, @"(\w+\[\d\.\.\d+\]\s\w+\s+)\w*").ToString();
-                            if (!string.IsNullOrEmpty(onedIM) && type1 == null)
+                            if (!string.IsNullOrEmpty(onedIM) && addtVariable == null)
                             {
                                 returnValue = !string.IsNullOrEmpty(onedIM) ? ParentDataType.IsExplicitArray : ParentDataType.IsMultiDimensionArray;
                             }
 
-                            if (type1 != null && type1.OldVariableDataType.Equals("struct", StringComparison.CurrentCultureIgnoreCase))
+                            if (addtVariable != null && addtVariable.OldVariableDataType.Equals("struct", StringComparison.CurrentCultureIgnoreCase))
                             {
                                 returnValue = ParentDataType.IsNestedDataStruct;
                             }
@@ -1255,15 +1255,15 @@ namespace UnityDataModel
                             returnValue = ParentDataType.IsMultiDimensionArray;
                         }
                     }
-                    else if (type1 != null)
+                    else if (addtVariable != null)
                     {
                         // A named DDT that wraps a one-dimensional array is classed as
                         // IsNamedType. Any other named DDT is IsStruct, unless it contains a
                         // struct or 2D-array member.
-                        name = Regex.Match((type1.Children[0] != null && type1.OldVariableDataType.Equals("ARRAY")) ? type1.Children[0].OldVariableDataType : type1.Name, regExForValBetwBrackets, RegexOptions.IgnoreCase).ToString();
+                        name = Regex.Match((addtVariable.Children[0] != null && addtVariable.OldVariableDataType.Equals("ARRAY")) ? addtVariable.Children[0].OldVariableDataType : addtVariable.Name, regExForValBetwBrackets, RegexOptions.IgnoreCase).ToString();
 
                         returnValue = name != string.Empty ? ParentDataType.IsNamedType : ParentDataType.IsStruct;
-                        if (returnValue == ParentDataType.IsStruct && DDTContainsADDTType(type1))
+                        if (returnValue == ParentDataType.IsStruct && DDTContainsADDTType(addtVariable))
                         {
 
 
@@ -1289,7 +1289,7 @@ namespace UnityDataModel
                     var addtType = CheckIsADDTType(typeOfPlaceHolder);
                     if (isATwoDimArray != string.Empty && addtType == null)
                     {
-                        returnValue = type1 != null ? ParentDataType.Is2DNamedArray : ParentDataType.Is2DArray;
+                        returnValue = addtVariable != null ? ParentDataType.Is2DNamedArray : ParentDataType.Is2DArray;
                     }
                     else if (isATwoDimArray != string.Empty && addtType != null)
                     {
@@ -2331,11 +2331,11 @@ namespace UnityDataModel
                     address = PreviousAddressInformation.Address;
                 }
                 var variableAddress = Regex.Match(address, @"\d+").ToString();
-                string type1 = Regex.Match(address, @"%K[D|F]|%M[W|F]|%KW", RegexOptions.IgnoreCase).ToString();
+                string addressPrefix = Regex.Match(address, @"%K[D|F]|%M[W|F]|%KW", RegexOptions.IgnoreCase).ToString();
                 // Example: previous address %MW10 of type DINT, with step 2, gives %MW12. The type
                 // prefix comes from the first match among %KD, %KF, %MW, %MF and %KW.
                 double dAddress = double.Parse(variableAddress, NumberStyles.Any, CultureInfo.InvariantCulture) + incrementalValue;
-                paddedAddress = type1 + dAddress.ToString();
+                paddedAddress = addressPrefix + dAddress.ToString();
                 newAddress.Address = paddedAddress;
                 if (actualType.Equals("BOOL") || actualType.Equals("STRING") || actualType.Equals("BYTE"))
                 {
@@ -2463,9 +2463,9 @@ namespace UnityDataModel
 
                     var tempAddress = double.Parse(Regex.Match(strAdd, @"\d+").ToString(), NumberStyles.Any, CultureInfo.InvariantCulture) + currentIncrement;
 
-                    var type1 = Regex.Match(strAdd, @"%K[D|F]|%M[W|F]|%KW", RegexOptions.IgnoreCase).ToString();
+                    var addressPrefix = Regex.Match(strAdd, @"%K[D|F]|%M[W|F]|%KW", RegexOptions.IgnoreCase).ToString();
 
-                    newAddress.Address = type1 + tempAddress.ToString();
+                    newAddress.Address = addressPrefix + tempAddress.ToString();
                     newAddress.LSBIsSET = true;
                 }
 
