@@ -119,8 +119,7 @@ namespace HwIoModulesConverter
             var binaryVal = Convert.ToString(byteValue, 2).PadLeft(8, '0');
             var swappedValue = new string(binaryVal.Reverse().ToArray());
             int val = Convert.ToInt32(swappedValue, 2);
-            string hexValue = val.ToString("X");
-            return hexValue;
+            return val.ToString("X");
         }
 
         private byte[] GetConfiguredWordForChannel(Dictionary<byte, ushort> moduleInfoParameters, byte wordIndex)
@@ -158,9 +157,7 @@ namespace HwIoModulesConverter
 
         private string GetHexaValue(ushort configuredword)
         {
-            var wordValueInHex = configuredword.ToString("X");
-
-            return wordValueInHex;
+            return configuredword.ToString("X");
         }
 
         public bool UpdateSrcModuleConfiguredDataToTargetAnalog(IModule srcModule, XmlNode x80TemplateNode, ref byte wordIndex)

@@ -604,8 +604,7 @@ namespace HwIoModulesConverter
                 return null;
             }
 
-            X80IoModuleData x80ModuleInfo = new X80IoModuleData(x80ModuleName, 0, string.Empty, string.Empty, x80ModulechannelLengthIn, x80ModulechannelLengthOut, string.Empty, x80ModuleFamilyValue, x80ModuleTypeValue, x80ModuleTopoAddressOrVirtualM80Address);
-            return x80ModuleInfo;
+            return new X80IoModuleData(x80ModuleName, 0, string.Empty, string.Empty, x80ModulechannelLengthIn, x80ModulechannelLengthOut, string.Empty, x80ModuleFamilyValue, x80ModuleTypeValue, x80ModuleTopoAddressOrVirtualM80Address);
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace HwIoModulesConverter.TopologicalAddressHandling
                 // Captures the address-type prefix so that the Replace on the next line puts an
                 // underscore before it.
                 string slotNumber = System.Text.RegularExpressions.Regex.Match(directTopo, TopologicalAddrConstants.extraxtAddrTypeRegEx, RegexOptions.IgnoreCase).ToString();
-                directTopoAddressName = System.Text.RegularExpressions.Regex.Replace(directTopo, TopologicalAddrConstants.extraxtAddrTypeRegEx, '_' + slotNumber, RegexOptions.IgnoreCase).ToString();
+                directTopoAddressName = System.Text.RegularExpressions.Regex.Replace(directTopo, TopologicalAddrConstants.extraxtAddrTypeRegEx, '_' + slotNumber, RegexOptions.IgnoreCase);
                 directTopoAddressName = directTopoAddressName.Replace("%", "");
                 directTopoAddressName = directTopoAddressName.Replace(".", "_");
                 directTopoAddressName = directTopoAddressName.Replace(@"\", "_");
