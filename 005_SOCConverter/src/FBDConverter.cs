@@ -2710,9 +2710,8 @@ namespace SOCConverter
             {
                 foreach (var node in _textBoxList)
                 {
-                    var h1 = PositionY;
                     var posY = UpdatePositionYofTextBoxBlocks(node,
-                        h1.ToString(CultureInfo.InvariantCulture));
+                        PositionY.ToString(CultureInfo.InvariantCulture));
 
                     if (outputFbdNode != null && outputFbdNode.OwnerDocument != null)
                     {

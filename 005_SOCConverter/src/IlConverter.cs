@@ -1149,7 +1149,7 @@ namespace SOCConverter
                                                                                                                    variableTagExlucingIndex,
                                                                                                                    StringComparison.InvariantCultureIgnoreCase)))
                     {
-                        _listNeedPush.Add(stParts[1].Trim().ToString(CultureInfo.InvariantCulture));
+                        _listNeedPush.Add(stParts[1].Trim());
                     }
                 }
             }
@@ -1531,7 +1531,7 @@ namespace SOCConverter
                 else
                 {
                     var stParts = str.Split(new[] { "ST ", "sT ", "St ", "st ", "ST%", "sT%", "St%", "st%" }, StringSplitOptions.None);
-                    _listNeedPush.Add(stParts[1].Trim().ToString(CultureInfo.InvariantCulture));
+                    _listNeedPush.Add(stParts[1].Trim());
                 }
                 WriteDirectAddress.AddRange(_listNeedPush);
             }

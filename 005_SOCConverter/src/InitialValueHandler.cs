@@ -976,7 +976,7 @@ namespace SOCConverter
                     // When the value yields fewer words than the addresses generated, the
                     // remaining words are padded with 16#0000 so every generated word still gets a
                     // start value.
-                    string newValue = index < count ? splt.MsbLsbList[index] : "16#0000"; ;
+                    string newValue = index < count ? splt.MsbLsbList[index] : "16#0000";
 
                     if (PerformOnlyAnalysis == false)
                     {

@@ -467,8 +467,7 @@ namespace SOCConverter
                 List<string> descriptorTokens = new List<string>();
 
                 descriptorTokens.AddRange(statement.Split(_terminatingTokens, StringSplitOptions.None));
-                _tempExpressiontempVar = statement;
-                GetStringsWhichNeedPushForInvalidDescriptor(_tempExpressiontempVar);
+                GetStringsWhichNeedPushForInvalidDescriptor(statement);
                 descriptorTokens.RemoveAll(x => x == String.Empty);
                 descriptorTokens = GetValidTokensForInvalidDescriptor(descriptorTokens);
                 foreach (string desc in descriptorTokens)

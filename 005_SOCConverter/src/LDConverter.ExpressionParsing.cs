@@ -678,11 +678,9 @@ namespace SOCConverter
                 string variableTag = string.Empty;
                 expressionTokens.AddRange(expression.Split(_terminatingTokens, StringSplitOptions.None));
 
-                this._tempExpressiontempVar = expression;
-
                 // Called before the split tokens are filtered, so the write targets are known when
                 // CheckIsPushNeeded runs for each token.
-                this.GetStringsWhichNeedPushForInvalidDescriptor(_tempExpressiontempVar);
+                this.GetStringsWhichNeedPushForInvalidDescriptor(expression);
 
                 expressionTokens.RemoveAll(x => x == string.Empty);
                 expressionTokens = this.GetValidTokensForInvalidDescriptor(expressionTokens);
@@ -881,8 +879,7 @@ namespace SOCConverter
             {
                 token = token.Replace(" ", "");
 
-                string variableTag = GenerateAndUpdateVariableParamsForDirectTopoAddr(token);
-                return variableTag;
+                return GenerateAndUpdateVariableParamsForDirectTopoAddr(token);
             }
             catch (Exception exception)
             {

@@ -51,8 +51,6 @@ namespace SOCConverter
 
         #endregion
 
-        private string _tempExpressiontempVar;
-
         private readonly Dictionary<string, List<string>> _expressionMapping;
 
         /// <summary>

@@ -77,7 +77,6 @@ namespace SOCConverter
         /// </summary>
         private readonly string[] _terminatingTokens = { " ", ":=", ";", "*", "+", "-", "(", ")", "<",
             ">", "**", "/", "<=", ">=", "<>", "\r", "\n", ",", "=", "&" };
-        private string _tempExpressiontempVar;
         /// <summary>
         /// Maps a token to its generated parameters. The layout depends on the pass: {tag, type,
         /// address} for invalid descriptors, {tag, old address, old data type} for alignment, and
@@ -644,9 +643,7 @@ namespace SOCConverter
             try
             {
                 token = token.Replace(" ", "");
-                var variableTag = GenerateAndUpdateVariableParamsForDirectTopoAddr(token);
-               
-                return variableTag;
+                return GenerateAndUpdateVariableParamsForDirectTopoAddr(token);
             }
             catch (Exception ex)
             {
@@ -1507,10 +1504,9 @@ namespace SOCConverter
 
                 expressionTokens.AddRange(operateBlockStatement.Split(_terminatingTokens, StringSplitOptions.None));
 
-                _tempExpressiontempVar = operateBlockStatement;
                 // Besides reading, this call resets _listNeedPush and appends every assignment
                 // target to WriteAddressData.
-                GetStringsWhichNeedPushForInvalidDescriptor(_tempExpressiontempVar);
+                GetStringsWhichNeedPushForInvalidDescriptor(operateBlockStatement);
 
                 expressionTokens.RemoveAll(x => x ==String.Empty);
 
@@ -2463,8 +2459,7 @@ namespace SOCConverter
 
                 expressionTokens.AddRange(expression.Split(_terminatingTokens, StringSplitOptions.None));
 
-                _tempExpressiontempVar = expression;
-                GetStringsWhichNeedPushForInvalidDescriptor(_tempExpressiontempVar);
+                GetStringsWhichNeedPushForInvalidDescriptor(expression);
 
                 expressionTokens.RemoveAll(x => x ==String.Empty);
                 expressionTokens = GetValidTokensForInvalidDescriptor(expressionTokens);

@@ -32,10 +32,6 @@ namespace SOCConverter
     public class STConverter : TextualConverter
     {
         /// <summary>
-        /// Holds the line currently being parsed for invalid descriptors.
-        /// </summary>
-        private string _tempExpressiontempVar;
-        /// <summary>
         /// Maps a token to [new name, address, data type]. It is filled while one line is parsed
         /// and cleared once that line's replacements are done, so nothing carries over to the next
         /// line.
@@ -1299,10 +1295,9 @@ namespace SOCConverter
 
                 var expressionTokens = new List<string>();
                 expressionTokens.AddRange((expression.Split(_terminatingTokens, StringSplitOptions.None)));
-                _tempExpressiontempVar = expression;
                 // Assignment targets must be collected before the token loop, because
                 // CheckIsPushNeeded consumes _listNeedPush entries as tokens are processed.
-                GetStringsWhichNeedPushForInvalidDescriptor(_tempExpressiontempVar);
+                GetStringsWhichNeedPushForInvalidDescriptor(expression);
                 expressionTokens.RemoveAll(x => x == string.Empty);
                 expressionTokens = RemoveUnwantedStringFromTokens(expressionTokens);
                 foreach (var token in expressionTokens)
