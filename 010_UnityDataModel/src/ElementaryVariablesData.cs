@@ -1006,7 +1006,7 @@ namespace UnityDataModel
                         element.NewVariableDataType.Contains("DATE") ||
                         element.NewVariableDataType.Contains("TIME") ||
                         element.NewVariableDataType.Contains("TOD") ||
-                        element.NewVariableDataType.Contains("DT"); ;
+                        element.NewVariableDataType.Contains("DT");
 
             if (returnValue)
             {
@@ -2101,9 +2101,7 @@ namespace UnityDataModel
 
         public IVariable CreateVariableInfo(string name, string oldvariableDataType, string newvariableDataType, string value, string variableAddress, string comment)
         {
-            var variableInfo = new VariableInfo(name, oldvariableDataType, newvariableDataType, value, variableAddress, comment, ParentDataType.IsBasicType, null);
-
-            return variableInfo;
+            return new VariableInfo(name, oldvariableDataType, newvariableDataType, value, variableAddress, comment, ParentDataType.IsBasicType, null);
         }
 
 

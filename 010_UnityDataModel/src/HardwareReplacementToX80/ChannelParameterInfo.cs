@@ -72,14 +72,14 @@ namespace UnityDataModel.HardwareReplacementToX80
             {
                 // Byte position 4 takes the MSB as everything after the two-character prefix, for
                 // example "0x3a" gives "3a".
-                FallbackValueMsb = paramKwHexaValue.Substring((int)PremiumConstants.HexaPrefixLength);
+                FallbackValueMsb = paramKwHexaValue.Substring(PremiumConstants.HexaPrefixLength);
             }
             else if (channelParamPosition == PremiumConstants.BytePosition3)
             {
                 // Position 3 takes the text between "0x" and the last "11", for example "0x2a11"
                 // gives "2a". The trimmed string is searched, but the untrimmed one is cut.
                 int hexaValue11Index = paramKwHexaValue.Trim().LastIndexOf(PremiumConstants.HexaValue11);
-                if (hexaValue11Index != 0 && hexaValue11Index - (int)PremiumConstants.HexaPrefixLength > 0)
+                if (hexaValue11Index != 0 && hexaValue11Index - PremiumConstants.HexaPrefixLength > 0)
                 {
                     FallbackValueLsb = paramKwHexaValue.Substring(PremiumConstants.HexaPrefixLength, hexaValue11Index - PremiumConstants.HexaPrefixLength);
                 }

@@ -33,7 +33,7 @@ namespace UnityDataModel.HardwareReplacementToX80
                     continue;
                 // Modules without a non-empty name attribute are skipped, and repeated names are
                 // kept once.
-                var moduleName = node.Attributes["name"]?.Value.ToString();
+                var moduleName = node.Attributes["name"]?.Value;
                 if (string.IsNullOrEmpty(moduleName))
                 {
                     continue;
