@@ -726,7 +726,7 @@ namespace HwIoModulesConverter
             }
             if (srcModuleName == "140DAI75300")
             {
-                if(UnityVersionNumber < 13.1)
+                if(UnityVersionNumber < HardwareReplacementConstants.UnityVersion_13_1)
                 {
                     startingBitIndex = (targetModulePositionInList) % 2 == 0 ? 8u : 0u; 
                 }
@@ -846,7 +846,7 @@ namespace HwIoModulesConverter
                 // below 13.1, and always for B809, B817 and B877. Because && binds tighter than
                 // ||, the version test does not apply to the B-modules.
                 if((srcModule.SrcModuleName == "140DAI75300" || srcModule.SrcModuleName == "140DAI74000") && 
-                    UnityVersionNumber < 13.1 ||
+                    UnityVersionNumber < HardwareReplacementConstants.UnityVersion_13_1 ||
                     (
                         srcModule.SrcModuleName == "B809" ||
                         srcModule.SrcModuleName == "B817" ||

@@ -52,7 +52,7 @@ namespace HwIoModulesConverter
         /// <summary>
         /// Gets or sets the available eio drops.
         /// </summary>
-        public ushort AvailableEioDrops { get; private set; } = 31;
+        public ushort AvailableEioDrops { get; private set; } = HwIoModulesConverterConstants.MaxAvailableEioDropsInM580;
 
         /// <summary>
         /// Gets the project conversion type.
@@ -1341,7 +1341,7 @@ namespace HwIoModulesConverter
             }
             else
             {
-                this.maxDropsInEioBus = 31;
+                this.maxDropsInEioBus = HwIoModulesConverterConstants.MaxAvailableEioDropsInM580;
             }
 
             this.CalulateAvailableEioDrops();

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
+using UnityDataModelInterfaces.HardwareReplacementToX80;
 
 namespace HwIoModulesConverter
 {
@@ -144,11 +145,11 @@ namespace HwIoModulesConverter
             string unityX80Module = string.Empty;
             // Tiers are checked from highest to lowest, so exactly 15 uses the 15 tier and exactly
             // 13.1 uses the 13.1 tier.
-            if (unityVersion >= 15)
+            if (unityVersion >= HardwareReplacementConstants.UnityVersion_15_0)
             {
                 SourceToUnity15AndAboveX80ModuleMapping.TryGetValue(srcModule, out unityX80Module);
             }
-            else if(unityVersion >= 13.1)
+            else if(unityVersion >= HardwareReplacementConstants.UnityVersion_13_1)
             {
                 SourceToUnity13_1AndAboveX80ModuleMapping.TryGetValue(srcModule, out unityX80Module);
             }
@@ -165,11 +166,11 @@ namespace HwIoModulesConverter
         /// </summary>
         public bool CheckIsNewX80ModuleAvailable(string srcModuleName)
         {
-            if (_unityVersionNumber < 13.1)
+            if (_unityVersionNumber < HardwareReplacementConstants.UnityVersion_13_1)
             {
                 return SourceToUnity12AndAboveX80ModuleMapping.ContainsKey(srcModuleName);
             }
-            else if ((_unityVersionNumber >= 13.1) && (_unityVersionNumber < 15))
+            else if ((_unityVersionNumber >= HardwareReplacementConstants.UnityVersion_13_1) && (_unityVersionNumber < HardwareReplacementConstants.UnityVersion_15_0))
             {
                 return SourceToUnity13_1AndAboveX80ModuleMapping.ContainsKey(srcModuleName);
             }
