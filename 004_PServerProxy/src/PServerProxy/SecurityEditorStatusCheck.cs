@@ -32,7 +32,7 @@ namespace PServerProxy
             try
             {
                 // Versions below 16.0 always count as unsecured, before any service lookup.
-                if (unityVersion < 16.0)
+                if (unityVersion < PServerConstants.UnityVersion_16)
                 {
                     return false;
                 }
