@@ -39,12 +39,12 @@ namespace SOCConverter.IoScanning
         {
             // Default limit for every project type other than the two M340 variants. The resource
             // ID is swapped together with it, so the error message matches the limit applied.
-            int maxScanlineSupported = 128;
+            int maxScanlineSupported = ConverterConstants.ScanlineSupport128;
             string resourceID = "AnalyzeFailedForMaxIoScanlinesCheck";
             if (selectedProjectType == SOCUtility.Constants.EnumConstants.SupportedLegacyProjectTypes.PremiumToM340Unity
                 || selectedProjectType == SOCUtility.Constants.EnumConstants.SupportedLegacyProjectTypes.QuantumToM340Unity)
             {
-                maxScanlineSupported = 64;
+                maxScanlineSupported = ConverterConstants.ScanlineSupport64;
                 resourceID = "MaxIoScanlinesCheckForM340";
 
                 // An M340 target fails as soon as more than two Ethernet modules are listed,
@@ -90,7 +90,7 @@ namespace SOCConverter.IoScanning
                         }
 
                         int count = GetUniqueIpAddressScanlinesCountOfIoScanningNode(node as XmlNode);
-                        if (count > 128)
+                        if (count > ConverterConstants.ScanlineSupport128)
                         {
                             throw new SOCConveterException(Resources.ResourceLoader.GetResource(resourceID) as string);
                         }

@@ -359,13 +359,13 @@ namespace SOCConverter.IoScanning
         /// </summary>
         private static bool IsPremiumCoproWithScanlinesWithinLimit(EnumPremiumType premiumType, int nTotalscanlineCount, int numberOfScanlinesBasedOnCpu)
         {
-            if (numberOfScanlinesBasedOnCpu == 64)
+            if (numberOfScanlinesBasedOnCpu == ConverterConstants.ScanlineSupport64)
             {
-                return (premiumType == EnumPremiumType.PremiumCopro && nTotalscanlineCount <= 64);
+                return (premiumType == EnumPremiumType.PremiumCopro && nTotalscanlineCount <= ConverterConstants.ScanlineSupport64);
             }
             else
             {
-                return (premiumType == EnumPremiumType.PremiumCopro && nTotalscanlineCount <= 128);
+                return (premiumType == EnumPremiumType.PremiumCopro && nTotalscanlineCount <= ConverterConstants.ScanlineSupport128);
             }
         }
 

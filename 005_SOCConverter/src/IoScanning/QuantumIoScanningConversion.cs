@@ -292,13 +292,13 @@ namespace SOCConverter.IoScanning
         {
             // Same limits as the Premium version: 64 lines when the CPU allows 64 and 128
             // otherwise, and only QuantumCopro can pass.
-            if (numberOfScanlinesBasedOnCpu == 64)
+            if (numberOfScanlinesBasedOnCpu == ConverterConstants.ScanlineSupport64)
             {
-                return (quantumType == ConverterConstants.EnumQuantumType.QuantumCopro && nTotalScanlineCount <= 64);
+                return (quantumType == ConverterConstants.EnumQuantumType.QuantumCopro && nTotalScanlineCount <= ConverterConstants.ScanlineSupport64);
             }
             else
             {
-                return (quantumType == ConverterConstants.EnumQuantumType.QuantumCopro && nTotalScanlineCount <= 128);
+                return (quantumType == ConverterConstants.EnumQuantumType.QuantumCopro && nTotalScanlineCount <= ConverterConstants.ScanlineSupport128);
             }
         }
 
