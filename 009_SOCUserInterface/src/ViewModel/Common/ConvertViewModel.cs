@@ -20,6 +20,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
+using UnityDataModelInterfaces.HardwareReplacementToX80;
 using static SOCUtility.Constants.EnumConstants;
 
 namespace SOCUserInterface.ViewModel.Common
@@ -236,7 +237,7 @@ namespace SOCUserInterface.ViewModel.Common
             // restored. Each setter stores its field before calling here, so the check sees the
             // new value.
             if (BmeNocSelectionItemNew == TargetBmeNocTypeNew.BMENOC0302 &&
-                _socConverterCoreManager.UnityVersionNumber <16.2)
+                _socConverterCoreManager.UnityVersionNumber < HardwareReplacementConstants.UnityVersion_16_2)
             {
                 ConvertButtonIsEnabled = false;
                 NOC302CompatibilityMsgVisibility = Visibility.Visible;

@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Linq;
 using SOCUserInterface.View.UserControl.Premium;
 using UnityDataModelInterfaces.Constants;
+using UnityDataModelInterfaces.HardwareReplacementToX80;
 
 namespace SOCUserInterface.ViewModel.Premium
 {
@@ -152,7 +153,7 @@ namespace SOCUserInterface.ViewModel.Premium
                 UInt16.TryParse(BusNumber.ToString(), out UInt16 busNumber);
 
                 // display the multiple attachment selction list box in the case that this is required
-                if (_socConverterCoreManager.UnityVersionNumber >= 12.0)
+                if (_socConverterCoreManager.UnityVersionNumber >= HardwareReplacementConstants.UnityVersion_12)
                 {
                     // CancelClicked suppresses the module-choice dialog for one selection only.
                     // The flag is cleared here, so the next change shows the dialog again.
@@ -212,7 +213,7 @@ namespace SOCUserInterface.ViewModel.Premium
                 UInt16.TryParse(BusNumber.ToString(), out UInt16 busNumber);
 
                 // display the multiple attachment selction list box in the case that this is required
-                if (_socConverterCoreManager.UnityVersionNumber >= 12.0)
+                if (_socConverterCoreManager.UnityVersionNumber >= HardwareReplacementConstants.UnityVersion_12)
                 {
                     if (!CancelClicked)
                     {
