@@ -1279,13 +1279,13 @@ namespace UnityDataModel
             {
                 // The version comparison is a plain double comparison. For example, 13.0 counts as
                 // below 13.1 and 13.1 does not.
-                if (UnityVersionNumber < 13.1)
+                if (UnityVersionNumber < HardwareReplacementConstants.UnityVersion_13_1)
                     return true;
             }
             if (modulePartNumber.Equals("TSXDEY32D3K", StringComparison.InvariantCultureIgnoreCase) ||
                 modulePartNumber.Equals("B833", StringComparison.InvariantCultureIgnoreCase))
             {
-                if (UnityVersionNumber < 15.0)
+                if (UnityVersionNumber < HardwareReplacementConstants.UnityVersion_15_0)
                     return true;
             }
             if (replacementType == SharedConstants.ReplacementType.EioX80)

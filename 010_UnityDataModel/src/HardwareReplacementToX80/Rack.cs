@@ -182,12 +182,12 @@ namespace UnityDataModel.HardwareReplacementToX80
         /// </summary>
         public int GetAvailableSlotsOfX80RackForQuantumCOnfiguration(string x80RackPartNumber)
         {
-            int availableSlots = 23;
+            int availableSlots = HwConstants.X8012SlotRackTotalSlotCount;
             switch (x80RackPartNumber)
             {
                 case "BMXXBP0400":
                 case "BMEXBP0400":
-                    availableSlots = 7;
+                    availableSlots = HwConstants.X804SlotRackTotalSlotCount;
                     break;
                 case "BMXXBP0600":
                 case "BMEXBP0600":
@@ -196,13 +196,13 @@ namespace UnityDataModel.HardwareReplacementToX80
                     break;
                 case "BMXXBP0800":
                 case "BMEXBP0800":
-                    availableSlots = 15;
+                    availableSlots = HwConstants.X808SlotRackTotalSlotCount;
                     break;
                 case "BMXXBP1600":
-                    availableSlots = 31;
+                    availableSlots = HwConstants.X8016SlotRackTotalSlotCount;
                     break;
                 default: //BMXXBP1200 and BMEXBP1202
-                    availableSlots = 23;
+                    availableSlots = HwConstants.X8012SlotRackTotalSlotCount;
                     break;
             }
             return availableSlots;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using SOCInterfaces;
+using UnityDataModelInterfaces.HardwareReplacementToX80;
 
 namespace UnityDataModel.HardwareReplacementToX80
 {
@@ -65,7 +66,7 @@ namespace UnityDataModel.HardwareReplacementToX80
 
             // Thresholds are cumulative: a version of 15 or above gets every default added in this
             // block and in the one below it.
-            if (UnityVersionNumber >= 13.1)
+            if (UnityVersionNumber >= HardwareReplacementConstants.UnityVersion_13_1)
             {
                 ModulesWithDefaultSelection.Add("B840".ToUpper(), "BMXDRC0805");
                 ModulesWithDefaultSelection.Add("B809".ToUpper(), "BMXDAI1614");
@@ -78,7 +79,7 @@ namespace UnityDataModel.HardwareReplacementToX80
                 ModulesWithDefaultSelection.Add("TSXDSY16S5".ToUpper(), "BMXDAO1605");
             }
 
-            if(UnityVersionNumber >= 15)
+            if(UnityVersionNumber >= HardwareReplacementConstants.UnityVersion_15_0)
             {
                 ModulesWithDefaultSelection.Add("B833".ToUpper(), "BMXDAI1602");
                 ModulesWithDefaultSelection.Add("140DDI35310".ToUpper(), "BMXDAI1602");
@@ -139,15 +140,15 @@ namespace UnityDataModel.HardwareReplacementToX80
         {
             // Exactly one initializer runs, and each range excludes the others. For example, 14.9
             // falls in the 13.1 branch, and anything at or above 15.2 falls in the last branch.
-            if (UnityVersionNumber < 13.1)
+            if (UnityVersionNumber < HardwareReplacementConstants.UnityVersion_13_1)
             {
                 InitializeUnity12MultiChoice();
             }
-            else if (UnityVersionNumber >= 13.1 && UnityVersionNumber < 15)
+            else if (UnityVersionNumber >= HardwareReplacementConstants.UnityVersion_13_1 && UnityVersionNumber < HardwareReplacementConstants.UnityVersion_15_0)
             {
                 InitializeUnity13_1AndAboveMultiChoice();
             }
-            else if (UnityVersionNumber >= 15.0 && UnityVersionNumber < 15.2)
+            else if (UnityVersionNumber >= HardwareReplacementConstants.UnityVersion_15_0 && UnityVersionNumber < HardwareReplacementConstants.UnityVersion_15_2)
             {
                 InitializeUnity15AndAboveMultiChoice();
             }
