@@ -14,7 +14,6 @@ namespace SOCConverter
     public partial class LDConverter : GraphicConverter
     {
         /// <summary>
-        /// Created for FB/FC task 301622 : SOC converter- LD program- calculate correct program size (OddCell)
         /// Process all textbox nodes which is ahead of ffb node by 5 
         /// </summary>
         /// <param name="inputNode">The input node.</param>
@@ -109,7 +108,6 @@ namespace SOCConverter
 
         /// <summary>
         /// This method is used to resolve the invalid descriptors in Compare block.
-        /// Added for FB/FC task 303303: HW SOCConverter - LD program -  Handling the compare operation.
         /// </summary>
         /// <param name="inputNode">Input node.</param>
         /// <param name="outputNode">Output node</param>
@@ -147,7 +145,6 @@ namespace SOCConverter
 
                         if (ffbPresent && !FlipFlopMode)
                         {
-                            //Task 19182: SOC converter- FFB block population - Shifted rung issue
                             //Update the width of FFB block by subtracting 2 , else the compare block goes to other row
                             int width = (2 - (PullList.Count + PushList.Count)) > 0 ? (2 - (PullList.Count + PushList.Count)) : 1;
                             if (inputNode != null
@@ -195,7 +192,6 @@ namespace SOCConverter
 
         /// <summary>
         /// This method is used to resolve the invalid descriptors in Operate block.
-        /// Added for FB/FC task 320546: HW SOCConverter- LD program- Operation block handling.
         /// </summary>
         /// <param name="inputNode">Input node.</param>
         /// <param name="outputNode">Output node</param>
@@ -233,7 +229,6 @@ namespace SOCConverter
 
                         if (ffbPresent && !FlipFlopMode)
                         {
-                            //Task 19182: SOC converter- FFB block population - Shifted rung issue
                             //Update the width of FFB block by subtracting 4 , else the operate block goes to other row
                             int width = (4 - (PullList.Count + PushList.Count)) > 0 ? (4 - (PullList.Count + PushList.Count)) : 1;
                             if (inputNode != null
@@ -278,7 +273,6 @@ namespace SOCConverter
 
         /// <summary>
         /// This method is used for updating row col size and padding based on the pullblocksCount and pushblocks
-        /// Added for FB/FC task 303303: HW SOCConverter - LD program -  Handling the compare operation.
         /// </summary>
         /// <param name="rowNumber">integer</param>
         /// <param name="pullblocksCount">integer</param>
@@ -295,7 +289,6 @@ namespace SOCConverter
 
         /// <summary>
         /// This method is used to get the Invalid statements from the compare blocks 
-        /// Added for FB/FC task 303303: HW SOCConverter - LD program -  Handling the compare operation.
         /// </summary>
         /// <param name="ldNodeData">LD node Data.</param>
         /// <returns>List of invalid Statements</returns>
@@ -323,7 +316,6 @@ namespace SOCConverter
 
         /// <summary>
         /// This method is used to resolve the Invalid datadescriptors in the OperateBlock blocks 
-        /// Added for FB/FC task 320546: HW SOCConverter- LD program- Operation block handling.
         /// </summary>
         /// <param name="validStatements">Valid statements.</param>
         /// <param name="inputNode">Input node</param>
@@ -347,7 +339,6 @@ namespace SOCConverter
 
         /// <summary>
         /// This method is used to resolve the Invalid datadescriptors in the compare blocks 
-        /// Added for FB/FC task 303303: HW SOCConverter - LD program -  Handling the compare operation.
         /// </summary>
         /// <param name="validStatements">Valid statements.</param>
         /// <param name="inputNode">Input node</param>
@@ -398,7 +389,6 @@ namespace SOCConverter
         }
 
         /// <summary>
-        /// Created for FB/FC task 301622 : SOC converter- LD program- calculate correct program size (OddCell)
         /// Get textbox node before current instance
         /// </summary>
         /// <param name="currentPosY">Current POS Y</param>
@@ -437,7 +427,6 @@ namespace SOCConverter
         }
 
         /// <summary>
-        /// Created for FB/FC task 301622 : SOC converter- LD program- calculate correct program size (OddCell)
         /// Get FFB block code and Scan respective adjacent block
         /// </summary>
         /// <param name="inputNode">Pass current Node</param>
@@ -471,8 +460,6 @@ namespace SOCConverter
 
         /// <summary>
         /// This method is used for generating XML node for the Operate and compare blocks.
-        /// Added for FB/FC task 303303: HW SOCConverter - LD program -  Handling the compare operation.
-        /// Update the method for 31057: SOC converter- Compare block-invalid instances conversion
         /// </summary>
         /// <param name="operateCompareBlock">ocCompareBlock</param>
         /// <param name="ffbPresent">bool ffbPresent</param>
@@ -489,7 +476,6 @@ namespace SOCConverter
                         //To generate the Push node's for the corresponding Pull instance found in Invalid Statement.
                         _pushNode = NodeGeneratorForCompareAndOperateBlock(pushLd);
 
-                        //Task 19182: SOC converter- FFB block population - Shifted rung issue
                         //Adjust the width, such that FFB can keep all the elements in 16 cells only
                         if (ffbPresent)
                         {
@@ -516,8 +502,6 @@ namespace SOCConverter
 
         /// <summary>
         /// This method is used for generating XML node for the Operate and compare blocks.
-        /// Added for FB/FC task 303303: HW SOCConverter - LD program -  Handling the compare operation.
-        /// Update the method for 31057: SOC converter- Compare block-invalid instances conversion
         /// </summary>
         /// <param name="operateCompareBlock">ocCompareBlock</param>
         /// <param name="ffbPresent">bool ffbPresent</param>
@@ -532,7 +516,6 @@ namespace SOCConverter
                         //To generate the Pull node's for the corresponding Pull instance found in Invalid Statement.
                         _pullNode = NodeGeneratorForCompareAndOperateBlock(pullLd);
 
-                        //Task 19182: SOC converter- FFB block population - Shifted rung issue
                         //Adjust the width, such that FFB can keep all the elements in 16 cells only
                         if (ffbPresent && !FlipFlopMode)
                         {
@@ -556,7 +539,6 @@ namespace SOCConverter
 
         /// <summary>
         /// This method is used for generating the XML node for the pull .
-        /// Added for FB/FC task 303303: HW SOCConverter - LD program -  Handling the compare operation.
         /// </summary>
         /// <param name="pullLd">Input string</param>
         /// <returns>Xml node of pull string</returns>

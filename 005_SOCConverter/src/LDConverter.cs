@@ -339,7 +339,6 @@ namespace SOCConverter
 
                                     ResetLdProgramList();
 
-                                    // Fix for 101183168
                                     SetConversionPhase(false);
                                     // An empty result means the pass produced nothing, so the
                                     // current output is kept. Analysis never replaces the output.
@@ -381,7 +380,6 @@ namespace SOCConverter
                                     var updatedProgram = ResolveAlignmentConstraintInAllBlocks(unityGraphicProgram, unityProProjectItem.OutputCodeSection);
                                     ResetLdProgramList();
 
-                                    // Fix for 101183168
                                     SetConversionPhase(false);
                                     if (!PerformOnlyAnalysis && updatedProgram != string.Empty)
                                     {
@@ -758,7 +756,7 @@ namespace SOCConverter
                 LogManager.WriteErrorLog("LDConverter", "ConvertExpressionForDirectTopologicalAddr", e);
             }
 
-            // Fix for 101162406
+            // Collapse runs of line breaks into a single newline.
             expression = Regex.Replace(expression, "[\\r\\n]{2,}", Environment.NewLine);
             return expression;
         }

@@ -916,7 +916,7 @@ namespace SOCConverter
                             // assignments come first because the converted line may index by them.
                             var pullStatements = GetPullStatementsOfExpression();
                             var pushStatements = GetPushStatementsOfExpression();
-                            //QT56107 unity rev 3.9 changes for STD mode start
+                            // STD mode handling (Unity 3.9) start
                             if (!ifBlockStarted)
                             {
                                 tempStringForIndex.Append(commentInvalidDescResolvedExpression);
@@ -1054,7 +1054,7 @@ namespace SOCConverter
                         {
                             textualprogramBody.Append(temp);
                         }
-                        //QT66107  unity rev3.9 changes for STD mode end
+                        // STD mode handling (Unity 3.9) end
                     }
                     // Writing the buffer out after the line is stored keeps the outermost END_IF
                     // inside the block. Later lines then go straight to the output again.
@@ -1174,7 +1174,7 @@ namespace SOCConverter
             var unityAddedValue = string.Empty;
             try
             {
-                //QT54764 MD Description Start
+                // %MD/%MF/%KD/%KF description
                 if (token.ToUpper().Contains("%MD") ||  token.ToUpper().Contains("%MF") || token.ToUpper().Contains("%KD") || token.ToUpper().Contains("%KF"))
                 {
                     if (PerformOnlyAnalysis)
@@ -1591,7 +1591,7 @@ namespace SOCConverter
                     var odddAddressUsage = false;
                     foreach (var o in UnityVariablesNeedAlignmentCorrectionList)
                     {
-                        //QT 71721 changes to cover case sensitive instances of variables
+                        // Match variable instances case-insensitively.
                         if (o.Name != null)
                         {
                             // Each case-insensitive occurrence of each name is tested in turn.
@@ -1682,7 +1682,7 @@ namespace SOCConverter
                         {
                             resultExpression.Append(expression);
                         }
-                        //QT66107  unity rev3.9 changes for STD mode end
+                        // STD mode handling (Unity 3.9) end
                     }
                     else
                     {
@@ -2248,11 +2248,8 @@ namespace SOCConverter
             try
             {
                 if (expression == null) return _listNeedPush;
-                //QT 28187 BS 4.01 rev2 .50 changes start
                 var matches = Regex.Matches(expression.Replace(" ", string.Empty), @"(?<=^|\s+|:=|DO\s*|THEN\s*)%?\w+.?\w*:?\[?%?\w*,?\w*\]?\[?%?\w*\]?:?\d*.?\d*(?=\s*:=)", RegexOptions.IgnoreCase);
-                //QT 28187 BS 4.01 rev2 .50 changes end
 
-                //QT-43793 BS 4.01 rev4 changes start
                 var matchOutPut = Regex.Match(expression, @"(?<=OUT\s*=>)\s*[\p{L}\w]{1,}\s*(?=\)\s*)", RegexOptions.IgnoreCase);
                 if (matchOutPut.ToString() != "")
                 {
@@ -2263,7 +2260,6 @@ namespace SOCConverter
                         _listNeedPush.Add(matchOutPut.ToString().Trim());
                     }
                 }
-                //QT-43793 BS 4.01 rev4 changes end
 
                 foreach (Match match in matches)
                 {
@@ -2470,7 +2466,7 @@ namespace SOCConverter
                         // PUT_4X_P. The changed destExp stays in effect for the remaining matches
                         // of this pattern.
                         var srcExp = matches[i].Value;
-                        //VDTS00011531 QT-65201 in M340 GETQ to be replaced with Premium GETP
+                        // For Premium sources GET_4X_Q is replaced with GET_4X_P.
                         if (destExp.Equals("GET_4X_Q") && StringUtility.IsEqual(_unityModel.GetProjectFamily(), "premium"))
                             destExp = "GET_4X_P";
                         if (destExp.Equals("PUT_4X_Q") && StringUtility.IsEqual(_unityModel.GetProjectFamily(), "premium"))

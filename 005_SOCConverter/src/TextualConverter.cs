@@ -276,7 +276,7 @@ namespace SOCConverter
                     // The operation on the mapping is forced to Pull here, even though it was
                     // built from operationTypeString, so the pull branch always passes Pull to the
                     // handler.
-                    varToTokenMapping.OperationType = "Pull"; // Issue fix for REQ_004822 - for Safety program variable always generates with PUSH Operation.
+                    varToTokenMapping.OperationType = "Pull";
                     pushPullStatement = VariableManager.VariableDataTypePushPullGenFactory.GetVariableDataTypeHandler(varInformation.Name, dataType).GeneratePullPushStatementForDataType(varToTokenMapping);
                     if (pushPullStatement != string.Empty)
                     {
