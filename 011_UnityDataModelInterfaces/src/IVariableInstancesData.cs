@@ -102,7 +102,6 @@ namespace UnityDataModelInterfaces
 
         /// <summary>
         /// Get the variables from UV which are added abd FB or DFb variables for alignment correcvtion
-        /// as part of fix IXL00124473-231780
         /// </summary>
         /// <returns></returns>
         List<string> GetNewDfbListfromConverterAddedVariables();
@@ -185,7 +184,7 @@ namespace UnityDataModelInterfaces
         /// <param name="m580DataBlock"></param>
         void UpdateM580DataBlock(XmlNode m580DataBlock);
         /// <summary>
-        /// To add system variables(SW, SB, TC=TM, TN=TNS, PC, KW) to the Variablelist for IXL00168411-105030 (It has been identified that, the zoom in option is not supported for variables which are never used)
+        /// To add system variables(SW, SB, TC=TM, TN=TNS, PC, KW) to the Variablelist (It has been identified that, the zoom in option is not supported for variables which are never used)
         /// Staement for system variables have been changed sto that the converter reads the system variables even if they are never used     
         /// </summary>
         /// <param name="variableName"></param>
