@@ -10,7 +10,7 @@ namespace ConverterTests.SOCUtility
 {
     public class ReportPdfTests
     {
-        // J22: a report's HTML holds empty rows (<tr></tr>); its PDF still holds what follows them.
+        // A report's HTML holds empty rows (<tr></tr>); its PDF still holds what follows them.
         [Fact]
         public void ReportPdfHoldsTheTextAfterATableWithAnEmptyRow()
         {
