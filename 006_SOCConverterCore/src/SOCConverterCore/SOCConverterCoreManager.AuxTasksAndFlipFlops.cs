@@ -284,12 +284,12 @@ namespace SOCConverterCore
             foreach (var variable in oddAddressVars)
             {
                 var varType = variable.OldVariableDataType;
-                var myaddress = variable.OldVariableAddress;
+                var oldAddress = variable.OldVariableAddress;
                 var varName = variable.Name;
                 // Unnamed variables are located by their old type and address. Named variables are
                 // located by name alone, which overrides this query.
                 var xpath = "./variables[@typeName=\"" +
-                            varType + "\"" + " and @topologicalAddress=\"" + myaddress +
+                            varType + "\"" + " and @topologicalAddress=\"" + oldAddress +
                             "\"" + "]";
                 if (!string.IsNullOrEmpty(variable.Name))
                 {
@@ -589,11 +589,11 @@ namespace SOCConverterCore
             // We create a document with the node.
             XmlDocument document = new XmlDocument();
 
-            string outxml = "<comment>{0}</comment>";
+            string commentXml = "<comment>{0}</comment>";
             // Fill replacement place holder with element text
-            outxml = string.Format(outxml, SecurityElement.Escape(commentdata));
+            commentXml = string.Format(commentXml, SecurityElement.Escape(commentdata));
             // Now, we create a DOM object from the XML.
-            document.LoadXml(outxml);
+            document.LoadXml(commentXml);
 
             if (document.DocumentElement != null)
             {

@@ -73,7 +73,7 @@ namespace SOCConverterCore
 
         private int UpdateIoScanningDataForCpuSelection()
         {
-            var noStoN = 0;
+            var nocCount = 0;
             var isNocRequiredForCopro =
                 _SOCConverterMgr.GetIoScanningConversionManager(
                     _unityModel.GetProjectFamily(), _unityModel.MainRack).IsNocRequiredForCoproModule(
@@ -84,19 +84,19 @@ namespace SOCConverterCore
                 // A failure while counting communication modules is logged and produces 0. The
                 // copro result computed above is then lost too, because the extra NOC is only
                 // added inside the call.
-                noStoN = UpdateIoScanningDataForLegacyCpuSelection(isNocRequiredForCopro);
+                nocCount = UpdateIoScanningDataForLegacyCpuSelection(isNocRequiredForCopro);
             }
             catch (Exception ex)
             {
                 LogManager.WriteErrorLog("SocConverterCoreManager", MethodBase.GetCurrentMethod().Name, ex);
             }
 
-            return noStoN;
+            return nocCount;
         }
 
         private int UpdateIoScanningDataForLegacyCpuSelection(bool isNocRequiredForCopro)
         {
-            var noStoN = 0;
+            var nocCount = 0;
             string partFamily;
             var partNumber = string.Empty;
             // Premium is the default: moduleATS nodes, with partNumbers containing "ETY". A family
@@ -136,7 +136,7 @@ namespace SOCConverterCore
                                         partNumber = item.Attributes["partNumber"]?.Value;
                                         if (partNumber != null && partNumber.Contains(partNumberSubstr))
                                         {
-                                            noStoN++;
+                                            nocCount++;
                                         }
                                     }
                                 }
@@ -152,10 +152,10 @@ namespace SOCConverterCore
 
             if (isNocRequiredForCopro)
             {
-                noStoN++;
+                nocCount++;
             }
 
-            return noStoN;
+            return nocCount;
         }
 
         /// <summary>

@@ -749,10 +749,10 @@ namespace SOCConverterCore
                 {
                     foreach (XmlNode moduleNode in moduleNodes)
                     {
-                        XmlNode xn_partitem = moduleNode.SelectSingleNode("./partItem");
-                        if (xn_partitem?.Attributes != null)
+                        XmlNode partItemNode = moduleNode.SelectSingleNode("./partItem");
+                        if (partItemNode?.Attributes != null)
                         {
-                            string partnumber = xn_partitem?.Attributes["partNumber"]?.Value;
+                            string partnumber = partItemNode?.Attributes["partNumber"]?.Value;
 
                             if (!CheckForPremiumPartNumber(partnumber))
                             {

@@ -120,12 +120,12 @@ namespace SOCConverterCore
                     {
                         // A SectionOrder value that is not an invariant-culture integer throws
                         // here, and nothing in this method catches it.
-                        var ord = int.Parse(sectionDesc.Attributes["SectionOrder"].Value, CultureInfo.InvariantCulture);
+                        var sectionOrder = int.Parse(sectionDesc.Attributes["SectionOrder"].Value, CultureInfo.InvariantCulture);
                         hasSectOrder = true;
-                        if (maxOrder <= ord)
-                            maxOrder = ord;
-                        if (minOrder >= ord)
-                            minOrder = ord;
+                        if (maxOrder <= sectionOrder)
+                            maxOrder = sectionOrder;
+                        if (minOrder >= sectionOrder)
+                            minOrder = sectionOrder;
                     }
                 }
 
@@ -465,7 +465,7 @@ namespace SOCConverterCore
         /// </summary>
         private void RemoveOddAddressOfUnityVariables()
         {
-            string ss = string.Empty;
+            string variableName = string.Empty;
             try
             {
                 // Clearing NewVariableAddress removes the address from each elementary variable
@@ -479,7 +479,7 @@ namespace SOCConverterCore
                         {
                             // The name of the variable being processed is kept so that a failure
                             // can be logged with the variable it happened on.
-                            ss = variable.Name;
+                            variableName = variable.Name;
                             // ReSharper disable once PossibleNullReferenceException
                             IVariable matchingElementaryVariable = _unityModel.GetVariableInstancesData().UnityElmentaryVariables.FirstOrDefault(v => v.Name != null && variable.Name.Equals(v.Name ?? string.Empty));
                             if (matchingElementaryVariable != null)
@@ -492,7 +492,7 @@ namespace SOCConverterCore
             catch (Exception ex)
             {
                 LogManager.WriteErrorLog("SOCConverterCoreManager", "RemoveOddAddressOfUnityVariables", ex);
-                LogManager.WriteMessage("Failed to delete the odd address of Variable" + ss);
+                LogManager.WriteMessage("Failed to delete the odd address of Variable" + variableName);
             }
         }
 
