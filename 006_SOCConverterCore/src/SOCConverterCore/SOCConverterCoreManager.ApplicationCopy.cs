@@ -906,7 +906,7 @@ namespace SOCConverterCore
                 {
                     // The comparison ignores case, so a value that differs only in case is not
                     // rewritten.
-                    if (!selectedTask.ToString().Equals(node.Attributes["taskType"]?.Value.ToString(), StringComparison.CurrentCultureIgnoreCase))
+                    if (!selectedTask.ToString().Equals(node.Attributes["taskType"]?.Value, StringComparison.CurrentCultureIgnoreCase))
                     {
                         node.Attributes["taskType"].Value = selectedTask.ToString();
                     }

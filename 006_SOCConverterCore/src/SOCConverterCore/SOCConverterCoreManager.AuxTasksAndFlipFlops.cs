@@ -489,7 +489,7 @@ namespace SOCConverterCore
                                 {
                                     // Throws when SectionOrder is not an invariant-culture
                                     // integer. Nothing in this method catches that.
-                                    int sectionOrder = int.Parse((string)sectionDesc.Attributes["SectionOrder"]?.Value, CultureInfo.InvariantCulture);
+                                    int sectionOrder = int.Parse(sectionDesc.Attributes["SectionOrder"]?.Value, CultureInfo.InvariantCulture);
                                     if (srDesc <= sectionOrder)
                                     {
                                         srDesc = sectionOrder;
