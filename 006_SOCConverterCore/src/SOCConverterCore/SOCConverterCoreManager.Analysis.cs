@@ -115,7 +115,7 @@ namespace SOCConverterCore
 				projectType == EnumConstants.SupportedLegacyProjectTypes.M340UnityToM580Unity)
 			{
 				// Newer Unity versions select a later revision of the NOC module.
-				if (UnityVersionNumber >= 13.1)
+				if (UnityVersionNumber >= HardwareReplacementConstants.UnityVersion_13_1)
 				{
 					selectedBMENOC = "BMENOC0301_4";
 				}

@@ -9,6 +9,7 @@ using SOCUtility;
 using System.Windows;
 using System.Resources;
 using UnityDataModelInterfaces.Constants;
+using UnityDataModelInterfaces.HardwareReplacementToX80;
 using SOCResources.Resources;
 using SOCConverterInterfaces;
 using SOCUtility.MultiDimArrayAndDataStruct.DFBHandler;
@@ -930,7 +931,7 @@ namespace SOCConverterCore
             {
                 return GetCPUVersionForM340(cpuName);
             }
-            else if (UnityVersionNumber >= 16.2)
+            else if (UnityVersionNumber >= HardwareReplacementConstants.UnityVersion_16_2)
             {
                 return "04.40";
             }
@@ -938,11 +939,11 @@ namespace SOCConverterCore
             {
                 // These are exact double comparisons. A version such as 16.05 matches neither
                 // branch and falls through to the per-CPU rule.
-                if (UnityVersionNumber == 16.1)
+                if (UnityVersionNumber == HardwareReplacementConstants.UnityVersion_16_1)
                 {
                     return "04.30";
                 }
-                else if (UnityVersionNumber == 16.0)
+                else if (UnityVersionNumber == HardwareReplacementConstants.UnityVersion_16_0)
                 {
                     return "04.20";
                 }
@@ -969,7 +970,7 @@ namespace SOCConverterCore
         {
             if (cpuName == "BMX P34 2000" || cpuName == "BMX P34 20102" || cpuName == "BMX P34 2020" || cpuName == "BMX P34 20302")
             {
-                if (UnityVersionNumber >= 15.0)
+                if (UnityVersionNumber >= HardwareReplacementConstants.UnityVersion_15_0)
                 {
                     return "03.30";
                 }

@@ -2,11 +2,13 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Xml.Serialization;
 using SOCConverterInterfaces;
+using SOCConverter.Constants;
 using SOCConverterCore.License;
 using SOCInterfaces;
 using SOCResources;
 using SOCUtility.Constants;
 using UnityDataModelInterfaces;
+using UnityDataModelInterfaces.HardwareReplacementToX80;
 
 namespace SOCConverterCore
 {
@@ -32,7 +34,7 @@ namespace SOCConverterCore
         {
             // Versions 13.1 and above get the part number ending in 4, every lower version gets
             // the one ending in 3; the value set later by SetSelectedBmeNoc can replace it.
-            if (UnityVersionNumber >= 13.1)
+            if (UnityVersionNumber >= HardwareReplacementConstants.UnityVersion_13_1)
             {
                 selectedBMENOC = "BMENOC0301_4";
                 return;
@@ -80,47 +82,47 @@ namespace SOCConverterCore
             {
                 case "BME P58 1020":
                 {
-                    ioScanlinesBasedOnCPUSelected = 64;
+                    ioScanlinesBasedOnCPUSelected = ConverterConstants.ScanlineSupport64;
                     break;
                 }
                 case "BME P58 2020":
                 {
-                    ioScanlinesBasedOnCPUSelected = 128;
+                    ioScanlinesBasedOnCPUSelected = ConverterConstants.ScanlineSupport128;
                     break;
                 }
                 case "BME P58 3020":
                 {
-                    ioScanlinesBasedOnCPUSelected = 128;
+                    ioScanlinesBasedOnCPUSelected = ConverterConstants.ScanlineSupport128;
                     break;
                 }
                 case "BME P58 4020":
                 {
-                    ioScanlinesBasedOnCPUSelected = 128;
+                    ioScanlinesBasedOnCPUSelected = ConverterConstants.ScanlineSupport128;
                     break;
                 }
                 case "BME P58 2040":
                 {
-                    ioScanlinesBasedOnCPUSelected = 64;
+                    ioScanlinesBasedOnCPUSelected = ConverterConstants.ScanlineSupport64;
                     break;
                 }
                 case "BME P58 3040":
                 {
-                    ioScanlinesBasedOnCPUSelected = 64;
+                    ioScanlinesBasedOnCPUSelected = ConverterConstants.ScanlineSupport64;
                     break;
                 }
                 case "BME P58 4040":
                 {
-                    ioScanlinesBasedOnCPUSelected = 64;
+                    ioScanlinesBasedOnCPUSelected = ConverterConstants.ScanlineSupport64;
                     break;
                 }
                 case "BME P58 5040":
                 {
-                    ioScanlinesBasedOnCPUSelected = 64;
+                    ioScanlinesBasedOnCPUSelected = ConverterConstants.ScanlineSupport64;
                     break;
                 }
                 case "BME P58 6040":
                 {
-                    ioScanlinesBasedOnCPUSelected = 64;
+                    ioScanlinesBasedOnCPUSelected = ConverterConstants.ScanlineSupport64;
                     break;
                 }
                 // Unknown, null or empty CPU names give 0 scan lines rather than an exception.
