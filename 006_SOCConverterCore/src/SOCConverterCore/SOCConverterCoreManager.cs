@@ -599,7 +599,6 @@ namespace SOCConverterCore
             _isQuantumToM340 = false;
         }
 
-        // Changes related to Bug 200524 and 199202 -START
         private void ValidatePremiumLocalX80Replacement()
         {
             // Premium local x80 to M341 projects check every local rack, each with its own
@@ -696,7 +695,6 @@ namespace SOCConverterCore
                 }
             }           
         }
-        // Changes related to Bug 200524 and 199202 -END
 
         /// <summary>
         /// Sets hsby Info of M580CPU,will be called from
