@@ -64,27 +64,27 @@ namespace SOCUtility.Statistics
         }
 
         private static string GetStringAlignmentConstraintForMultiDimArray(Dictionary<Task, UnityTask> reportData,
-            int indexNum, string logicArea, string str1, string str2, string str3, string str4, string str5, string str6,
-            string str7, string str8)
+            int indexNum, string logicArea, string dintProperty, string udintProperty, string dwordProperty, string realProperty, string dateProperty, string timeProperty,
+            string todProperty, string dtProperty)
         {
             try
             {
                 // The total is the sum of the eight type columns for one task and one direction,
                 // and it decides whether the row appears at all.
-                int totalData = GetTheValidDataAlignmentConstraintForMultiDimArray(str1, reportData, indexNum) +
-                                GetTheValidDataAlignmentConstraintForMultiDimArray(str2, reportData, indexNum) +
-                                GetTheValidDataAlignmentConstraintForMultiDimArray(str3, reportData, indexNum) +
-                                GetTheValidDataAlignmentConstraintForMultiDimArray(str4, reportData, indexNum) +
-                                GetTheValidDataAlignmentConstraintForMultiDimArray(str5, reportData, indexNum) +
-                                GetTheValidDataAlignmentConstraintForMultiDimArray(str6, reportData, indexNum) +
-                                GetTheValidDataAlignmentConstraintForMultiDimArray(str7, reportData, indexNum) +
-                                GetTheValidDataAlignmentConstraintForMultiDimArray(str8, reportData, indexNum);
+                int totalData = GetTheValidDataAlignmentConstraintForMultiDimArray(dintProperty, reportData, indexNum) +
+                                GetTheValidDataAlignmentConstraintForMultiDimArray(udintProperty, reportData, indexNum) +
+                                GetTheValidDataAlignmentConstraintForMultiDimArray(dwordProperty, reportData, indexNum) +
+                                GetTheValidDataAlignmentConstraintForMultiDimArray(realProperty, reportData, indexNum) +
+                                GetTheValidDataAlignmentConstraintForMultiDimArray(dateProperty, reportData, indexNum) +
+                                GetTheValidDataAlignmentConstraintForMultiDimArray(timeProperty, reportData, indexNum) +
+                                GetTheValidDataAlignmentConstraintForMultiDimArray(todProperty, reportData, indexNum) +
+                                GetTheValidDataAlignmentConstraintForMultiDimArray(dtProperty, reportData, indexNum);
                 // The row HTML is always built, but it is returned only when its total is above
                 // zero. For example, a READ row with counts 2,0,0,1,0,0,0,0 has a total of 3 and
                 // is shown, while a row of all zeros is left out. Each cell calls the reflection
                 // lookup again, so the cells and the total come from separate reads of the same
                 // property.
-                string stringSearch = "<tr><td>" + logicArea + "</td><td>" + GetTheValidDataAlignmentConstraintForMultiDimArray(str1, reportData, indexNum).ToString() + "</td><td>" + GetTheValidDataAlignmentConstraintForMultiDimArray(str2, reportData, indexNum).ToString() + "</td><td>" + GetTheValidDataAlignmentConstraintForMultiDimArray(str3, reportData, indexNum).ToString() + "</td><td>" + GetTheValidDataAlignmentConstraintForMultiDimArray(str4, reportData, indexNum).ToString() + "</td><td>" + GetTheValidDataAlignmentConstraintForMultiDimArray(str5, reportData, indexNum).ToString() + "</td><td>" + GetTheValidDataAlignmentConstraintForMultiDimArray(str6, reportData, indexNum).ToString() + "</td><td>" + GetTheValidDataAlignmentConstraintForMultiDimArray(str7, reportData, indexNum).ToString() + "</td><td>" + GetTheValidDataAlignmentConstraintForMultiDimArray(str8, reportData, indexNum).ToString() + "</td><th style=\"background-color:#B2FFFF\">" + totalData.ToString() + "</th></tr>";
+                string stringSearch = "<tr><td>" + logicArea + "</td><td>" + GetTheValidDataAlignmentConstraintForMultiDimArray(dintProperty, reportData, indexNum).ToString() + "</td><td>" + GetTheValidDataAlignmentConstraintForMultiDimArray(udintProperty, reportData, indexNum).ToString() + "</td><td>" + GetTheValidDataAlignmentConstraintForMultiDimArray(dwordProperty, reportData, indexNum).ToString() + "</td><td>" + GetTheValidDataAlignmentConstraintForMultiDimArray(realProperty, reportData, indexNum).ToString() + "</td><td>" + GetTheValidDataAlignmentConstraintForMultiDimArray(dateProperty, reportData, indexNum).ToString() + "</td><td>" + GetTheValidDataAlignmentConstraintForMultiDimArray(timeProperty, reportData, indexNum).ToString() + "</td><td>" + GetTheValidDataAlignmentConstraintForMultiDimArray(todProperty, reportData, indexNum).ToString() + "</td><td>" + GetTheValidDataAlignmentConstraintForMultiDimArray(dtProperty, reportData, indexNum).ToString() + "</td><th style=\"background-color:#B2FFFF\">" + totalData.ToString() + "</th></tr>";
 
                 if (totalData > 0)
                 {
@@ -269,25 +269,25 @@ namespace SOCUtility.Statistics
         }
 
         private static string GetStringInvalidAddressDescriptors(Dictionary<Task, UnityTask> reportData,
-            int indexNum, string logicArea, string str1, string str2, string str3, string str4, string str5, string str6,
-            string str7, string str8)
+            int indexNum, string logicArea, string mdProperty, string mdIndexProperty, string kdProperty, string kdIndexProperty, string mfProperty, string mfIndexProperty,
+            string kfProperty, string kfIndexProperty)
         {
             try
             {
                 // The total is the sum of the eight descriptor columns for one task and one
                 // direction. Columns passed as empty strings add 0.
-                int totalData = GetTheValidDataInvalidDescriptor(str1, reportData, indexNum) +
-                                GetTheValidDataInvalidDescriptor(str2, reportData, indexNum) +
-                                GetTheValidDataInvalidDescriptor(str3, reportData, indexNum) +
-                                GetTheValidDataInvalidDescriptor(str4, reportData, indexNum) +
-                                GetTheValidDataInvalidDescriptor(str5, reportData, indexNum) +
-                                GetTheValidDataInvalidDescriptor(str6, reportData, indexNum) +
-                                GetTheValidDataInvalidDescriptor(str7, reportData, indexNum) +
-                                GetTheValidDataInvalidDescriptor(str8, reportData, indexNum);
+                int totalData = GetTheValidDataInvalidDescriptor(mdProperty, reportData, indexNum) +
+                                GetTheValidDataInvalidDescriptor(mdIndexProperty, reportData, indexNum) +
+                                GetTheValidDataInvalidDescriptor(kdProperty, reportData, indexNum) +
+                                GetTheValidDataInvalidDescriptor(kdIndexProperty, reportData, indexNum) +
+                                GetTheValidDataInvalidDescriptor(mfProperty, reportData, indexNum) +
+                                GetTheValidDataInvalidDescriptor(mfIndexProperty, reportData, indexNum) +
+                                GetTheValidDataInvalidDescriptor(kfProperty, reportData, indexNum) +
+                                GetTheValidDataInvalidDescriptor(kfIndexProperty, reportData, indexNum);
                 // The row HTML is always built, but it is returned only when the total is
                 // positive. For example, MdWrite=4 and MfWrite=1, with the %KD and %KF columns
                 // empty, gives cells 4,0,0,0,1,0,0,0 and a total of 5.
-                string stringSearch = "<tr><td>" + logicArea + "</td><td>" + GetTheValidDataInvalidDescriptor(str1, reportData, indexNum).ToString() + "</td><td>" + GetTheValidDataInvalidDescriptor(str2, reportData, indexNum).ToString() + "</td><td>" + GetTheValidDataInvalidDescriptor(str3, reportData, indexNum).ToString() + "</td><td>" + GetTheValidDataInvalidDescriptor(str4, reportData, indexNum).ToString() +  "</td><td>" + GetTheValidDataInvalidDescriptor(str5, reportData, indexNum).ToString() + "</td><td>" + GetTheValidDataInvalidDescriptor(str6, reportData, indexNum).ToString() + "</td><td>" + GetTheValidDataInvalidDescriptor(str7, reportData, indexNum).ToString() + "</td><td>" + GetTheValidDataInvalidDescriptor(str8, reportData, indexNum).ToString() +  "</td><th style=\"background-color:#B2FFFF\">" + totalData.ToString() + "</th></tr>";
+                string stringSearch = "<tr><td>" + logicArea + "</td><td>" + GetTheValidDataInvalidDescriptor(mdProperty, reportData, indexNum).ToString() + "</td><td>" + GetTheValidDataInvalidDescriptor(mdIndexProperty, reportData, indexNum).ToString() + "</td><td>" + GetTheValidDataInvalidDescriptor(kdProperty, reportData, indexNum).ToString() + "</td><td>" + GetTheValidDataInvalidDescriptor(kdIndexProperty, reportData, indexNum).ToString() +  "</td><td>" + GetTheValidDataInvalidDescriptor(mfProperty, reportData, indexNum).ToString() + "</td><td>" + GetTheValidDataInvalidDescriptor(mfIndexProperty, reportData, indexNum).ToString() + "</td><td>" + GetTheValidDataInvalidDescriptor(kfProperty, reportData, indexNum).ToString() + "</td><td>" + GetTheValidDataInvalidDescriptor(kfIndexProperty, reportData, indexNum).ToString() +  "</td><th style=\"background-color:#B2FFFF\">" + totalData.ToString() + "</th></tr>";
 
                 if (totalData > 0)
                 {

@@ -75,7 +75,7 @@ namespace SOCUtility.Statistics
             StringBuilder warnAnimationScreenDetails = new StringBuilder();
             StringBuilder recommendationDetails = new StringBuilder();
             string stateRamIssuesWarning = string.Empty;
-            string animatonOpcrnAnimationTableWarning = string.Empty;
+            string animationTableOperatorScreenWarning = string.Empty;
             string localRackWarning = string.Empty;
             string processLoopWarning = string.Empty;
 
@@ -85,7 +85,7 @@ namespace SOCUtility.Statistics
             // enough to add the warning.
             if (animationTableNodeList.Count > 0 || screenNodeList.Count > 0)
             {
-                animatonOpcrnAnimationTableWarning = "<tr><th>" + SOCResources.Resources.ResourceLoader.GetResource("AnimationTableOperatorScreenWarningMessage") +
+                animationTableOperatorScreenWarning = "<tr><th>" + SOCResources.Resources.ResourceLoader.GetResource("AnimationTableOperatorScreenWarningMessage") +
                                                    "</th></tr>";
             }
             if (InformationAvailable)
@@ -131,7 +131,7 @@ namespace SOCUtility.Statistics
                                   SOCResources.Resources.ResourceLoader.GetResource("OverlappingAddrSetting") +
                                   "</th></tr>";
 
-            var defaultSettingIssemg = "<tr><th>" + SOCResources.Resources.ResourceLoader.GetResource("X80IOModulesDefaultConfiguration") + "</th></tr>";
+            var x80DefaultConfigurationRow = "<tr><th>" + SOCResources.Resources.ResourceLoader.GetResource("X80IOModulesDefaultConfiguration") + "</th></tr>";
 
             var newFamilyInfoString = string.Empty;
             var artModulesInfoString = string.Empty;
@@ -233,9 +233,9 @@ namespace SOCUtility.Statistics
             ConversionReportString.Append(
                 "<br /><br /><table style=\"width:100%\"> <tr><th style=\"background-color:#FFFACD\">" +
                 SOCResources.Resources.ResourceLoader.GetResource("InformationString") +
-                "</th></tr> </table><table style=\"width:100%\">" + orohiAddOverlap + defaultSettingIssemg + information1 +
+                "</th></tr> </table><table style=\"width:100%\">" + orohiAddOverlap + x80DefaultConfigurationRow + information1 +
                 information2 + information3 + hsbyModuleoutput + hsbyWarning + hsbySpecialTaskNote + warnAnimationScreenDetails + recommendationDetails + stateRamIssuesWarning + flipFlopModeIssues +
-                animatonOpcrnAnimationTableWarning + ddtOptInfo + ddtInfo + localRackWarning + systemWordTimeDiffInfo + processLoopWarning + newFamilyInfoString + artModulesInfoString +
+                animationTableOperatorScreenWarning + ddtOptInfo + ddtInfo + localRackWarning + systemWordTimeDiffInfo + processLoopWarning + newFamilyInfoString + artModulesInfoString +
                 unsupportedIoddtString + mixedM340IoString + unsupportedM340NonComplIO + ddtUnsupportedInstance +
                  "</table>");
         }

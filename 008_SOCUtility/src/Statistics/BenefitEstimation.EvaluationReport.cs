@@ -180,14 +180,14 @@ namespace SOCUtility.Statistics
                 // Colons are replaced because they are not allowed in Windows file names. For
                 // example, 14:05:09.1234567 becomes 14-05-09.1234567.
                 string dtStr = DateTime.Now.TimeOfDay.ToString().Replace(':', '-');
-                string einHtmlFilePath = Constants.FBM580AppDataReportPath + @"\\" + filename + "_EvaluationReport_" + dtStr + Resources.ResourceLoader.GetResource("EvaluationReportHtmlName");
+                string evaluationHtmlFilePath = Constants.FBM580AppDataReportPath + @"\\" + filename + "_EvaluationReport_" + dtStr + Resources.ResourceLoader.GetResource("EvaluationReportHtmlName");
                 // The HTML must be on disk before conversion, because the PDF converter is given
                 // the file path rather than the in-memory string.
-                File.WriteAllText(einHtmlFilePath, EvaluationReportString.ToString());
+                File.WriteAllText(evaluationHtmlFilePath, EvaluationReportString.ToString());
                 // The HTML path is stored before the PDF is generated, so it stays set even when
                 // conversion throws.
-                SOCUtilityManager.GetSOCUtility().AppSetting.EvolutionReportHtmlPath = einHtmlFilePath;
-                string einPdfFilePath = Constants.FBM580AppDataReportPath + "\\" + filename + "_EvaluationReport_" + dtStr + Resources.ResourceLoader.GetResource("EvaluationReportPdfName");
+                SOCUtilityManager.GetSOCUtility().AppSetting.EvolutionReportHtmlPath = evaluationHtmlFilePath;
+                string evaluationPdfFilePath = Constants.FBM580AppDataReportPath + "\\" + filename + "_EvaluationReport_" + dtStr + Resources.ResourceLoader.GetResource("EvaluationReportPdfName");
 
                 var appName = Resources.ResourceLoader.GetResource("ApplicationConversionToUnityM580").ToString();
                 UmacHtmlToPdfConverter umacHtmlToPdfConverter = new UmacHtmlToPdfConverter();
@@ -200,12 +200,12 @@ namespace SOCUtility.Statistics
                 content.Replace("&#9888;", replacementValue);
 
                 umacHtmlToPdfConverter.GenerateNewPdf(
-                    einHtmlFilePath,
-                    einPdfFilePath,
+                    evaluationHtmlFilePath,
+                    evaluationPdfFilePath,
                     Resources.ResourceLoader.GetResource("EvaluationReport").ToString(),
                     "Zallanex Electric");
                 // The PDF path is stored only after GenerateNewPdf returns without an exception.
-                SOCUtilityManager.GetSOCUtility().AppSetting.EvolutionReportPdfPath = einPdfFilePath;
+                SOCUtilityManager.GetSOCUtility().AppSetting.EvolutionReportPdfPath = evaluationPdfFilePath;
             }
             catch (Exception ex)
             {
@@ -431,55 +431,55 @@ namespace SOCUtility.Statistics
                 {
                     systemBitandWordInformation.Append(
                         "<tr><th style=\"background-color:#B2FFFF\">" + Resources.ResourceLoader.GetResource("DfbName") + "</th><th style=\"background-color:#B2FFFF\">" + Resources.ResourceLoader.GetResource("LogicSectionDetail") + "</th><th style=\"background-color:#B2FFFF\">" + Resources.ResourceLoader.GetResource("SystemBit") + "</th><th style=\"background-color:#B2FFFF\">" + Resources.ResourceLoader.GetResource("TagName") + "</th><th style=\"background-color:#B2FFFF\">" + Resources.ResourceLoader.GetResource("Occurances") + "</th><th style=\"background-color:#B2FFFF\">" + Resources.ResourceLoader.GetResource("SystemBitsAndWordsFunctionName") + "</th><th style=\"background-color:#B2FFFF\">" + Resources.ResourceLoader.GetResource("SystemBitsAndWordsTargetFunctionName") + "</th></tr>");
-                    var count1 = 0;
-                    while (count1 < programList.Count)
+                    var programIndex = 0;
+                    while (programIndex < programList.Count)
                     {
-                        programName = programList[count1];
+                        programName = programList[programIndex];
                         // count is reset for each program, so the first matching row of each
                         // program always shows its program name.
                         count = 0;
-                        count1++;
+                        programIndex++;
                         if (programName != string.Empty)
                         {
                             foreach (var list in lists)
                             {
                                 // Each inner list must hold at least 7 entries, indexes 0 to 6, or
                                 // the indexer throws and the remaining rows are lost.
-                                var val0 = list[0];
-                                if (val0 == programName)
+                                var dfbNameCell = list[0];
+                                if (dfbNameCell == programName)
                                 {
-                                    var val11 = list[0];
+                                    var rowProgramName = list[0];
                                     // On the second and later rows of the same program, the
                                     // program cell is blanked so the name appears once per group.
-                                    if ((count > 0) && (string.Equals(val11, programName)))
+                                    if ((count > 0) && (string.Equals(rowProgramName, programName)))
                                     {
-                                        val0 = string.Empty;
+                                        dfbNameCell = string.Empty;
                                     }
 
-                                    var val1 = list[1];
+                                    var logicSectionCell = list[1];
                                     // The DFB name cell is blanked only when it repeats the row
                                     // directly above. The rows of one DFB must therefore be
                                     // adjacent in lists to collapse into one group.
-                                    if ((count > 0) && (string.Equals(val11, programName)) && prevDfbName == val1)
+                                    if ((count > 0) && (string.Equals(rowProgramName, programName)) && prevDfbName == logicSectionCell)
                                     {
-                                        val1 = string.Empty;
+                                        logicSectionCell = string.Empty;
                                     }
 
-                                    var val2 = list[2];
-                                    var val3 = list[3];
-                                    var val4 = list[4];
-                                    var val5 = list[5];
+                                    var systemBitCell = list[2];
+                                    var tagNameCell = list[3];
+                                    var occurrencesCell = list[4];
+                                    var sourceFunctionCell = list[5];
                                     // This literal value in column 5 is shown as the localized
                                     // NotSupportedString text instead.
-                                    if (val5.Equals("• : •", StringComparison.CurrentCulture))
+                                    if (sourceFunctionCell.Equals("• : •", StringComparison.CurrentCulture))
                                     {
-                                        val5 = Resources.ResourceLoader.GetResource("NotSupportedString").ToString();
+                                        sourceFunctionCell = Resources.ResourceLoader.GetResource("NotSupportedString").ToString();
                                     }
 
-                                    var val6 = list[6];
+                                    var targetFunctionCell = list[6];
                                     count++;
                                     systemBitandWordInformation.Append(
-                                        "<tr><td>" + val0 + "</td><td>" + val1 + "</td><td>" + val2 + "</td><td>" + val3 + "</td><td>" + val4 + "</td><td>" + val5 + "</td><td>" + val6 + "</td></tr>");
+                                        "<tr><td>" + dfbNameCell + "</td><td>" + logicSectionCell + "</td><td>" + systemBitCell + "</td><td>" + tagNameCell + "</td><td>" + occurrencesCell + "</td><td>" + sourceFunctionCell + "</td><td>" + targetFunctionCell + "</td></tr>");
                                     // This records the original DFB name, not the possibly blanked
                                     // one, so the comparison on the next row still works.
                                     prevDfbName = list[1];

@@ -270,13 +270,13 @@ namespace SOCUtility.Statistics
         /// Returns one row with a single count, or an empty string when the count is zero or the
         /// lookup fails.
         /// </summary>
-        private static string GetStringAlignmentConstraintForStruct(Dictionary<Task, UnityTask> reportData, int indexNum, string logicArea, string str1)
+        private static string GetStringAlignmentConstraintForStruct(Dictionary<Task, UnityTask> reportData, int indexNum, string logicArea, string propertyName)
         {
             try
             {
                 // The count is read through the multi-dimensional array helper, keyed by the
-                // property name in str1.
-                int totalNoAlignmentConstraints = GetTheValidDataAlignmentConstraintForMultiDimArray(str1, reportData, indexNum);
+                // property name in propertyName.
+                int totalNoAlignmentConstraints = GetTheValidDataAlignmentConstraintForMultiDimArray(propertyName, reportData, indexNum);
                 if (totalNoAlignmentConstraints > 0)
                 {
                     return "<tr><td>" + logicArea + "</td><td>" + totalNoAlignmentConstraints + "</td></tr>";
@@ -350,8 +350,8 @@ namespace SOCUtility.Statistics
         /// row is omitted when the sum is zero. Each count is fetched twice, once for the total and
         /// once for its cell.
         /// </summary>
-        private static string GetStringAlignmentConstraint(Dictionary<Task, UnityTask> reportData, int indexNum, string logicArea, string str1,
-            string str2, string str3, string str4, string str5, string str6, string str7, string str8)
+        private static string GetStringAlignmentConstraint(Dictionary<Task, UnityTask> reportData, int indexNum, string logicArea, string dintProperty,
+            string udintProperty, string dwordProperty, string realProperty, string dateProperty, string timeProperty, string todProperty, string dtProperty)
         {
             try
             {
@@ -359,20 +359,20 @@ namespace SOCUtility.Statistics
                 // name silently shows as zero. For example, DINT 2, REAL 1 and the rest 0 give a
                 // total of 3.
                 var totalNoAlignmentConstraints =
-                    GetTheValidDataAlignmentConstraint(str1, reportData, indexNum) + GetTheValidDataAlignmentConstraint(str2, reportData, indexNum) + GetTheValidDataAlignmentConstraint(str3, reportData, indexNum) +
-                    GetTheValidDataAlignmentConstraint(str4, reportData, indexNum) +
-                    GetTheValidDataAlignmentConstraint(str5, reportData, indexNum) +
-                    GetTheValidDataAlignmentConstraint(str6, reportData, indexNum) +
-                    GetTheValidDataAlignmentConstraint(str7, reportData, indexNum) +
-                    GetTheValidDataAlignmentConstraint(str8, reportData, indexNum);
-                var alignmentConstraintString = "<tr><td>" + logicArea + "</td><td>" + GetTheValidDataAlignmentConstraint(str1, reportData, indexNum) +
-                                                "</td><td>" + GetTheValidDataAlignmentConstraint(str2, reportData, indexNum) + "</td><td>" +
-                                                GetTheValidDataAlignmentConstraint(str3, reportData, indexNum) + "</td><td>" +
-                                                GetTheValidDataAlignmentConstraint(str4, reportData, indexNum) + "</td><td>" +
-                                                GetTheValidDataAlignmentConstraint(str5, reportData, indexNum) + "</td><td>" +
-                                                GetTheValidDataAlignmentConstraint(str6, reportData, indexNum) + "</td><td>" +
-                                                GetTheValidDataAlignmentConstraint(str7, reportData, indexNum) + "</td><td>" +
-                                                GetTheValidDataAlignmentConstraint(str8, reportData, indexNum) + "</td><th style=\"background-color:#B2FFFF\">" + totalNoAlignmentConstraints + "</th></tr>";
+                    GetTheValidDataAlignmentConstraint(dintProperty, reportData, indexNum) + GetTheValidDataAlignmentConstraint(udintProperty, reportData, indexNum) + GetTheValidDataAlignmentConstraint(dwordProperty, reportData, indexNum) +
+                    GetTheValidDataAlignmentConstraint(realProperty, reportData, indexNum) +
+                    GetTheValidDataAlignmentConstraint(dateProperty, reportData, indexNum) +
+                    GetTheValidDataAlignmentConstraint(timeProperty, reportData, indexNum) +
+                    GetTheValidDataAlignmentConstraint(todProperty, reportData, indexNum) +
+                    GetTheValidDataAlignmentConstraint(dtProperty, reportData, indexNum);
+                var alignmentConstraintString = "<tr><td>" + logicArea + "</td><td>" + GetTheValidDataAlignmentConstraint(dintProperty, reportData, indexNum) +
+                                                "</td><td>" + GetTheValidDataAlignmentConstraint(udintProperty, reportData, indexNum) + "</td><td>" +
+                                                GetTheValidDataAlignmentConstraint(dwordProperty, reportData, indexNum) + "</td><td>" +
+                                                GetTheValidDataAlignmentConstraint(realProperty, reportData, indexNum) + "</td><td>" +
+                                                GetTheValidDataAlignmentConstraint(dateProperty, reportData, indexNum) + "</td><td>" +
+                                                GetTheValidDataAlignmentConstraint(timeProperty, reportData, indexNum) + "</td><td>" +
+                                                GetTheValidDataAlignmentConstraint(todProperty, reportData, indexNum) + "</td><td>" +
+                                                GetTheValidDataAlignmentConstraint(dtProperty, reportData, indexNum) + "</td><th style=\"background-color:#B2FFFF\">" + totalNoAlignmentConstraints + "</th></tr>";
                 // Rows whose eight counts are all zero are dropped.
                 if (totalNoAlignmentConstraints > 0)
                 {

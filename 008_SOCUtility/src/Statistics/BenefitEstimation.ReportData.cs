@@ -324,12 +324,12 @@ namespace SOCUtility.Statistics
         {
             try
             {
-                string sFirstNameComp = string.Empty;
-                string sFirstNamePlant = string.Empty;
-                string sFirstNamePlc = string.Empty;
+                string customerCompany = string.Empty;
+                string customerPlant = string.Empty;
+                string customerPlc = string.Empty;
                 string sCompanyExecution = string.Empty;
                 string sNameExecution = string.Empty;
-                string pv850 = "M580/M340"; /* unity M580 */
+                string targetCpuFamily = "M580/M340"; /* unity M580 */
 
                 // Values entered for this run take precedence over the stored application
                 // settings. Each expects "Customer" to hold at least 3 entries and "Conversion
@@ -337,17 +337,17 @@ namespace SOCUtility.Statistics
                 // reduces to a truncated identification section.
                 if (ReportIDCardInfo != null)
                 {
-                    sFirstNameComp = ReportIDCardInfo["Customer"][0];
-                    sFirstNamePlant = ReportIDCardInfo["Customer"][1];
-                    sFirstNamePlc = ReportIDCardInfo["Customer"][2];
+                    customerCompany = ReportIDCardInfo["Customer"][0];
+                    customerPlant = ReportIDCardInfo["Customer"][1];
+                    customerPlc = ReportIDCardInfo["Customer"][2];
                     sCompanyExecution = ReportIDCardInfo["Conversion Execution"][0];
                     sNameExecution = ReportIDCardInfo["Conversion Execution"][1];
                 }
                 else if (SOCUtilityManager.GetSOCUtility().AppSetting.ReportIDInformation != null)
                 {
-                    sFirstNameComp = SOCUtilityManager.GetSOCUtility().AppSetting.ReportIDInformation["CUSTOMER_COMPANY"];
-                    sFirstNamePlant = SOCUtilityManager.GetSOCUtility().AppSetting.ReportIDInformation["PLANT"];
-                    sFirstNamePlc = SOCUtilityManager.GetSOCUtility().AppSetting.ReportIDInformation["PLC"];
+                    customerCompany = SOCUtilityManager.GetSOCUtility().AppSetting.ReportIDInformation["CUSTOMER_COMPANY"];
+                    customerPlant = SOCUtilityManager.GetSOCUtility().AppSetting.ReportIDInformation["PLANT"];
+                    customerPlc = SOCUtilityManager.GetSOCUtility().AppSetting.ReportIDInformation["PLC"];
                     sCompanyExecution = SOCUtilityManager.GetSOCUtility().AppSetting.ReportIDInformation["COMPANY_EXECUTION"];
                     sNameExecution = SOCUtilityManager.GetSOCUtility().AppSetting.ReportIDInformation["NAME_EXECUTION"];
                 }
@@ -365,21 +365,21 @@ namespace SOCUtility.Statistics
 
                 /* Comp & plant names, setting date */
                 ConversionReportString.Append("<table style=\"width:100%\"><tr><th style=\"background-color:#B2FFFF\" colspan=\"2\">" + Resources.ResourceLoader.GetResource("CustomerLbl") + "</th><th " + "style=\"background-color:#B2FFFF\" colspan=\"2\">" +
-                                              Resources.ResourceLoader.GetResource("ConversionExecution") + "</th></tr><tr><td>" + Resources.ResourceLoader.GetResource("CompanyLbl") + " </td><th>" + SecurityElement.Escape(sFirstNameComp) + "</th><td>" +
+                                              Resources.ResourceLoader.GetResource("ConversionExecution") + "</th></tr><tr><td>" + Resources.ResourceLoader.GetResource("CompanyLbl") + " </td><th>" + SecurityElement.Escape(customerCompany) + "</th><td>" +
                                               Resources.ResourceLoader.GetResource("CompanyLbl") + " </td><th>" + SecurityElement.Escape(sCompanyExecution) + "</th></tr>" +
-                                              "<tr><td>" + Resources.ResourceLoader.GetResource("Plant_Site_Lbl") + " </td><th>" + SecurityElement.Escape(sFirstNamePlant) + "</th><td>" + Resources.ResourceLoader.GetResource("Name_Lbl") + " </td><th>" + SecurityElement.Escape(sNameExecution) +
-                                              "</th></tr><tr><td>" + Resources.ResourceLoader.GetResource("PLC_Name_Lbl") + " </td><th>" + SecurityElement.Escape(sFirstNamePlc) + "</th><td>" + Resources.ResourceLoader.GetResource("Date") + ": </td><th>" + DateTime.Now.ToString() + "</th></tr></table>");
+                                              "<tr><td>" + Resources.ResourceLoader.GetResource("Plant_Site_Lbl") + " </td><th>" + SecurityElement.Escape(customerPlant) + "</th><td>" + Resources.ResourceLoader.GetResource("Name_Lbl") + " </td><th>" + SecurityElement.Escape(sNameExecution) +
+                                              "</th></tr><tr><td>" + Resources.ResourceLoader.GetResource("PLC_Name_Lbl") + " </td><th>" + SecurityElement.Escape(customerPlc) + "</th><td>" + Resources.ResourceLoader.GetResource("Date") + ": </td><th>" + DateTime.Now.ToString() + "</th></tr></table>");
 
                 /* empty line */
                 ConversionReportString.Append("<br/>");
 
                 /* source - destination files, customer/plc/... */
-                string dddestName = sourceFileName;
+                string destinationFileName = sourceFileName;
                 // This strips the last 4 characters as the extension. For example, "Line1.stu"
                 // becomes "Line1", then "Line1 - M580/M340.zef". A name shorter than 4 characters
                 // throws.
-                dddestName = dddestName.Substring(0, dddestName.Length - 4);
-                dddestName = dddestName + " - " + pv850 + ".zef";
+                destinationFileName = destinationFileName.Substring(0, destinationFileName.Length - 4);
+                destinationFileName = destinationFileName + " - " + targetCpuFamily + ".zef";
                 // This table is left open; its closing tag comes in the Append after the header
                 // date row.
                 ConversionReportString.Append("<table style=\"width:100%\">" +
@@ -397,15 +397,15 @@ namespace SOCUtility.Statistics
                                               "</tr>" +
                                               "<tr>" +
                                               "<td>" + Resources.ResourceLoader.GetResource("GeneratedWith") + ": </td><th>" + generalInformation.Header.Product + "</th>" +
-                                              "<td>" + Resources.ResourceLoader.GetResource("CPUFamily") + ": </td><th>" + pv850 + "</th>" +
+                                              "<td>" + Resources.ResourceLoader.GetResource("CPUFamily") + ": </td><th>" + targetCpuFamily + "</th>" +
                                               "</tr>");
 
                 if (generalInformation.Header.DateTime != null)
                 {
                     // The header date is expected to contain a '#'. The text after the first '#'
                     // is shown, and a value without '#' throws.
-                    string[] sdt = generalInformation.Header.DateTime.Split('#');
-                    ConversionReportString.Append("<tr><td>" + Resources.ResourceLoader.GetResource("Date") + ": </td><th>" + sdt[1]
+                    string[] headerDateParts = generalInformation.Header.DateTime.Split('#');
+                    ConversionReportString.Append("<tr><td>" + Resources.ResourceLoader.GetResource("Date") + ": </td><th>" + headerDateParts[1]
                                                                 + "</th><td>" + Resources.ResourceLoader.GetResource("Type") + ": </td><th>" + SelectedCpuType + "</th>" + "</tr>");
                 }
                 else
@@ -422,12 +422,12 @@ namespace SOCUtility.Statistics
 
                 // The displayed version is the executing assembly's version, followed by the
                 // converter tool type.
-                string countCFRelease = "Version : " + System.Reflection.Assembly.GetExecutingAssembly().GetName().Version + " (" + Resources.CurrentLanguage.ConverterToolType + ")";
+                string toolVersionText = "Version : " + System.Reflection.Assembly.GetExecutingAssembly().GetName().Version + " (" + Resources.CurrentLanguage.ConverterToolType + ")";
 
-                string countCFReleaseToast = "Unity M580 Application Converter Tool " + countCFRelease;
+                string toolTitleText = "Unity M580 Application Converter Tool " + toolVersionText;
 
                 /* painting */
-                ConversionReportString.Append("<table style=\"width:100%\"><tr><th style=\"background-color:#B2FFFF\" colspan=\"4\">" + countCFReleaseToast + "</th></tr></table>");
+                ConversionReportString.Append("<table style=\"width:100%\"><tr><th style=\"background-color:#B2FFFF\" colspan=\"4\">" + toolTitleText + "</th></tr></table>");
             }
             catch (Exception ex)
             {

@@ -66,26 +66,26 @@ namespace SOCUtility.Statistics
 
                                 foreach (KeyValuePair<string, int> value in item.Value)
                                 {
-                                    string objects = value.Key;
-                                    string addressofVariable = objects;
+                                    string tagName = value.Key;
+                                    string addressofVariable = tagName;
                                     // Keys starting with "%S" (any case) are already direct system
                                     // addresses. Any other key is a tag name that has to be
                                     // resolved to its address.
-                                    if (!objects.StartsWith("%s", StringComparison.CurrentCultureIgnoreCase))
+                                    if (!tagName.StartsWith("%s", StringComparison.CurrentCultureIgnoreCase))
                                     {
-                                        addressofVariable = GetVariableAddressforTag(objects);
+                                        addressofVariable = GetVariableAddressforTag(tagName);
                                     }
                                     else
                                     {
                                         // For a direct address the tag-name column stays blank,
                                         // because there is no symbolic name to show.
-                                        objects = string.Empty;
+                                        tagName = string.Empty;
                                     }
 
                                     // This keeps the full address for display. For example
                                     // "%SW12.3" is shown as is, while the lookup below uses
                                     // "%SW12".
-                                    string temp = addressofVariable;
+                                    string displayAddress = addressofVariable;
                                     // A bit taken from a system word, such as "%SW12.3", is looked
                                     // up by its word "%SW12", since descriptions and match status
                                     // are defined per word.
@@ -100,10 +100,10 @@ namespace SOCUtility.Statistics
                                         projectFamily);
                                     string destinationDescription =
                                         sb.ReturnTargetDescriptionString(addressofVariable, projectFamily);
-                                    // The row layout matches UpdateList, except that column 0
+                                    // The row layout matches CreateRow, except that column 0
                                     // holds the text after '#' rather than the task name.
-                                    List<string> list = UpdateListforDFBSection(progName[1], programName,
-                                        temp, objects, occurances, sourceDescription, destinationDescription);
+                                    List<string> list = CreateDfbSectionRow(progName[1], programName,
+                                        displayAddress, tagName, occurances, sourceDescription, destinationDescription);
                                     // The three status checks only ever add a row to one list. A
                                     // row whose status is none of Equal, NotEqual or NotSupported
                                     // appears in no list.
@@ -170,13 +170,13 @@ namespace SOCUtility.Statistics
         /// description, 6 target description. The sort above depends on index 2 holding the
         /// address.
         /// </summary>
-        private static List<string> UpdateListforDFBSection(string toString, string logicSectionDetail, string objects, string tagName,
+        private static List<string> CreateDfbSectionRow(string dfbName, string logicSectionDetail, string systemAddress, string tagName,
             string occurances, string sourcedescription, string destinationdescription)
         {
             List<string> list = new List<string>();
-            list?.Add(toString);
+            list?.Add(dfbName);
             list?.Add(logicSectionDetail);
-            list?.Add(objects);
+            list?.Add(systemAddress);
             list?.Add(tagName);
             list?.Add(occurances);
             list?.Add(sourcedescription);
@@ -262,7 +262,7 @@ namespace SOCUtility.Statistics
             Dictionary<string, List<List<string>>> operatorScreenMatchList)
         {
             StringBuilder systemBitandWordData = new StringBuilder();
-            int ctr = 0;
+            int rowIndex = 0;
             try
             {
                 systemBitandWordData.Append(
@@ -287,13 +287,13 @@ namespace SOCUtility.Statistics
                     var myList = item.Value;
                     // The counter restarts for each screen, so only the first row of a screen
                     // shows its name.
-                    ctr = 0;
+                    rowIndex = 0;
                     foreach (List<string> matchListElement in myList)
                     {
 
-                        UpdateInformationForOperatorScreen(operatorScreenname, matchListElement, ctr,
+                        UpdateInformationForOperatorScreen(operatorScreenname, matchListElement, rowIndex,
                             systemBitandWordData);
-                        ctr++;
+                        rowIndex++;
                     }
                 }
             }
@@ -418,7 +418,7 @@ namespace SOCUtility.Statistics
             Dictionary<string, List<List<string>>> animationTableMatchList)
         {
             StringBuilder systemBitandWordData = new StringBuilder();
-            int ctr = 0;
+            int rowIndex = 0;
             try
             {
                 systemBitandWordData.Append(
@@ -441,11 +441,11 @@ namespace SOCUtility.Statistics
                     var myList = item.Value;
                     // The counter is reset per table, so the table name is printed only on that
                     // table's first row.
-                    ctr = 0;
+                    rowIndex = 0;
                     foreach (List<string> matchListElement in myList)
                     {
-                        UpdateInformation(animationTablename, matchListElement, ctr, systemBitandWordData);
-                        ctr++;
+                        UpdateInformation(animationTablename, matchListElement, rowIndex, systemBitandWordData);
+                        rowIndex++;
                     }
                 }
             }
@@ -600,21 +600,21 @@ namespace SOCUtility.Statistics
 
                                 foreach (KeyValuePair<string, int> value in item.Value)
                                 {
-                                    string objects = value.Key;
-                                    string addressofVariable = objects;
+                                    string tagName = value.Key;
+                                    string addressofVariable = tagName;
                                     // Keys that are not direct "%S" addresses are treated as tag
                                     // names and resolved to their address.
-                                    if (!objects.StartsWith("%s", StringComparison.CurrentCultureIgnoreCase))
+                                    if (!tagName.StartsWith("%s", StringComparison.CurrentCultureIgnoreCase))
                                     {
-                                        addressofVariable = GetVariableAddressforTag(objects);
+                                        addressofVariable = GetVariableAddressforTag(tagName);
                                     }
                                     else
                                     {
-                                        objects = string.Empty;
+                                        tagName = string.Empty;
                                     }
-                                    string temp = addressofVariable;
+                                    string displayAddress = addressofVariable;
                                     // Word bits such as "%SW7.2" are reduced to "%SW7" for lookup.
-                                    // temp keeps the bit suffix for display.
+                                    // displayAddress keeps the bit suffix for display.
                                     if (Regex.IsMatch(addressofVariable, @"%SW(\d+)(\.\d+)", RegexOptions.IgnoreCase))
                                     {
                                         addressofVariable =
@@ -629,8 +629,8 @@ namespace SOCUtility.Statistics
                                     string destinationDescription =
                                         sb.ReturnTargetDescriptionString(addressofVariable, projectFamily);
                                     // Column 0 is the task name here. The rest of the layout
-                                    // matches UpdateListforDFBSection.
-                                    List<string> list = UpdateList(enumValue, programName, temp, objects, occurances, sourceDescription, destinationDescription);
+                                    // matches CreateDfbSectionRow.
+                                    List<string> list = CreateRow(enumValue, programName, displayAddress, tagName, occurances, sourceDescription, destinationDescription);
                                     if (sb.GetMatchStatus(addressofVariable, projectFamily).ToString()
                                         .Equals(MatchStatus.Equal.ToString()))
                                     {
@@ -683,13 +683,13 @@ namespace SOCUtility.Statistics
         /// Builds one report row. The index order is relied on by the sorts (index 2) and by the
         /// table renderers.
         /// </summary>
-        private static List<string> UpdateList(Task logictask, string logicsectiondetail, string objects, string tagname,
+        private static List<string> CreateRow(Task logictask, string logicsectiondetail, string systemAddress, string tagname,
             string occurances, string sourcedescription, string destinationdescription)
         {
             List<string> list = new List<string>();
             list?.Add(logictask.ToString());
             list?.Add(logicsectiondetail);
-            list?.Add(objects);
+            list?.Add(systemAddress);
             list?.Add(tagname);
             list?.Add(occurances);
             list?.Add(sourcedescription);

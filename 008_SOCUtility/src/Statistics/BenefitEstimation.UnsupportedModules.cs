@@ -63,7 +63,7 @@ namespace SOCUtility.Statistics
                     // Walking the enum rather than matchList puts task groups in Task declaration
                     // order, whatever order matchList arrives in. Tasks with no matching entry
                     // produce neither rows nor a spacer row.
-                    foreach (Task t0 in Enum.GetValues(typeof(Task)))
+                    foreach (Task task in Enum.GetValues(typeof(Task)))
                     {
                         bool matchFlag = false;
                         foreach (List<string> stList in matchList)
@@ -71,7 +71,7 @@ namespace SOCUtility.Statistics
                             // The match is on any column equal to the task name, but rows are only
                             // printed when column 0 equals it. A list that mentions the task
                             // elsewhere therefore adds a spacer row without adding data rows.
-                            if (stList.Contains(t0.ToString()))
+                            if (stList.Contains(task.ToString()))
                             {
                                 matchFlag = true;
                                 break;
@@ -86,7 +86,7 @@ namespace SOCUtility.Statistics
                                 // the catch logs. The rows appended before that point are still
                                 // returned.
                                 string taskName = sysBitList[0];
-                                if (t0.ToString() == taskName)
+                                if (task.ToString() == taskName)
                                 {
                                     // count is the number of rows already written, and it is used
                                     // as an index into matchList. matchList[count - 1] is

@@ -141,56 +141,56 @@ namespace SOCUtility.Statistics
         private static void UpdateSystemBitData(FileInfo newFile, Dictionary<Task, UnityTask> reportData,
             IUnityModel unityModel)
         {
-            var reportforS = new List<string>();
-            var reportforSW = new List<string>();
+            var distinctSystemBits = new List<string>();
+            var distinctSystemWords = new List<string>();
 
             try
             {
                 var projectFamily = unityModel.GetProjectFamily();
                 var systemBitHandler = SystemBitsHandler.GetInstanceOfSystemBitHandler();
-                var reportInfos = Enum.GetValues(typeof(Task));
+                var tasks = Enum.GetValues(typeof(Task));
                 var programSectionTypes =
                     Enum.GetValues(typeof(UnityDataModelInterfaces.Constants.ProgramSectionType));
 
                 // Walks every task and every program section type, so a system bit used in several
                 // tasks or sections still adds one at most, thanks to the lists above.
-                foreach (Task? task in reportInfos)
+                foreach (Task? task in tasks)
                 foreach (UnityDataModelInterfaces.Constants.ProgramSectionType programSectionType in
                          programSectionTypes)
                 foreach (var item in GetReportData(reportData, task, programSectionType))
                 foreach (var valuepair in item.Value)
                 {
-                    var clonedAddress = valuepair.Key;
+                    var systemAddress = valuepair.Key;
 
                     // Addresses not already written in %S form are turned into one by the system
                     // bit handler and upper-cased, so the same bit written two ways is counted
                     // once.
-                    if (!clonedAddress.StartsWith("%s", StringComparison.CurrentCultureIgnoreCase))
-                        clonedAddress = systemBitHandler.GenerateAdress(clonedAddress).ToUpper();
+                    if (!systemAddress.StartsWith("%s", StringComparison.CurrentCultureIgnoreCase))
+                        systemAddress = systemBitHandler.GenerateAdress(systemAddress).ToUpper();
 
                     // A bit reference inside a system word, such as %SW12.3, is cut back to its
                     // word %SW12, so each bit used in a word counts toward that word and not as
                     // its own entry.
-                    if (Regex.IsMatch(clonedAddress, @"%SW(\d+)(\.\d+)"))
-                        clonedAddress = Regex.Match(clonedAddress, @"%SW(\d+)").Value;
+                    if (Regex.IsMatch(systemAddress, @"%SW(\d+)(\.\d+)"))
+                        systemAddress = Regex.Match(systemAddress, @"%SW(\d+)").Value;
 
                     // Addresses the handler does not know for this project family are skipped and
                     // appear in neither count.
-                    if (systemBitHandler.GetMatchStatus(clonedAddress, projectFamily).Equals(
+                    if (systemBitHandler.GetMatchStatus(systemAddress, projectFamily).Equals(
                         MatchStatus.NotSupported))
                         continue;
 
                     // Each list keeps every address only once, so the sheet gets the number of
                     // distinct system words and bits, not the number of uses.
-                    if (Regex.IsMatch(clonedAddress, @"%SW(\d+)(\.\d)?$", RegexOptions.IgnoreCase))
+                    if (Regex.IsMatch(systemAddress, @"%SW(\d+)(\.\d)?$", RegexOptions.IgnoreCase))
                     {
-                        if (!reportforSW.Contains(clonedAddress))
-                            reportforSW.Add(clonedAddress);
+                        if (!distinctSystemWords.Contains(systemAddress))
+                            distinctSystemWords.Add(systemAddress);
                     }
-                    else if (Regex.IsMatch(clonedAddress, @"%[S](\d+)$", RegexOptions.IgnoreCase) &&
-                             !reportforS.Contains(clonedAddress))
+                    else if (Regex.IsMatch(systemAddress, @"%[S](\d+)$", RegexOptions.IgnoreCase) &&
+                             !distinctSystemBits.Contains(systemAddress))
                     {
-                        reportforS.Add(clonedAddress);
+                        distinctSystemBits.Add(systemAddress);
                     }
                 }
 
@@ -204,8 +204,8 @@ namespace SOCUtility.Statistics
 
                     if (systemBitWorksheet != null)
                     {
-                        systemBitWorksheet.Cells[2, 2].Value = reportforS?.Count;
-                        systemBitWorksheet.Cells[2, 3].Value = reportforSW?.Count;
+                        systemBitWorksheet.Cells[2, 2].Value = distinctSystemBits?.Count;
+                        systemBitWorksheet.Cells[2, 3].Value = distinctSystemWords?.Count;
                     }
 
                     p.Save();

@@ -224,7 +224,7 @@ namespace SOCUtility.SystemBitsHandling
         /// </summary>
         private static string GetVariableAddressforTag(string objects)
         {
-            string add = string.Empty;
+            string address = string.Empty;
  
             UnityDataModelInterfaces.IUnityModel model = SOCUtilityManager.GetSOCUtility().UnityModel;
             var tagInfoData = model.GetVariableInstancesData();
@@ -237,7 +237,7 @@ namespace SOCUtility.SystemBitsHandling
                 {
                     foreach (KeyValuePair<string, int> word in varWord)
                     {
-                        add = word.Key;
+                        address = word.Key;
                         break;
                     }
                 }
@@ -249,12 +249,12 @@ namespace SOCUtility.SystemBitsHandling
                 {
                     foreach (KeyValuePair<string, int> word in varWord)
                     {
-                        add = word.Key;
+                        address = word.Key;
                         break;
                     }
                 }
             }
-            return add;
+            return address;
         }
 
         /// <summary>

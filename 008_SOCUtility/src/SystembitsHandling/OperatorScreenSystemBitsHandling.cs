@@ -300,7 +300,7 @@ namespace SOCUtility.SystemBitsHandling
                 destinationDescription = systemBitsHandler.ReturnTargetDescriptionString(variableAddress, project);
                 // Row layout: address, occurrence count, tag name, source description, target
                 // description.
-                List<string> resultList = UpdateList(sbit, objectnoOfOccurances, sourceObj, sourceDescription, destinationDescription); 
+                List<string> resultList = CreateRow(sbit, objectnoOfOccurances, sourceObj, sourceDescription, destinationDescription); 
 
                 // Each status is compared separately. A row goes into at most one list, and a
                 // status other than these three leaves it unlisted.
@@ -325,7 +325,7 @@ namespace SOCUtility.SystemBitsHandling
             }
         }
 
-        private List<string> UpdateList(string objects, string occurances, string tagName, string sourcedescription, string destinationdescription)
+        private List<string> CreateRow(string objects, string occurances, string tagName, string sourcedescription, string destinationdescription)
         {
             List<string> instanceValue = new List<string> {objects, occurances, tagName, sourcedescription, destinationdescription };
             return instanceValue;

@@ -304,18 +304,18 @@ namespace SOCUtility.SystembitsHandling
                         // Each cell column is the first used row number plus the offset. For a
                         // range starting at row 1, the Premium source name comes from column 4 and
                         // the target name from column 23.
-                        object name = excelWorksheet?.Cells[row, startrow + sourcenameoffset].Value;
-                        if (name != null)
-                            sourcename = Convert.ToString(name);
-                        object name1 = excelWorksheet?.Cells[row, startrow + targetnameoffset].Value;
-                        if (name1 != null)
-                            targetname = Convert.ToString(name1); ;
-                        object name2 = excelWorksheet?.Cells[row, startrow + sourcedescriptionoffset].Value;
-                        if (name2 != null)
-                            sourcedescription = Convert.ToString(name2); ;
-                        object name3 = excelWorksheet?.Cells[row, startrow + targetdescriptionoffset].Value;
-                        if (name3 != null)
-                            targetdescription = Convert.ToString(name3); ;
+                        object sourceNameCell = excelWorksheet?.Cells[row, startrow + sourcenameoffset].Value;
+                        if (sourceNameCell != null)
+                            sourcename = Convert.ToString(sourceNameCell);
+                        object targetNameCell = excelWorksheet?.Cells[row, startrow + targetnameoffset].Value;
+                        if (targetNameCell != null)
+                            targetname = Convert.ToString(targetNameCell); ;
+                        object sourceDescriptionCell = excelWorksheet?.Cells[row, startrow + sourcedescriptionoffset].Value;
+                        if (sourceDescriptionCell != null)
+                            sourcedescription = Convert.ToString(sourceDescriptionCell); ;
+                        object targetDescriptionCell = excelWorksheet?.Cells[row, startrow + targetdescriptionoffset].Value;
+                        if (targetDescriptionCell != null)
+                            targetdescription = Convert.ToString(targetDescriptionCell); ;
                         // The key is taken from the cell in column startrow. If that cell is
                         // empty, ToString throws, the exception is logged and the remaining rows
                         // of this sheet are not read, while the rows already added stay in the
