@@ -101,9 +101,9 @@ namespace SOCUtility
 
                 Trace.WriteLine("\r\n");
             }
-            catch (Exception wx)
+            catch (Exception ex)
             {
-                Trace.WriteLine("StartLogging thrown exception" + wx.Message);
+                Trace.WriteLine("StartLogging thrown exception" + ex.Message);
             }
         }
 
@@ -119,9 +119,9 @@ namespace SOCUtility
                 // "03/15/2024 14:02:07 : message".
                 Trace.WriteLine("\r\n" + DateTime.Now.ToString(CultureInfo.InvariantCulture) + " : " + strLogMessage);
             }
-            catch (Exception wx)
+            catch (Exception ex)
             {
-                Trace.WriteLine("WriteMessage thrown exception" + wx.Message);
+                Trace.WriteLine("WriteMessage thrown exception" + ex.Message);
             }
         }
 
@@ -140,9 +140,9 @@ namespace SOCUtility
                 Trace.WriteLine("\r\n ExceptionTab " + exceptionMessage);
                 Trace.WriteLine("\r\n---------------------------------------------------------------------------");
             }
-            catch (Exception wx)
+            catch (Exception ex)
             {
-                Trace.WriteLine("WriteExceptionLog thrown exception " + wx.Message);
+                Trace.WriteLine("WriteExceptionLog thrown exception " + ex.Message);
             }
         }
 
@@ -193,9 +193,9 @@ namespace SOCUtility
 
                 Trace.WriteLine("\r\n---------------------------------------------------------------------------");
             }
-            catch (Exception wx)
+            catch (Exception ex)
             {
-                Trace.WriteLine("WriteErrorLog thrown exception " + wx.Message);
+                Trace.WriteLine("WriteErrorLog thrown exception " + ex.Message);
             }
         }
 
@@ -229,9 +229,9 @@ namespace SOCUtility
                 // session block in the shared log file.
                 Trace.WriteLine("==========================================================================");
             }
-            catch (Exception wx)
+            catch (Exception ex)
             {
-                Trace.WriteLine("EndLogging thrown exception " + wx.Message);
+                Trace.WriteLine("EndLogging thrown exception " + ex.Message);
             }
         }
     }

@@ -1277,19 +1277,19 @@ namespace SOCUtility
             var equipInfoNodesList = quantumEioXmlNode.SelectNodes(".//equipInfo");
             if (equipInfoNodesList != null)
             {
-                foreach (XmlNode itei in equipInfoNodesList)
+                foreach (XmlNode equipInfoNode in equipInfoNodesList)
                 {
-                    if (itei?.Attributes != null)
+                    if (equipInfoNode?.Attributes != null)
                     {
-                        string topoadress = itei?.Attributes["topoAddress"]?.Value;
-                        if (topoadress != null)
+                        string oldTopoAddress = equipInfoNode?.Attributes["topoAddress"]?.Value;
+                        if (oldTopoAddress != null)
                         {
                             // A topoAddress of the form \bus.drop\rest splits on '\' into an empty
                             // string, "bus.drop" and rest. Index 2 keeps the rack/slot tail while
                             // the bus.drop part is replaced.
-                            string[] topothing = topoadress.Split('\\');
-                            string nwitopoloy = @"\" + topoAddress + @"\" + topothing[2];
-                            itei.Attributes["topoAddress"].Value = nwitopoloy;
+                            string[] topoAddressParts = oldTopoAddress.Split('\\');
+                            string rewrittenTopoAddress = @"\" + topoAddress + @"\" + topoAddressParts[2];
+                            equipInfoNode.Attributes["topoAddress"].Value = rewrittenTopoAddress;
                         }
                     }
                 }
@@ -1317,19 +1317,19 @@ namespace SOCUtility
             foreach (XmlNode node in iOModulesListPresentInQuatumLocalRack)
             {
                 //update the topological address
-                var temp = node.SelectSingleNode("equipInfo");
-                if (temp?.Attributes != null)
+                var equipInfoNode = node.SelectSingleNode("equipInfo");
+                if (equipInfoNode?.Attributes != null)
                 {
-                    string oldTopoAdress = temp?.Attributes["topoAddress"]?.Value;
+                    string oldTopoAdress = equipInfoNode?.Attributes["topoAddress"]?.Value;
                     if (oldTopoAdress != null)
                     {
                         // Example: "\2.5\1.3" with new address "3.7" becomes "\3.7\1.3". Only the
                         // middle bus.drop segment changes.
-                        string[] topothing = oldTopoAdress.Split('\\');
-                        if (topothing != null)
+                        string[] topoAddressParts = oldTopoAdress.Split('\\');
+                        if (topoAddressParts != null)
                         {
-                            string nwitopoloy = @"\" + newTopoAddress + @"\" + topothing[2];
-                            temp.Attributes["topoAddress"].Value = nwitopoloy;
+                            string rewrittenTopoAddress = @"\" + newTopoAddress + @"\" + topoAddressParts[2];
+                            equipInfoNode.Attributes["topoAddress"].Value = rewrittenTopoAddress;
                         }
                     }
                 }

@@ -29,12 +29,12 @@ namespace SOCUtility.ConvErrorSections
                 attr = xmlConvertedApplicationDocument.CreateAttribute("task");
                 attr.Value = "MAST";
                 sectionDesc.Attributes.Append(attr);
-                var stBuil = new StringBuilder();
+                var messageBuilder = new StringBuilder();
                 // Every section opens with a convError call telling the user to review its
                 // messages.
                 var conversionMsg = string.Format("The messages in this section {0} were added to inform you of conversion areas that need reviewing. Review each error message and make the appropriate project change to address its situation before deleting the message", key);
                 var convMessage = "\n{convError('" + conversionMsg + "');}";
-                stBuil.Append(convMessage);
+                messageBuilder.Append(convMessage);
 
                 if (vars != null)
                 {
@@ -42,14 +42,14 @@ namespace SOCUtility.ConvErrorSections
                     {
                         // This is a substring test against the whole text so far, so a line that
                         // is already contained in it is skipped.
-                        if (!StringUtility.Contains(stBuil.ToString(), var))
+                        if (!StringUtility.Contains(messageBuilder.ToString(), var))
                         {
-                            stBuil.Append(var);
-                            stBuil.Append("\n");
+                            messageBuilder.Append(var);
+                            messageBuilder.Append("\n");
                         }
                     }
                 }
-                port.InnerText = stBuil.ToString();
+                port.InnerText = messageBuilder.ToString();
                 sectionSource.AppendChild(sectionDesc);
                 sectionSource.AppendChild(port);
                 // The program node is inserted before logicConf; if no logicConf exists,
