@@ -327,8 +327,7 @@ namespace SOCUtility.SystemBitsHandling
 
         private List<string> CreateRow(string objects, string occurances, string tagName, string sourcedescription, string destinationdescription)
         {
-            List<string> instanceValue = new List<string> {objects, occurances, tagName, sourcedescription, destinationdescription };
-            return instanceValue;
+            return new List<string> {objects, occurances, tagName, sourcedescription, destinationdescription };
         }
 
         [System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]

@@ -309,13 +309,13 @@ namespace SOCUtility.SystembitsHandling
                             sourcename = Convert.ToString(sourceNameCell);
                         object targetNameCell = excelWorksheet?.Cells[row, startrow + targetnameoffset].Value;
                         if (targetNameCell != null)
-                            targetname = Convert.ToString(targetNameCell); ;
+                            targetname = Convert.ToString(targetNameCell);
                         object sourceDescriptionCell = excelWorksheet?.Cells[row, startrow + sourcedescriptionoffset].Value;
                         if (sourceDescriptionCell != null)
-                            sourcedescription = Convert.ToString(sourceDescriptionCell); ;
+                            sourcedescription = Convert.ToString(sourceDescriptionCell);
                         object targetDescriptionCell = excelWorksheet?.Cells[row, startrow + targetdescriptionoffset].Value;
                         if (targetDescriptionCell != null)
-                            targetdescription = Convert.ToString(targetDescriptionCell); ;
+                            targetdescription = Convert.ToString(targetDescriptionCell);
                         // The key is taken from the cell in column startrow. If that cell is
                         // empty, ToString throws, the exception is logged and the remaining rows
                         // of this sheet are not read, while the rows already added stay in the

@@ -163,8 +163,7 @@ namespace SOCUtility.MultiDimArrayAndDataStruct.DFBHandler
                 // "ARRAY[a..b,c..d]OF T" match; anything else passes an empty value to the enum
                 // lookup.
                 var regexMatch = Regex.Match(multiDimArrDataType?.Replace(" ", string.Empty), @"(?<=^ARRAY\[\d+.{2,}\d+,\d+.{2,}\d+]OF)\w+$");
-                var type = Constants.Constants.GetDataTypeAsEnum(regexMatch.Value);
-                return type;
+                return Constants.Constants.GetDataTypeAsEnum(regexMatch.Value);
             }
             return EnumConstants.DataType.NOT_SUPPORTED;
         }
