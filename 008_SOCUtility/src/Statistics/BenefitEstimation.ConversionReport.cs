@@ -21,22 +21,22 @@ namespace SOCUtility.Statistics
             // header columns below. Rows with a zero total come back as empty strings, so
             // concatenating them leaves only the areas that have findings.
             string strAlignmentTableData =
-                GetStringAlignmentConstraintForMultiDimArray(reportData, 0, "MAST - READ", "DintArrayRead", "UdintArrayRead", "DwordArrayRead", "RealArrayRead", "DateArrayRead", "TimeArrayRead", "TodArrayRead", "DtArrayRead") +
-                GetStringAlignmentConstraintForMultiDimArray(reportData, 0, "MAST - WRITE", "DintArrayWrite", "UdintArrayWrite", "DwordArrayWrite", "RealArrayWrite", "DateArrayWrite", "TimeArrayWrite", "TodArrayWrite", "DtArrayWrite") +
-                GetStringAlignmentConstraintForMultiDimArray(reportData, 1, "FAST - READ", "DintArrayRead", "UdintArrayRead", "DwordArrayRead", "RealArrayRead", "DateArrayRead", "TimeArrayRead", "TodArrayRead", "DtArrayRead") +
-                GetStringAlignmentConstraintForMultiDimArray(reportData, 1, "FAST - WRITE", "DintArrayWrite", "UdintArrayWrite", "DwordArrayWrite", "RealArrayWrite", "DateArrayWrite", "TimeArrayWrite", "TodArrayWrite", "DtArrayWrite") +
-                GetStringAlignmentConstraintForMultiDimArray(reportData, 2, "AUX0 - READ", "DintArrayRead", "UdintArrayRead", "DwordArrayRead", "RealArrayRead", "DateArrayRead", "TimeArrayRead", "TodArrayRead", "DtArrayRead") +
-               GetStringAlignmentConstraintForMultiDimArray(reportData, 2, "AUX0 - WRITE", "DintArrayWrite", "UdintArrayWrite", "DwordArrayWrite", "RealArrayWrite", "DateArrayWrite", "TimeArrayWrite", "TodArrayWrite", "DtArrayWrite") +
-               GetStringAlignmentConstraintForMultiDimArray(reportData, 3, "AUX1 - READ", "DintArrayRead", "UdintArrayRead", "DwordArrayRead", "RealArrayRead", "DateArrayRead", "TimeArrayRead", "TodArrayRead", "DtArrayRead") +
-                GetStringAlignmentConstraintForMultiDimArray(reportData, 3, "AUX1 - WRITE", "DintArrayWrite", "UdintArrayWrite", "DwordArrayWrite", "RealArrayWrite", "DateArrayWrite", "TimeArrayWrite", "TodArrayWrite", "DtArrayWrite") +
-                GetStringAlignmentConstraintForMultiDimArray(reportData, 4, "AUX2 - READ", "DintArrayRead", "UdintArrayRead", "DwordArrayRead", "RealArrayRead", "DateArrayRead", "TimeArrayRead", "TodArrayRead", "DtArrayRead") +
-                GetStringAlignmentConstraintForMultiDimArray(reportData, 4, "AUX2 - WRITE", "DintArrayWrite", "UdintArrayWrite", "DwordArrayWrite", "RealArrayWrite", "DateArrayWrite", "TimeArrayWrite", "TodArrayWrite", "DtArrayWrite") +
-                GetStringAlignmentConstraintForMultiDimArray(reportData, 5, "AUX3 - READ", "DintArrayRead", "UdintArrayRead", "DwordArrayRead", "RealArrayRead", "DateArrayRead", "TimeArrayRead", "TodArrayRead", "DtArrayRead") +
-                GetStringAlignmentConstraintForMultiDimArray(reportData, 5, "AUX3 - WRITE", "DintArrayWrite", "UdintArrayWrite", "DwordArrayWrite", "RealArrayWrite", "DateArrayWrite", "TimeArrayWrite", "TodArrayWrite", "DtArrayWrite") +
-                GetStringAlignmentConstraintForMultiDimArray(reportData, 6, "TIME EVENT - READ", "DintArrayRead", "UdintArrayRead", "DwordArrayRead", "RealArrayRead", "DateArrayRead", "TimeArrayRead", "TodArrayRead", "DtArrayRead") +
-                GetStringAlignmentConstraintForMultiDimArray(reportData, 6, "TIME EVENT - WRITE", "DintArrayWrite", "UdintArrayWrite", "DwordArrayWrite", "RealArrayWrite", "DateArrayWrite", "TimeArrayWrite", "TodArrayWrite", "DtArrayWrite") +
-                GetStringAlignmentConstraintForMultiDimArray(reportData, 7, "IO EVENT - READ", "DintArrayRead", "UdintArrayRead", "DwordArrayRead", "RealArrayRead", "DateArrayRead", "TimeArrayRead", "TodArrayRead", "DtArrayRead") +
-                GetStringAlignmentConstraintForMultiDimArray(reportData, 7, "IO EVENT - WRITE", "DintArrayWrite", "UdintArrayWrite", "DwordArrayWrite", "RealArrayWrite", "DateArrayWrite", "TimeArrayWrite", "TodArrayWrite", "DtArrayWrite");
+                GetStringAlignmentConstraintForMultiDimArray(reportData, (int)Task.MAST, "MAST - READ", "DintArrayRead", "UdintArrayRead", "DwordArrayRead", "RealArrayRead", "DateArrayRead", "TimeArrayRead", "TodArrayRead", "DtArrayRead") +
+                GetStringAlignmentConstraintForMultiDimArray(reportData, (int)Task.MAST, "MAST - WRITE", "DintArrayWrite", "UdintArrayWrite", "DwordArrayWrite", "RealArrayWrite", "DateArrayWrite", "TimeArrayWrite", "TodArrayWrite", "DtArrayWrite") +
+                GetStringAlignmentConstraintForMultiDimArray(reportData, (int)Task.FAST, "FAST - READ", "DintArrayRead", "UdintArrayRead", "DwordArrayRead", "RealArrayRead", "DateArrayRead", "TimeArrayRead", "TodArrayRead", "DtArrayRead") +
+                GetStringAlignmentConstraintForMultiDimArray(reportData, (int)Task.FAST, "FAST - WRITE", "DintArrayWrite", "UdintArrayWrite", "DwordArrayWrite", "RealArrayWrite", "DateArrayWrite", "TimeArrayWrite", "TodArrayWrite", "DtArrayWrite") +
+                GetStringAlignmentConstraintForMultiDimArray(reportData, (int)Task.AUX0, "AUX0 - READ", "DintArrayRead", "UdintArrayRead", "DwordArrayRead", "RealArrayRead", "DateArrayRead", "TimeArrayRead", "TodArrayRead", "DtArrayRead") +
+               GetStringAlignmentConstraintForMultiDimArray(reportData, (int)Task.AUX0, "AUX0 - WRITE", "DintArrayWrite", "UdintArrayWrite", "DwordArrayWrite", "RealArrayWrite", "DateArrayWrite", "TimeArrayWrite", "TodArrayWrite", "DtArrayWrite") +
+               GetStringAlignmentConstraintForMultiDimArray(reportData, (int)Task.AUX1, "AUX1 - READ", "DintArrayRead", "UdintArrayRead", "DwordArrayRead", "RealArrayRead", "DateArrayRead", "TimeArrayRead", "TodArrayRead", "DtArrayRead") +
+                GetStringAlignmentConstraintForMultiDimArray(reportData, (int)Task.AUX1, "AUX1 - WRITE", "DintArrayWrite", "UdintArrayWrite", "DwordArrayWrite", "RealArrayWrite", "DateArrayWrite", "TimeArrayWrite", "TodArrayWrite", "DtArrayWrite") +
+                GetStringAlignmentConstraintForMultiDimArray(reportData, (int)Task.AUX2, "AUX2 - READ", "DintArrayRead", "UdintArrayRead", "DwordArrayRead", "RealArrayRead", "DateArrayRead", "TimeArrayRead", "TodArrayRead", "DtArrayRead") +
+                GetStringAlignmentConstraintForMultiDimArray(reportData, (int)Task.AUX2, "AUX2 - WRITE", "DintArrayWrite", "UdintArrayWrite", "DwordArrayWrite", "RealArrayWrite", "DateArrayWrite", "TimeArrayWrite", "TodArrayWrite", "DtArrayWrite") +
+                GetStringAlignmentConstraintForMultiDimArray(reportData, (int)Task.AUX3, "AUX3 - READ", "DintArrayRead", "UdintArrayRead", "DwordArrayRead", "RealArrayRead", "DateArrayRead", "TimeArrayRead", "TodArrayRead", "DtArrayRead") +
+                GetStringAlignmentConstraintForMultiDimArray(reportData, (int)Task.AUX3, "AUX3 - WRITE", "DintArrayWrite", "UdintArrayWrite", "DwordArrayWrite", "RealArrayWrite", "DateArrayWrite", "TimeArrayWrite", "TodArrayWrite", "DtArrayWrite") +
+                GetStringAlignmentConstraintForMultiDimArray(reportData, (int)Task.Timer, "TIME EVENT - READ", "DintArrayRead", "UdintArrayRead", "DwordArrayRead", "RealArrayRead", "DateArrayRead", "TimeArrayRead", "TodArrayRead", "DtArrayRead") +
+                GetStringAlignmentConstraintForMultiDimArray(reportData, (int)Task.Timer, "TIME EVENT - WRITE", "DintArrayWrite", "UdintArrayWrite", "DwordArrayWrite", "RealArrayWrite", "DateArrayWrite", "TimeArrayWrite", "TodArrayWrite", "DtArrayWrite") +
+                GetStringAlignmentConstraintForMultiDimArray(reportData, (int)Task.Evt, "IO EVENT - READ", "DintArrayRead", "UdintArrayRead", "DwordArrayRead", "RealArrayRead", "DateArrayRead", "TimeArrayRead", "TodArrayRead", "DtArrayRead") +
+                GetStringAlignmentConstraintForMultiDimArray(reportData, (int)Task.Evt, "IO EVENT - WRITE", "DintArrayWrite", "UdintArrayWrite", "DwordArrayWrite", "RealArrayWrite", "DateArrayWrite", "TimeArrayWrite", "TodArrayWrite", "DtArrayWrite");
 
             // When every row is empty, the whole section, including its headers, is left out of
             // the report.
@@ -141,39 +141,39 @@ namespace SOCUtility.Statistics
             // the %KD and %KF columns, so those cells always show 0 there. The name order must
             // match the %MD..%KF[i] header order below.
             string strInvalidAddressData =
-                GetStringInvalidAddressDescriptors(reportData, 0, "MAST - READ", "MdRead", "MdIndexSingleRead", "KdRead", "KdIndexSingleRead", "MfRead", "MfIndexSingleRead", "KfRead", "KfIndexSingleRead") +
-                GetStringInvalidAddressDescriptors(reportData, 0, "MAST - WRITE", "MdWrite", "MdIndexSingleWrite", "", "", "MfWrite",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.MAST, "MAST - READ", "MdRead", "MdIndexSingleRead", "KdRead", "KdIndexSingleRead", "MfRead", "MfIndexSingleRead", "KfRead", "KfIndexSingleRead") +
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.MAST, "MAST - WRITE", "MdWrite", "MdIndexSingleWrite", "", "", "MfWrite",
                     "MfIndexSingleWrite", "", "") +
-                GetStringInvalidAddressDescriptors(reportData, 1, "FAST - READ", "MdRead", "MdIndexSingleRead", "KdRead", "KdIndexSingleRead", "MfRead", "MfIndexSingleRead", "KfRead", "KfIndexSingleRead") +
-                GetStringInvalidAddressDescriptors(reportData, 1, "FAST - WRITE", "MdWrite", "MdIndexSingleWrite", "", "", "MfWrite",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.FAST, "FAST - READ", "MdRead", "MdIndexSingleRead", "KdRead", "KdIndexSingleRead", "MfRead", "MfIndexSingleRead", "KfRead", "KfIndexSingleRead") +
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.FAST, "FAST - WRITE", "MdWrite", "MdIndexSingleWrite", "", "", "MfWrite",
                     "MfIndexSingleWrite", "", "") +
-                GetStringInvalidAddressDescriptors(reportData, 2, "AUX0 - READ", "MdRead", "MdIndexSingleRead", "KdRead", "KdIndexSingleRead", "MfRead", "MfIndexSingleRead", "KfRead", "KfIndexSingleRead") +
-                GetStringInvalidAddressDescriptors(reportData, 2, "AUX0 - WRITE", "MdWrite", "MdIndexSingleWrite", "", "", "MfWrite",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.AUX0, "AUX0 - READ", "MdRead", "MdIndexSingleRead", "KdRead", "KdIndexSingleRead", "MfRead", "MfIndexSingleRead", "KfRead", "KfIndexSingleRead") +
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.AUX0, "AUX0 - WRITE", "MdWrite", "MdIndexSingleWrite", "", "", "MfWrite",
                     "MfIndexSingleWrite", "", "") +
-                GetStringInvalidAddressDescriptors(reportData, 3, "AUX1 - READ", "MdRead", "MdIndexSingleRead", "KdRead", "KdIndexSingleRead", "MfRead", "MfIndexSingleRead", "KfRead", "KfIndexSingleRead") +
-                GetStringInvalidAddressDescriptors(reportData, 3, "AUX1 - WRITE", "MdWrite", "MdIndexSingleWrite", "", "", "MfWrite",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.AUX1, "AUX1 - READ", "MdRead", "MdIndexSingleRead", "KdRead", "KdIndexSingleRead", "MfRead", "MfIndexSingleRead", "KfRead", "KfIndexSingleRead") +
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.AUX1, "AUX1 - WRITE", "MdWrite", "MdIndexSingleWrite", "", "", "MfWrite",
                     "MfIndexSingleWrite", "", "") +
-                GetStringInvalidAddressDescriptors(reportData, 4, "AUX2 - READ", "MdRead", "MdIndexSingleRead", "KdRead", "KdIndexSingleRead",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.AUX2, "AUX2 - READ", "MdRead", "MdIndexSingleRead", "KdRead", "KdIndexSingleRead",
                     "MfRead", "MfIndexSingleRead", "KfRead", "KfIndexSingleRead") +
-                GetStringInvalidAddressDescriptors(reportData, 4, "AUX2 - WRITE", "MdWrite", "MdIndexSingleWrite", "", "", "MfWrite",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.AUX2, "AUX2 - WRITE", "MdWrite", "MdIndexSingleWrite", "", "", "MfWrite",
                     "MfIndexSingleWrite", "", "") +
-                GetStringInvalidAddressDescriptors(reportData, 5, "AUX3 - READ", "MdRead", "MdIndexSingleRead", "KdRead", "KdIndexSingleRead",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.AUX3, "AUX3 - READ", "MdRead", "MdIndexSingleRead", "KdRead", "KdIndexSingleRead",
                     "MfRead", "MfIndexSingleRead", "KfRead", "KfIndexSingleRead") +
-                GetStringInvalidAddressDescriptors(reportData, 5, "AUX3 - WRITE", "MdWrite", "MdIndexSingleWrite", "", "", "MfWrite",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.AUX3, "AUX3 - WRITE", "MdWrite", "MdIndexSingleWrite", "", "", "MfWrite",
                     "MfIndexSingleWrite", "", "") +
-                GetStringInvalidAddressDescriptors(reportData, 6, "TIME EVENT - READ", "MdRead", "MdIndexSingleRead", "KdRead", "KdIndexSingleRead",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.Timer, "TIME EVENT - READ", "MdRead", "MdIndexSingleRead", "KdRead", "KdIndexSingleRead",
                     "MfRead", "MfIndexSingleRead", "KfRead", "KfIndexSingleRead") +
-                GetStringInvalidAddressDescriptors(reportData, 6, "TIME EVENT - WRITE", "MdWrite", "MdIndexSingleWrite", "", "", "MfWrite",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.Timer, "TIME EVENT - WRITE", "MdWrite", "MdIndexSingleWrite", "", "", "MfWrite",
                     "MfIndexSingleWrite", "", "") +
-                GetStringInvalidAddressDescriptors(reportData, 7, "IO EVENT - READ", "MdRead", "MdIndexSingleRead", "KdRead", "KdIndexSingleRead", "MfRead",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.Evt, "IO EVENT - READ", "MdRead", "MdIndexSingleRead", "KdRead", "KdIndexSingleRead", "MfRead",
                     "MfIndexSingleRead", "KfRead", "KfIndexSingleRead") +
-                GetStringInvalidAddressDescriptors(reportData, 7, "IO EVENT - WRITE", "MdWrite", "MdIndexSingleWrite", "", "", "MfWrite",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.Evt, "IO EVENT - WRITE", "MdWrite", "MdIndexSingleWrite", "", "", "MfWrite",
                     "MfIndexSingleWrite", "", "") +
-                GetStringInvalidAddressDescriptors(reportData, 8, "Animation Tables", "MdRead", "MdIndexSingleRead", "KdRead", "KdIndexSingleRead", "MfRead",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.TABLES, "Animation Tables", "MdRead", "MdIndexSingleRead", "KdRead", "KdIndexSingleRead", "MfRead",
                     "MfIndexSingleRead", "KfRead", "KfIndexSingleRead") +
-                GetStringInvalidAddressDescriptors(reportData, 9, "SCREENS - READ", "MdRead", "MdIndexSingleRead", "KdRead", "KdIndexSingleRead", "MfRead",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.SCREENS, "SCREENS - READ", "MdRead", "MdIndexSingleRead", "KdRead", "KdIndexSingleRead", "MfRead",
                     "MfIndexSingleRead", "KfRead", "KfIndexSingleRead") +
-                GetStringInvalidAddressDescriptors(reportData, 9, "SCREENS - WRITE", "MdWrite", "MdIndexSingleWrite", "", "", "MfWrite",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.SCREENS, "SCREENS - WRITE", "MdWrite", "MdIndexSingleWrite", "", "", "MfWrite",
                     "MfIndexSingleWrite", "", "");
             // The section is emitted only when at least one logic area has a nonzero total.
             // Otherwise this method contributes nothing to the report.
@@ -206,43 +206,43 @@ namespace SOCUtility.Statistics
             // order and the empty %KD and %KF write columns are the same, and the names must
             // follow the :L header order below.
             string strInvalidAddressData =
-                GetStringInvalidAddressDescriptors(reportData, 0, "MAST - READ", "MdArrayRead", "MdArrayIndexSingleRead",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.MAST, "MAST - READ", "MdArrayRead", "MdArrayIndexSingleRead",
                     "KdArrayRead", "KdArrayIndexSingleRead", "MfArrayRead", "MfArrayIndexSingleRead", "KfArrayRead", "KfArrayIndexSingleRead") +
-                GetStringInvalidAddressDescriptors(reportData, 0, "MAST - WRITE", "MdArrayWrite",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.MAST, "MAST - WRITE", "MdArrayWrite",
                     "MdArrayIndexSingleWrite", "", "", "MfArrayWrite", "MfArrayIndexSingleWrite", "", "") +
-                GetStringInvalidAddressDescriptors(reportData, 1, "FAST - READ", "MdArrayRead", "MdArrayIndexSingleRead",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.FAST, "FAST - READ", "MdArrayRead", "MdArrayIndexSingleRead",
                     "KdArrayRead", "KdArrayIndexSingleRead", "MfArrayRead", "MfArrayIndexSingleRead", "KfArrayRead", "KfArrayIndexSingleRead") +
-                GetStringInvalidAddressDescriptors(reportData, 1, "FAST - WRITE", "MdArrayWrite",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.FAST, "FAST - WRITE", "MdArrayWrite",
                     "MdArrayIndexSingleWrite", "", "", "MfArrayWrite", "MfArrayIndexSingleWrite", "", "") +
-                GetStringInvalidAddressDescriptors(reportData, 2, "AUX0 - READ", "MdArrayRead", "MdArrayIndexSingleRead",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.AUX0, "AUX0 - READ", "MdArrayRead", "MdArrayIndexSingleRead",
                     "KdArrayRead", "KdArrayIndexSingleRead", "MfArrayRead", "MfArrayIndexSingleRead", "KfArrayRead", "KfArrayIndexSingleRead") +
-                GetStringInvalidAddressDescriptors(reportData, 2, "AUX0 - WRITE", "MdArrayWrite",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.AUX0, "AUX0 - WRITE", "MdArrayWrite",
                     "MdArrayIndexSingleWrite", "", "", "MfArrayWrite", "MfArrayIndexSingleWrite", "", "") +
-                GetStringInvalidAddressDescriptors(reportData, 3, "AUX1 - READ", "MdArrayRead", "MdArrayIndexSingleRead",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.AUX1, "AUX1 - READ", "MdArrayRead", "MdArrayIndexSingleRead",
                     "KdArrayRead", "KdArrayIndexSingleRead", "MfArrayRead", "MfArrayIndexSingleRead", "KfArrayRead", "KfArrayIndexSingleRead") +
-                GetStringInvalidAddressDescriptors(reportData, 3, "AUX1 - WRITE", "MdArrayWrite",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.AUX1, "AUX1 - WRITE", "MdArrayWrite",
                     "MdArrayIndexSingleWrite", "", "", "MfArrayWrite", "MfArrayIndexSingleWrite", "", "") +
-                GetStringInvalidAddressDescriptors(reportData, 4, "AUX2 - READ", "MdArrayRead", "MdArrayIndexSingleRead",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.AUX2, "AUX2 - READ", "MdArrayRead", "MdArrayIndexSingleRead",
                     "KdArrayRead", "KdArrayIndexSingleRead", "MfArrayRead", "MfArrayIndexSingleRead", "KfArrayRead", "KfArrayIndexSingleRead") +
-                GetStringInvalidAddressDescriptors(reportData, 4, "AUX2 - WRITE", "MdArrayWrite",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.AUX2, "AUX2 - WRITE", "MdArrayWrite",
                     "MdArrayIndexSingleWrite", "", "", "MfArrayWrite", "MfArrayIndexSingleWrite", "", "") +
-                GetStringInvalidAddressDescriptors(reportData, 5, "AUX3 - READ", "MdArrayRead", "MdArrayIndexSingleRead",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.AUX3, "AUX3 - READ", "MdArrayRead", "MdArrayIndexSingleRead",
                     "KdArrayRead", "KdArrayIndexSingleRead", "MfArrayRead", "MfArrayIndexSingleRead", "KfArrayRead", "KfArrayIndexSingleRead") +
-                GetStringInvalidAddressDescriptors(reportData, 5, "AUX3 - WRITE", "MdArrayWrite",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.AUX3, "AUX3 - WRITE", "MdArrayWrite",
                     "MdArrayIndexSingleWrite", "", "", "MfArrayWrite", "MfArrayIndexSingleWrite", "", "") +
-                GetStringInvalidAddressDescriptors(reportData, 6, "TIME EVENT - READ", "MdArrayRead",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.Timer, "TIME EVENT - READ", "MdArrayRead",
                     "MdArrayIndexSingleRead", "KdArrayRead", "KdArrayIndexSingleRead", "MfArrayRead", "MfArrayIndexSingleRead", "KfArrayRead", "KfArrayIndexSingleRead") +
-                GetStringInvalidAddressDescriptors(reportData, 6, "TIME EVENT - WRITE", "MdArrayWrite",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.Timer, "TIME EVENT - WRITE", "MdArrayWrite",
                     "MdArrayIndexSingleWrite", "", "", "MfArrayWrite", "MfArrayIndexSingleWrite", "", "") +
-                GetStringInvalidAddressDescriptors(reportData, 7, "IO EVENT - READ", "MdArrayRead",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.Evt, "IO EVENT - READ", "MdArrayRead",
                     "MdArrayIndexSingleRead", "KdArrayRead", "KdArrayIndexSingleRead", "MfArrayRead", "MfArrayIndexSingleRead", "KfArrayRead", "KfArrayIndexSingleRead") +
-                GetStringInvalidAddressDescriptors(reportData, 7, "IO EVENT - WRITE", "MdArrayWrite",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.Evt, "IO EVENT - WRITE", "MdArrayWrite",
                     "MdArrayIndexSingleWrite", "", "", "MfArrayWrite", "MfArrayIndexSingleWrite", "", "") +
-                GetStringInvalidAddressDescriptors(reportData, 8, "Animation Tables", "MdArrayRead",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.TABLES, "Animation Tables", "MdArrayRead",
                     "MdArrayIndexSingleRead", "KdArrayRead", "KdArrayIndexSingleRead", "MfArrayRead", "MfArrayIndexSingleRead", "KfArrayRead", "KfArrayIndexSingleRead") +
-                GetStringInvalidAddressDescriptors(reportData, 9, "SCREENS - READ", "MdArrayRead",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.SCREENS, "SCREENS - READ", "MdArrayRead",
                     "MdArrayIndexSingleRead", "KdArrayRead", "KdArrayIndexSingleRead", "MfArrayRead", "MfArrayIndexSingleRead", "KfArrayRead", "KfArrayIndexSingleRead") +
-                GetStringInvalidAddressDescriptors(reportData, 9, "SCREENS - WRITE", "MdArrayWrite",
+                GetStringInvalidAddressDescriptors(reportData, (int)Task.SCREENS, "SCREENS - WRITE", "MdArrayWrite",
                     "MdArrayIndexSingleWrite", "", "", "MfArrayWrite", "MfArrayIndexSingleWrite", "", "");
             // The array section is likewise left out when no row has findings.
             if (strInvalidAddressData != string.Empty) 

@@ -60,14 +60,14 @@ namespace SOCUtility.Statistics
                 // table, so the section header is only written when at least one task yields a
                 // row. The integers 0 to 7 are cast to Task and must match the enum order paired
                 // with each label.
-                if (!string.IsNullOrEmpty(GetInvalidAddressDescriptorsDataForConversionReport(reportData, "MAST", 0) +
-                                GetInvalidAddressDescriptorsDataForConversionReport(reportData, "FAST", 1) +
-                                GetInvalidAddressDescriptorsDataForConversionReport(reportData, "AUX0", 2) +
-                                GetInvalidAddressDescriptorsDataForConversionReport(reportData, "AUX1", 3) +
-                                GetInvalidAddressDescriptorsDataForConversionReport(reportData, "AUX2", 4) +
-                                GetInvalidAddressDescriptorsDataForConversionReport(reportData, "AUX3", 5) +
-                                GetInvalidAddressDescriptorsDataForConversionReport(reportData, "TIME EVENT", 6) +
-                                GetInvalidAddressDescriptorsDataForConversionReport(reportData, "IO EVENT", 7)))
+                if (!string.IsNullOrEmpty(GetInvalidAddressDescriptorsDataForConversionReport(reportData, "MAST", (int)Task.MAST) +
+                                GetInvalidAddressDescriptorsDataForConversionReport(reportData, "FAST", (int)Task.FAST) +
+                                GetInvalidAddressDescriptorsDataForConversionReport(reportData, "AUX0", (int)Task.AUX0) +
+                                GetInvalidAddressDescriptorsDataForConversionReport(reportData, "AUX1", (int)Task.AUX1) +
+                                GetInvalidAddressDescriptorsDataForConversionReport(reportData, "AUX2", (int)Task.AUX2) +
+                                GetInvalidAddressDescriptorsDataForConversionReport(reportData, "AUX3", (int)Task.AUX3) +
+                                GetInvalidAddressDescriptorsDataForConversionReport(reportData, "TIME EVENT", (int)Task.Timer) +
+                                GetInvalidAddressDescriptorsDataForConversionReport(reportData, "IO EVENT", (int)Task.Evt)))
                 {
                     // The rows are rebuilt here rather than reused from the test above. Any change
                     // to one of the two call lists must be mirrored in the other, or the header
@@ -79,14 +79,14 @@ namespace SOCUtility.Statistics
                         "style=\"background-color:#B2FFFF\">" + Resources.ResourceLoader.GetResource("Section") + "</th><th " +
                         "style=\"background-color:#B2FFFF\">" + Resources.ResourceLoader.GetResource("Language") + "</th><th " +
                         "style=\"background-color:#B2FFFF\">" + Resources.ResourceLoader.GetResource("Observation") + "</th></tr>" +
-                        GetInvalidAddressDescriptorsDataForConversionReport(reportData, "MAST", 0) +
-                                GetInvalidAddressDescriptorsDataForConversionReport(reportData, "FAST", 1) +
-                                GetInvalidAddressDescriptorsDataForConversionReport(reportData, "AUX0", 2) +
-                                GetInvalidAddressDescriptorsDataForConversionReport(reportData, "AUX1", 3) +
-                                GetInvalidAddressDescriptorsDataForConversionReport(reportData, "AUX2", 4) +
-                                GetInvalidAddressDescriptorsDataForConversionReport(reportData, "AUX3", 5) +
-                                GetInvalidAddressDescriptorsDataForConversionReport(reportData, "TIME EVENT", 6) +
-                                GetInvalidAddressDescriptorsDataForConversionReport(reportData, "IO EVENT", 7) + "</table>");
+                        GetInvalidAddressDescriptorsDataForConversionReport(reportData, "MAST", (int)Task.MAST) +
+                                GetInvalidAddressDescriptorsDataForConversionReport(reportData, "FAST", (int)Task.FAST) +
+                                GetInvalidAddressDescriptorsDataForConversionReport(reportData, "AUX0", (int)Task.AUX0) +
+                                GetInvalidAddressDescriptorsDataForConversionReport(reportData, "AUX1", (int)Task.AUX1) +
+                                GetInvalidAddressDescriptorsDataForConversionReport(reportData, "AUX2", (int)Task.AUX2) +
+                                GetInvalidAddressDescriptorsDataForConversionReport(reportData, "AUX3", (int)Task.AUX3) +
+                                GetInvalidAddressDescriptorsDataForConversionReport(reportData, "TIME EVENT", (int)Task.Timer) +
+                                GetInvalidAddressDescriptorsDataForConversionReport(reportData, "IO EVENT", (int)Task.Evt) + "</table>");
                 }
             }
             catch (Exception ex)
@@ -190,14 +190,14 @@ namespace SOCUtility.Statistics
                 // This uses the same test-then-build pattern as the invalid-descriptor section.
                 // The "MissingFfBs" access point selects the rows that do not contain the ADDM
                 // key.
-                if (!string.IsNullOrEmpty(GetMissingFfBsDataForConversionReport(reportData, "MAST", 0, "MissingFfBs") +
-                                GetMissingFfBsDataForConversionReport(reportData, "FAST", 1, "MissingFfBs") +
-                                GetMissingFfBsDataForConversionReport(reportData, "AUX0", 2, "MissingFfBs") +
-                                GetMissingFfBsDataForConversionReport(reportData, "AUX1", 3, "MissingFfBs") +
-                                GetMissingFfBsDataForConversionReport(reportData, "AUX2", 4, "MissingFfBs") +
-                                GetMissingFfBsDataForConversionReport(reportData, "AUX3", 5, "MissingFfBs") +
-                                GetMissingFfBsDataForConversionReport(reportData, "TIME EVENT", 6, "MissingFfBs") +
-                                GetMissingFfBsDataForConversionReport(reportData, "IO EVENT", 7, "MissingFfBs")))
+                if (!string.IsNullOrEmpty(GetMissingFfBsDataForConversionReport(reportData, "MAST", (int)Task.MAST, "MissingFfBs") +
+                                GetMissingFfBsDataForConversionReport(reportData, "FAST", (int)Task.FAST, "MissingFfBs") +
+                                GetMissingFfBsDataForConversionReport(reportData, "AUX0", (int)Task.AUX0, "MissingFfBs") +
+                                GetMissingFfBsDataForConversionReport(reportData, "AUX1", (int)Task.AUX1, "MissingFfBs") +
+                                GetMissingFfBsDataForConversionReport(reportData, "AUX2", (int)Task.AUX2, "MissingFfBs") +
+                                GetMissingFfBsDataForConversionReport(reportData, "AUX3", (int)Task.AUX3, "MissingFfBs") +
+                                GetMissingFfBsDataForConversionReport(reportData, "TIME EVENT", (int)Task.Timer, "MissingFfBs") +
+                                GetMissingFfBsDataForConversionReport(reportData, "IO EVENT", (int)Task.Evt, "MissingFfBs")))
                 {
                     ConversionReportString.Append("<br /><br /><table style=\"width:100%\"> <tr> <th " +
                                               "style=\"background-color:#FFFACD\">" + Resources.ResourceLoader.GetResource("MissingFFBs") +
@@ -206,14 +206,14 @@ namespace SOCUtility.Statistics
                                               "style=\"background-color:#B2FFFF\">" + Resources.ResourceLoader.GetResource("Section") + "</th><th " +
                                               "style=\"background-color:#B2FFFF\">" + Resources.ResourceLoader.GetResource("Language") + "</th><th " +
                                               "style=\"background-color:#B2FFFF\">" + Resources.ResourceLoader.GetResource("Observation") + "</th></tr>" +
-                                              GetMissingFfBsDataForConversionReport(reportData, "MAST", 0, "MissingFfBs") +
-                                              GetMissingFfBsDataForConversionReport(reportData, "FAST", 1, "MissingFfBs") +
-                                              GetMissingFfBsDataForConversionReport(reportData, "AUX0", 2, "MissingFfBs") +
-                                              GetMissingFfBsDataForConversionReport(reportData, "AUX1", 3, "MissingFfBs") +
-                                              GetMissingFfBsDataForConversionReport(reportData, "AUX2", 4, "MissingFfBs") +
-                                              GetMissingFfBsDataForConversionReport(reportData, "AUX3", 5, "MissingFfBs") +
-                                              GetMissingFfBsDataForConversionReport(reportData, "TIME EVENT", 6, "MissingFfBs") +
-                                              GetMissingFfBsDataForConversionReport(reportData, "IO EVENT", 7, "MissingFfBs") + "</table>");
+                                              GetMissingFfBsDataForConversionReport(reportData, "MAST", (int)Task.MAST, "MissingFfBs") +
+                                              GetMissingFfBsDataForConversionReport(reportData, "FAST", (int)Task.FAST, "MissingFfBs") +
+                                              GetMissingFfBsDataForConversionReport(reportData, "AUX0", (int)Task.AUX0, "MissingFfBs") +
+                                              GetMissingFfBsDataForConversionReport(reportData, "AUX1", (int)Task.AUX1, "MissingFfBs") +
+                                              GetMissingFfBsDataForConversionReport(reportData, "AUX2", (int)Task.AUX2, "MissingFfBs") +
+                                              GetMissingFfBsDataForConversionReport(reportData, "AUX3", (int)Task.AUX3, "MissingFfBs") +
+                                              GetMissingFfBsDataForConversionReport(reportData, "TIME EVENT", (int)Task.Timer, "MissingFfBs") +
+                                              GetMissingFfBsDataForConversionReport(reportData, "IO EVENT", (int)Task.Evt, "MissingFfBs") + "</table>");
                 }
             }
             catch (Exception ex)

@@ -695,14 +695,14 @@ namespace SOCUtility.Statistics
                 // Index i is cast to Task, and the label is passed separately, so the label and
                 // the enum order must stay aligned. Example: MAST with ADDR 2 in Master and 3 in
                 // Fast gives a row "MAST | 5" and adds 5 to the total.
-                string addrData = GetAdditionalDeviationsData(reportData, "ADDR", 0, "MAST") +
-                                  GetAdditionalDeviationsData(reportData, "ADDR", 1, "FAST") +
-                                  GetAdditionalDeviationsData(reportData, "ADDR", 2, "AUX0") +
-                                  GetAdditionalDeviationsData(reportData, "ADDR", 3, "AUX1") +
-                                  GetAdditionalDeviationsData(reportData, "ADDR", 4, "AUX2") +
-                                  GetAdditionalDeviationsData(reportData, "ADDR", 5, "AUX3") +
-                                  GetAdditionalDeviationsData(reportData, "ADDR", 6, "TIME EVENT") +
-                                  GetAdditionalDeviationsData(reportData, "ADDR", 7, "IO EVENT");
+                string addrData = GetAdditionalDeviationsData(reportData, "ADDR", (int)Task.MAST, "MAST") +
+                                  GetAdditionalDeviationsData(reportData, "ADDR", (int)Task.FAST, "FAST") +
+                                  GetAdditionalDeviationsData(reportData, "ADDR", (int)Task.AUX0, "AUX0") +
+                                  GetAdditionalDeviationsData(reportData, "ADDR", (int)Task.AUX1, "AUX1") +
+                                  GetAdditionalDeviationsData(reportData, "ADDR", (int)Task.AUX2, "AUX2") +
+                                  GetAdditionalDeviationsData(reportData, "ADDR", (int)Task.AUX3, "AUX3") +
+                                  GetAdditionalDeviationsData(reportData, "ADDR", (int)Task.Timer, "TIME EVENT") +
+                                  GetAdditionalDeviationsData(reportData, "ADDR", (int)Task.Evt, "IO EVENT");
                 // Tasks with a zero count return an empty string. The whole section is omitted
                 // only when every task counts zero.
                 if (addrData != string.Empty)
