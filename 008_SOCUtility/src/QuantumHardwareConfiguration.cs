@@ -1258,7 +1258,7 @@ namespace SOCUtility
             
             if (paramKwNodeList != null)
             {
-                // NetLan  ( as our decision BWXHMI-992) last tx and last rx we are setting drop Num for all three drops 
+                // NetLan  last tx and last rx we are setting drop Num for all three drops 
                 XmlAttributeCollection xmltNetLan = (paramKwNodeList.ChildNodes[2].Attributes);
                 // Both the index-2 and index-14 entries receive the plain drop number. Index 32
                 // and index 34 receive the two instance values.
@@ -1763,17 +1763,17 @@ namespace SOCUtility
             var parametersKPWList = tConfM340Node.ChildNodes; //paramKpw list of CPF Hand current
             var paramKpwListOfCra = sPcraCpf1BlobNode.ChildNodes; //paramKpw list of the source CRA
 
-            // CHM byte updation (BWXHMI-944)
+            // CHM byte updation
             bMxcra312002ParamKpw = MapParamKpwBytes(4, 20, 26, paramKpwListOfCra, bMxcra312002ParamKpw);
-            // PID byte update for firmware 4.0  (BWXHMI-946)
+            // PID byte update for firmware 4.0
             bMxcra312002ParamKpw = MapParamKpwBytes(40, 60, 60 + 16, paramKpwListOfCra, bMxcra312002ParamKpw);
-            // AUX byte updation (BWXHMI-945)
+            // AUX byte updation
             bMxcra312002ParamKpw = MapParamKpwBytes(64, 72, 108, paramKpwListOfCra, bMxcra312002ParamKpw);
-            // Position # coversion (BMXHMI-947)
+            // Position # coversion
             bMxcra312002ParamKpw = MapParamKpwBytes(76, 84, 124, paramKpwListOfCra, bMxcra312002ParamKpw);
             // Disable installed CRPs
             bMxcra312002ParamKpw = MapParamKpwBytes(120, 242, 156, paramKpwListOfCra, bMxcra312002ParamKpw);
-            // Disable uninstalled CRPs (BWXHMI-967)
+            // Disable uninstalled CRPs
             bMxcra312002ParamKpw = MapParamKpwBytes(242, 250, 296, paramKpwListOfCra, bMxcra312002ParamKpw);
 
             /**** Updation of rest of the paramKpw of CRA 3120_02 in actionList with the paramKpw of Current_CPF CRA****/
@@ -1795,10 +1795,10 @@ namespace SOCUtility
             bMxcra312002ParamKpw = MapParamKpwBytes(56, 57, 387, parametersKPWList, bMxcra312002ParamKpw); // automaticAlarmClearence
 
             // TIME - 8 bytes - [54 - 56]| [68 - 74] to [387 - 389] | [401 - 407]
-            bMxcra312002ParamKpw = MapParamKpwBytes(58, 62, 388, parametersKPWList, bMxcra312002ParamKpw); // Reserved // BWXHMI-1017
+            bMxcra312002ParamKpw = MapParamKpwBytes(58, 62, 388, parametersKPWList, bMxcra312002ParamKpw); // Reserved
 
             // HEX - 12 bytes - [74 - 86] to [407 - 419]
-            bMxcra312002ParamKpw = MapParamKpwBytes(64, 73, 392, parametersKPWList, bMxcra312002ParamKpw); // Reserved  // BWXHMI-1020
+            bMxcra312002ParamKpw = MapParamKpwBytes(64, 73, 392, parametersKPWList, bMxcra312002ParamKpw); // Reserved
             // The same node that was passed in is returned after in-place edits; no copy is made.
             return bMxcra312002ParamKpw;
         }
@@ -1914,7 +1914,7 @@ namespace SOCUtility
                         // Apply XSLT to all the Qerio drops
                         quantumNode = QuantumHardwareConfigurationXsltTransform(quantumNode);
 
-                        //When Quantum drop has no DRP # BWXHMI-1038
+                        //When Quantum drop has no DRP
                         if (isM580Flag && !isRioBusPresent)
                         {
                             var DpNode = quantumNode.SelectSingleNode("./rackQuantum/moduleQuantum/partItem[@partNumber='140CRP93XM00']");
@@ -1939,7 +1939,6 @@ namespace SOCUtility
                         // get the 140CRA31200.2 part item of the drop
                         var paramKWNode = quantumNode.SelectSingleNode("./rackQuantum/moduleQuantum/partItem[@partNumber='140CRA31200.2']");
 
-                        // Fix for BWXHMI-1029
                         if(isM580Flag && paramKWNode == null)
                         {
                             // In M580 mode, drops without the 140CRA31200.2 part go through QSA
