@@ -63,7 +63,7 @@ namespace SOCUtility.Statistics
                     // Walking the enum rather than matchList puts task groups in Task declaration
                     // order, whatever order matchList arrives in. Tasks with no matching entry
                     // produce neither rows nor a spacer row.
-                    foreach (Task t0 in Enum.GetValues(typeof(Task)))
+                    foreach (Task task in Enum.GetValues(typeof(Task)))
                     {
                         bool matchFlag = false;
                         foreach (List<string> stList in matchList)
@@ -71,7 +71,7 @@ namespace SOCUtility.Statistics
                             // The match is on any column equal to the task name, but rows are only
                             // printed when column 0 equals it. A list that mentions the task
                             // elsewhere therefore adds a spacer row without adding data rows.
-                            if (stList.Contains(t0.ToString()))
+                            if (stList.Contains(task.ToString()))
                             {
                                 matchFlag = true;
                                 break;
@@ -86,7 +86,7 @@ namespace SOCUtility.Statistics
                                 // the catch logs. The rows appended before that point are still
                                 // returned.
                                 string taskName = sysBitList[0];
-                                if (t0.ToString() == taskName)
+                                if (task.ToString() == taskName)
                                 {
                                     // count is the number of rows already written, and it is used
                                     // as an index into matchList. matchList[count - 1] is
@@ -695,14 +695,14 @@ namespace SOCUtility.Statistics
                 // Index i is cast to Task, and the label is passed separately, so the label and
                 // the enum order must stay aligned. Example: MAST with ADDR 2 in Master and 3 in
                 // Fast gives a row "MAST | 5" and adds 5 to the total.
-                string addrData = GetAdditionalDeviationsData(reportData, "ADDR", 0, "MAST") +
-                                  GetAdditionalDeviationsData(reportData, "ADDR", 1, "FAST") +
-                                  GetAdditionalDeviationsData(reportData, "ADDR", 2, "AUX0") +
-                                  GetAdditionalDeviationsData(reportData, "ADDR", 3, "AUX1") +
-                                  GetAdditionalDeviationsData(reportData, "ADDR", 4, "AUX2") +
-                                  GetAdditionalDeviationsData(reportData, "ADDR", 5, "AUX3") +
-                                  GetAdditionalDeviationsData(reportData, "ADDR", 6, "TIME EVENT") +
-                                  GetAdditionalDeviationsData(reportData, "ADDR", 7, "IO EVENT");
+                string addrData = GetAdditionalDeviationsData(reportData, "ADDR", (int)Task.MAST, "MAST") +
+                                  GetAdditionalDeviationsData(reportData, "ADDR", (int)Task.FAST, "FAST") +
+                                  GetAdditionalDeviationsData(reportData, "ADDR", (int)Task.AUX0, "AUX0") +
+                                  GetAdditionalDeviationsData(reportData, "ADDR", (int)Task.AUX1, "AUX1") +
+                                  GetAdditionalDeviationsData(reportData, "ADDR", (int)Task.AUX2, "AUX2") +
+                                  GetAdditionalDeviationsData(reportData, "ADDR", (int)Task.AUX3, "AUX3") +
+                                  GetAdditionalDeviationsData(reportData, "ADDR", (int)Task.Timer, "TIME EVENT") +
+                                  GetAdditionalDeviationsData(reportData, "ADDR", (int)Task.Evt, "IO EVENT");
                 // Tasks with a zero count return an empty string. The whole section is omitted
                 // only when every task counts zero.
                 if (addrData != string.Empty)
