@@ -304,7 +304,6 @@ namespace SOCConverter
                                         CleanUpReportStatistics();
                                     }
                                 }
-                                 //QTP40x05 start VDEPRD00127130_1
                                 //Analyzing for Variables Needing out of alignment correction
                                 UnityVariablesNeedAlignmentCorrectionList = unitymodel.GetVariableInstancesData().UnityElmentaryVariablesNeedAlignmentCorrection;
 
@@ -329,7 +328,6 @@ namespace SOCConverter
 
                                     }
                                 }
-                                //QTP40x05 end
                             }
 
                             if (ConversionMode == ConversionMode.StraightMode || (ConversionMode == ConversionMode.DetailedMode && FixMissingffbs) )
@@ -1546,7 +1544,6 @@ namespace SOCConverter
 
         private string ResolveAlignmentConstraint(IUnityProProjectItem unityProProjectItem, List<DfbData> dfbDataInstances)
         {
-            //QTP40x05 start VDEPRD00127130_1
             try
             {
                 var parsingProgram = new StringBuilder();
@@ -1566,10 +1563,8 @@ namespace SOCConverter
                 LogManager.WriteErrorLog("STConverter", "ResolveAlignmentConstraint", e);
                 return string.Empty;
             }
-            //QTP40x05 end
         }
 
-        //QTP40x05 start VDEPRD00127130_1
         public bool CheckProgramContainsOddAddressVariable(string inputStProgram, out int result)
         {
             //IdentifierNames allowed
@@ -1845,10 +1840,8 @@ namespace SOCConverter
                 LogManager.WriteErrorLog("STConverter", "GenerateAlignmentConstraintResolvedExpression", e);
             }
             return string.Empty;
-            //QTP40x05 end
         }
 
-        //QTP40x05 end
 
         private void GetCommentedBlockAndCodeBlock(string chunkData, out string commentBlock, out string codeBlock, List<InstructionInfo> commentedAndUncommentedBlockSeggrationData, out int result)
         {
@@ -1872,7 +1865,6 @@ namespace SOCConverter
             }
         }
 
-        //QTP40x05 start VDEPRD00127130_1
         private string ConvertExpressionForAlignmentConstraint(string expression, List<DfbData> dfbDataInstances)
         {
             try
@@ -1939,7 +1931,7 @@ namespace SOCConverter
                 {
                     isResolved = true;
                     _validTokens.Add(token);
-                    //QTP40x05 Changes done for the CQ-17130(Adaptation to Booleans in a Ton structure member will change its type to INT)
+                    // Adaptation to Booleans in a Ton structure member will change its type to INT.
                     var newDataType = VariableManager.VariableDataTypePushPullGenFactory.GetVariableDataTypeHandler(token, variable.OldVariableDataType).GetNewDataType(variable.OldVariableDataType);
                     // A type change from the push/pull handler is reported separately from the
                     // name replacement.
@@ -1948,7 +1940,6 @@ namespace SOCConverter
                         DetailedReportGenerator.AddMessageToConversionReport(ResourceLoader.GetResource("TypeReplacement") as string, token,
                        variable.OldVariableDataType, newDataType);
                     }
-                    //QTP40x05 end 
                     if (string.IsNullOrEmpty(tempVariableName))
                     {
                         DetailedReportGenerator.AddMessageToConversionReport(ResourceLoader.GetResource("DataReplacementAlignmentConst") as string, token, directAddressVariable);
@@ -2182,12 +2173,10 @@ namespace SOCConverter
                                     {
                                         var regex = new Regex(@"(?<=^ARRAY\[\d+\.\.\d+]\sOF\s)\w+");
                                         var match = regex.Match(checkDataType.ToUpper());
-                                        //QTP40x05 START VDEPRD00142051_VECP00200243V001
                                         //Regular expression to match string before '[' character 
                                         var varName = string.IsNullOrEmpty(Regex.Match(token, @".*(?=\[)").ToString()) ? token : Regex.Match(token, @".*(?=\[)").ToString();
                                         (VariableManager.VariableDataTypePushPullGenFactory.GetVariableDataTypeHandler(varName, checkDataType) as IDataTypePushPullGenerator)?.Analyze(token);
                                     }
-                                    //QTP40x05 END VDEPRD00142051_VECP00200243V001
                                     if (PerformOnlyAnalysis)
                                         continue;
                                     // In conversion, declares the pull or push DFB instance for
