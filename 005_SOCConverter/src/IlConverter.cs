@@ -24,8 +24,6 @@ namespace SOCConverter
     /// </summary>
     public class IlConverter : TextualConverter
     {
-        private string _tempExpressiontempVar;
-        
         /// <summary>
         /// Maps a source token to its parameters. In the alignment and descriptor passes these are
         /// [0] the replacement name, [1] the address and [2] the data type. The push/pull helpers
@@ -1585,10 +1583,9 @@ namespace SOCConverter
                 var expressions = new List<string>();
                 #region Parse IL Tokens
                 expressions.AddRange(expression.Split(_terminatingTokens, StringSplitOptions.None));
-                _tempExpressiontempVar = expression;
                 // The push list must exist before the tokens are processed, because
                 // CheckIsPushNeeded consumes it.
-                GetStringsWhichNeedPushForInvalidDescriptor(_tempExpressiontempVar);
+                GetStringsWhichNeedPushForInvalidDescriptor(expression);
                 expressions.RemoveAll(x => x == string.Empty);
                 expressions = GetValidTokensForInvalidDescriptor(expressions);
 
