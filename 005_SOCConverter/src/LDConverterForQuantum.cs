@@ -1314,9 +1314,9 @@ namespace SOCConverter
                     var validVarData = new List<string>();
                     foreach (var variable in listOfVariablesNeedToBeTreated)
                     {
-                        string re = ConvertExpressionForAlignmentConstraint(variable);
+                        string convertedVariable = ConvertExpressionForAlignmentConstraint(variable);
 
-                        validVarData.Add(re);
+                        validVarData.Add(convertedVariable);
                     }
 
                     if (!PerformOnlyAnalysis)
@@ -3321,9 +3321,9 @@ namespace SOCConverter
                     foreach (string variable in listOfVariablesNeedToBeTreated)
                     {
 
-                        string rev = ConvertExpressionForInvalidDescriptor(variable);
+                        string convertedVariable = ConvertExpressionForInvalidDescriptor(variable);
 
-                        validVarData.Add(rev);
+                        validVarData.Add(convertedVariable);
                     }
 
                     if (!PerformOnlyAnalysis)
@@ -3356,9 +3356,9 @@ namespace SOCConverter
                     var validVarData = new List<string>();
                     foreach (var variable in listOfVariablesNeedToBeTreated)
                     {
-                        string re = ConvertExpressionForInvalidDescriptor(variable);
+                        string convertedVariable = ConvertExpressionForInvalidDescriptor(variable);
 
-                        validVarData.Add(re);
+                        validVarData.Add(convertedVariable);
                     }
 
                     if (!PerformOnlyAnalysis)
