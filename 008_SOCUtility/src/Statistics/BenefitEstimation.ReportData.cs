@@ -58,8 +58,7 @@ namespace SOCUtility.Statistics
             {
                 // Each task helper is called twice, once to test for rows and once to build the
                 // table, so the section header is only written when at least one task yields a
-                // row. The integers 0 to 7 are cast to Task and must match the enum order paired
-                // with each label.
+                // row. The Task passed with each label must be the task that label names.
                 if (!string.IsNullOrEmpty(GetInvalidAddressDescriptorsDataForConversionReport(reportData, "MAST", (int)Task.MAST) +
                                 GetInvalidAddressDescriptorsDataForConversionReport(reportData, "FAST", (int)Task.FAST) +
                                 GetInvalidAddressDescriptorsDataForConversionReport(reportData, "AUX0", (int)Task.AUX0) +
