@@ -417,8 +417,6 @@ namespace SOCConverter
         [ExcludeFromCodeCoverage]
         private void GenerateAndUpdateVarParamsForDirectTopoAddr(string token)
         {
-            int maxtokenLength = 0;
-            int startIndex = 0;
             try
             {
                 // Only tokens in a Quantum or Premium topological address form are looked up.
@@ -437,18 +435,7 @@ namespace SOCConverter
                         if (!_expressionMapping.ContainsKey(token) && typeVarAddr != string.Empty)
                         {
                             #region Insert the token in the validToken List in Descending order of length
-                            // The token goes before the first shorter one, so a shorter token that is
-                            // a prefix of a longer one is replaced after it.
-                            startIndex = _validTokens.FindIndex(t => t.Length < token.Length);
-                            if (startIndex >= 0)
-                            {
-                                maxtokenLength = token.Length;
-                                _validTokens.Insert(startIndex, token);
-                            }
-                            else
-                            {
-                                _validTokens.Add(token);
-                            }
+                            Helper.InsertLongestFirst(_validTokens, token);
                             #endregion Insert the token in the validToken List in Descending order of length
 
                             

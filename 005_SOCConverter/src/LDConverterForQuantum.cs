@@ -659,9 +659,6 @@ namespace SOCConverter
         /// </summary>
         private string GenerateAndUpdateVariableParamsForDirectTopoAddr(string token)
         {
-            int maxTokenLength = 0;
-            int maxTokenIndex = 0;
-            
             string variableName = string.Empty;
 
             try
@@ -674,16 +671,7 @@ namespace SOCConverter
                         variableName = topoAddrVarInfo.VarName;
                         if (!_expressionMapping.ContainsKey(token) && variableName != string.Empty)
                         {
-                            maxTokenIndex = _validTokens.FindIndex(t => t.Length < token.Length);
-                            if (maxTokenIndex >= 0)
-                            {
-                                maxTokenLength = token.Length;
-                                _validTokens.Insert(maxTokenIndex, token);
-                            }
-                            else
-                            {
-                                _validTokens.Add(token);
-                            }
+                            Helper.InsertLongestFirst(_validTokens, token);
                             _expressionMapping.Add(token, new List<string> { variableName });
 
                             if (_unityModel.GetProjectFamily() == "Premium" || _unityModel.IsM580ApplicationAsInputOnlyPremium)

@@ -525,8 +525,6 @@ namespace SOCConverter
         [ExcludeFromCodeCoverage]
         private void GenerateAndUpdateVarParamsForDirectTopoAddr(string token)
         {
-            var maxindex = 0;
-            var index = 0;
             try
             {
                 // Only tokens shaped like a Quantum or Premium topological address are looked up.
@@ -541,16 +539,7 @@ namespace SOCConverter
                         varName = topoAddrVarInfo.VarName;
                         if (!_expressionMapping.ContainsKey(token) && varName != string.Empty)
                         {
-                            index = _validTokens.FindIndex(t => t.Length < token.Length);
-                            if (index >= 0)
-                            {
-                                maxindex = token.Length;
-                                _validTokens.Insert(index, token);
-                            }
-                            else
-                            {
-                                _validTokens.Add(token);
-                            }
+                            Helper.InsertLongestFirst(_validTokens, token);
                             _expressionMapping.Add(token, new List<string> { varName });
                             // Linking code is added only for the premium family, or for M580 input
                             // that is premium only.

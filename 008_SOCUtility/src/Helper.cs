@@ -95,6 +95,23 @@ namespace SOCUtility
         /// <param name="token">variable name passed for checking</param>
         /// <param name="unityModel">unity model</param>
         /// <returns>true is matching to the pattern else false</returns>
+        /// <summary>
+        /// Inserts the token before the first shorter one, so the list stays in descending order of
+        /// length and a token that is a prefix of a longer one is replaced after it.
+        /// </summary>
+        public static void InsertLongestFirst(List<string> tokens, string token)
+        {
+            int index = tokens.FindIndex(t => t.Length < token.Length);
+            if (index >= 0)
+            {
+                tokens.Insert(index, token);
+            }
+            else
+            {
+                tokens.Add(token);
+            }
+        }
+
         public static bool IsTopoAddressMatchingWithQuantumTopoAddr(string token, IUnityModel unityModel)
         {
             // Never matches for Premium projects or M580 applications flagged as input-only
