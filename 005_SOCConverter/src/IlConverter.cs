@@ -25,6 +25,10 @@ namespace SOCConverter
     public class IlConverter : TextualConverter
     {
         /// <summary>
+        /// A line whose instruction is ST or STN, after an optional comment or label.
+        /// </summary>
+        private const string StoreInstruction = @"^\s*(\(\*.*?\*\)\s*)?(\w+\s*:\s*)?STN?\b";
+        /// <summary>
         /// Maps a source token to its parameters. In the alignment and descriptor passes these are
         /// [0] the replacement name, [1] the address and [2] the data type. The push/pull helpers
         /// read [2] as the type, so that order must hold. The direct-topology pass stores only [0].
@@ -563,7 +567,7 @@ namespace SOCConverter
                             stoastCalBlockExpression.Clear();
                         }
                     }
-                    else if (Regex.IsMatch(ilLine, @"^\s*(\(\*.*?\*\)\s*)?(\w+\s*:\s*)?STN?\b", RegexOptions.IgnoreCase))
+                    else if (Regex.IsMatch(ilLine, StoreInstruction, RegexOptions.IgnoreCase))
                     {
                         // A line whose instruction is ST or STN, in any case and after an optional
                         // comment or label, ends the current block. Each block therefore ends with
@@ -1267,7 +1271,7 @@ namespace SOCConverter
                             stoastCalBlockExpression.Clear();
                         }
                     }
-                    else if (Regex.IsMatch(ilLine, @"^\s*(\(\*.*?\*\)\s*)?(\w+\s*:\s*)?STN?\b", RegexOptions.IgnoreCase))
+                    else if (Regex.IsMatch(ilLine, StoreInstruction, RegexOptions.IgnoreCase))
                     {
                         // As in the alignment split, only a line whose instruction is ST or STN
                         // ends a block here.
