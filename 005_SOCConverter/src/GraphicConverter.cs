@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using SOCUtility.Common;
 using SOCUtility.Interfaces;
 using SOCUtility.MultiDimArrayAndDataStruct;
@@ -16,6 +17,15 @@ namespace SOCConverter
     /// </summary>
     public abstract class GraphicConverter : TextualConverter
     {
+        /// <summary>
+        /// Matches the token only where it stands whole: neither neighbour is a character other
+        /// than whitespace or one of the expression terminators.
+        /// </summary>
+        protected static string WholeTokenPattern(string token)
+        {
+            return "(?<![^\\s:;*+\\-()<>/,=&])" + Regex.Escape(token) + "(?![^\\s:;*+\\-()<>/,=&])";
+        }
+
         #region Protected data members
         /// <summary>
         /// DFB instances with their data types, taken from the dependency data at conversion.

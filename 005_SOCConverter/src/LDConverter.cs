@@ -726,7 +726,7 @@ namespace SOCConverter
                         var processedExp = _expressionMapping[validToken];
                         if (expression != null)
                         {
-                            var tokenPattern = "(?<![^\\s:;*+\\-()<>/,=&])" + Regex.Escape(validToken) + "(?![^\\s:;*+\\-()<>/,=&])";
+                            var tokenPattern = WholeTokenPattern(validToken);
                             var tokenMatch = Regex.Match(expression, tokenPattern);
                             var index = tokenMatch.Success ? tokenMatch.Index : -1;
                             if (index>0)

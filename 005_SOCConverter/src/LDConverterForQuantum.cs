@@ -538,7 +538,7 @@ namespace SOCConverter
                         List<string> generatedParameters = _expressionMapping[token];
                         if (expression != null)
                         {
-                            var tokenPattern = "(?<![^\\s:;*+\\-()<>/,=&])" + Regex.Escape(token) + "(?![^\\s:;*+\\-()<>/,=&])";
+                            var tokenPattern = WholeTokenPattern(token);
                             var tokenMatch = Regex.Match(expression, tokenPattern);
                             var index = tokenMatch.Success ? tokenMatch.Index : -1;
                             if (index > 0)
