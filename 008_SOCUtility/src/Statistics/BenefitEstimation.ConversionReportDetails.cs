@@ -373,7 +373,7 @@ namespace SOCUtility.Statistics
                             SOCResources.Resources.ResourceLoader.GetResource("OperatorScreen") + " : " +
                             SOCResources.Resources.ResourceLoader.GetResource("NotSupported") +
                             "</th></tr> </table><table style=\"width:100%\"><tr></tr>" +
-                            SystemBitandWordInformationAnimationTable(operatorScreenNotSupportedList) +
+                            SystemBitandWordInformationOperatorScreen(operatorScreenNotSupportedList) +
                             "</table>");
                     }
                 }

@@ -248,7 +248,7 @@ namespace SOCUtility.Statistics
                                               "</table>" +
                                               "<table style=\"width:100%\">" +
                                               "<tr></tr>" +
-                                              SystemBitandWordInformationAnimationTable(
+                                              SystemBitandWordInformationOperatorScreen(
                                                   operatorScreenNotSupportedList)
                                               + "</table>");
                 EvaluationReportString.Append("<br />");
