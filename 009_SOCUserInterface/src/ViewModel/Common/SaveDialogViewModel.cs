@@ -3,12 +3,13 @@ using System.Windows;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;
 using SOCResources;
+using SOCUtility.Common;
 
 namespace SOCUserInterface.ViewModel.Common
 {
     /// <summary>
     /// Save prompt on the shared frame. While visible, it relabels OK and Cancel with the save and
-    /// don't-save texts and turns button clicks into a "PerformSave" message.
+    /// don't-save texts and turns a click on the save button into a "PerformSave" message.
     /// </summary>
     public class SaveDialogViewModel : DialogFrameViewModel
     {
@@ -29,8 +30,8 @@ namespace SOCUserInterface.ViewModel.Common
         private void HandleDialogFrameEvent(string param)
         {
             // The frame is shared, so clicks meant for other dialogs are dropped unless this
-            // prompt is visible.
-            if (IsDialogVisible)
+            // prompt is visible. Only the save (OK) button saves; don't-save and close do not.
+            if (IsDialogVisible && StringUtility.IsEqual(param, "OkClicked"))
             {
                 MessengerInstance.Send("PerformSave", typeof(SaveDialogViewModel));
 
