@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
+using CommonServiceLocator;
 using SOCUserInterface.View.UserControl.Premium;
 using UnityDataModelInterfaces.Constants;
 using UnityDataModelInterfaces.HardwareReplacementToX80;
@@ -141,6 +142,8 @@ namespace SOCUserInterface.ViewModel.Premium
         {
             
             PremiumHardwareConfigurationContent premiumHmiContent = new PremiumHardwareConfigurationContent();
+            // The status text and colour go to the content view model that the dialog shows.
+            PremiumHardwareConfigurationContentViewModel premiumHmiContentViewModel = ServiceLocator.Current.GetInstance<PremiumHardwareConfigurationContentViewModel>();
             //Validation label info
              string errorInfo = string.Empty;
             /*At index : 0*/
@@ -317,19 +320,19 @@ namespace SOCUserInterface.ViewModel.Premium
             if (string.IsNullOrEmpty(errorInfo))
             {
                 // The valid or invalid suffix is appended with no separator. For example, DropName
-                // "D1" gives InvalidUseCases content "LOCAL : D1Valid".
-                ChangesOnValidConfig("LOCAL : " + DropName, premiumHmiContent);
+                // "D1" gives the status "LOCAL : D1Valid".
+                ChangesOnValidConfig("LOCAL : " + DropName, premiumHmiContentViewModel);
                 // Example: DropName "D1" gives "LOCAL D1 : <option> - <valid text>". On the
                 // invalid path, the error text follows after a space.
-                premiumHmiContent.textBox.Text = "LOCAL " + DropName + " : " + selectedOption + " - " + System.Windows.Application.Current.Resources["QuantumHardwareValidConfiguration"];
+                premiumHmiContentViewModel.StatusText = "LOCAL " + DropName + " : " + selectedOption + " - " + System.Windows.Application.Current.Resources["QuantumHardwareValidConfiguration"];
 
-                premiumHmiContent.textBox.Foreground = System.Windows.Media.Brushes.Black;
+                premiumHmiContentViewModel.StatusTextForground = System.Windows.Media.Brushes.Black;
             }
             else // there were errors in the configuration setup
             {
-                ChangesOnInvalidConfig("LOCAL : " + DropName, premiumHmiContent);
-                premiumHmiContent.textBox.Text = "LOCAL " + DropName + " : " + selectedOption + " - " + System.Windows.Application.Current.Resources["QuantumHardwareInvalidConfiguration"] + " " + errorInfo;
-                premiumHmiContent.textBox.Foreground = System.Windows.Media.Brushes.Red;
+                ChangesOnInvalidConfig("LOCAL : " + DropName, premiumHmiContentViewModel);
+                premiumHmiContentViewModel.StatusText = "LOCAL " + DropName + " : " + selectedOption + " - " + System.Windows.Application.Current.Resources["QuantumHardwareInvalidConfiguration"] + " " + errorInfo;
+                premiumHmiContentViewModel.StatusTextForground = System.Windows.Media.Brushes.Red;
             }
         }
 
@@ -386,26 +389,26 @@ namespace SOCUserInterface.ViewModel.Premium
         /// Method to change the style of the dropdown when an invalid configuration is selected.
         /// </summary>
         /// <param name="dropInfo">DropInfo that needs to be displayed.</param>
-        /// <param name="premiumHardwareConfigurationContent">PremiumHardwareConfigurationContent Object</param>
-        private void ChangesOnInvalidConfig(string dropInfo, PremiumHardwareConfigurationContent premiumHardwareConfigurationContent)
+        /// <param name="premiumHardwareConfigurationContentViewModel">The content view model that the dialog shows.</param>
+        private void ChangesOnInvalidConfig(string dropInfo, PremiumHardwareConfigurationContentViewModel premiumHardwareConfigurationContentViewModel)
         {
             // The tooltip and the image are set together, so the icon and its hover text always
             // agree.
             StatusToolTipText = System.Windows.Application.Current.Resources["QuantumHardwareInvalidConfiguration"] as string;
             StatusFlagImage = new Uri(InvalidFlag);
-            premiumHardwareConfigurationContent.InvalidUseCases.Content = dropInfo + "Invalid";
+            premiumHardwareConfigurationContentViewModel.ValidInvalidStatus = dropInfo + "Invalid";
         }
 
         /// <summary>
         /// Method to change the style of the combo drop when a valid configuration is selected.
         /// </summary>
         /// <param name="dropInfo">DropInfo that needs to be shown.</param>
-        /// <param name="premiumHardwareConfigurationContent">PremiumHardwareConfigurationContent Object</param>
-        private void ChangesOnValidConfig(string dropInfo, PremiumHardwareConfigurationContent premiumHardwareConfigurationContent)
+        /// <param name="premiumHardwareConfigurationContentViewModel">The content view model that the dialog shows.</param>
+        private void ChangesOnValidConfig(string dropInfo, PremiumHardwareConfigurationContentViewModel premiumHardwareConfigurationContentViewModel)
         {
             StatusToolTipText = System.Windows.Application.Current.Resources["QuantumHardwareValidConfiguration"] as string;
             StatusFlagImage = new Uri(ValidFlag);
-            premiumHardwareConfigurationContent.InvalidUseCases.Content = dropInfo + "Valid";
+            premiumHardwareConfigurationContentViewModel.ValidInvalidStatus = dropInfo + "Valid";
         }
     }
 }

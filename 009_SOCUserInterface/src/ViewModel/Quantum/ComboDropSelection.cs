@@ -6,6 +6,8 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 
+using CommonServiceLocator;
+
 using SOCConverterCore;
 
 using SOCInterfaces;
@@ -237,9 +239,9 @@ namespace SOCUserInterface.ViewModel.Quantum
         /// <param name="selectedOption">The newly selected option</param>
         private void LocalSelectionChangedHandler(string selectedOption)
         {
-            // A new content instance is created on each change, and the status text and colour
-            // below are written to it.
-            QuantumHardwareConfigurationContent quantumHardwareConfigurationContent = new QuantumHardwareConfigurationContent();
+            // The status text and colour below go to the content view model that the dialog
+            // shows.
+            QuantumHardwareConfigurationContentViewModel quantumHardwareConfigurationContent = ServiceLocator.Current.GetInstance<QuantumHardwareConfigurationContentViewModel>();
             var result = string.Empty;
 
             // The option branches are separate ifs rather than else-ifs, so they rely on the
@@ -258,7 +260,7 @@ namespace SOCUserInterface.ViewModel.Quantum
                 ushort.TryParse(BusNumber.ToString(), out bnum);
 
                 result = _socConverterCoreManager.ValidateHardwareConfigurationSelection(DropType.QuantumDropforlocal, bnum, dnum, ReplacementType.EioQuantum, new Dictionary<string, string>());
-                quantumHardwareConfigurationContent.LabelNote.Visibility = Visibility.Hidden;
+                quantumHardwareConfigurationContent.NoteText = string.Empty;
             }
 
             if (string.Equals(selectedOption, Application.Current.Resources["LocalBusComboBoxOption2"] as string))
@@ -297,7 +299,7 @@ namespace SOCUserInterface.ViewModel.Quantum
                 ushort bnum = 0;
                 ushort.TryParse(BusNumber.ToString(), out bnum);
 
-                quantumHardwareConfigurationContent.LabelNote.Visibility = Visibility.Hidden;
+                quantumHardwareConfigurationContent.NoteText = string.Empty;
                 result = _socConverterCoreManager.ValidateHardwareConfigurationSelection(DropType.QuantumDropforlocal, bnum, dnum, ReplacementType.No_Replacement, new Dictionary<string, string>());
             }
 
@@ -306,16 +308,16 @@ namespace SOCUserInterface.ViewModel.Quantum
             if (string.IsNullOrEmpty(result))
             {
                 ChangesOnValidConfig("LOCAL : " + DropName, quantumHardwareConfigurationContent);
-                quantumHardwareConfigurationContent.textBox.Text = "LOCAL " + DropName + " : " + selectedOption + " - " + Application.Current.Resources["QuantumHardwareValidConfiguration"]?.ToString();
-                quantumHardwareConfigurationContent.textBox.Foreground = Brushes.Black;
+                quantumHardwareConfigurationContent.StatusText = "LOCAL " + DropName + " : " + selectedOption + " - " + Application.Current.Resources["QuantumHardwareValidConfiguration"]?.ToString();
+                quantumHardwareConfigurationContent.StatusTextForground = Brushes.Black;
             }
             else
             {
                 ChangesOnInvalidConfig("LOCAL : " + DropName, quantumHardwareConfigurationContent);
                 // Example: drop "D1" with option "Opt" gives "LOCAL D1 : Opt - <invalid text>
                 // <result>". The validator's message is appended after a space.
-                quantumHardwareConfigurationContent.textBox.Text = "LOCAL " + DropName + " : " + selectedOption + " - " + Application.Current.Resources["QuantumHardwareInvalidConfiguration"]?.ToString() + " " + result;
-                quantumHardwareConfigurationContent.textBox.Foreground = Brushes.Red;
+                quantumHardwareConfigurationContent.StatusText = "LOCAL " + DropName + " : " + selectedOption + " - " + Application.Current.Resources["QuantumHardwareInvalidConfiguration"]?.ToString() + " " + result;
+                quantumHardwareConfigurationContent.StatusTextForground = Brushes.Red;
             }
 
         }
@@ -326,7 +328,7 @@ namespace SOCUserInterface.ViewModel.Quantum
         /// </summary>
         private void EioSelectionChangedHandler(string selectedOption)
         {
-            QuantumHardwareConfigurationContent quantumHardwareConfigurationContent = new QuantumHardwareConfigurationContent();
+            QuantumHardwareConfigurationContentViewModel quantumHardwareConfigurationContent = ServiceLocator.Current.GetInstance<QuantumHardwareConfigurationContentViewModel>();
             var result = string.Empty;
 
             if (string.Equals(selectedOption, Application.Current.Resources["EioBusComboBoxOption1"] as string))
@@ -388,14 +390,14 @@ namespace SOCUserInterface.ViewModel.Quantum
             if (string.IsNullOrEmpty(result))
             {
                 ChangesOnValidConfig("EIO : " + DropName, quantumHardwareConfigurationContent);
-                quantumHardwareConfigurationContent.textBox.Text = "EIO " + DropName + " : " + selectedOption + " - " + Application.Current.Resources["QuantumHardwareValidConfiguration"]?.ToString();
-                quantumHardwareConfigurationContent.textBox.Foreground = Brushes.Black;
+                quantumHardwareConfigurationContent.StatusText = "EIO " + DropName + " : " + selectedOption + " - " + Application.Current.Resources["QuantumHardwareValidConfiguration"]?.ToString();
+                quantumHardwareConfigurationContent.StatusTextForground = Brushes.Black;
             }
             else
             {
                 ChangesOnInvalidConfig("EIO : " + DropName, quantumHardwareConfigurationContent);
-                quantumHardwareConfigurationContent.textBox.Text = "EIO " + DropName + " : " + selectedOption + " - " + Application.Current.Resources["QuantumHardwareInvalidConfiguration"]?.ToString() + " " + result;
-                quantumHardwareConfigurationContent.textBox.Foreground = Brushes.Red;
+                quantumHardwareConfigurationContent.StatusText = "EIO " + DropName + " : " + selectedOption + " - " + Application.Current.Resources["QuantumHardwareInvalidConfiguration"]?.ToString() + " " + result;
+                quantumHardwareConfigurationContent.StatusTextForground = Brushes.Red;
             }
 
         }
@@ -458,7 +460,7 @@ namespace SOCUserInterface.ViewModel.Quantum
         /// </summary>
         private void RioSelectionChangedHandler(string selectedOption)
         {
-            QuantumHardwareConfigurationContent quantumHardwareConfigurationContent = new QuantumHardwareConfigurationContent();
+            QuantumHardwareConfigurationContentViewModel quantumHardwareConfigurationContent = ServiceLocator.Current.GetInstance<QuantumHardwareConfigurationContentViewModel>();
             var result = string.Empty;
             // The drop type is fixed once for all three RIO options. In M580-as-input mode the RIO
             // variant of the input drop type is used.
@@ -558,14 +560,14 @@ namespace SOCUserInterface.ViewModel.Quantum
             if (string.IsNullOrEmpty(result))
             {
                 ChangesOnValidConfig("RIO : " + DropName, quantumHardwareConfigurationContent);
-                quantumHardwareConfigurationContent.textBox.Text = "RIO " + DropName + " : " + selectedOption + " - " + Application.Current.Resources["QuantumHardwareValidConfiguration"]?.ToString();
-                quantumHardwareConfigurationContent.textBox.Foreground = Brushes.Black;
+                quantumHardwareConfigurationContent.StatusText = "RIO " + DropName + " : " + selectedOption + " - " + Application.Current.Resources["QuantumHardwareValidConfiguration"]?.ToString();
+                quantumHardwareConfigurationContent.StatusTextForground = Brushes.Black;
             }
             else
             {
                 ChangesOnInvalidConfig("RIO : " + DropName, quantumHardwareConfigurationContent);
-                quantumHardwareConfigurationContent.textBox.Text = "RIO " + DropName + " : " + selectedOption + " - " + Application.Current.Resources["QuantumHardwareInvalidConfiguration"]?.ToString() + " " + result;
-                quantumHardwareConfigurationContent.textBox.Foreground = Brushes.Red;
+                quantumHardwareConfigurationContent.StatusText = "RIO " + DropName + " : " + selectedOption + " - " + Application.Current.Resources["QuantumHardwareInvalidConfiguration"]?.ToString() + " " + result;
+                quantumHardwareConfigurationContent.StatusTextForground = Brushes.Red;
             }
 
         }
@@ -576,7 +578,7 @@ namespace SOCUserInterface.ViewModel.Quantum
         /// </summary>
         private void DioSelectionChangedHandler(string selectedOption)
         {
-            QuantumHardwareConfigurationContent quantumHardwareConfigurationContent = new QuantumHardwareConfigurationContent();
+            QuantumHardwareConfigurationContentViewModel quantumHardwareConfigurationContent = ServiceLocator.Current.GetInstance<QuantumHardwareConfigurationContentViewModel>();
             var result = string.Empty;
 
             if (string.Equals(selectedOption, Application.Current.Resources["DioBusComboBoxOption1"] as string))
@@ -623,14 +625,14 @@ namespace SOCUserInterface.ViewModel.Quantum
             if (string.IsNullOrEmpty(result))
             {
                 ChangesOnValidConfig("DIO : " + DropName, quantumHardwareConfigurationContent);
-                quantumHardwareConfigurationContent.textBox.Text = "DIO " + DropName + " : " + selectedOption + " - " + Application.Current.Resources["QuantumHardwareValidConfiguration"]?.ToString();
-                quantumHardwareConfigurationContent.textBox.Foreground = Brushes.Black;
+                quantumHardwareConfigurationContent.StatusText = "DIO " + DropName + " : " + selectedOption + " - " + Application.Current.Resources["QuantumHardwareValidConfiguration"]?.ToString();
+                quantumHardwareConfigurationContent.StatusTextForground = Brushes.Black;
             }
             else
             {
                 ChangesOnInvalidConfig("DIO : " + DropName, quantumHardwareConfigurationContent);
-                quantumHardwareConfigurationContent.textBox.Text = "DIO " + DropName + " : " + selectedOption + " - " + Application.Current.Resources["QuantumHardwareInvalidConfiguration"]?.ToString() + " " + result;
-                quantumHardwareConfigurationContent.textBox.Foreground = Brushes.Red;
+                quantumHardwareConfigurationContent.StatusText = "DIO " + DropName + " : " + selectedOption + " - " + Application.Current.Resources["QuantumHardwareInvalidConfiguration"]?.ToString() + " " + result;
+                quantumHardwareConfigurationContent.StatusTextForground = Brushes.Red;
             }
 
         }
@@ -639,25 +641,25 @@ namespace SOCUserInterface.ViewModel.Quantum
         /// <summary>
         /// Updates the GUI to indicate failure
         /// </summary>
-        private void ChangesOnInvalidConfig(string dropInfo, QuantumHardwareConfigurationContent quantumHardwareConfigurationContent)
+        private void ChangesOnInvalidConfig(string dropInfo, QuantumHardwareConfigurationContentViewModel quantumHardwareConfigurationContent)
         {
             // The tooltip is null if the resource is missing or is not a string.
             StatusToolTipText = Application.Current.Resources["QuantumHardwareInvalidConfiguration"] as string;
             StatusFlagImage = new Uri(InvalidFlag);
             // No separator is added. "LOCAL : D1" becomes "LOCAL : D1Invalid".
-            quantumHardwareConfigurationContent.InvalidUseCases.Content = dropInfo + "Invalid";
+            quantumHardwareConfigurationContent.ValidInvalidStatus = dropInfo + "Invalid";
 
         }
 
         /// <summary>
         /// Updates the GUI to indicate success
         /// </summary>
-        private void ChangesOnValidConfig(string dropInfo, QuantumHardwareConfigurationContent quantumHardwareConfigurationContent)
+        private void ChangesOnValidConfig(string dropInfo, QuantumHardwareConfigurationContentViewModel quantumHardwareConfigurationContent)
         {
             StatusToolTipText = Application.Current.Resources["QuantumHardwareValidConfiguration"] as string;
             StatusFlagImage = new Uri(ValidFlag);
             // Likewise "LOCAL : D1" becomes "LOCAL : D1Valid".
-            quantumHardwareConfigurationContent.InvalidUseCases.Content = dropInfo + "Valid";
+            quantumHardwareConfigurationContent.ValidInvalidStatus = dropInfo + "Valid";
 
         }
 
