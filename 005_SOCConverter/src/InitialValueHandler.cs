@@ -1279,12 +1279,13 @@ namespace SOCConverter
                 int length = 0;
                 // A missing or unparsable length leaves length at 0, which gives 8 words;
                 // otherwise two characters go into each word, so STRING[20] gives 10 words, and an
-                // odd length rounds down, so STRING[7] gives 3.
+                // odd length rounds up, so STRING[7] gives 4.
                 int.TryParse(count, out length);
-                int finalLength = length == 0 ? 8 : length / 2;
+                int finalLength = length == 0 ? 8 : (length + 1) / 2;
                 // An extra word is reserved when the most significant byte is set, so STRING[20]
-                // with the flag set spans 11 consecutive words.
-                if (isMSBSet)
+                // with the flag set spans 11 consecutive words. An odd length already has room
+                // for the shifted byte: STRING[7] with the flag set spans 4.
+                if (isMSBSet && length % 2 == 0)
                 {
                     finalLength++;
                 }
