@@ -3,6 +3,7 @@ namespace SOCConverter.IoScanning
     #region Using Directives
 
     using System;
+    using System.Security;
 
     #endregion
 
@@ -35,7 +36,8 @@ namespace SOCConverter.IoScanning
 
                 // The argument order must match placeholders {0} to {29} in m340_Noe_Scanline.
                 // Inserting or removing a field means renumbering both sides, or string.Format
-                // throws FormatException or puts values in the wrong attributes.
+                // throws FormatException or puts values in the wrong attributes. The free texts,
+                // description and device name, are escaped for their XML attributes.
                 return string.Format(
                     m340_Noe_Scanline,
                     UnitId,
@@ -48,7 +50,7 @@ namespace SOCConverter.IoScanning
                     WrMaster,
                     WriteRefSlave,
                     WriteLength,
-                    Description, //Description
+                    SecurityElement.Escape(Description), //Description
                     SlaveSyntaxType,
                     MasterSlave,
                     NbrSlavesLines,
@@ -60,7 +62,7 @@ namespace SOCConverter.IoScanning
                     InternalIOSLineState,
                     DeviceType,
                     DeviceDTMProtocol,
-                    DeviceName,
+                    SecurityElement.Escape(DeviceName),
                     RDLengthRequired,
                     WRLengthRequired,
                     PrefixEnable,

@@ -107,6 +107,18 @@ namespace ConverterTests.SOCConverter
             Assert.Empty(IoScanningAnalyzeHelper.GetIoScanningConfiguredSlots(source, "Premium"));
         }
 
+        [Fact]
+        public void NoeScanlineKeepsADescriptionWithMarkupCharacters()
+        {
+            var scanline = new IoScanlineData { Description = "Pump & valve <P1>", DeviceName = "\"Tank\" A" };
+
+            var line = new XmlDocument();
+            line.LoadXml(scanline.GetScanlineData("BMX NOE 0100.2", "10.0.0.1"));
+
+            Assert.Equal("Pump & valve <P1>", line.DocumentElement.GetAttribute("description"));
+            Assert.Equal("\"Tank\" A", line.DocumentElement.GetAttribute("DeviceName"));
+        }
+
         [Theory]
         [InlineData(false, 0, "Scan_line2_1_input := Device_A.Inputs.Free;")]
         [InlineData(true, 8, "Scan_Line_In_Offset := 8;")]
