@@ -452,14 +452,13 @@ namespace SOCConverterCore
                     }
                     if (nodelist != null)
                     {
-                        // An AUX taskDesc is removed only when it held exactly one child that
-                        // carries attributes. In every other case the taskDesc stays in place even
-                        // though its sections now run in MAST.
-                        if (auxnode2 != null && auxnode2.ChildNodes.Count == 1 && auxnode2.FirstChild.Attributes != null)
+                        // An AUX taskDesc that holds descriptors is removed, as its sections now
+                        // run in MAST. An empty one stays in place.
+                        if (auxnode2 != null && auxnode2.ChildNodes.Count > 0 && auxnode2.FirstChild.Attributes != null)
                         {
                             resourceNode.RemoveChild(auxnode2);
                         }
-                        if (auxnode3 != null && auxnode3.ChildNodes.Count == 1 && auxnode3.FirstChild.Attributes != null)
+                        if (auxnode3 != null && auxnode3.ChildNodes.Count > 0 && auxnode3.FirstChild.Attributes != null)
                         {
                             resourceNode.RemoveChild(auxnode3);
                         }
